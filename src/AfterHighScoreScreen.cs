@@ -1,0 +1,6 @@
+/// <summary>
+/// Inherits all behaviour from ResultsFlowScreen unchanged.
+/// </summary>
+public class AfterHighScoreScreen : ResultsFlowScreen
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses only the behaviour of PopupBase, adding nothing of its own.
+/// </summary>
+public class PopupTapNext : PopupBase 
+{
+}

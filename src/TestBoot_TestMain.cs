@@ -1,0 +1,92 @@
+using System.Security.Cryptography;
+using UnityEngine;
+using Belletra;
+
+/// <summary>
+/// Main menu screen of the test boot; each button asks TestBootState to switch from the Main screen
+/// to another by raising the transition event.
+/// </summary>
+public class TestBoot_TestMain : TestBoot_TestBase
+{
+    string mLineId = "<LINE_USER_ID>";
+    string mHspId = "<HSP_ID>";
+    string mLineAuth = "debugToken";
+
+    public TestBoot_TestMain()
+	{
+	}
+
+    //-------------------------------------------
+    // [Monobehaviour]
+    //-------------------------------------------
+    private void Awake()
+    {
+    }
+
+    private void OnEnable()
+    {
+        IsExecuting = false;
+    }
+
+    private void OnDisable()
+    {
+    }
+
+    private void OnDestroy()
+    {
+    }
+
+	private void OnGUI()
+	{
+		// While a test is running the menu draws nothing, so no second transition can start.
+		if ( IsExecuting )
+		{
+			return;
+		}
+
+		// count is the button row; it starts at 1 and is bumped to 2 before the first row, leaving
+		// row 1 empty.
+		int count = 1;
+
+		++count;
+
+		if ( CustomGUI.Button( ButtonRect( 0, count ), "Go Game" ) )
+		{
+			EventDispatch.GenerateEvent( TestBootState.TransitionFlowEventName, TestBootState.emFlow.Main, TestBootState.emFlow.GoGame );
+		}
+		if ( CustomGUI.Button( ButtonRect( 1, count ), "Test Server" ) )
+		{
+			EventDispatch.GenerateEvent( TestBootState.TransitionFlowEventName, TestBootState.emFlow.Main, TestBootState.emFlow.Server );
+		}
+		if ( CustomGUI.Button( ButtonRect( 2, count ), "Test Texture" ) )
+		{
+			EventDispatch.GenerateEvent( TestBootState.TransitionFlowEventName, TestBootState.emFlow.Main, TestBootState.emFlow.Texture );
+		}
+		++count;
+
+		if ( CustomGUI.Button( ButtonRect( 0, count ), "Test AssetBundle" ) )
+		{
+			EventDispatch.GenerateEvent( TestBootState.TransitionFlowEventName, TestBootState.emFlow.Main, TestBootState.emFlow.AssetBundle );
+		}
+		if ( CustomGUI.Button( ButtonRect( 1, count ), "Test Rsa" ) )
+		{
+			EventDispatch.GenerateEvent( TestBootState.TransitionFlowEventName, TestBootState.emFlow.Main, TestBootState.emFlow.Rsa );
+		}
+		++count;
+
+		// Clears stored player data in place; no screen change follows.
+		if ( CustomGUI.Button( ButtonRect( 0, count ), "Reset Player Data" ) )
+		{
+			PropertyStore.Clear();
+		}
+
+		if ( CustomGUI.Button( ButtonRect( 2, count ), "Test Purchase" ) )
+		{
+			EventDispatch.GenerateEvent( TestBootState.TransitionFlowEventName, TestBootState.emFlow.Main, TestBootState.emFlow.Purchase );
+		}
+		++count;
+
+		// Row after the last button shows the device model, 800 wide so long names fit.
+		CustomGUI.Label( new Rect( ButtonX(0), ButtonY(count), 800, 50 ), "deviceModel:[" + SystemInfo.deviceModel + "]" );
+	}
+}
