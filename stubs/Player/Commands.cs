@@ -1,0 +1,132 @@
+// Part of the host stand-in (stubs/Player): the typed commands. Each action acts the way a player's
+// touch or the scene would, in one frame, and then runs one more frame so that the screen shows
+// its result.
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+namespace Player
+{
+	public class Commands
+	{
+		private const string Help =
+			"commands: frames N | press <button text> | type <field number> <text> | click <object path> |\n" +
+			"          send <object path> <method> [argument] | dump | quit";
+
+		private readonly TextWriter m_out;
+
+		public Commands( TextWriter output )
+		{
+			m_out = output;
+		}
+
+		/// <summary>Runs one command line; false once the command is quit.</summary>
+		public bool Run( string line )
+		{
+			string[] words = line.Trim().Split( new[] { ' ' }, 2 );
+			string rest = words.Length > 1 ? words[1].Trim() : "";
+			switch ( words[0] )
+			{
+				case "":
+					break;
+				case "frames":
+					int count;
+					EngineLoop.RunFrames( int.TryParse( rest, out count ) ? count : 1 );
+					break;
+				case "press":
+					GUIScreen.Press( rest );
+					EngineLoop.RunFrame();
+					if ( GUIScreen.IsPressPending )
+					{
+						GUIScreen.CancelPress();
+						m_out.WriteLine( "no control \"" + rest + "\" on the screen" );
+						break;
+					}
+					EngineLoop.RunFrame();
+					break;
+				case "type":
+					string[] field = rest.Split( new[] { ' ' }, 2 );
+					int index;
+					if ( !int.TryParse( field[0], out index ) )
+					{
+						m_out.WriteLine( "type needs a field number, as dump shows it" );
+						break;
+					}
+					GUIScreen.Type( index, field.Length > 1 ? field[1] : "" );
+					EngineLoop.RunFrames( 2 );
+					break;
+				case "click":
+					Send( rest, "OnClick", null );
+					break;
+				case "send":
+					string[] parts = rest.Split( new[] { ' ' }, 3 );
+					if ( parts.Length < 2 )
+					{
+						m_out.WriteLine( "send needs an object path and a method" );
+						break;
+					}
+					Send( parts[0], parts[1], parts.Length > 2 ? parts[2] : null );
+					break;
+				case "dump":
+					m_out.Write( Dump() );
+					break;
+				case "quit":
+					return false;
+				default:
+					m_out.WriteLine( Help );
+					break;
+			}
+			return true;
+		}
+
+		private void Send( string path, string method, object argument )
+		{
+			GameObject obj = SceneBuilder.FindPath( path );
+			if ( obj == null || !obj.activeInHierarchy )
+			{
+				m_out.WriteLine( "no active object " + path );
+				return;
+			}
+			obj.SendMessage( method, argument, SendMessageOptions.DontRequireReceiver );
+			EngineLoop.RunFrames( 2 );
+		}
+
+		/// <summary>The object tree with active flags and components, then the last OnGUI controls.</summary>
+		public static string Dump()
+		{
+			StringBuilder text = new StringBuilder();
+			foreach ( GameObject root in EngineLoop.Roots )
+			{
+				DumpObject( text, root, 0 );
+			}
+			text.AppendLine( "OnGUI:" );
+			foreach ( string control in GUIScreen.Controls )
+			{
+				text.AppendLine( "  " + control );
+			}
+			return text.ToString();
+		}
+
+		private static void DumpObject( StringBuilder text, GameObject obj, int depth )
+		{
+			text.Append( new string( ' ', depth * 2 ) ).Append( obj.name ).Append( obj.activeSelf ? " [active]" : " [inactive]" );
+			string separator = " ";
+			foreach ( Component component in obj.GetComponents<Component>() )
+			{
+				if ( component is Transform )
+				{
+					continue;
+				}
+				Behaviour behaviour = component as Behaviour;
+				text.Append( separator ).Append( component.GetType().Name ).Append( behaviour != null && !behaviour.enabled ? " (disabled)" : "" );
+				separator = ", ";
+			}
+			text.AppendLine();
+			foreach ( Transform child in obj.transform )
+			{
+				DumpObject( text, child.gameObject, depth + 1 );
+			}
+		}
+	}
+}

@@ -1,0 +1,224 @@
+// Part of the host stand-in (stubs/Player): builds the scene that the command line names, as the
+// engine loads a scene. Each argument is one object: [!]path[=Component,Component...], where a path
+// of names separated by '/' makes children and '!' makes the object start inactive. Serialized
+// fields the arguments leave empty are filled as a scene would hold them: a reference field takes
+// the object named like the field (its child first), or else a new child of that name with the
+// field's type; strings, arrays and lists start empty.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+	public static class SceneBuilder
+	{
+		private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		private const int MaxFilledDepth = 4;
+
+		public static void Build( IEnumerable<string> objectArguments )
+		{
+			EngineLoop.BeginLoad();
+			try
+			{
+				List<Component> loaded = new List<Component>();
+				foreach ( string argument in objectArguments )
+				{
+					loaded.AddRange( MakeObject( argument ) );
+				}
+				Fill( loaded );
+			}
+			finally
+			{
+				EngineLoop.EndLoad();
+			}
+		}
+
+		private static IEnumerable<Component> MakeObject( string argument )
+		{
+			bool inactive = argument.StartsWith( "!" );
+			string[] parts = argument.TrimStart( '!' ).Split( new[] { '=' }, 2 );
+			GameObject obj = FindOrMake( parts[0] );
+			List<Component> added = new List<Component>();
+			if ( parts.Length > 1 )
+			{
+				foreach ( string typeName in parts[1].Split( new[] { ',' }, StringSplitOptions.RemoveEmptyEntries ) )
+				{
+					added.Add( obj.AddComponent( FindType( typeName.Trim() ) ) );
+				}
+			}
+			if ( inactive )
+			{
+				obj.SetActive( false );
+			}
+			return added;
+		}
+
+		/// <summary>The object at a path of names from a root, inactive ones included, or null.</summary>
+		public static GameObject FindPath( string path )
+		{
+			string[] names = path.Split( new[] { '/' }, 2 );
+			foreach ( GameObject root in EngineLoop.Roots )
+			{
+				if ( root.name == names[0] )
+				{
+					Transform found = names.Length == 1 ? root.transform : root.transform.Find( names[1] );
+					if ( found != null )
+					{
+						return found.gameObject;
+					}
+				}
+			}
+			return null;
+		}
+
+		private static GameObject FindOrMake( string path )
+		{
+			GameObject obj = FindPath( path );
+			if ( obj != null )
+			{
+				return obj;
+			}
+			int slash = path.LastIndexOf( '/' );
+			obj = new GameObject( path.Substring( slash + 1 ) );
+			if ( slash >= 0 )
+			{
+				obj.transform.parent = FindOrMake( path.Substring( 0, slash ) ).transform;
+			}
+			return obj;
+		}
+
+		/// <summary>A component type by name from the program's assemblies.</summary>
+		public static Type FindType( string name )
+		{
+			Assembly game = Assembly.Load( "Game" );
+			IEnumerable<Assembly> assemblies = new[] { game }.Concat( game.GetReferencedAssemblies().Select( Assembly.Load ) );
+			foreach ( Assembly assembly in assemblies )
+			{
+				Type type = assembly.GetType( name ) ?? assembly.GetTypes().FirstOrDefault( t => t.Name == name );
+				if ( type != null && typeof( Component ).IsAssignableFrom( type ) )
+				{
+					return type;
+				}
+			}
+			throw new ArgumentException( "no component type named " + name );
+		}
+
+		private static void Fill( List<Component> loaded )
+		{
+			Queue<KeyValuePair<Component, int>> pending = new Queue<KeyValuePair<Component, int>>();
+			foreach ( Component component in loaded )
+			{
+				pending.Enqueue( new KeyValuePair<Component, int>( component, 0 ) );
+			}
+			while ( pending.Count > 0 )
+			{
+				KeyValuePair<Component, int> next = pending.Dequeue();
+				foreach ( Component made in FillFields( next.Key, next.Value < MaxFilledDepth ) )
+				{
+					pending.Enqueue( new KeyValuePair<Component, int>( made, next.Value + 1 ) );
+				}
+			}
+		}
+
+		private static List<Component> FillFields( Component component, bool mayMake )
+		{
+			List<Component> made = new List<Component>();
+			for ( Type type = component.GetType(); type != typeof( MonoBehaviour ) && type != null; type = type.BaseType )
+			{
+				foreach ( FieldInfo field in type.GetFields( AnyInstance ) )
+				{
+					if ( !IsSerialized( field ) || field.GetValue( component ) != null )
+					{
+						continue;
+					}
+					Type fieldType = field.FieldType;
+					if ( fieldType == typeof( string ) )
+					{
+						field.SetValue( component, "" );
+					}
+					else if ( fieldType.IsArray )
+					{
+						field.SetValue( component, Array.CreateInstance( fieldType.GetElementType(), 0 ) );
+					}
+					else if ( typeof( IList ).IsAssignableFrom( fieldType ) && !fieldType.IsAbstract && !fieldType.IsInterface )
+					{
+						field.SetValue( component, Activator.CreateInstance( fieldType ) );
+					}
+					else if ( fieldType == typeof( GameObject ) || typeof( Component ).IsAssignableFrom( fieldType ) )
+					{
+						object value = Reference( component, field.Name, fieldType, mayMake, made );
+						if ( value != null )
+						{
+							field.SetValue( component, value );
+						}
+					}
+				}
+			}
+			return made;
+		}
+
+		private static bool IsSerialized( FieldInfo field )
+		{
+			return !field.IsInitOnly && !field.IsNotSerialized && ( field.IsPublic || field.IsDefined( typeof( SerializeField ), false ) );
+		}
+
+		private static object Reference( Component owner, string name, Type fieldType, bool mayMake, List<Component> made )
+		{
+			Transform found = owner.transform.Find( name );
+			GameObject obj = found != null ? found.gameObject : FindAnywhere( name );
+			if ( obj == null )
+			{
+				if ( !mayMake || ( fieldType != typeof( GameObject ) && fieldType.IsAbstract ) )
+				{
+					return null;
+				}
+				obj = new GameObject( name );
+				obj.transform.parent = owner.transform;
+			}
+			if ( fieldType == typeof( GameObject ) )
+			{
+				return obj;
+			}
+			Component component = obj.GetComponent( fieldType );
+			if ( component == null && !fieldType.IsAbstract )
+			{
+				component = obj.AddComponent( fieldType );
+				made.Add( component );
+			}
+			return component;
+		}
+
+		private static GameObject FindAnywhere( string name )
+		{
+			foreach ( GameObject root in EngineLoop.Roots )
+			{
+				GameObject found = FindBelow( root, name );
+				if ( found != null )
+				{
+					return found;
+				}
+			}
+			return null;
+		}
+
+		private static GameObject FindBelow( GameObject obj, string name )
+		{
+			if ( obj.name == name )
+			{
+				return obj;
+			}
+			foreach ( Transform child in obj.transform )
+			{
+				GameObject found = FindBelow( child.gameObject, name );
+				if ( found != null )
+				{
+					return found;
+				}
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,66 @@
+// Stand-in for the engine's Component: a part of one GameObject.
+using System;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		[ThreadStatic]
+		internal static GameObject s_constructingFor;
+
+		private readonly GameObject m_gameObject;
+		internal bool m_awoken;
+		internal bool m_started;
+
+		public Component()
+		{
+			m_gameObject = s_constructingFor;
+		}
+
+		public GameObject gameObject
+		{
+			get { return m_gameObject; }
+		}
+
+		public Transform transform
+		{
+			get { return m_gameObject.transform; }
+		}
+
+		public override string name
+		{
+			get { return m_gameObject.name; }
+			set { m_gameObject.name = value; }
+		}
+
+		public T GetComponent<T>() where T : class
+		{
+			return m_gameObject.GetComponent<T>();
+		}
+
+		public Component GetComponent( Type type )
+		{
+			return m_gameObject.GetComponent( type );
+		}
+
+		public T GetComponentInChildren<T>() where T : class
+		{
+			return m_gameObject.GetComponentInChildren<T>();
+		}
+
+		public T[] GetComponentsInChildren<T>( bool includeInactive = false ) where T : class
+		{
+			return m_gameObject.GetComponentsInChildren<T>( includeInactive );
+		}
+
+		public void SendMessage( string methodName )
+		{
+			m_gameObject.SendMessage( methodName );
+		}
+
+		public void SendMessage( string methodName, object value )
+		{
+			m_gameObject.SendMessage( methodName, value );
+		}
+	}
+}

@@ -1,0 +1,67 @@
+// Stand-in for the engine's UnityEngine.Object: a named object that is destroyed at the end of the
+// frame and then compares equal to null, as engine objects do.
+using System;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		internal bool m_destroyed;
+		private string m_name;
+
+		public virtual string name
+		{
+			get { return m_name; }
+			set { m_name = value; }
+		}
+
+		public static void Destroy( Object obj )
+		{
+			EngineLoop.DestroyAtEndOfFrame( obj );
+		}
+
+		public static void DestroyImmediate( Object obj )
+		{
+			EngineLoop.DestroyNow( obj );
+		}
+
+		private static bool IsNull( Object obj )
+		{
+			return ReferenceEquals( obj, null ) || obj.m_destroyed;
+		}
+
+		public static bool operator ==( Object a, Object b )
+		{
+			if ( IsNull( a ) || IsNull( b ) )
+			{
+				return IsNull( a ) && IsNull( b );
+			}
+			return ReferenceEquals( a, b );
+		}
+
+		public static bool operator !=( Object a, Object b )
+		{
+			return !( a == b );
+		}
+
+		public static implicit operator bool( Object obj )
+		{
+			return !IsNull( obj );
+		}
+
+		public override bool Equals( object other )
+		{
+			return other is Object ? this == (Object)other : ( other == null && IsNull( this ) );
+		}
+
+		public override int GetHashCode()
+		{
+			return base.GetHashCode();
+		}
+
+		public override string ToString()
+		{
+			return name + " (" + GetType().Name + ")";
+		}
+	}
+}

@@ -1,0 +1,9 @@
+// Stand-in for the engine's SendMessageOptions.
+namespace UnityEngine
+{
+	public enum SendMessageOptions
+	{
+		RequireReceiver,
+		DontRequireReceiver
+	}
+}
