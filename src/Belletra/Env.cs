@@ -1,12 +1,80 @@
+using LitJson;
+using UnityEngine;
+
 namespace Belletra
 {
 	/// <summary>
 	/// The game's environment: the size of the layout the GUI is made for, which CustomGUI scales to
-	/// the screen.
+	/// the screen, and the servers the game talks to. The servers' addresses come from the setting
+	/// Resources/Env/servers.
 	/// </summary>
 	public class Env
 	{
 		public const float width  = 640f;
 		public const float height = 1136f;
+
+		/// <summary>
+		/// Where actions are sent: the release servers, or the ones for the application under
+		/// review, which the login switches to when the server says the application's version is not
+		/// its own.
+		/// </summary>
+		public enum ActionServerType
+		{
+			RELEASE,
+			APPLICATION,
+		}
+
+		/// <summary>
+		/// Where files come from, as for actions.
+		/// </summary>
+		public enum FileServerType
+		{
+			RELEASE,
+			APPLICATION,
+		}
+
+		public static ActionServerType actionServerType = ActionServerType.RELEASE;
+		public static FileServerType   fileServerType   = FileServerType.RELEASE;
+
+		private static JsonData sServers;
+
+		private static JsonData Servers
+		{
+			get
+			{
+				if ( sServers == null )
+				{
+					TextAsset setting = Resources.Load( "Env/servers" ) as TextAsset;
+					sServers = JsonMapper.ToObject( setting.text );
+				}
+				return sServers;
+			}
+		}
+
+		/// <summary>
+		/// The address that actions are appended to, ending in '/'.
+		/// </summary>
+		public static string actionServerURL
+		{
+			get { return (string)Servers["action"][actionServerType.ToString()]; }
+		}
+
+		/// <summary>
+		/// The address of a file: the common folder for files every platform shares, else the
+		/// platform's own; from the CDN when useCdn is set, else from the file server.
+		/// </summary>
+		public static string MakeFileURL( string path, bool common, bool useCdn = false )
+		{
+			string root = useCdn ? (string)Servers["cdn"] : (string)Servers["file"][fileServerType.ToString()];
+			return root + ( common ? "Common/" : "Standalone/" ) + path;
+		}
+
+		/// <summary>
+		/// The basic data files (parameters, update list, messages) come from the CDN.
+		/// </summary>
+		public static bool IsUseCdnAboutBasicFile()
+		{
+			return true;
+		}
 	}
 }

@@ -66,6 +66,11 @@ namespace UnityEngine
 
 		public static void RunFrame()
 		{
+			// Requests in flight get the frame's time for real, as they would on a device.
+			for ( int waited = 0; WWW.AnyInFlight && waited < FrameSeconds * 1000f; waited += 2 )
+			{
+				System.Threading.Thread.Sleep( 2 );
+			}
 			Time.Advance( FrameSeconds );
 			for ( bool started = true; started; )
 			{

@@ -1,0 +1,156 @@
+// Stand-in for the engine's WWW: a real HTTP (or file://) request on a background thread. A coroutine
+// that yields it resumes when it is done; the frame loop gives requests in flight real time to
+// finish (see EngineLoop.RunFrame).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+
+namespace UnityEngine
+{
+	public class WWW : YieldInstruction, IDisposable
+	{
+		private static int s_inFlight;
+
+		private readonly string m_url;
+		private volatile bool m_isDone;
+		private byte[] m_bytes = new byte[0];
+		private string m_error;
+		private Dictionary<string, string> m_responseHeaders = new Dictionary<string, string>();
+
+		public WWW( string url ) : this( url, null, null )
+		{
+		}
+
+		public WWW( string url, byte[] postData ) : this( url, postData, null )
+		{
+		}
+
+		public WWW( string url, byte[] postData, Dictionary<string, string> headers )
+		{
+			m_url = url;
+			Interlocked.Increment( ref s_inFlight );
+			ThreadPool.QueueUserWorkItem( _ => Fetch( postData, headers ) );
+		}
+
+		/// <summary>Requests not yet done, for the frame loop.</summary>
+		internal static bool AnyInFlight
+		{
+			get { return s_inFlight > 0; }
+		}
+
+		public string url
+		{
+			get { return m_url; }
+		}
+
+		public bool isDone
+		{
+			get { return m_isDone; }
+		}
+
+		public float progress
+		{
+			get { return m_isDone ? 1f : 0f; }
+		}
+
+		public string error
+		{
+			get { return m_isDone ? m_error : null; }
+		}
+
+		public byte[] bytes
+		{
+			get { return m_isDone ? m_bytes : new byte[0]; }
+		}
+
+		public string text
+		{
+			get { return Encoding.UTF8.GetString( bytes ); }
+		}
+
+		public Dictionary<string, string> responseHeaders
+		{
+			get { return m_isDone ? m_responseHeaders : new Dictionary<string, string>(); }
+		}
+
+		internal override bool keepWaiting
+		{
+			get { return !m_isDone; }
+		}
+
+		public void Dispose()
+		{
+		}
+
+		private void Fetch( byte[] postData, Dictionary<string, string> headers )
+		{
+			try
+			{
+				WebRequest request = WebRequest.Create( m_url );
+				if ( headers != null && request is HttpWebRequest )
+				{
+					foreach ( KeyValuePair<string, string> header in headers )
+					{
+						if ( header.Key == "Content-Type" )
+						{
+							request.ContentType = header.Value;
+						}
+						else
+						{
+							request.Headers[header.Key] = header.Value;
+						}
+					}
+				}
+				if ( postData != null )
+				{
+					request.Method = "POST";
+					if ( request.ContentType == null )
+					{
+						request.ContentType = "application/x-www-form-urlencoded";
+					}
+					using ( Stream body = request.GetRequestStream() )
+					{
+						body.Write( postData, 0, postData.Length );
+					}
+				}
+				using ( WebResponse response = request.GetResponse() )
+				{
+					Read( response );
+				}
+			}
+			catch ( WebException e )
+			{
+				m_error = e.Message;
+				if ( e.Response != null )
+				{
+					m_error = (int)( (HttpWebResponse)e.Response ).StatusCode + " " + ( (HttpWebResponse)e.Response ).StatusDescription;
+					Read( e.Response );
+				}
+			}
+			catch ( Exception e )
+			{
+				m_error = e.Message;
+			}
+			m_isDone = true;
+			Interlocked.Decrement( ref s_inFlight );
+		}
+
+		private void Read( WebResponse response )
+		{
+			Dictionary<string, string> headers = new Dictionary<string, string>();
+			foreach ( string key in response.Headers.AllKeys )
+			{
+				headers[key.ToUpperInvariant()] = response.Headers[key];
+			}
+			m_responseHeaders = headers;
+			using ( MemoryStream data = new MemoryStream() )
+			{
+				response.GetResponseStream().CopyTo( data );
+				m_bytes = data.ToArray();
+			}
+		}
+	}
+}
