@@ -3,6 +3,7 @@
 // its result.
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 
@@ -92,6 +93,9 @@ namespace Player
 			EngineLoop.RunFrames( 2 );
 		}
 
+		/// <summary>What a component shows, where it has them: text, sprite, texture, and colour when not white.</summary>
+		private static readonly string[] Shown = { "text", "spriteName", "mainTexture", "color" };
+
 		/// <summary>The object tree with active flags and components, then the last OnGUI controls.</summary>
 		public static string Dump()
 		{
@@ -119,7 +123,7 @@ namespace Player
 					continue;
 				}
 				Behaviour behaviour = component as Behaviour;
-				text.Append( separator ).Append( component.GetType().Name ).Append( behaviour != null && !behaviour.enabled ? " (disabled)" : "" );
+				text.Append( separator ).Append( component.GetType().Name ).Append( Describe( component ) ).Append( behaviour != null && !behaviour.enabled ? " (disabled)" : "" );
 				separator = ", ";
 			}
 			text.AppendLine();
@@ -127,6 +131,21 @@ namespace Player
 			{
 				DumpObject( text, child.gameObject, depth + 1 );
 			}
+		}
+
+		private static string Describe( Component component )
+		{
+			StringBuilder text = new StringBuilder();
+			foreach ( string name in Shown )
+			{
+				PropertyInfo property = component.GetType().GetProperty( name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase );
+				object value = property != null ? property.GetValue( component, null ) : null;
+				if ( value != null && !value.Equals( Color.white ) )
+				{
+					text.Append( ' ' ).Append( name ).Append( '=' ).Append( value is string ? "\"" + value + "\"" : value );
+				}
+			}
+			return text.ToString();
 		}
 	}
 }

@@ -4,9 +4,12 @@
 // fields the arguments leave empty are filled as a scene would hold them: a reference field takes
 // the object named like the field (its child first), or else a new child of that name with the
 // field's type; strings, arrays and lists start empty.
+// An argument path:field=value sets that serialized field (or property) of the object's components
+// instead: a number, a word, an enum name, or for a reference field the path of the object it takes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -24,9 +27,13 @@ namespace Player
 			try
 			{
 				List<Component> loaded = new List<Component>();
-				foreach ( string argument in objectArguments )
+				foreach ( string argument in objectArguments.Where( a => !IsValue( a ) ) )
 				{
 					loaded.AddRange( MakeObject( argument ) );
+				}
+				foreach ( string argument in objectArguments.Where( IsValue ) )
+				{
+					SetValue( argument );
 				}
 				Fill( loaded );
 			}
@@ -54,6 +61,54 @@ namespace Player
 				obj.SetActive( false );
 			}
 			return added;
+		}
+
+		private static bool IsValue( string argument )
+		{
+			return argument.Split( '=' )[0].Contains( ":" );
+		}
+
+		private static void SetValue( string argument )
+		{
+			string[] parts = argument.Split( new[] { '=' }, 2 );
+			int colon = parts[0].LastIndexOf( ':' );
+			string path = parts[0].Substring( 0, colon );
+			string name = parts[0].Substring( colon + 1 );
+			string text = parts.Length > 1 ? parts[1] : "";
+			GameObject obj = FindPath( path );
+			foreach ( Component component in obj != null ? obj.GetComponents<Component>() : new Component[0] )
+			{
+				for ( Type type = component.GetType(); type != null; type = type.BaseType )
+				{
+					FieldInfo field = type.GetField( name, AnyInstance );
+					PropertyInfo property = type.GetProperty( name, AnyInstance );
+					if ( field != null && IsSerialized( field ) )
+					{
+						field.SetValue( component, Parse( field.FieldType, text ) );
+						return;
+					}
+					if ( property != null && property.CanWrite )
+					{
+						property.SetValue( component, Parse( property.PropertyType, text ), null );
+						return;
+					}
+				}
+			}
+			throw new ArgumentException( "no object " + path + " with a field " + name );
+		}
+
+		private static object Parse( Type type, string text )
+		{
+			if ( type == typeof( GameObject ) || typeof( Component ).IsAssignableFrom( type ) )
+			{
+				GameObject obj = FindPath( text );
+				if ( obj == null )
+				{
+					throw new ArgumentException( "no object " + text );
+				}
+				return type == typeof( GameObject ) ? (object)obj : obj.GetComponent( type );
+			}
+			return type.IsEnum ? Enum.Parse( type, text ) : Convert.ChangeType( text, type, CultureInfo.InvariantCulture );
 		}
 
 		/// <summary>The object at a path of names from a root, inactive ones included, or null.</summary>
@@ -90,11 +145,11 @@ namespace Player
 			return obj;
 		}
 
-		/// <summary>A component type by name from the program's assemblies.</summary>
+		/// <summary>A component type by name from the program's assemblies and the UI library and SDK it is built with.</summary>
 		public static Type FindType( string name )
 		{
 			Assembly game = Assembly.Load( "Game" );
-			IEnumerable<Assembly> assemblies = new[] { game }.Concat( game.GetReferencedAssemblies().Select( Assembly.Load ) );
+			IEnumerable<Assembly> assemblies = new[] { game, Assembly.Load( "NGUI" ), Assembly.Load( "HSP" ) }.Concat( game.GetReferencedAssemblies().Select( Assembly.Load ) );
 			foreach ( Assembly assembly in assemblies )
 			{
 				Type type = assembly.GetType( name ) ?? assembly.GetTypes().FirstOrDefault( t => t.Name == name );

@@ -27,6 +27,13 @@ namespace UnityEngine
 			get { return m_gameObject.transform; }
 		}
 
+		/// <summary>The engine's old name for the object's own active flag.</summary>
+		public bool active
+		{
+			get { return m_gameObject.activeSelf; }
+			set { m_gameObject.SetActive( value ); }
+		}
+
 		public override string name
 		{
 			get { return m_gameObject.name; }
@@ -41,6 +48,11 @@ namespace UnityEngine
 		public Component GetComponent( Type type )
 		{
 			return m_gameObject.GetComponent( type );
+		}
+
+		public T[] GetComponents<T>() where T : class
+		{
+			return m_gameObject.GetComponents<T>();
 		}
 
 		public T GetComponentInChildren<T>() where T : class

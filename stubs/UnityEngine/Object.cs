@@ -25,6 +25,12 @@ namespace UnityEngine
 			EngineLoop.DestroyNow( obj );
 		}
 
+		/// <summary>A copy of the object, or of a component's object, with its children.</summary>
+		public static Object Instantiate( Object original )
+		{
+			return ObjectCloner.Clone( original );
+		}
+
 		private static bool IsNull( Object obj )
 		{
 			return ReferenceEquals( obj, null ) || obj.m_destroyed;

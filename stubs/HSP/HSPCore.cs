@@ -1,0 +1,154 @@
+// Stand-in for the social-platform SDK's HSPCore: sign-in is not rebuilt. A login signs in the one
+// guest member of HSPGuest.txt (beside the program); mapping to an account and suspending answer
+// success. Nothing logs out or resets the account, so the listeners are never called.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+public class HSPCore
+{
+	public enum HSPState
+	{
+		STATE_INIT,
+		STATE_LOGGED_IN,
+	}
+
+	public interface HSPLoginCB
+	{
+		void OnLogin( HSPResult result, bool isPlayable );
+	}
+
+	public interface HSPLogoutCB
+	{
+		void OnLogout( HSPResult result );
+	}
+
+	public interface HSPResetAccountCB
+	{
+		void OnAccountReset( HSPResult result );
+	}
+
+	public interface HSPRequestServerUTCCB
+	{
+		void OnServerUTCReceive( DateTime serverTime, HSPResult result );
+	}
+
+	public interface HSPRequestMappingToAccountCB
+	{
+		void OnIdpIDMap( HSPResult result );
+	}
+
+	public interface HSPSuspendCB
+	{
+		void OnSuspend( HSPResult result );
+	}
+
+	public interface HSPAfterLogoutListener
+	{
+		void OnAfterLogout();
+	}
+
+	public interface HSPAfterResetAccountListener
+	{
+		void OnAfterResetAccount();
+	}
+
+	public interface HSPBeforeLogoutListener
+	{
+		void OnBeforeLogout();
+	}
+
+	private static HSPCore s_instance;
+
+	private readonly int m_gameNo;
+	private HSPState m_state = HSPState.STATE_INIT;
+
+	private HSPCore( int gameNo )
+	{
+		m_gameNo = gameNo;
+	}
+
+	public static bool CreateInstance( int gameNo, string gameID, string version )
+	{
+		s_instance = new HSPCore( gameNo );
+		return true;
+	}
+
+	public static HSPCore GetInstance()
+	{
+		return s_instance;
+	}
+
+	internal int GameNo
+	{
+		get { return m_gameNo; }
+	}
+
+	/// <summary>The guest's member number and nickname, from HSPGuest.txt.</summary>
+	internal static HSPMyProfile Guest()
+	{
+		Dictionary<string, string> settings = new Dictionary<string, string>();
+		foreach ( string line in File.ReadAllLines( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "HSPGuest.txt" ) ) )
+		{
+			string[] pair = line.Split( new[] { '=' }, 2 );
+			if ( pair.Length == 2 && !line.StartsWith( "#" ) )
+			{
+				settings[pair[0].Trim()] = pair[1].Trim();
+			}
+		}
+		return new HSPMyProfile( long.Parse( settings["memberNo"] ), settings["nickname"] );
+	}
+
+	public void AddAfterLogoutListener( HSPAfterLogoutListener listener )
+	{
+	}
+
+	public void AddAfterResetAccountListener( HSPAfterResetAccountListener listener )
+	{
+	}
+
+	public void AddBeforeLogoutListener( HSPBeforeLogoutListener listener )
+	{
+	}
+
+	public void Login( bool manualLogin, HSPLoginCB callback )
+	{
+		HSPCallbacks.Post( () =>
+		{
+			m_state = HSPState.STATE_LOGGED_IN;
+			callback.OnLogin( HSPResult.Success, true );
+		} );
+	}
+
+	public void RequestMappingToAccount( HSPRequestMappingToAccountCB callback )
+	{
+		HSPCallbacks.Post( () => callback.OnIdpIDMap( HSPResult.Success ) );
+	}
+
+	public void Suspend( HSPSuspendCB callback )
+	{
+		HSPCallbacks.Post( () => callback.OnSuspend( HSPResult.Success ) );
+	}
+
+	public HSPState GetState()
+	{
+		return m_state;
+	}
+
+	/// <summary>The guest's member number once logged in, else 0.</summary>
+	public long GetMemberNo()
+	{
+		return m_state == HSPState.STATE_LOGGED_IN ? Guest().GetMemberNo() : 0;
+	}
+
+	/// <summary>A guest has no ticket.</summary>
+	public string GetTicket()
+	{
+		return "";
+	}
+
+	public HSPServiceProperties GetServiceProperties()
+	{
+		return new HSPServiceProperties();
+	}
+}

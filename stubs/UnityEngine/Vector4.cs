@@ -1,0 +1,24 @@
+// Stand-in for the engine's Vector4.
+namespace UnityEngine
+{
+	public struct Vector4
+	{
+		public float x;
+		public float y;
+		public float z;
+		public float w;
+
+		public Vector4( float x, float y, float z, float w )
+		{
+			this.x = x;
+			this.y = y;
+			this.z = z;
+			this.w = w;
+		}
+
+		public override string ToString()
+		{
+			return "(" + x.ToString( "F1" ) + ", " + y.ToString( "F1" ) + ", " + z.ToString( "F1" ) + ", " + w.ToString( "F1" ) + ")";
+		}
+	}
+}
