@@ -46,7 +46,7 @@ public class GameServerTest : MonoBehaviour
 		if (GUI.Button(rect, "Login"))
 		{
 			print("Logging in...");
-			EventDispatch.GenerateEvent("ServerLogin", "4000000012345678", "012345678", "YOUR_AUTH_TOKEN");
+			EventDispatch.GenerateEvent("ServerLogin", "4000000012345678", "012345678", "YOUR_AUTH_TOKEN", "");
 			// Game time stays frozen until the login success or failure handler sets it back to 1.
 			// If neither event arrives, the game stays paused.
 			Time.timeScale = 0;
@@ -63,7 +63,7 @@ public class GameServerTest : MonoBehaviour
 		if (GUI.Button(rect, "Spend Energy"))
 		{
 			print("Spending energy...");
-			EventDispatch.GenerateEvent("ServerStartAct", (int)1, (int)1, (int)1, true);
+			EventDispatch.GenerateEvent("ServerStartAct", new System.Collections.Generic.List<int> { 1 }, "", (int)1, true);
 		}
 		
 		rect.y += 40;
@@ -151,7 +151,7 @@ public class GameServerTest : MonoBehaviour
 		Debug.Log(String.Format("RetrievePlayerState failed with status {0}", statusCode));
 	}
 	
-	private void Event_ServerStartAct_Succeeded(ServerPlayerState playerState)
+	private void Event_ServerStartAct_Succeeded(ServerPlayerState playerState, ServerMileageBonus mileageBonus, int skillTokenId)
 	{
 		Debug.Log(String.Format("ServerStartAct succeeded"));
 		playerState.Dump();
@@ -165,7 +165,7 @@ public class GameServerTest : MonoBehaviour
 	/// <summary>
 	/// Posting results returns both the player state and fresh wheel options, and both are dumped.
 	/// </summary>
-	private void Event_ServerPostGameResults_Succeeded(ServerPlayerState playerState, ServerWheelOptions wheelOptions)
+	private void Event_ServerPostGameResults_Succeeded(ServerPlayerState playerState, ServerWheelOptions wheelOptions, ServerMileageState mileageState, int beforeEvaluation, System.Collections.Generic.List<ServerItemState> dailyMissionIncentiveList, System.Collections.Generic.List<ServerMileageIncentive> mileageIncentiveList)
 	{
 		Debug.Log(String.Format("PostGameResults succeeded"));
 		playerState.Dump();
@@ -242,7 +242,7 @@ public class GameServerTest : MonoBehaviour
 		Debug.Log(String.Format("Upgrade Character failed with status {0}", statusCode));
 	}
 	
-	private void Event_ServerGetMessageList_Succeeded(System.Collections.Generic.List<ServerMessageEntry> messageList)
+	private void Event_ServerGetMessageList_Succeeded(System.Collections.Generic.List<ServerMessageEntry> messageList, System.Collections.Generic.List<ServerOperatorMessageEntry> operatorMessageList)
 	{
 		// Assumes a non-null list, because Count is read directly.
 		Debug.Log(String.Format("Get Message List succeeded - {0} messages", messageList.Count));

@@ -15,7 +15,7 @@ namespace Game.Tests
 	{
 		internal static readonly string[] BootScene =
 		{
-			"TestBoot=TestBootRoot,TestBootState", "TestBoot/mTestMain=TestBoot_TestMain", "!TestBoot/mTestServer",
+			"TestBoot=TestBootRoot,TestBootState", "TestBoot/mTestMain=TestBoot_TestMain", "!TestBoot/mTestServer=TestBoot_TestServer",
 			"!TestBoot/mTestTexture", "!TestBoot/mTestAssetBundle", "!TestBoot/mTestRsa", "!TestBoot/mTestPurchase"
 		};
 

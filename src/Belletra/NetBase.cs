@@ -1,0 +1,157 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using LitJson;
+using UnityEngine;
+
+namespace Belletra
+{
+	/// <summary>
+	/// One request to the game server. Request() has the subclass name its action and write its
+	/// parameters (DoRequest), then posts them as one JSON object to the action server with WWW.
+	/// IsExecuting() reads the reply once it is in: its "statusCode" becomes resultStCd, and a reply
+	/// of Ok goes to DoDidSuccess. GenerateRequest raises the event that sends the request again.
+	/// </summary>
+	public abstract class NetBase
+	{
+		/// <summary>
+		/// A reply value equal to this text is one the server left undefined; NetUtil reads it as
+		/// absent. The application parameters set it.
+		/// </summary>
+		public static string undefinedComparer;
+
+		private string		m_action;
+		private JsonData	m_param;
+		private WWW			m_www;
+		private bool		m_executing;
+
+		public ServerInterface.StatusCode resultStCd { get; protected set; }
+
+		public void Request()
+		{
+			m_param = new JsonData();
+			m_param.SetJsonType( JsonType.Object );
+			resultStCd = ServerInterface.StatusCode.Ok;
+			DoRequest();
+
+			Dictionary<string, string> headers = new Dictionary<string, string>();
+			headers.Add( "Content-Type", "application/json" );
+			m_www = new WWW( Env.actionServerURL + m_action, Encoding.UTF8.GetBytes( m_param.ToJson() ), headers );
+			m_executing = true;
+		}
+
+		public bool IsExecuting()
+		{
+			if ( m_executing && m_www.isDone )
+			{
+				m_executing = false;
+				Receive();
+			}
+			return m_executing;
+		}
+
+		public bool IsSucceeded()
+		{
+			return !IsExecuting() && m_www != null && resultStCd == ServerInterface.StatusCode.Ok;
+		}
+
+		public bool IsMaintenance()			{ return resultStCd == ServerInterface.StatusCode.Maintenance; }
+		public bool IsWaitingReset()		{ return resultStCd == ServerInterface.StatusCode.WaitingReset; }
+		public bool IsMultipleLoginFailed()	{ return resultStCd == ServerInterface.StatusCode.MultipleLogin; }
+		public bool IsNeededLoginFailed()	{ return resultStCd == ServerInterface.StatusCode.NeededLogin; }
+		public bool IsNotReachability()		{ return resultStCd == ServerInterface.StatusCode.NotReachability; }
+		public bool IsNoAccessTimeOut()		{ return resultStCd == ServerInterface.StatusCode.NoAccessTimeOut; }
+		public bool IsRequestReset()		{ return resultStCd == ServerInterface.StatusCode.RequestReset; }
+
+		/// <summary>
+		/// A failure that the screen which sent the request cannot answer itself, unlike a shortage
+		/// of energy or rings, a message already gone, or a version that asks for the other servers.
+		/// </summary>
+		public bool IsUnavailableFailed()
+		{
+			switch ( resultStCd )
+			{
+			case ServerInterface.StatusCode.Ok:
+			case ServerInterface.StatusCode.NotEnoughEnergy:
+			case ServerInterface.StatusCode.NotEnoughRings:
+			case ServerInterface.StatusCode.NotEnoughRedStarRings:
+			case ServerInterface.StatusCode.ReceiveFailureMessage:
+			case ServerInterface.StatusCode.VersionForApplication:
+				return false;
+			}
+			return true;
+		}
+
+		protected void SetAction( string action )
+		{
+			m_action = action;
+		}
+
+		protected void WriteActionParamValue( string key, object value )
+		{
+			m_param[key] = ToJson( value );
+		}
+
+		protected void WriteActionParamBool( string key, bool value )
+		{
+			m_param[key] = value;
+		}
+
+		protected void WriteActionParamObject( string key, Dictionary<string, object> values )
+		{
+			JsonData obj = new JsonData();
+			obj.SetJsonType( JsonType.Object );
+			foreach ( KeyValuePair<string, object> pair in values )
+			{
+				obj[pair.Key] = ToJson( pair.Value );
+			}
+			m_param[key] = obj;
+		}
+
+		/// <summary>Names the action and writes its parameters, just before the request is sent.</summary>
+		protected abstract void DoRequest();
+
+		/// <summary>Reads a reply of Ok.</summary>
+		protected abstract void DoDidSuccess( JsonData jdata );
+
+		/// <summary>Makes the reply up on the client, for a run with no game server.</summary>
+		protected abstract void DoDidSuccessEmulation();
+
+		/// <summary>Raises the event that sends this request again, as its screen first did.</summary>
+		public abstract void GenerateRequest();
+
+		private void Receive()
+		{
+			if ( m_www.error != null )
+			{
+				resultStCd = ServerInterface.StatusCode.NotReachability;
+				return;
+			}
+			JsonData jdata;
+			try
+			{
+				jdata = JsonMapper.ToObject( m_www.text );
+			}
+			catch ( JsonException )
+			{
+				resultStCd = ServerInterface.StatusCode.OtherError;
+				return;
+			}
+			int status = NetUtil.GetJsonInt( jdata, "statusCode" );
+			resultStCd = Enum.IsDefined( typeof( ServerInterface.StatusCode ), status ) ? (ServerInterface.StatusCode)status : ServerInterface.StatusCode.OtherError;
+			if ( resultStCd == ServerInterface.StatusCode.Ok )
+			{
+				DoDidSuccess( jdata );
+			}
+		}
+
+		private static JsonData ToJson( object value )
+		{
+			if ( value is IDictionary<string, object> || value is System.Collections.IList )
+			{
+				return JsonMapper.ToObject( JsonMapper.ToJson( value ) );
+			}
+			return value == null ? null : new JsonData( value );
+		}
+	}
+}

@@ -1,0 +1,347 @@
+using System;
+using System.Collections;
+using LitJson;
+
+namespace Belletra
+{
+	/// <summary>
+	/// Reads the game server's replies. A key that is missing, null, or holds the undefined text
+	/// (NetBase.undefinedComparer) reads as 0, false, null or an empty list. The Analyze readers take
+	/// the object under a key, or the given object itself for an empty key.
+	/// </summary>
+	public class NetUtil
+	{
+		public static bool IsExist( JsonData jdata, string key )
+		{
+			if ( jdata == null || !jdata.IsObject || !( (IDictionary)jdata ).Contains( key ) || jdata[key] == null )
+			{
+				return false;
+			}
+			JsonData value = jdata[key];
+			return !( value.IsString && NetBase.undefinedComparer != null && (string)value == NetBase.undefinedComparer );
+		}
+
+		public static JsonData GetJsonArray( JsonData jdata, string key )
+		{
+			if ( IsExist( jdata, key ) && jdata[key].IsArray )
+			{
+				return jdata[key];
+			}
+			JsonData empty = new JsonData();
+			empty.SetJsonType( JsonType.Array );
+			return empty;
+		}
+
+		public static JsonData GetJsonArrayObject( JsonData jdata, string key, int index )
+		{
+			return GetJsonArray( jdata, key )[index];
+		}
+
+		public static int GetJsonInt( JsonData jdata, string key )
+		{
+			return (int)GetJsonLong( jdata, key );
+		}
+
+		public static long GetJsonLong( JsonData jdata, string key )
+		{
+			return IsExist( jdata, key ) ? ToLong( jdata[key] ) : 0L;
+		}
+
+		public static string GetJsonString( JsonData jdata, string key )
+		{
+			if ( !IsExist( jdata, key ) )
+			{
+				return null;
+			}
+			return jdata[key].IsString ? (string)jdata[key] : jdata[key].ToString();
+		}
+
+		public static bool GetJsonBool( JsonData jdata, string key )
+		{
+			if ( !IsExist( jdata, key ) )
+			{
+				return false;
+			}
+			JsonData value = jdata[key];
+			return value.IsBoolean ? (bool)value : ToLong( value ) != 0L;
+		}
+
+		public static ServerPlayerState AnalyzePlayerStateJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerPlayerState state = new ServerPlayerState();
+			state.m_numEnergy			= GetJsonInt( obj, "numEnergy" );
+			state.m_energyMax			= GetJsonInt( obj, "energyMax" );
+			state.m_energyRenewsAt		= GetJsonTime( obj, "energyRenewsAt" );
+			state.m_energyRefreshTime	= TimeSpan.FromSeconds( GetJsonLong( obj, "energyRefreshTime" ) );
+			state.m_numContinuesUsed	= GetJsonInt( obj, "numContinuesUsed" );
+			state.m_totalDistance		= GetJsonLong( obj, "totalDistance" );
+			JsonData items = GetJsonArray( obj, "items" );
+			for ( int i = 0; i < items.Count; ++i )
+			{
+				state.m_items.Add( AnalyzeItemStateJson( items[i], string.Empty ) );
+			}
+			JsonData chao = GetJsonArray( obj, "chaoState" );
+			for ( int i = 0; i < chao.Count; ++i )
+			{
+				ServerChaoState chaoState = new ServerChaoState();
+				chaoState.Id			= GetJsonInt( chao[i], "chaoId" );
+				chaoState.Level			= GetJsonInt( chao[i], "level" );
+				chaoState.Status		= (ServerChaoData.ChaoStatus)GetJsonInt( chao[i], "status" );
+				chaoState.Rarity		= GetJsonInt( chao[i], "rarity" );
+				chaoState.PowerUpLevel	= GetJsonInt( chao[i], "powerUpLevel" );
+				state.m_chaoStates.Add( chaoState );
+			}
+			return state;
+		}
+
+		public static ServerItemState AnalyzeItemStateJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerItemState state = new ServerItemState();
+			state.m_itemId	= GetJsonInt( obj, "itemId" );
+			state.m_num		= GetJsonInt( obj, "numItem" );
+			return state;
+		}
+
+		public static ServerPresentState AnalyzePresentStateJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerPresentState state = new ServerPresentState();
+			state.m_itemId	= GetJsonInt( obj, "itemId" );
+			state.m_num		= GetJsonInt( obj, "numItem" );
+			return state;
+		}
+
+		public static ServerItemIncentiveState AnalyzeItemIncentiveStateJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerItemIncentiveState state = new ServerItemIncentiveState();
+			state.m_itemId	= GetJsonInt( obj, "itemId" );
+			state.m_num		= GetJsonInt( obj, "numItem" );
+			return state;
+		}
+
+		public static ServerMileageIncentive AnalyzeMileageIncentiveJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerMileageIncentive incentive = new ServerMileageIncentive();
+			incentive.m_itemId	= GetJsonInt( obj, "itemId" );
+			incentive.m_num		= GetJsonInt( obj, "numItem" );
+			return incentive;
+		}
+
+		public static ServerChaoPowerUpState AnalyzeChaoPowerUpStateJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerChaoPowerUpState state = new ServerChaoPowerUpState();
+			state.chaoId		= GetJsonInt( obj, "chaoId" );
+			state.powerUpLevel	= GetJsonInt( obj, "powerUpLevel" );
+			return state;
+		}
+
+		public static ServerEnergyBoostData AnalyzeEnergyBoostDataJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerEnergyBoostData data = new ServerEnergyBoostData();
+			data.m_type			= GetJsonInt( obj, "type" );
+			data.m_isCampaign	= GetJsonBool( obj, "isCampaign" );
+			return data;
+		}
+
+		public static ServerFriendEntry AnalyzeFriendEntryJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerFriendEntry entry = new ServerFriendEntry();
+			entry.m_hspId	= GetJsonString( obj, "hspId" );
+			entry.m_name	= GetJsonString( obj, "name" );
+			return entry;
+		}
+
+		public static ServerTokenExchangeData AnalyzeTokenExchangeDataJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerTokenExchangeData data = new ServerTokenExchangeData();
+			data.m_exchangeItemId	= GetJsonInt( obj, "exchangeItemId" );
+			data.m_exchangeItemData	= AnalyzeItemStateJson( obj, "exchangeItem" );
+			JsonData costs = GetJsonArray( obj, "costItemList" );
+			for ( int i = 0; i < costs.Count; ++i )
+			{
+				data.m_costItemList.Add( AnalyzeItemStateJson( costs[i], string.Empty ) );
+			}
+			return data;
+		}
+
+		public static ServerMileageState AnalyzeMileageStateJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerMileageState state = new ServerMileageState();
+			JsonData maps = GetJsonArray( obj, "mapList" );
+			for ( int i = 0; i < maps.Count; ++i )
+			{
+				ServerMileageMap map = new ServerMileageMap();
+				JsonData events = GetJsonArray( maps[i], "eventList" );
+				for ( int j = 0; j < events.Count; ++j )
+				{
+					ServerMileageEvent ev = new ServerMileageEvent();
+					ev.EventType	= (ServerMileageEvent.emEventType)GetJsonInt( events[j], "eventType" );
+					ev.Distance		= GetJsonInt( events[j], "distance" );
+					map.EventList.Add( ev );
+				}
+				state.mapList.Add( map );
+			}
+			state.currentMapIndex	= GetJsonInt( obj, "currentMapIndex" );
+			state.currentDistance	= GetJsonInt( obj, "currentDistance" );
+			state.prevMapIndex		= GetJsonInt( obj, "prevMapIndex" );
+			state.prevDistance		= GetJsonInt( obj, "prevDistance" );
+			return state;
+		}
+
+		public static ServerMileageBonus AnalyzeMileageBonusJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerMileageBonus bonus = new ServerMileageBonus();
+			if ( IsExist( obj, "type" ) )
+			{
+				bonus.m_type = (ServerMileageBonus.emBonusType)GetJsonInt( obj, "type" );
+			}
+			bonus.m_value = GetJsonInt( obj, "value" );
+			return bonus;
+		}
+
+		public static ServerSpecialSaleItem AnalyzeSpecialSaleItemJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerSpecialSaleItem item = new ServerSpecialSaleItem();
+			item.m_storeItemId	= GetJsonInt( obj, "storeItemId" );
+			item.m_itemId		= GetJsonInt( obj, "itemId" );
+			item.m_numItem		= GetJsonInt( obj, "numItem" );
+			return item;
+		}
+
+		public static ServerWheelOptions AnalyzeWheelOptionsJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerWheelOptions options = new ServerWheelOptions();
+			options.m_items				= GetJsonIntArray( obj, "items" );
+			options.m_itemQuantities	= GetJsonIntArray( obj, "itemQuantities" );
+			options.m_itemWon			= GetJsonInt( obj, "itemWon" );
+			options.m_spinCost			= GetJsonInt( obj, "spinCost" );
+			return options;
+		}
+
+		public static ServerChaoWheelOptions AnalyzeChaoWheelOptionsJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerChaoWheelOptions options = new ServerChaoWheelOptions();
+			options.Rarities	= GetJsonIntArray( obj, "rarities" );
+			options.Cost		= GetJsonInt( obj, "cost" );
+			return options;
+		}
+
+		public static ServerChaoSpinResult AnalyzeChaoSpinResultJson( JsonData jdata, string key )
+		{
+			ServerChaoSpinResult result = new ServerChaoSpinResult();
+			result.ItemWon = GetJsonInt( GetObject( jdata, key ), "itemWon" );
+			return result;
+		}
+
+		public static ServerTutorialData AnalyzeTutorialDataJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerTutorialData data = new ServerTutorialData();
+			data.id			= GetJsonInt( obj, "id" );
+			data.isComplete	= GetJsonBool( obj, "isComplete" );
+			return data;
+		}
+
+		public static ServerCampaignData AnalyzeCampaignDataJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerCampaignData data = new ServerCampaignData();
+			data.campaignType	= GetJsonInt( obj, "campaignType" );
+			data.iContent		= GetJsonInt( obj, "content" );
+			return data;
+		}
+
+		public static ServerMessageEntry AnalyzeMessageEntryJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerMessageEntry entry = new ServerMessageEntry();
+			entry.m_messageId	= GetJsonInt( obj, "messageId" );
+			entry.m_messageType	= (ServerMessageEntry.MessageType)GetJsonInt( obj, "messageType" );
+			entry.m_fromId		= GetJsonString( obj, "friendId" );
+			entry.m_name		= GetJsonString( obj, "name" );
+			return entry;
+		}
+
+		public static ServerOperatorMessageEntry AnalyzeOperatorMessageEntryJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerOperatorMessageEntry entry = new ServerOperatorMessageEntry();
+			entry.m_messageId	= GetJsonInt( obj, "messageId" );
+			entry.m_title		= GetJsonString( obj, "title" );
+			entry.m_content		= GetJsonString( obj, "content" );
+			return entry;
+		}
+
+		/// <summary>
+		/// The object under the key, the given object for an empty key, or an empty object.
+		/// </summary>
+		private static JsonData GetObject( JsonData jdata, string key )
+		{
+			if ( string.IsNullOrEmpty( key ) )
+			{
+				return jdata;
+			}
+			if ( IsExist( jdata, key ) )
+			{
+				return jdata[key];
+			}
+			JsonData empty = new JsonData();
+			empty.SetJsonType( JsonType.Object );
+			return empty;
+		}
+
+		private static int[] GetJsonIntArray( JsonData jdata, string key )
+		{
+			JsonData array = GetJsonArray( jdata, key );
+			int[] values = new int[array.Count];
+			for ( int i = 0; i < values.Length; ++i )
+			{
+				values[i] = (int)ToLong( array[i] );
+			}
+			return values;
+		}
+
+		/// <summary>
+		/// A time the server gives in seconds since 1970 (UTC), as a local time.
+		/// </summary>
+		private static DateTime GetJsonTime( JsonData jdata, string key )
+		{
+			return DateTimeOffset.FromUnixTimeSeconds( GetJsonLong( jdata, key ) ).LocalDateTime;
+		}
+
+		private static long ToLong( JsonData value )
+		{
+			if ( value.IsInt )
+			{
+				return (int)value;
+			}
+			if ( value.IsLong )
+			{
+				return (long)value;
+			}
+			if ( value.IsDouble )
+			{
+				return (long)(double)value;
+			}
+			if ( value.IsBoolean )
+			{
+				return (bool)value ? 1L : 0L;
+			}
+			long parsed;
+			return long.TryParse( value.ToString(), out parsed ) ? parsed : 0L;
+		}
+	}
+}

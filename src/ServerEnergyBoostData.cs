@@ -1,0 +1,8 @@
+/// <summary>
+/// One kind of energy boost the server offers.
+/// </summary>
+public class ServerEnergyBoostData
+{
+	public int m_type;
+	public bool m_isCampaign;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// One friend who plays the game.
+/// </summary>
+public class ServerGameFriendEntry
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// One player's line in a ranking.
+/// </summary>
+public class ServerLeaderboardEntry
+{
+}

@@ -1,0 +1,24 @@
+/// <summary>
+/// A message from a friend.
+/// </summary>
+public class ServerMessageEntry
+{
+	/// <summary>
+	/// What the message does; the server gives it as this number.
+	/// </summary>
+	public enum MessageType
+	{
+		SendEnergy			= 0,
+		ReturnSendEnergy	= 1,
+		RequestEnergy		= 2,
+		ReturnRequestEnergy	= 3,
+		LendChao			= 4,
+		SendMessage			= 5,
+		Default				= 6,
+	}
+
+	public int m_messageId;
+	public MessageType m_messageType;
+	public string m_fromId;
+	public string m_name;
+}

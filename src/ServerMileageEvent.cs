@@ -1,0 +1,17 @@
+/// <summary>
+/// One point on a mileage map: what happens there and how far into the map it is.
+/// </summary>
+public class ServerMileageEvent
+{
+	public enum emEventType
+	{
+		Incentive	= 0,
+		Hint		= 1,
+		BeginBonus	= 2,
+		EndBonus	= 3,
+		Goal		= 4,
+	}
+
+	public emEventType EventType { get; set; }
+	public int Distance { get; set; }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// A message from the game's operator.
+/// </summary>
+public class ServerOperatorMessageEntry
+{
+	public int m_messageId;
+	public string m_title;
+	public string m_content;
+}

@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The player as the server holds them: energy, continues, distance run, items and chao.
+/// </summary>
+public class ServerPlayerState
+{
+	public int m_numEnergy;							// energy to start runs with
+	public int m_energyMax;							// energy comes back over time up to this
+	public DateTime m_energyRenewsAt;				// when the next energy comes back
+	public TimeSpan m_energyRefreshTime;			// time for one energy to come back
+	public int m_numContinuesUsed;					// continues used in the current run
+	public long m_totalDistance;					// distance run in all runs
+	public List<ServerItemState> m_items = new List<ServerItemState>();
+	public List<ServerChaoState> m_chaoStates = new List<ServerChaoState>();
+
+	public void CopyTo( ServerPlayerState to )
+	{
+		to.m_numEnergy			= m_numEnergy;
+		to.m_energyMax			= m_energyMax;
+		to.m_energyRenewsAt		= m_energyRenewsAt;
+		to.m_energyRefreshTime	= m_energyRefreshTime;
+		to.m_numContinuesUsed	= m_numContinuesUsed;
+		to.m_totalDistance		= m_totalDistance;
+		to.m_items				= new List<ServerItemState>( m_items );
+		to.m_chaoStates			= new List<ServerChaoState>( m_chaoStates );
+	}
+
+	/// <summary>
+	/// Brings the energy up to now, as the server would: one more for each refresh time that has
+	/// passed since it renewed, up to the maximum.
+	/// </summary>
+	public void RefreshFakeState()
+	{
+		DateTime now = DCTime.GetCurrentTime();
+		while ( m_numEnergy < m_energyMax && m_energyRenewsAt <= now && m_energyRefreshTime > TimeSpan.Zero )
+		{
+			m_numEnergy++;
+			m_energyRenewsAt += m_energyRefreshTime;
+		}
+	}
+
+	/// <summary>
+	/// The player's number of an item becomes the state's; an item not held yet is added.
+	/// </summary>
+	public void UpdateItemState( ServerItemState state )
+	{
+		ServerItemState held = m_items.Find( item => item.m_itemId == state.m_itemId );
+		if ( held != null )
+		{
+			held.m_num = state.m_num;
+		}
+		else
+		{
+			m_items.Add( state );
+		}
+	}
+
+	/// <summary>
+	/// The player's chao of that id, or null.
+	/// </summary>
+	public ServerChaoState ChaoStateById( int id )
+	{
+		return m_chaoStates.Find( chao => chao.Id == id );
+	}
+
+	public void Dump()
+	{
+		Debug.Log( string.Format( "PlayerState: energy {0}/{1}, renews at {2:yyyy-MM-dd HH:mm:ss} every {3}, continues used {4}, total distance {5}",
+			m_numEnergy, m_energyMax, m_energyRenewsAt, m_energyRefreshTime, m_numContinuesUsed, m_totalDistance ) );
+		foreach ( ServerItemState item in m_items )
+		{
+			Debug.Log( string.Format( "  item {0} x {1}", item.m_itemId, item.m_num ) );
+		}
+		foreach ( ServerChaoState chao in m_chaoStates )
+		{
+			Debug.Log( string.Format( "  chao {0} level {1} {2} rarity {3} power up {4}", chao.Id, chao.Level, chao.Status, chao.Rarity, chao.PowerUpLevel ) );
+		}
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// A present waiting for the player: a number of one item.
+/// </summary>
+public class ServerPresentState
+{
+	public int m_itemId;
+	public int m_num;
+}
