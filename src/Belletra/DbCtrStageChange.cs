@@ -61,7 +61,7 @@ namespace Belletra
 
                 // パネルの出現率
                 for (int i = 0; i < 6; i++) {
-					int rate = Utility.GetValueInt16(bytes, ref offset);
+					short rate = Utility.GetValueInt16(bytes, ref offset);
 					info.SetTable(i, rate);
 				}
 				// リストにデータ追加

@@ -25,6 +25,11 @@ namespace UnityEngine
 			Console.WriteLine( "Error: " + message );
 		}
 
+		/// <summary>Pauses the editor; a built player, like this one, goes on.</summary>
+		public static void Break()
+		{
+		}
+
 		public static void LogException( Exception exception )
 		{
 			Console.WriteLine( exception.GetType().Name + ": " + exception.Message + Environment.NewLine + exception.StackTrace );

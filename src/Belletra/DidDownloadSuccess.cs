@@ -1,0 +1,7 @@
+namespace Belletra
+{
+	/// <summary>
+	/// Told of a download that ended well.
+	/// </summary>
+	public delegate void DidDownloadSuccess(AssetBundleResult result);
+}

@@ -1,0 +1,228 @@
+#!/usr/bin/env python3
+"""Makes the binary data files of this project: the packed database and the two string tables.
+
+Run from anywhere: python3 stubs/GameServer/make_data.py
+Writes data/file/Common/Database/database_00000001.bytes and
+data/file/Common/Message/english/message_common_00000001.bytes beside this script (the file
+server's files), and src/Resources/Message/english/message_inApk.bytes (the table shipped in the
+application). Everything is little-endian; texts are UTF-16, their lengths counted in bytes.
+"""
+import os
+import struct
+
+HERE = os.path.dirname(os.path.abspath(__file__))
+ROOT = os.path.dirname(os.path.dirname(HERE))
+
+
+def i32(*values):
+    return b"".join(struct.pack("<i", v) for v in values)
+
+
+def i16(*values):
+    return b"".join(struct.pack("<h", v) for v in values)
+
+
+def text16(text, extra=b""):
+    data = text.encode("utf-16-le") + extra
+    return i16(len(data)) + data
+
+
+# Each table: its name in the pack's directory and its records, as the DbCtr* classes read them.
+TABLES = {
+    # id, paramType, 5 reserved
+    "ability": [i32(800000 + n, n % 2, 0, 0, 0, 0, 0) for n in range(3)],
+    # id, Int16 level, 19 contents
+    "ability_level": [i32(800000 + n) + i16(level) + i32(*[level * 10] * 19)
+                      for n in range(3) for level in (1, 2)],
+    # id, open and close dates, ability and power-up lists, 7 days, 4 background times, 7 reserved
+    "chao": [i32(400000 + n, 1704067200, 2000000000) + text16("800001_1") + text16("800002_1")
+             + i32(*[-1] * 7) + i32(*[-1] * 4) + i32(*[0] * 7) for n in range(2)],
+    # id, open and close dates, 10 reserved
+    "character": [i32(300000 + n, 1704067200, 2000000000, *[0] * 10) for n in range(2)],
+    # id, Int16 level, score and ring bonus, ability list, badge list
+    "character_level": [i32(300000 + n) + i16(level) + i32(level * 5, level * 2)
+                        + text16("800000_%d" % level) + text16("140000_1")
+                        for n, top in ((0, 5), (1, 3)) for level in range(1, top + 1)],
+    # id, Int16 period, Int16 type, needs, 5 reserved
+    "daily_mission": [i32(1000 + n) + i16(1, n) + i32(100 * (n + 1), 0, 0, 0, 0, 0) for n in range(3)],
+    # thirty tuning values, each times 1000
+    "game": [i32(*[int(v * 1000) for v in (
+        10, 10, 1, 0.5, 8, 10, 100, 150, 200, 1, 5, 60, 0.25, 2, 12, 24, 0.1, 500, 300, 100,
+        1.5, 1.5, 20, 30, 5, 100, 200, 300, 400, 0.2)])],
+    # id, ability id, ability level, 10 reserved
+    "item": [i32(120000 + n, 800000 + n, 1, *[0] * 10) for n in range(3)],
+    # Int16 size of the name and its two-byte end, name, 9 flags, 8 reserved
+    "reduction_device": [text16(name, b"\0\0") + i32(*flags) + i32(*[0] * 8)
+                         for name, flags in (("Score", [1] * 9), ("Rings", [1, 0] * 4 + [1]))],
+    # id, 9 one-byte cells (upper, middle, lower rows), 3 padding bytes
+    "road_pattern": [i32(1 + n) + bytes(cells) + b"\0\0\0"
+                     for n, cells in enumerate(([0, 1, 0, 1, 2, 1, 0, 1, 0], [1, 1, 1, 0, 0, 0, 2, 2, 2]))],
+    # id, ring count
+    "spring_ring": [i32(1 + n, 10 * (n + 1)) for n in range(3)],
+    # Int16 stage, six Int16 odds in the order of SpringTV.Type; more than 11 stages, as the loop
+    # from stage 11 on needs
+    "stage_change": [i16(stage, 20, 20, 20, 10, 15, 15) for stage in range(13)],
+}
+
+
+def pack(tables):
+    head = i32(len(tables))
+    directory_size = len(head) + sum(2 + len(name.encode("utf-16-le")) + 8 for name in tables)
+    directory, body = b"", b""
+    for name, records in tables.items():
+        data = b"".join(records)
+        directory += text16(name) + i32(directory_size + len(body), len(data))
+        body += data
+    return head + directory + body
+
+
+def string_table(entries):
+    """Int32 count, 12 unused bytes, then per entry text start and size and label start and size."""
+    records, texts = b"", b""
+    start = 16 + 16 * len(entries)
+    for label, text in entries:
+        t, l = text.encode("utf-16-le"), label.encode("utf-16-le")
+        records += i32(start + len(texts), len(t), start + len(texts) + len(t), len(l))
+        texts += t + l
+    return i32(len(entries), 0, 0, 0) + records + texts
+
+
+# The texts shipped in the application: what shows before the common table has downloaded.
+IN_APK = [
+    ("MAINTENANCE", "The server is under maintenance."),
+    ("ERROR_NETWORK", "Could not reach the server."),
+    ("ERROR_TIMEOVER", "The server took too long to answer."),
+    ("ERROR_ACCOUNT", "This account cannot be used."),
+    ("ERROR_ACCOUNT_CHANGE", "The account has changed."),
+    ("ERROR_RELOAD", "Please try again."),
+    ("ERROR_RESET", "The game will restart."),
+    ("LOADING_1", "Loading."),
+    ("LOADING_2", "Loading.."),
+    ("LOADING_3", "Loading..."),
+    ("LOADING_4", "Almost there."),
+]
+
+COMMON = [
+    ("ABILITY_800010", "Ability"),
+    ("ACTIVITYFEED_CHAO", "I got a new chao!"),
+    ("ACTIVITYFEED_JACKPOT", "I hit the jackpot!"),
+    ("ALERT_00", "Not enough rings."),
+    ("ATTENTION_TALK_OFF", "Messages from this game are turned off."),
+    ("BOOST_COUNT", "{0} x{1}"),
+    ("CHAO_ALLMAX", "All chao are at their top level."),
+    ("CHAO_ALLMAX2", "All chao here are at their top level."),
+    ("CHAO_INFO_INVITE", "Invite {0} friends to get this chao."),
+    ("CHAO_SET_RESET", "Remove"),
+    ("CHARACTER_USE", "Use"),
+    ("CHARA_BADGE_GUIDE_TEXT", "Pick a badge for this character."),
+    ("COMEBACK_REWARD", "Welcome back! Here is a gift."),
+    ("CONFIRM_TOKEN_EXCHANGE", "Exchange your tokens?"),
+    ("DAILYCHALLENGE_BONUS_CONTINUE", " left"),
+    ("DAILYCHALLENGE_BONUS_GET", "Daily bonus received."),
+    ("DAILYCHALLENGE_BONUS_LEFT_DAY", "{0} days {1} hours left"),
+    ("DAILYCHALLENGE_BONUS_LEFT_HOUR", "{0} hours {1} minutes left"),
+    ("DAILYCHALLENGE_BONUS_LEFT_MINUTE", "{0} minutes {1} seconds left"),
+    ("DAILYCHALLENGE_NOW", "Now"),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_ACCEPT_BODY", "Accept this message?"),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_REQUEST_BODY", "Ask your friends for energy?"),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_SEND_BODY", "Send energy to this friend?"),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_SHARE_RANK_BODY", "Tell {0} you passed them?"),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_SHARE_SCORE_BODY", "Share your score?"),
+    ("DIALOG_GET_REWARD", "You got {0} x{1}."),
+    ("DIALOG_GET_REWARD_ALL", "You got all the gifts."),
+    ("DIALOG_GET_REWARD_NOTALL", "Some gifts could not be received."),
+    ("DIALOG_GET_REWARD_NOTHING", "There are no gifts."),
+    ("DIALOG_GET_REWARD_RENTAL", "The rented chao has arrived."),
+    ("DIALOG_GIVE_ENERGY", "Energy sent."),
+    ("DIALOG_LINE_INVITE_FRIEND_BODY", "Invite this friend?"),
+    ("DIALOG_NICKNAME", "Choose a nickname."),
+    ("DIALOG_REQUEST_ENERGY", "Energy requested."),
+    ("DIALOG_SUCCESS_MESSAGE_BODY", "Message sent."),
+    ("DIALOG_SUCCESS_TIMELINE_BODY", "Posted."),
+    ("FRIEND_ADD_REWARD", "Reward: {0} x{1}"),
+    ("FRIEND_MESSAGE_ITEM_RECEIVED", "{0} sent you a gift."),
+    ("FRIEND_MESSAGE_ITEM_RECEIVED_ANDSEND", "{0} sent you a gift. Send one back?"),
+    ("GUIDE_TOKEN_EXCHANGE", "Exchange tokens for chao."),
+    ("INVITE_RINGGET", "Get {0} rings ({1})"),
+    ("ITEM_920000", "Energy"),
+    ("JACKPOT_DESCRIPTION", "Spin for the jackpot."),
+    ("LEGAL_MESSAGE_1", "Terms of use"),
+    ("LEGAL_MESSAGE_2", "Privacy"),
+    ("LETS_BOOST", "Boost!"),
+    ("LINE_MESSAGE_REQUEST_ENERGY", "Please send me energy."),
+    ("LINE_MESSAGE_REQUEST_ENERGY_SUB", "Energy request"),
+    ("LINE_MESSAGE_SHARE_RANK", "I passed {0} with {1} points!"),
+    ("LINE_MESSAGE_SHARE_RANK_BEAT_YOU", "I scored {0} points!"),
+    ("LINE_MESSAGE_SHARE_RANK_SUB", "New rank"),
+    ("LINE_MESSAGE_SHARE_SCORE", "I scored {0} points!"),
+    ("LINE_MESSAGE_SHARE_SCORE_SUB", "New score"),
+    ("LINK_EBIZ_RULES", "http://127.0.0.1:8780/file/rules"),
+    ("LINK_LEGAL1", "http://127.0.0.1:8780/file/legal"),
+    ("LINK_NEWS", "http://127.0.0.1:8780/file/news"),
+    ("LINK_TOP", "http://127.0.0.1:8780/file/top"),
+    ("MESSAGE_ENERGY_BOOST", "Energy boost"),
+    ("MESSAGE_LOST", "This message has expired."),
+    ("MESSAGE_TITLE_GET", "Received"),
+    ("MESSAGE_TITLE_RENTAL", "Chao rental"),
+    ("MESSAGE_TITLE_SEND", "{0} sent {1}"),
+    ("MILEAGE_BONUS", "{0} bonus x{1}"),
+    ("MILEAGE_DISTANCE", "Distance "),
+    ("MILEAGE_MAP_LEFT", "{0} m left"),
+    ("NEWS_DONTSHOW", "Do not show again"),
+    ("NO_RENTAL", "No rental"),
+    ("NO_SELECT_BADGE", "No badge"),
+    ("OPTIONS_OFF", "Off"),
+    ("OPTIONS_ON", "On"),
+    ("OPTIONS_PURCHASE", "Purchases"),
+    ("OPTIONS_RECORD", "Records"),
+    ("RANKING_RESET", "The ranking has been reset."),
+    ("RANKING_TIME_LEFT", "{0} days"),
+    ("RANKING_WEEKLY_RANKING", "This week"),
+    ("RANKING_WEEKLY_RANKING_BEFORE", "Last week"),
+    ("RESULTS_RINGS", "Rings"),
+    ("RESULTS_SCORE", "Score"),
+    ("RESULT_CHAO", "Chao"),
+    ("REVIEW_POPUP", "Enjoying the game? Please rate it."),
+    ("REVIEW_URL_ANDROID", "http://127.0.0.1:8780/file/review"),
+    ("SELECT", "Select"),
+    ("SHOP_BONUS", "+{0}% bonus"),
+    ("SONICHINT_JACKPOT", "Hint: the jackpot grows with every spin."),
+    ("SONICHINT_ROULETTEMORE", "Hint: spin again for more."),
+    ("SPIN_BIG", "Big win!"),
+    ("SPIN_JACKPOT", "Jackpot!"),
+    ("SPIN_SUPER", "Super win!"),
+    ("STAGE_1", "Stage 1"),
+    ("STAGE_2", "Stage 2"),
+    ("STAGE_3", "Stage 3"),
+    ("STAGE_MORE", "Stage {0}"),
+    ("STATS_LIFETIME_HEADER", "All runs"),
+    ("STATS_SINGLERUN_HEADER", "Best run"),
+    ("STATS_TIME_DAYS_HOURS", "{0} d {1} h"),
+    ("STATS_TIME_MINUTES", "{0} min"),
+    ("STATS_TIME_MINUTES_HOURS", "{0} h {1} min"),
+    ("STORE_SELL_TEXT_HALF_PRICE", "Half price!"),
+    ("TALK_RANKUP", "{0} ranked up!"),
+    ("TALK_TITLE", "News"),
+    ("TIMELINE_TEXT1", "I am playing."),
+    ("TIMELINE_TEXT2", "Join me."),
+    ("TIMELINE_TITLE", "Timeline"),
+    ("TUTORIAL_MENU06", "Pick a character."),
+    ("TUTORIAL_MENU07", "Spin to get a chao."),
+    ("TUTORIAL_MENU08", "Set a chao to help you."),
+    ("UNDER_CHAO_CAMPAIGN", "Chao campaign now on!"),
+    ("UNDER_DAIRYCHALLENGE_CAMPAIGN", "Daily challenge campaign now on!"),
+    ("WEEKLYRANK", "Rank {0} this week"),
+    ("WEEKLYRANK_GET", "You got {0} x{1}."),
+]
+
+
+def write(path, data):
+    with open(path, "wb") as f:
+        f.write(data)
+
+
+if __name__ == "__main__":
+    common = os.path.join(HERE, "data", "file", "Common")
+    write(os.path.join(common, "Database", "database_00000001.bytes"), pack(TABLES))
+    write(os.path.join(common, "Message", "english", "message_common_00000001.bytes"), string_table(COMMON))
+    write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))
