@@ -5,7 +5,7 @@ using UnityEngine;
 /// Singleton Class instantiating  common Network / Hardware Utilities
 /// </summary>
 
-using ServerInterface;
+using static ServerInterface;
 using Belletra;
 public class BelletraComponents : MonoBehaviour
 {

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using Belletra.Constants;
+using static Belletra.Constants;
 
 
 /// <summary>

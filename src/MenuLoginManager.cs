@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Belletra;
-using Network;
-using Valvobex.MyNet;
-using Valvobex;
 
 public class MenuLoginManager : MonoBehaviour
 {
