@@ -43,17 +43,17 @@ public class PopupBase : MonoBehaviour
 
 	//===================================================================================
 
-	public static PopupBase Create<T>(DialogStack.Type type) where T : PopupBase
+	public static T Create<T>(DialogStack.Type type) where T : PopupBase
 	{
 		GuiTrigger guiTrigger = DialogStack.ShowDialog( type );
 		return Create<T>( guiTrigger );
 	}
-	public static PopupBase Create<T>(DialogStack.Type type, bool backGround) where T : PopupBase
+	public static T Create<T>(DialogStack.Type type, bool backGround) where T : PopupBase
 	{
 		GuiTrigger guiTrigger = DialogStack.ShowDialog( type, backGround );
 		return Create<T>( guiTrigger );
 	}
-	private static PopupBase Create<T>(GuiTrigger guiTrigger) where T : PopupBase
+	private static T Create<T>(GuiTrigger guiTrigger) where T : PopupBase
 	{
 		T component = Utils.GetComponentInChildren<T>( guiTrigger.gameObject );
 		// Clear resets the reused component, making all buttons visible again and dropping

@@ -54,6 +54,23 @@ namespace UnityEngine
 			EngineLoop.SetActive( this, value );
 		}
 
+		/// <summary>The engine's old name for the object's own active flag.</summary>
+		public bool active
+		{
+			get { return m_activeSelf; }
+			set { SetActive( value ); }
+		}
+
+		/// <summary>The engine's old call that sets the flag of the object and of all below it.</summary>
+		public void SetActiveRecursively( bool state )
+		{
+			foreach ( Transform child in m_transform )
+			{
+				child.gameObject.SetActiveRecursively( state );
+			}
+			SetActive( state );
+		}
+
 		public T AddComponent<T>() where T : Component
 		{
 			return (T)AddComponent( typeof( T ) );
@@ -61,6 +78,13 @@ namespace UnityEngine
 
 		public Component AddComponent( Type type )
 		{
+			foreach ( RequireComponent require in type.GetCustomAttributes( typeof( RequireComponent ), true ) )
+			{
+				if ( GetComponent( require.m_Type0 ) == null )
+				{
+					AddComponent( require.m_Type0 );
+				}
+			}
 			GameObject previous = Component.s_constructingFor;
 			Component.s_constructingFor = this;
 			Component component;

@@ -24,6 +24,11 @@ namespace UnityEngine
 			get { return new Vector3( 1f, 1f, 1f ); }
 		}
 
+		public static Vector3 up
+		{
+			get { return new Vector3( 0f, 1f, 0f ); }
+		}
+
 		public static Vector3 operator +( Vector3 a, Vector3 b )
 		{
 			return new Vector3( a.x + b.x, a.y + b.y, a.z + b.z );

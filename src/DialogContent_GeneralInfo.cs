@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// The content of a general information dialog. Its Type names the information, and goes with
+/// "OnInfoDialogClosed" when such a dialog closes.
+/// </summary>
+public class DialogContent_GeneralInfo : MonoBehaviour
+{
+	public enum Type
+	{
+		FatalNetworkError
+	}
+}

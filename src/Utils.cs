@@ -1,0 +1,38 @@
+using UnityEngine;
+
+/// <summary>
+/// Look-ups in the object tree.
+/// </summary>
+public class Utils
+{
+	/// <summary>
+	/// The component given, or when it is null the nearest of that type in the tree around the
+	/// behaviour: below its own object first, then below each of its parents in turn, hidden
+	/// objects included; null when there is none.
+	/// </summary>
+	public static T FindBehaviourInTree<T>(Component behaviour, T current) where T : Component
+	{
+		if (current != null)
+		{
+			return current;
+		}
+		for (Transform node = behaviour.transform; node != null; node = node.parent)
+		{
+			T found = GetComponentInChildren<T>(node.gameObject);
+			if (found != null)
+			{
+				return found;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// The first component of that type on the object or below it, hidden objects included.
+	/// </summary>
+	public static T GetComponentInChildren<T>(GameObject obj) where T : Component
+	{
+		T[] found = obj.GetComponentsInChildren<T>(true);
+		return (found.Length > 0) ? found[0] : null;
+	}
+}
