@@ -13,6 +13,12 @@ public class ServerPlayerState
 	public TimeSpan m_energyRefreshTime;			// time for one energy to come back
 	public int m_numContinuesUsed;					// continues used in the current run
 	public long m_totalDistance;					// distance run in all runs
+	public int m_numRings;							// rings got free
+	public int m_numBuyRings;						// rings bought
+	public int m_numRedRings;						// red star rings got free
+	public int m_numBuyRedRings;					// red star rings bought
+	public int m_mainChaoId;						// the chao set as leader, 0 for none
+	public int m_subChaoId;							// the chao set as support, 0 for none
 	public List<ServerItemState> m_items = new List<ServerItemState>();
 	public List<ServerChaoState> m_chaoStates = new List<ServerChaoState>();
 
@@ -24,6 +30,12 @@ public class ServerPlayerState
 		to.m_energyRefreshTime	= m_energyRefreshTime;
 		to.m_numContinuesUsed	= m_numContinuesUsed;
 		to.m_totalDistance		= m_totalDistance;
+		to.m_numRings			= m_numRings;
+		to.m_numBuyRings		= m_numBuyRings;
+		to.m_numRedRings		= m_numRedRings;
+		to.m_numBuyRedRings		= m_numBuyRedRings;
+		to.m_mainChaoId			= m_mainChaoId;
+		to.m_subChaoId			= m_subChaoId;
 		to.m_items				= new List<ServerItemState>( m_items );
 		to.m_chaoStates			= new List<ServerChaoState>( m_chaoStates );
 	}

@@ -22,6 +22,30 @@ namespace Belletra
 			return type * 10000 + index;
 		}
 
+		public static int GetIdType(int id)
+		{
+			return id / 10000;
+		}
+
+		public static int GetIdIndex(int id)
+		{
+			return id % 10000;
+		}
+
+		/// <summary>
+		/// The days of the week as the data numbers them, 1 to 7.
+		/// </summary>
+		public class Day
+		{
+			/// <summary>
+			/// Where the day's value sits in a row of seven.
+			/// </summary>
+			public static int GetOffset(int day)
+			{
+				return day - 1;
+			}
+		}
+
 		public class Tutorial
 		{
 			/// <summary>
@@ -29,6 +53,26 @@ namespace Belletra
 			/// </summary>
 			public enum emId
 			{
+				_1	= 1,
+				_9	= 9,
+				_10	= 10,
+				_12	= 12,
+				_21	= 21,
+				_22	= 22,
+			}
+
+			/// <summary>
+			/// The number of tutorials: ids run from 0 to 22.
+			/// </summary>
+			public const int MaxCount = 23;
+
+			/// <summary>
+			/// Whether the tutorial is completed by what the player does elsewhere (the rank-up
+			/// screen, an invitation, a review) rather than by closing its dialog.
+			/// </summary>
+			public static bool IsInduce(int id)
+			{
+				return id == (int)emId._12 || id == (int)emId._21 || id == (int)emId._22;
 			}
 		}
 	}

@@ -26,6 +26,7 @@ namespace Belletra
 			mDicTable = new Dictionary<string, DbCtrBase>();
 			mDicTable.Add("ability", new DbCtrAbility());
 			mDicTable.Add("ability_level", new DbCtrAbilityLevel());
+			mDicTable.Add("chao", new DbCtrChao());
 			mDicTable.Add("character", new DbCtrCharacter());
 			mDicTable.Add("character_level", new DbCtrCharacterLevel());
 			mDicTable.Add("daily_mission", new DbCtrDailyMission());
@@ -170,6 +171,11 @@ namespace Belletra
 		public DbCtrAbilityLevel GetDbCtrAbilityLevel()
 		{
 			return (DbCtrAbilityLevel)mDicTable["ability_level"];
+		}
+
+		public DbCtrChao GetDbCtrChao()
+		{
+			return (DbCtrChao)mDicTable["chao"];
 		}
 
 		public DbCtrCharacter GetDbCtrCharacter()

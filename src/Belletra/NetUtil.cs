@@ -76,6 +76,12 @@ namespace Belletra
 			state.m_energyRefreshTime	= TimeSpan.FromSeconds( GetJsonLong( obj, "energyRefreshTime" ) );
 			state.m_numContinuesUsed	= GetJsonInt( obj, "numContinuesUsed" );
 			state.m_totalDistance		= GetJsonLong( obj, "totalDistance" );
+			state.m_numRings			= GetJsonInt( obj, "numRings" );
+			state.m_numBuyRings			= GetJsonInt( obj, "numBuyRings" );
+			state.m_numRedRings			= GetJsonInt( obj, "numRedRings" );
+			state.m_numBuyRedRings		= GetJsonInt( obj, "numBuyRedRings" );
+			state.m_mainChaoId			= GetJsonInt( obj, "mainChaoId" );
+			state.m_subChaoId			= GetJsonInt( obj, "subChaoId" );
 			JsonData items = GetJsonArray( obj, "items" );
 			for ( int i = 0; i < items.Count; ++i )
 			{

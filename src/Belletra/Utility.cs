@@ -1,7 +1,8 @@
 namespace Belletra
 {
 	/// <summary>
-	/// Shared helpers: the readers of the packed data files, which hold little-endian values.
+	/// Shared helpers: the readers of the packed data files, which hold little-endian values, and
+	/// the time helpers.
 	/// </summary>
 	public class Utility
 	{
@@ -28,6 +29,65 @@ namespace Belletra
 			byte value = bytes[index];
 			index += 1;
 			return value;
+		}
+
+		/// <summary>
+		/// The time now, local.
+		/// </summary>
+		public static System.DateTime GetCurrentTime()
+		{
+			return System.DateTime.Now;
+		}
+
+		/// <summary>
+		/// The time now in seconds since 1970 (UTC), as the server gives its times.
+		/// </summary>
+		public static long GetCurrentUnixTime()
+		{
+			return System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		}
+
+		/// <summary>
+		/// A time in seconds since 1970 (UTC), as a local time.
+		/// </summary>
+		public static System.DateTime GetLocalDateTime(long unixTime)
+		{
+			return System.DateTimeOffset.FromUnixTimeSeconds(unixTime).LocalDateTime;
+		}
+
+		/// <summary>
+		/// Whether the local date of now differs from that of before (both in seconds since 1970).
+		/// </summary>
+		public static bool IsAcrossDay(long before, long now)
+		{
+			return GetLocalDateTime(before).Date != GetLocalDateTime(now).Date;
+		}
+
+		/// <summary>
+		/// Whether now falls in another local hour than before (both in seconds since 1970).
+		/// </summary>
+		public static bool IsAcrossHour(long before, long now)
+		{
+			System.DateTime beforeTime = GetLocalDateTime(before);
+			System.DateTime nowTime = GetLocalDateTime(now);
+			return beforeTime.Date != nowTime.Date || beforeTime.Hour != nowTime.Hour;
+		}
+
+		/// <summary>
+		/// Whether time lies from start up to, not including, end (all in seconds since 1970).
+		/// </summary>
+		public static bool IsWithinPeriod(long time, long start, long end)
+		{
+			return start <= time && time < end;
+		}
+
+		/// <summary>
+		/// Whether the server's time now, the time here shifted by the difference from the server,
+		/// lies in the period.
+		/// </summary>
+		public static bool IsServerTimeWithinPeriod(long start, long end)
+		{
+			return IsWithinPeriod(GetCurrentUnixTime() + BelletraComponents.Instance.TimeDifference, start, end);
 		}
 	}
 }

@@ -103,6 +103,8 @@ IN_APK = [
 ]
 
 COMMON = [
+    ("ABILITY_800001", "Rings +{0}"),
+    ("ABILITY_800002", "Score +{0}"),
     ("ABILITY_800010", "Ability"),
     ("ACTIVITYFEED_CHAO", "I got a new chao!"),
     ("ACTIVITYFEED_JACKPOT", "I hit the jackpot!"),
@@ -144,6 +146,8 @@ COMMON = [
     ("FRIEND_MESSAGE_ITEM_RECEIVED_ANDSEND", "{0} sent you a gift. Send one back?"),
     ("GUIDE_TOKEN_EXCHANGE", "Exchange tokens for chao."),
     ("INVITE_RINGGET", "Get {0} rings ({1})"),
+    ("ITEM_400000", "Chao"),
+    ("ITEM_400001", "Hero Chao"),
     ("ITEM_920000", "Energy"),
     ("JACKPOT_DESCRIPTION", "Spin for the jackpot."),
     ("LEGAL_MESSAGE_1", "Terms of use"),
@@ -200,6 +204,7 @@ COMMON = [
     ("STATS_TIME_DAYS_HOURS", "{0} d {1} h"),
     ("STATS_TIME_MINUTES", "{0} min"),
     ("STATS_TIME_MINUTES_HOURS", "{0} h {1} min"),
+    ("STORE_NOT_ENOUGH_RSR", "Not enough red star rings. Buy some?"),
     ("STORE_SELL_TEXT_HALF_PRICE", "Half price!"),
     ("TALK_RANKUP", "{0} ranked up!"),
     ("TALK_TITLE", "News"),
