@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,8 +12,11 @@ namespace Belletra
 	{
 		private static AssetBundleManager mInstance = null;
 
-		// Requests by address, until unloaded.
+		// Requests by the file's own address (savePath, else path), until unloaded.
 		private Dictionary<string, AssetBundleRequest> mRequests = new Dictionary<string, AssetBundleRequest>();
+
+		// Cancelled requests, until their downloads have stopped.
+		private List<AssetBundleRequest> mCanceling = new List<AssetBundleRequest>();
 
 		public static AssetBundleManager Instance
 		{
@@ -27,26 +31,142 @@ namespace Belletra
 		}
 
 		/// <summary>
-		/// Starts the download of path; didSuccess or didFailure gets the result when it ends.
-		/// savePath, version, type and useCache choose where a bundle is stored, whether a stored copy
-		/// is used and how its assets are read; the files asked for so far are plain bytes, neither
-		/// stored nor cached (null, 0, OTHER, false).
+		/// Starts the download of path, neither stored nor replacing a stored copy; didSuccess or
+		/// didFailure gets the result when it ends.
 		/// </summary>
 		public AssetBundleRequest Request(string path, string savePath, int version, AssetBundleRequest.Type type,
 										  DidDownloadSuccess didSuccess, DidDownloadFailure didFailure, bool useCache)
 		{
-			AssetBundleRequest request = new AssetBundleRequest(path, didSuccess, didFailure);
-			mRequests[path] = request;
+			return Request(path, savePath, version, type, didSuccess, didFailure, useCache, false, false);
+		}
+
+		/// <summary>
+		/// Starts the download of path; didSuccess or didFailure gets the result when it ends. The
+		/// request is kept under savePath (the file's own address; path when empty), replacing the
+		/// one kept there. type says how the file is read; enableStoreStorage keeps the file in the
+		/// local storage and enableOverWrite replaces the stored copy.
+		/// </summary>
+		public AssetBundleRequest Request(string path, string savePath, int version, AssetBundleRequest.Type type,
+										  DidDownloadSuccess didSuccess, DidDownloadFailure didFailure, bool useCache,
+										  bool enableStoreStorage, bool enableOverWrite)
+		{
+			AssetBundleRequest request = new AssetBundleRequest(path, savePath, version, type, didSuccess, didFailure,
+																useCache, enableStoreStorage, enableOverWrite);
+			string key = string.IsNullOrEmpty(savePath) ? path : savePath;
+			AssetBundleRequest previous = null;
+			request.retry = mRequests.TryGetValue(key, out previous) && previous.IsFailed();
+			mRequests[key] = request;
 			StartCoroutine(request.Load());
 			return request;
 		}
 
 		/// <summary>
-		/// Forgets the download of path and what it loaded.
+		/// The request kept under that address, or null.
+		/// </summary>
+		public AssetBundleRequest GetResource(string path)
+		{
+			AssetBundleRequest request = null;
+			mRequests.TryGetValue(path, out request);
+			return request;
+		}
+
+		/// <summary>
+		/// Hands the request's result to success on a later frame, once the request has loaded; a
+		/// request that fails or is cancelled meanwhile tells nothing.
+		/// </summary>
+		public void RequestWaitAsset(AssetBundleRequest request, DidDownloadSuccess success)
+		{
+			StartCoroutine(WaitAsset(request, success));
+		}
+
+		private IEnumerator WaitAsset(AssetBundleRequest request, DidDownloadSuccess success)
+		{
+			do
+			{
+				yield return null;
+			} while (request.IsInvalid() || request.IsExecuting());
+
+			if (request.IsLoaded())
+			{
+				success(request.assetbundleResult);
+			}
+		}
+
+		/// <summary>
+		/// Forgets the download of path and what it loaded; with unloadAllLoadedObjects, the objects
+		/// loaded from its bundle are destroyed.
 		/// </summary>
 		public void Unload(string path, bool unloadAllLoadedObjects)
 		{
-			mRequests.Remove(path);
+			AssetBundleRequest request = null;
+			if (mRequests.TryGetValue(path, out request))
+			{
+				if (request.assetbundleResult != null)
+				{
+					request.assetbundleResult.Unload(unloadAllLoadedObjects);
+				}
+				mRequests.Remove(path);
+			}
+		}
+
+		/// <summary>
+		/// Unload, first cancelling the download of path if it is still running.
+		/// </summary>
+		public void UnloadWithCancel(string path, bool unloadAllLoadedObjects)
+		{
+			AssetBundleRequest request = GetResource(path);
+			if (request != null)
+			{
+				CancelRequest(request);
+			}
+			Unload(path, unloadAllLoadedObjects);
+		}
+
+		/// <summary>
+		/// Cancels every running download and forgets it; IsCanceled tells when they have stopped.
+		/// </summary>
+		public void Cancel()
+		{
+			List<string> cancelled = new List<string>();
+			foreach (KeyValuePair<string, AssetBundleRequest> pair in mRequests)
+			{
+				if (CancelRequest(pair.Value))
+				{
+					cancelled.Add(pair.Key);
+				}
+			}
+			foreach (string key in cancelled)
+			{
+				mRequests.Remove(key);
+			}
+		}
+
+		/// <summary>
+		/// True while a cancelled download has not stopped yet.
+		/// </summary>
+		public bool IsCancelRequest()
+		{
+			mCanceling.RemoveAll(request => !request.IsCanceling());
+			return mCanceling.Count > 0;
+		}
+
+		/// <summary>
+		/// True when no cancelled download is still stopping (also when none was cancelled).
+		/// </summary>
+		public bool IsCanceled()
+		{
+			return !IsCancelRequest();
+		}
+
+		private bool CancelRequest(AssetBundleRequest request)
+		{
+			if (!request.IsExecuting())
+			{
+				return false;
+			}
+			request.Cancel();
+			mCanceling.Add(request);
+			return true;
 		}
 	}
 }

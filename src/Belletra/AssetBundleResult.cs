@@ -1,16 +1,40 @@
+using System.Collections;
+using UnityEngine;
+
 namespace Belletra
 {
 	/// <summary>
-	/// What a download brought.
+	/// What a download brought: its bytes, the texture of a texture download, and the objects of a
+	/// downloaded bundle.
 	/// </summary>
 	public class AssetBundleResult
 	{
-		public AssetBundleResult(byte[] bytes)
+		private AssetBundle mAssetBundle;
+
+		public AssetBundleResult(byte[] bytes) : this(null, bytes, null, null)
 		{
-			this.bytes = bytes;
 		}
 
+		public AssetBundleResult(string path, byte[] bytes, Texture2D texture, AssetBundle assetBundle)
+		{
+			Path = path;
+			this.bytes = bytes;
+			Texture = texture;
+			mAssetBundle = assetBundle;
+		}
+
+		/// <summary>
+		/// The address the file was downloaded from.
+		/// </summary>
+		public string Path { get; private set; }
+
 		public byte[] bytes { get; private set; }
+
+		/// <summary>
+		/// The image of a texture download (the first asset of a bundle); null for other downloads
+		/// and failed ones.
+		/// </summary>
+		public Texture2D Texture { get; private set; }
 
 		/// <summary>
 		/// False for an empty download.
@@ -18,6 +42,48 @@ namespace Belletra
 		public bool isValid
 		{
 			get { return bytes != null && bytes.Length > 0; }
+		}
+
+		/// <summary>
+		/// The object of that name in the downloaded bundle; null when the download is no bundle or
+		/// holds no such object.
+		/// </summary>
+		public Object LoadObject(string name)
+		{
+			return mAssetBundle != null ? mAssetBundle.Load(name) : null;
+		}
+
+		/// <summary>
+		/// One object, by name, of a bundle that packs several.
+		/// </summary>
+		public Object LoadPackedObject(string name)
+		{
+			return LoadObject(name);
+		}
+
+		/// <summary>
+		/// Loads the packed object on the next frame and hands it to callback.
+		/// </summary>
+		public void LoadPackedObjectAsync(string name, AsyncLoadedObjectCallback callback)
+		{
+			AssetBundleManager.Instance.StartCoroutine(LoadPackedObjectLater(name, callback));
+		}
+
+		private IEnumerator LoadPackedObjectLater(string name, AsyncLoadedObjectCallback callback)
+		{
+			yield return null;
+			callback(LoadPackedObject(name));
+		}
+
+		/// <summary>
+		/// Frees the downloaded bundle; with unloadAllLoadedObjects, the objects loaded from it too.
+		/// </summary>
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+			if (mAssetBundle != null)
+			{
+				mAssetBundle.Unload(unloadAllLoadedObjects);
+			}
 		}
 	}
 }

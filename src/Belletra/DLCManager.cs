@@ -217,7 +217,7 @@ namespace Belletra
 					string path = null;
 					// fileServerTypeがプリセットの場合(リリースなどの場合)はURLを解体してローカルファイルの直下につないで新しいURLを作ります。
 					// fileServerTypeがフォルダの場合(手元専用)は直接STORAGEROOTを使うことで運用状態に近い状況(同じ挙動)で動かすことができます。
-					if(Env.fileServerType == Env.ServerType.PRESET) {
+					if(Env.fileServerType == Env.FileServerType.RELEASE) {
 						string[] paths = null;
 						switch(Application.platform)
 						{

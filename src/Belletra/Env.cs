@@ -36,6 +36,16 @@ namespace Belletra
 		public static ActionServerType actionServerType = ActionServerType.RELEASE;
 		public static FileServerType   fileServerType   = FileServerType.RELEASE;
 
+		/// <summary>
+		/// When set, images are always downloaded from the server, never read from the storage.
+		/// </summary>
+		public static bool ForceDownloadImage { get; set; }
+
+		/// <summary>
+		/// The folder under AssetBundle/Resource/ that holds the atlas textures' bundles.
+		/// </summary>
+		public const string atlasTextureExportFolder = "Atlas";
+
 		private static JsonData sServers;
 
 		private static JsonData Servers
@@ -67,6 +77,32 @@ namespace Belletra
 		{
 			string root = useCdn ? (string)Servers["cdn"] : (string)Servers["file"][fileServerType.ToString()];
 			return root + ( common ? "Common/" : "Standalone/" ) + path;
+		}
+
+		/// <summary>
+		/// The folder that downloaded files are stored in, ending in '/'.
+		/// </summary>
+		public static string GetStorageRootPath()
+		{
+			return Application.persistentDataPath + "/";
+		}
+
+		/// <summary>
+		/// What precedes a file's folder (Common/ or the platform's) in its address: the file
+		/// server's and the CDN's roots. A stored file keeps the rest of its address as its path
+		/// under the storage root.
+		/// </summary>
+		public static string[] GetURLSeparator()
+		{
+			return new string[] { (string)Servers["file"][fileServerType.ToString()], (string)Servers["cdn"] };
+		}
+
+		/// <summary>
+		/// The address of the stored copy of a file, as a file:// URL that WWW reads.
+		/// </summary>
+		public static string MakeStorageFilePath( string path, bool common )
+		{
+			return "file://" + GetStorageRootPath() + ( common ? "Common/" : "Standalone/" ) + path;
 		}
 
 		/// <summary>

@@ -1,14 +1,18 @@
 #!/usr/bin/env python3
-"""Makes the binary data files of this project: the packed database and the two string tables.
+"""Makes the binary data files of this project: the packed database, the two string tables and a
+texture.
 
 Run from anywhere: python3 stubs/GameServer/make_data.py
 Writes data/file/Common/Database/database_00000001.bytes and
 data/file/Common/Message/english/message_common_00000001.bytes beside this script (the file
-server's files), and src/Resources/Message/english/message_inApk.bytes (the table shipped in the
-application). Everything is little-endian; texts are UTF-16, their lengths counted in bytes.
+server's files), data/file/Common/Texture/chao/400000.png (the art of chao 400000, a blank image:
+no art comes with this project), and src/Resources/Message/english/message_inApk.bytes (the table
+shipped in the application). The tables are little-endian (the PNG big-endian, as its format
+says); texts are UTF-16, their lengths counted in bytes.
 """
 import os
 import struct
+import zlib
 
 HERE = os.path.dirname(os.path.abspath(__file__))
 ROOT = os.path.dirname(os.path.dirname(HERE))
@@ -216,7 +220,17 @@ COMMON = [
 ]
 
 
+def png(width, height):
+    """A blank RGBA PNG: signature, then the IHDR, IDAT and IEND chunks, each with its CRC."""
+    def chunk(kind, data):
+        return struct.pack(">I", len(data)) + kind + data + struct.pack(">I", zlib.crc32(kind + data))
+    rows = b"".join(b"\0" + bytes(width * 4) for _ in range(height))
+    return (b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", width, height, 8, 6, 0, 0, 0))
+            + chunk(b"IDAT", zlib.compress(rows)) + chunk(b"IEND", b""))
+
+
 def write(path, data):
+    os.makedirs(os.path.dirname(path), exist_ok=True)
     with open(path, "wb") as f:
         f.write(data)
 
@@ -225,4 +239,5 @@ if __name__ == "__main__":
     common = os.path.join(HERE, "data", "file", "Common")
     write(os.path.join(common, "Database", "database_00000001.bytes"), pack(TABLES))
     write(os.path.join(common, "Message", "english", "message_common_00000001.bytes"), string_table(COMMON))
+    write(os.path.join(common, "Texture", "chao", "400000.png"), png(128, 96))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))

@@ -244,7 +244,12 @@ namespace UnityEngine
 			GameObject gameObject = obj as GameObject;
 			if ( gameObject == null )
 			{
-				DestroyComponent( (Component)obj, true );
+				// An asset (a texture, a bundle's asset) is only marked destroyed.
+				if ( obj is Component )
+				{
+					DestroyComponent( (Component)obj, true );
+				}
+				obj.m_destroyed = true;
 				return;
 			}
 			if ( gameObject.activeInHierarchy )

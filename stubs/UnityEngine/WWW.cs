@@ -19,6 +19,7 @@ namespace UnityEngine
 		private byte[] m_bytes = new byte[0];
 		private string m_error;
 		private Dictionary<string, string> m_responseHeaders = new Dictionary<string, string>();
+		private AssetBundle m_assetBundle;
 
 		public WWW( string url ) : this( url, null, null )
 		{
@@ -69,6 +70,30 @@ namespace UnityEngine
 		public string text
 		{
 			get { return Encoding.UTF8.GetString( bytes ); }
+		}
+
+		/// <summary>A new texture of the downloaded image; an 8 by 8 blank when the bytes are no PNG.</summary>
+		public Texture2D texture
+		{
+			get
+			{
+				Texture2D texture = new Texture2D( 8, 8 );
+				texture.LoadImage( bytes );
+				return texture;
+			}
+		}
+
+		/// <summary>The downloaded asset bundle, or null when the bytes are no zip.</summary>
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if ( m_assetBundle == null && m_isDone )
+				{
+					m_assetBundle = AssetBundle.FromZip( m_bytes );
+				}
+				return m_assetBundle;
+			}
 		}
 
 		public Dictionary<string, string> responseHeaders
