@@ -100,7 +100,7 @@ public class GameServerTest : MonoBehaviour
 		if (GUI.Button(rect, "Get Leaderboard Entries"))
 		{
 			print("Getting Leaderboard Entries...");
-			EventDispatch.GenerateEvent("ServerGetLeaderboardEntries", 0, 100, 0, 100);
+			EventDispatch.GenerateEvent("ServerGetLeaderboardEntries", 0, 100, 0, 100, false);
 		}
 		
 		rect.y += 40;
@@ -200,7 +200,7 @@ public class GameServerTest : MonoBehaviour
 		Debug.Log(String.Format("Commit Wheel Spin failed with status {0}", statusCode));
 	}
 	
-	private void Event_ServerGetFriendsList_Succeeded(System.Collections.Generic.List<ServerFriendEntry> friendsList, int totalFriends)
+	private void Event_ServerGetFriendsList_Succeeded(int totalFriends, System.Collections.Generic.List<ServerItemIncentiveState> incentiveList, System.Collections.Generic.List<ServerFriendEntry> friendsList, int lastOffset)
 	{
 		// Logs the reported total, not friendsList.Count.
 		Debug.Log(String.Format("Get Friends List succeeded - {0} friends", totalFriends));

@@ -12,4 +12,6 @@ public class ServerChaoState : ServerChaoData
 		Leader	= 1,
 		Sub		= 2,
 	}
+
+	public int NumInvite { get; set; }			// friends invited toward this chao
 }

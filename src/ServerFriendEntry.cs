@@ -3,6 +3,16 @@
 /// </summary>
 public class ServerFriendEntry
 {
+	/// <summary>
+	/// What the player has done for the friend; the server gives it as this number.
+	/// </summary>
+	[System.Flags]
+	public enum FriendStateFlags
+	{
+		None			= 0,
+		RequestedEnergy	= 1,
+	}
+
 	public string m_hspId;
 	public string m_name;
 }

@@ -47,6 +47,16 @@ public class ServerInterface : MonoBehaviour
 	private static ServerMileageState			s_mileageState			= new ServerMileageState();
 	private static ServerSpecialSaleItem		s_specialSaleItem		= new ServerSpecialSaleItem();
 	private static List<ServerItemState>		s_dailyMissionBonusList	= new List<ServerItemState>();
+	private static List<ServerFriendEntry>		s_friendsList			= new List<ServerFriendEntry>();
+	private static List<ServerGameFriendEntry>	s_gameFriendsList		= new List<ServerGameFriendEntry>();
+	private static ServerLeaderboardEntry		s_myLeaderboardEntry			= new ServerLeaderboardEntry();
+	private static ServerLeaderboardEntry		s_beforeMyLeaderboardEntry		= new ServerLeaderboardEntry();
+	private static List<ServerLeaderboardEntry>	s_leaderboardEntries			= new List<ServerLeaderboardEntry>();
+	private static List<ServerLeaderboardEntry>	s_beforeLeaderboardEntries		= new List<ServerLeaderboardEntry>();
+	private static List<ServerGameFriendEntry>	s_leaderboardFriendEntries		= new List<ServerGameFriendEntry>();
+	private static List<ServerGameFriendEntry>	s_beforeLeaderboardFriendEntries	= new List<ServerGameFriendEntry>();
+	private static ServerNoticeInfo				s_noticeInfo			= new ServerNoticeInfo();
+	private static ServerNoticeMessage			s_noticeMessage			= new ServerNoticeMessage();
 
 	public static ServerPlayerState				PlayerState				{ get { return s_playerState; } }
 	public static ServerLoginState				LoginState				{ get { return s_loginState; } }
@@ -62,6 +72,17 @@ public class ServerInterface : MonoBehaviour
 	public static ServerMileageState			MileageState			{ get { return s_mileageState; } }
 	public static ServerSpecialSaleItem			SpecialSaleItem			{ get { return s_specialSaleItem; } }
 	public static List<ServerItemState>			DailyMissionBonusList	{ get { return s_dailyMissionBonusList; } }
+	public static List<ServerFriendEntry>		FriendsList				{ get { return s_friendsList; } }
+	public static List<ServerGameFriendEntry>	GameFriendsList			{ get { return s_gameFriendsList; } }
+	// The ranking of this week, and of the week before.
+	public static ServerLeaderboardEntry		MyLeaderboardEntry				{ get { return s_myLeaderboardEntry; } }
+	public static ServerLeaderboardEntry		BeforeMyLeaderboardEntry		{ get { return s_beforeMyLeaderboardEntry; } }
+	public static List<ServerLeaderboardEntry>	LeaderboardEntries				{ get { return s_leaderboardEntries; } }
+	public static List<ServerLeaderboardEntry>	BeforeLeaderboardEntries		{ get { return s_beforeLeaderboardEntries; } }
+	public static List<ServerGameFriendEntry>	LeaderboardFriendEntries		{ get { return s_leaderboardFriendEntries; } }
+	public static List<ServerGameFriendEntry>	BeforeLeaderboardFriendEntries	{ get { return s_beforeLeaderboardFriendEntries; } }
+	public static ServerNoticeInfo				NoticeInfo				{ get { return s_noticeInfo; } }
+	public static ServerNoticeMessage			NoticeMessage			{ get { return s_noticeMessage; } }
 
 	private const BindingFlags Handlers = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -93,6 +114,16 @@ public class ServerInterface : MonoBehaviour
 	private void Event_ServerLogin( string lineId, string altLineId, string lineAuthToken, string oldAltLineId )
 	{
 		StartCoroutine( ServerLogin.Process( lineId, altLineId, lineAuthToken, oldAltLineId ) );
+	}
+
+	private void Event_ServerReLogin( string lineId, string altLineId, string lineAuthToken )
+	{
+		StartCoroutine( ServerReLogin.Process( lineId, altLineId, lineAuthToken ) );
+	}
+
+	private void Event_ServerGetNoticeInfo()
+	{
+		StartCoroutine( ServerNoticeInfo.Process() );
 	}
 
 	private void Event_ServerGetVersionData()
@@ -155,6 +186,16 @@ public class ServerInterface : MonoBehaviour
 		StartCoroutine( ServerGetMileageData.Process() );
 	}
 
+	private void Event_ServerGetDailyMissionData()
+	{
+		StartCoroutine( ServerGetDailyMissionData.Process() );
+	}
+
+	private void Event_ServerGetRingItemList()
+	{
+		StartCoroutine( ServerGetRingItemList.Process() );
+	}
+
 	private void Event_ServerGetEnergyBoostList()
 	{
 		StartCoroutine( ServerGetEnergyBoostList.Process() );
@@ -180,6 +221,11 @@ public class ServerInterface : MonoBehaviour
 		StartCoroutine( ServerCommitChaoWheelSpin.Process( type ) );
 	}
 
+	private void Event_ServerEquipChao( int chaoId, ServerChaoState.ChaoDealing chaoDealing )
+	{
+		StartCoroutine( ServerEquipChao.Process( chaoId, chaoDealing ) );
+	}
+
 	private void Event_ServerGetChaoPowerUpData()
 	{
 		StartCoroutine( ServerGetChaoPowerUpData.Process() );
@@ -203,6 +249,31 @@ public class ServerInterface : MonoBehaviour
 	private void Event_ServerPreparePurchase( int storeItemId )
 	{
 		StartCoroutine( ServerPreparePurchase.Process( storeItemId ) );
+	}
+
+	private void Event_ServerGetFriendsList( int first, int count )
+	{
+		StartCoroutine( ServerGetFriendsList.Process( first, count ) );
+	}
+
+	private void Event_ServerGetGameFriendsList( int first, int count )
+	{
+		StartCoroutine( ServerGetGameFriendsList.Process( first, count ) );
+	}
+
+	private void Event_ServerSendInvite( string friendId )
+	{
+		StartCoroutine( ServerSendInvite.Process( friendId ) );
+	}
+
+	private void Event_ServerRequestEnergy( string friendId )
+	{
+		StartCoroutine( ServerRequestEnergy.Process( friendId ) );
+	}
+
+	private void Event_ServerGetLeaderboardEntries( int first, int count, int friendFirst, int friendCount, bool weekBefore )
+	{
+		StartCoroutine( ServerGetLeaderboardEntries.Process( first, count, friendFirst, friendCount, weekBefore ) );
 	}
 
 	private void Event_ServerGetMessageList()

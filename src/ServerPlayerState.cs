@@ -3,18 +3,28 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The player as the server holds them: energy, continues, distance run, items and chao.
+/// The player as the server holds them: energy, continues, distance run, records, character, daily
+/// challenge, items and chao.
 /// </summary>
 public class ServerPlayerState
 {
-	public int m_numEnergy;							// energy to start runs with
+	public int m_numEnergy;							// free energy to start runs with
+	public int m_numBuyEnergy;						// bought energy, spent after the free
 	public int m_energyMax;							// energy comes back over time up to this
 	public DateTime m_energyRenewsAt;				// when the next energy comes back
 	public TimeSpan m_energyRefreshTime;			// time for one energy to come back
 	public int m_numContinuesUsed;					// continues used in the current run
 	public long m_totalDistance;					// distance run in all runs
+	public int m_totalHighScore;					// best score of one run
+	public long m_maxDistance;						// longest run
+	public int m_selectCharacterId;					// the character the player runs with
+	public int m_numUnreadMessages;
+	public ServerDailyChallengeData m_dailyChallengeData = new ServerDailyChallengeData();
 	public List<ServerItemState> m_items = new List<ServerItemState>();
 	public List<ServerChaoState> m_chaoStates = new List<ServerChaoState>();
+
+	/// <summary>The free energy, as the screens name it.</summary>
+	public int m_numFreeEnergy { get { return m_numEnergy; } set { m_numEnergy = value; } }
 
 	public void CopyTo( ServerPlayerState to )
 	{
@@ -24,6 +34,12 @@ public class ServerPlayerState
 		to.m_energyRefreshTime	= m_energyRefreshTime;
 		to.m_numContinuesUsed	= m_numContinuesUsed;
 		to.m_totalDistance		= m_totalDistance;
+		to.m_numBuyEnergy		= m_numBuyEnergy;
+		to.m_totalHighScore		= m_totalHighScore;
+		to.m_maxDistance		= m_maxDistance;
+		to.m_selectCharacterId	= m_selectCharacterId;
+		to.m_numUnreadMessages	= m_numUnreadMessages;
+		m_dailyChallengeData.CopyTo( to.m_dailyChallengeData );
 		to.m_items				= new List<ServerItemState>( m_items );
 		to.m_chaoStates			= new List<ServerChaoState>( m_chaoStates );
 	}
@@ -56,6 +72,15 @@ public class ServerPlayerState
 		{
 			m_items.Add( state );
 		}
+	}
+
+	/// <summary>
+	/// How many of the item the player holds; 0 for one not held.
+	/// </summary>
+	public int GetNumItemById( int itemId )
+	{
+		ServerItemState held = m_items.Find( item => item.m_itemId == itemId );
+		return held != null ? held.m_num : 0;
 	}
 
 	/// <summary>

@@ -5,4 +5,5 @@ public class ServerPresentState
 {
 	public int m_itemId;
 	public int m_num;
+	public int m_additionalInfo2;				// for a chao, its level
 }

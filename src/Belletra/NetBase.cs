@@ -8,7 +8,8 @@ namespace Belletra
 {
 	/// <summary>
 	/// One request to the game server. Request() has the subclass name its action and write its
-	/// parameters (DoRequest), then posts them as one JSON object to the action server with WWW.
+	/// parameters (DoRequest), then posts them as one JSON object to the action server with WWW, and
+	/// hands the request to the CommunicationErrorWatcher, when one runs, to retry it after a failure.
 	/// IsExecuting() reads the reply once it is in: its "statusCode" becomes resultStCd, and a reply
 	/// of Ok goes to DoDidSuccess. GenerateRequest raises the event that sends the request again.
 	/// </summary>
@@ -38,6 +39,10 @@ namespace Belletra
 			headers.Add( "Content-Type", "application/json" );
 			m_www = new WWW( Env.actionServerURL + m_action, Encoding.UTF8.GetBytes( m_param.ToJson() ), headers );
 			m_executing = true;
+			if ( CommunicationErrorWatcher.Instance != null )
+			{
+				CommunicationErrorWatcher.Instance.AddWatchList( this );
+			}
 		}
 
 		public bool IsExecuting()

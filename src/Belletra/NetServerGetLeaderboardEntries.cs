@@ -160,8 +160,7 @@ public class NetServerGetLeaderboardEntries : NetBase
     #region    // GenerateRequest
     public override void GenerateRequest()
     {
-        // Passes the stored paramFirst, which is one more than the constructor's first.
-        EventDispatch.GenerateEvent("ServerGetLeaderboardEntries", paramFirst, paramCount, paramFriendFirst, paramFriendCount, paramWeekBefore);
+        EventDispatch.GenerateEvent("ServerGetLeaderboardEntries", paramFirst - 1, paramCount, paramFriendFirst, paramFriendCount, paramWeekBefore);
     }
     #endregion
 

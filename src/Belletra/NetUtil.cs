@@ -47,6 +47,12 @@ namespace Belletra
 			return IsExist( jdata, key ) ? ToLong( jdata[key] ) : 0L;
 		}
 
+		/// <summary>The value itself, such as one element of an array.</summary>
+		public static long GetJsonLong( JsonData jdata )
+		{
+			return jdata != null ? ToLong( jdata ) : 0L;
+		}
+
 		public static string GetJsonString( JsonData jdata, string key )
 		{
 			if ( !IsExist( jdata, key ) )
@@ -76,6 +82,19 @@ namespace Belletra
 			state.m_energyRefreshTime	= TimeSpan.FromSeconds( GetJsonLong( obj, "energyRefreshTime" ) );
 			state.m_numContinuesUsed	= GetJsonInt( obj, "numContinuesUsed" );
 			state.m_totalDistance		= GetJsonLong( obj, "totalDistance" );
+			state.m_numBuyEnergy		= GetJsonInt( obj, "numBuyEnergy" );
+			state.m_totalHighScore		= GetJsonInt( obj, "totalHighScore" );
+			state.m_maxDistance			= GetJsonLong( obj, "maxDistance" );
+			state.m_selectCharacterId	= GetJsonInt( obj, "selectCharacterId" );
+			state.m_numUnreadMessages	= GetJsonInt( obj, "numUnreadMessages" );
+			JsonData daily = GetObject( obj, "dailyChallengeData" );
+			state.m_dailyChallengeData.m_missionId		= GetJsonInt( daily, "missionId" );
+			state.m_dailyChallengeData.m_missionType	= GetJsonInt( daily, "missionType" );
+			state.m_dailyChallengeData.m_missionContent	= GetJsonInt( daily, "missionContent" );
+			state.m_dailyChallengeData.m_challengeType	= GetJsonInt( daily, "challengeType" );
+			state.m_dailyChallengeData.m_characterId	= GetJsonInt( daily, "characterId" );
+			state.m_dailyChallengeData.m_missionEndTime	= GetJsonTime( daily, "missionEndTime" );
+			state.m_dailyChallengeData.m_challengeValue	= GetJsonInt( daily, "challengeValue" );
 			JsonData items = GetJsonArray( obj, "items" );
 			for ( int i = 0; i < items.Count; ++i )
 			{
@@ -90,6 +109,7 @@ namespace Belletra
 				chaoState.Status		= (ServerChaoData.ChaoStatus)GetJsonInt( chao[i], "status" );
 				chaoState.Rarity		= GetJsonInt( chao[i], "rarity" );
 				chaoState.PowerUpLevel	= GetJsonInt( chao[i], "powerUpLevel" );
+				chaoState.NumInvite		= GetJsonInt( chao[i], "numInvite" );
 				state.m_chaoStates.Add( chaoState );
 			}
 			return state;
@@ -108,8 +128,9 @@ namespace Belletra
 		{
 			JsonData obj = GetObject( jdata, key );
 			ServerPresentState state = new ServerPresentState();
-			state.m_itemId	= GetJsonInt( obj, "itemId" );
-			state.m_num		= GetJsonInt( obj, "numItem" );
+			state.m_itemId			= GetJsonInt( obj, "itemId" );
+			state.m_num				= GetJsonInt( obj, "numItem" );
+			state.m_additionalInfo2	= GetJsonInt( obj, "additionalInfo2" );
 			return state;
 		}
 
@@ -137,6 +158,14 @@ namespace Belletra
 			ServerChaoPowerUpState state = new ServerChaoPowerUpState();
 			state.chaoId		= GetJsonInt( obj, "chaoId" );
 			state.powerUpLevel	= GetJsonInt( obj, "powerUpLevel" );
+			JsonData costs = GetJsonArray( obj, "costTokenData" );
+			state.costTokenData	= new ServerItemState[costs.Count];
+			for ( int i = 0; i < costs.Count; ++i )
+			{
+				state.costTokenData[i] = AnalyzeItemStateJson( costs[i], string.Empty );
+			}
+			state.powerUpAvailable	= GetJsonBool( obj, "powerUpAvailable" );
+			state.numCostRedstar	= GetJsonInt( obj, "numCostRedstar" );
 			return state;
 		}
 
@@ -156,6 +185,48 @@ namespace Belletra
 			entry.m_hspId	= GetJsonString( obj, "hspId" );
 			entry.m_name	= GetJsonString( obj, "name" );
 			return entry;
+		}
+
+		public static ServerGameFriendEntry AnalyzeGameFriendEntryJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerGameFriendEntry entry = new ServerGameFriendEntry();
+			entry.m_hspId		= GetJsonString( obj, "hspId" );
+			entry.m_name		= GetJsonString( obj, "name" );
+			entry.m_url			= GetJsonString( obj, "url" );
+			entry.m_stateFlags	= (ServerFriendEntry.FriendStateFlags)GetJsonInt( obj, "stateFlags" );
+			entry.m_expireTime	= GetJsonLong( obj, "expireTime" );
+			return entry;
+		}
+
+		/// <summary>
+		/// The entry under the key, or null when the reply holds none.
+		/// </summary>
+		public static ServerLeaderboardEntry AnalyzeLeaderboardEntryJson( JsonData jdata, string key )
+		{
+			if ( !string.IsNullOrEmpty( key ) && !IsExist( jdata, key ) )
+			{
+				return null;
+			}
+			JsonData obj = GetObject( jdata, key );
+			ServerLeaderboardEntry entry = new ServerLeaderboardEntry();
+			entry.m_hspId		= GetJsonString( obj, "hspId" );
+			entry.m_name		= GetJsonString( obj, "name" );
+			entry.m_url			= GetJsonString( obj, "url" );
+			entry.m_score		= GetJsonInt( obj, "score" );
+			entry.m_grade		= GetJsonInt( obj, "grade" );
+			entry.m_energyFlg	= GetJsonBool( obj, "energyFlg" );
+			return entry;
+		}
+
+		public static ServerRankingItemState AnalyzeRankingItemStateJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerRankingItemState state = new ServerRankingItemState();
+			state.m_rank	= GetJsonInt( obj, "rank" );
+			state.m_itemId	= GetJsonInt( obj, "itemId" );
+			state.m_num		= GetJsonInt( obj, "numItem" );
+			return state;
 		}
 
 		public static ServerTokenExchangeData AnalyzeTokenExchangeDataJson( JsonData jdata, string key )

@@ -43,5 +43,22 @@ namespace Game.Tests
 			Assert.Contains( "PlayerState: energy 5/5", m_log.ToString() );
 			Assert.Equal( 52340L, ServerInterface.PlayerState.m_totalDistance );
 		}
+
+		[Fact]
+		public void FriendsListIsLoggedAndTheRankingTakesItsRewardsAndReturningFriends()
+		{
+			Commands commands = new Commands( TextWriter.Null );
+			commands.Run( "press Get Friends List" );
+			ServerStandIn.RunUntil( () => m_log.ToString().Contains( "Get Friends List succeeded" ) );
+			Assert.Contains( "Get Friends List succeeded - 1 friends", m_log.ToString() );
+
+			ServerInterface.LeaderboardEntries.Clear();
+			commands.Run( "press Get Leaderboard Entries" );
+			ServerStandIn.RunUntil( () => ServerInterface.LeaderboardEntries.Count > 0 );
+			Assert.Equal( new[] { 3000, 2000, 1000 }, ServerInterface.LeaderboardEntries.ConvertAll( e => e.m_rankIncentiveItemNum ) );
+			Assert.Equal( new[] { false, true, false }, ServerInterface.LeaderboardEntries.ConvertAll( e => e.IsComeback() ) );
+			Assert.Equal( 1000, ServerInterface.MyLeaderboardEntry.m_rankIncentiveItemNum );
+			Assert.True( ServerInterface.LeaderboardFriendEntries[1].IsRequestedEnergy() );
+		}
 	}
 }

@@ -85,6 +85,12 @@ namespace Game.Tests
 			yield return new object[] { new NetServerGetChaoWheelOptions() };
 			yield return new object[] { new NetServerCommitChaoWheelSpin( ServerConstants.ChaoSpinType.RSR ) };
 			yield return new object[] { new NetServerPreparePurchase( 1 ) };
+			yield return new object[] { new NetServerGetNoticeInfo() };
+			yield return new object[] { new NetServerGetRingItemList() };
+			yield return new object[] { new NetServerGetDailyMissionData() };
+			yield return new object[] { new NetServerRequestEnergy( "10000003" ) };
+			yield return new object[] { new NetServerGetGameFriendsList( 0, 10 ) };
+			yield return new object[] { new NetServerGetLeaderboardEntries( 0, 10, 0, 10, false ) };
 		}
 
 		[Theory]
@@ -94,6 +100,23 @@ namespace Game.Tests
 			net.Request();
 			ServerStandIn.RunUntil( () => !net.IsExecuting() );
 			Assert.Equal( ServerInterface.StatusCode.Ok, net.resultStCd );
+		}
+
+		private int m_retriedFirst = -9;
+
+		private void Event_ServerGetLeaderboardEntries( int first, int count, int friendFirst, int friendCount, bool weekBefore )
+		{
+			m_retriedFirst = first;
+		}
+
+		[Fact]
+		public void LeaderboardRetryAsksForTheSamePage()
+		{
+			EventDispatch.RegisterInterest( "ServerGetLeaderboardEntries", this );
+			new NetServerGetLeaderboardEntries( 20, 10, 0, 10, false ).GenerateRequest();
+			EventDispatch.UnregisterInterest( "ServerGetLeaderboardEntries", this );
+
+			Assert.Equal( 20, m_retriedFirst );
 		}
 
 		[Fact]

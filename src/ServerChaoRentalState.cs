@@ -1,0 +1,6 @@
+/// <summary>
+/// A friend's chao that the player can rent.
+/// </summary>
+public class ServerChaoRentalState
+{
+}

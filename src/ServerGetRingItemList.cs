@@ -1,0 +1,27 @@
+using System.Collections;
+using Belletra;
+
+public class ServerGetRingItemList
+{
+	private const string SuccessEvent = "GetRingItemList_Succeeded";
+	private const string FailEvent = "GetRingItemList_Failed";
+
+	/// <summary>
+	/// The success event carries the items that the player can buy with rings.
+	/// </summary>
+	public static IEnumerator Process()
+	{
+		NetServerGetRingItemList net = new NetServerGetRingItemList();
+		net.Request();
+		while ( net.IsExecuting() ) yield return null;
+
+		if ( net.IsSucceeded() == true )
+		{
+			EventDispatch.GenerateEvent( SuccessEvent, net.resultRingItemList );
+		}
+		else
+		{
+			EventDispatch.GenerateEvent( FailEvent, net.resultStCd );
+		}
+	}
+}
