@@ -296,7 +296,7 @@ public class SocialPlatform
 	
 	public class Ranking
 	{
-		public int m_rank;
+		public int m_score;
 		public int m_grade;
 		public int m_changeGrade;
 		public long m_memberNo;
