@@ -10,8 +10,8 @@ namespace Belletra
 	/// One request to the game server. Request() has the subclass name its action and write its
 	/// parameters (DoRequest), then posts them as one JSON object to the action server with WWW, and
 	/// hands the request to the CommunicationErrorWatcher, when one runs, to retry it after a failure.
-	/// IsExecuting() reads the reply once it is in: its "statusCode" becomes resultStCd, and a reply
-	/// of Ok goes to DoDidSuccess. GenerateRequest raises the event that sends the request again.
+	/// The first query (IsExecuting, or the status) after the reply is in reads it: its "statusCode"
+	/// becomes resultStCd, and a reply of Ok goes to DoDidSuccess. GenerateRequest raises the event that sends the request again.
 	/// </summary>
 	public abstract class NetBase
 	{
@@ -25,8 +25,17 @@ namespace Belletra
 		private JsonData	m_param;
 		private WWW			m_www;
 		private bool		m_executing;
+		private ServerInterface.StatusCode m_resultStCd;
 
-		public ServerInterface.StatusCode resultStCd { get; protected set; }
+		/// <summary>
+		/// The status, read from the reply if it has come in, so a watcher that asks for the status
+		/// before IsExecuting sees the failure.
+		/// </summary>
+		public ServerInterface.StatusCode resultStCd
+		{
+			get { IsExecuting(); return m_resultStCd; }
+			protected set { m_resultStCd = value; }
+		}
 
 		public void Request()
 		{
