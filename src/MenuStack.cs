@@ -231,7 +231,7 @@ public class MenuStack : MonoBehaviour
     public bool MoveToPage(GuiTrigger menuPage, bool transitionPathInReverse, bool replaceCurrentPage)
     {
         // If we are already transitioning to or from a page, ignore this call.
-        if ((m_pendingPage != null && m_pendingPage.Transition))
+        if (m_pendingPage != null)
         {
             return false;
         }
@@ -279,6 +279,10 @@ public class MenuStack : MonoBehaviour
         
         GuiTrigger outgoingPage = s_menuStack.m_menuStack.Peek();
         outgoingPage.Hide();
+        if (loseBackground)
+        {
+            HideBackground();
+        }
 
         // With the stack empty, the next move has no outgoing page to hide or wait for.
         s_menuStack.m_menuStack.Clear();
@@ -390,6 +394,15 @@ public class MenuStack : MonoBehaviour
             m_menuStack.Push(menuPage);
         }
         
+        // The background stands behind the pages that require it.
+        if (menuPage.RequiresBackground)
+        {
+            ShowBackground();
+        }
+        else
+        {
+            HideBackground();
+        }
         menuPage.Show();
     }
     

@@ -33,6 +33,11 @@ namespace Belletra
 			APPLICATION,
 		}
 
+		/// <summary>
+		/// The game's version as the social platform knows it, which decides whether it may sell.
+		/// </summary>
+		public const string lineVersion = "1.0.0";
+
 		public static ActionServerType actionServerType = ActionServerType.RELEASE;
 		public static FileServerType   fileServerType   = FileServerType.RELEASE;
 

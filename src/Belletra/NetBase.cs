@@ -142,6 +142,11 @@ namespace Belletra
 				resultStCd = ServerInterface.StatusCode.OtherError;
 				return;
 			}
+			// Any reply may tell the update list's version; the data loads and their watcher follow it.
+			if ( NetUtil.IsExist( jdata, "updateListVersion" ) )
+			{
+				ServerParam.updateListVersion = NetUtil.GetJsonInt( jdata, "updateListVersion" );
+			}
 			int status = NetUtil.GetJsonInt( jdata, "statusCode" );
 			resultStCd = Enum.IsDefined( typeof( ServerInterface.StatusCode ), status ) ? (ServerInterface.StatusCode)status : ServerInterface.StatusCode.OtherError;
 			if ( resultStCd == ServerInterface.StatusCode.Ok )

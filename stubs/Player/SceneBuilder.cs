@@ -5,7 +5,8 @@
 // the object named like the field (its child first), or else a new child of that name with the
 // field's type; strings, arrays and lists start empty.
 // An argument path:field=value sets that serialized field (or property) of the object's components
-// instead: a number, a word, an enum name, or for a reference field the path of the object it takes.
+// instead: a number, a word, an enum name, or for a reference field the path of the object it takes
+// (nothing after '=' leaves the reference empty).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,9 +22,13 @@ namespace Player
 		private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		private const int MaxFilledDepth = 4;
 
+		// The fields that arguments set, which the filler leaves as they are.
+		private static readonly HashSet<KeyValuePair<Component, string>> s_setFields = new HashSet<KeyValuePair<Component, string>>();
+
 		public static void Build( IEnumerable<string> objectArguments )
 		{
 			EngineLoop.BeginLoad();
+			s_setFields.Clear();
 			try
 			{
 				List<Component> loaded = new List<Component>();
@@ -85,6 +90,7 @@ namespace Player
 					if ( field != null && IsSerialized( field ) )
 					{
 						field.SetValue( component, Parse( field.FieldType, text ) );
+						s_setFields.Add( new KeyValuePair<Component, string>( component, name ) );
 						return;
 					}
 					if ( property != null && property.CanWrite )
@@ -101,6 +107,10 @@ namespace Player
 		{
 			if ( type == typeof( GameObject ) || typeof( Component ).IsAssignableFrom( type ) )
 			{
+				if ( text == "" )
+				{
+					return null;
+				}
 				GameObject obj = FindPath( text );
 				if ( obj == null )
 				{
@@ -185,7 +195,7 @@ namespace Player
 			{
 				foreach ( FieldInfo field in type.GetFields( AnyInstance ) )
 				{
-					if ( !IsSerialized( field ) || field.GetValue( component ) != null )
+					if ( !IsSerialized( field ) || field.GetValue( component ) != null || s_setFields.Contains( new KeyValuePair<Component, string>( component, field.Name ) ) )
 					{
 						continue;
 					}

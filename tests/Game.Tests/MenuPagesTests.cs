@@ -1,0 +1,102 @@
+using System.IO;
+using System.Linq;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The menu stack and its pages as the README starts them, driven through the Player's commands.
+	/// </summary>
+	public class MenuPagesTests : System.IDisposable
+	{
+		internal static readonly string[] MenuScene = new[]
+		{
+			"Menu=GameState,PlugInController,MenuLoginManager,MenuStack", "!Menu/m_loginPage", "!Menu/m_backgroundPage",
+			"!Menu/m_resultsPage=GuiTrigger", "Menu/m_resultsPage/Shop=MoveToPageProperties", "Menu/m_resultsPage/Shop:m_destinationPage=Menu/m_ringPurchasePage",
+			"Menu/m_resultsPage/Back=MoveToPageProperties", "Menu/m_resultsPage/Back:m_destinationPage=",
+			"!Menu/m_ringPurchasePage=GuiTrigger", "Menu/m_ringPurchasePage/Back=MoveToPageProperties", "Menu/m_ringPurchasePage/Back:m_destinationPage="
+		}.Concat( new[] { "firstStart", "noticeInfo", "dailyReward", "leaderboards", "landing", "pause", "home", "redStarRingPurchase", "energyPurchase", "chaoTokenExchange", "dailyMission" }.Select( p => "!Menu/m_" + p + "Page" ) ).ToArray();
+
+		private readonly Commands m_commands = new Commands( TextWriter.Null );
+
+		public MenuPagesTests()
+		{
+			Application.persistentDataPath = Path.Combine( Path.GetTempPath(), "GameTests" );
+			MenuFlow.ResetFlow();
+		}
+
+		public void Dispose()
+		{
+			EngineLoop.Clear();
+			SocialPlatform.m_inst = null;
+			MenuFlow.ResetFlow();
+		}
+
+		private void Start( params string[] values )
+		{
+			SceneBuilder.Build( MenuScene.Concat( values ) );
+			m_commands.Run( "frames 12" );
+		}
+
+		private void Run( string command )
+		{
+			m_commands.Run( command );
+			m_commands.Run( "frames 20" );
+		}
+
+		private static string[] Shown()
+		{
+			return SceneBuilder.FindPath( "Menu" ).GetComponentsInChildren<GuiTrigger>().Select( p => p.name ).ToArray();
+		}
+
+		[Fact]
+		public void ButtonsMoveToAPageAndBackWithTheBackgroundEachPageNeeds()
+		{
+			Start( "Menu:m_startMode=ResultsMenu", "Menu/m_resultsPage:m_requiresBackground=False" );
+			Assert.Equal( new[] { "m_resultsPage" }, Shown() );
+			Run( "click Menu/m_resultsPage/Shop" );
+			Assert.Equal( new[] { "m_backgroundPage", "m_ringPurchasePage" }, Shown() );
+			Run( "click Menu/m_ringPurchasePage/Back" );
+			Assert.Equal( new[] { "m_resultsPage" }, Shown() );
+		}
+
+		[Fact]
+		public void LandingPageFollowsTheFlowFromLoginToFirstStartToNotices()
+		{
+			Start();
+			Assert.Equal( new[] { "m_loginPage" }, Shown() );
+			SocialPlatform.Login();
+			m_commands.Run( "frames 2" );
+			MenuStack.MoveToLandingPage();
+			m_commands.Run( "frames 20" );
+			Assert.Equal( new[] { "m_loginPage", "m_backgroundPage", "m_firstStartPage" }, Shown() );
+			MenuStack.MoveToLandingPage();
+			m_commands.Run( "frames 20" );
+			Assert.Equal( new[] { "m_loginPage", "m_backgroundPage", "m_noticeInfoPage" }, Shown() );
+		}
+
+		[Fact]
+		public void BackFromTheOnlyPageAndASecondTapDuringAMoveAreIgnored()
+		{
+			Start( "Menu:m_startMode=ResultsMenu" );
+			Run( "click Menu/m_resultsPage/Back" );
+			Assert.Equal( new[] { "m_backgroundPage", "m_resultsPage" }, Shown() );
+			m_commands.Run( "click Menu/m_resultsPage/Shop" );
+			Run( "click Menu/m_resultsPage/Shop" );
+			Assert.Equal( new[] { "m_backgroundPage", "m_ringPurchasePage" }, Shown() );
+			Run( "click Menu/m_ringPurchasePage/Back" );
+			Assert.Equal( new[] { "m_backgroundPage", "m_resultsPage" }, Shown() );
+		}
+
+		[Fact]
+		public void StartingTheGameClosesTheMenuAndItsBackground()
+		{
+			Start( "Menu:m_startMode=ResultsMenu" );
+			GameState.RequestReset( GameState.Mode.Game );
+			m_commands.Run( "frames 20" );
+			Assert.Empty( Shown() );
+		}
+	}
+}
