@@ -4,7 +4,5 @@ public class HSPDetailedProfile
 	public enum HSPGender
 	{
 		Unknown,
-		Male,
-		Female,
 	}
 }

@@ -1,5 +1,4 @@
-// Replacement of the UI library's TweenAlpha: tweens the alpha of the object's widget, or else of
-// its panel.
+// Replacement of the UI library's TweenAlpha: tweens the alpha of the object's widget.
 using UnityEngine;
 
 public class TweenAlpha : UITweener
@@ -7,18 +6,12 @@ public class TweenAlpha : UITweener
 	public float from = 1f;
 	public float to = 1f;
 
-	protected override void OnUpdate( float factor, bool isFinished )
+	protected override void OnUpdate( float factor )
 	{
-		float alpha = from * ( 1f - factor ) + to * factor;
 		UIWidget widget = GetComponent<UIWidget>();
-		UIPanel panel = GetComponent<UIPanel>();
 		if ( widget != null )
 		{
-			widget.alpha = alpha;
-		}
-		else if ( panel != null )
-		{
-			panel.alpha = alpha;
+			widget.alpha = from * ( 1f - factor ) + to * factor;
 		}
 	}
 }

@@ -1,16 +1,8 @@
-// Replacement of the UI library's UIDragCamera: passes the drags the object gets to its draggable
-// camera.
+// Replacement of the UI library's UIDragCamera: names the draggable camera that the object's drags
+// move. The Player makes no drags.
 using UnityEngine;
 
 public class UIDragCamera : MonoBehaviour
 {
 	public UIDraggableCamera draggableCamera;
-
-	private void OnDrag( Vector2 delta )
-	{
-		if ( enabled && draggableCamera != null )
-		{
-			draggableCamera.Drag( delta );
-		}
-	}
 }

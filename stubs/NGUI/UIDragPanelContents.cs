@@ -1,15 +1,7 @@
-// Replacement of the UI library's UIDragPanelContents: passes the drags the object gets to the
-// draggable panel it sits in.
+// Replacement of the UI library's UIDragPanelContents: marks an object whose drags would move the
+// draggable panel it sits in. The Player makes no drags.
 using UnityEngine;
 
 public class UIDragPanelContents : MonoBehaviour
 {
-	private void OnDrag( Vector2 delta )
-	{
-		UIDraggablePanel panel = NGUITools.FindInParents<UIDraggablePanel>( gameObject );
-		if ( enabled && panel != null )
-		{
-			panel.Drag( delta );
-		}
-	}
 }

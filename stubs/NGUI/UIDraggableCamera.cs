@@ -1,8 +1,7 @@
-// Replacement of the UI library's UIDraggableCamera, with the project's edge events: a camera that
-// drags (UIDragCamera) move over the widgets under rootForBounds, kept so that its view (the
-// corners of its UIViewport, a point without one) stays within them. While watchReachEdge is set, a
-// drag that meets the top or bottom calls reachEdgeEvent; a handler that moved the list sets loopY,
-// and the camera then measures the list again.
+// Replacement of the UI library's UIDraggableCamera, with the project's edge events: a camera over
+// the widgets under rootForBounds, which it measures and keeps its view (the corners of its
+// UIViewport, a point without one) within. The Player makes no drags, so the edge events
+// (watchReachEdge, reachEdgeEvent, loopY) are only held.
 using System;
 using UnityEngine;
 
@@ -21,11 +20,6 @@ public class UIDraggableCamera : MonoBehaviour
 
 	private Bounds m_bounds;
 
-	public Camera camera
-	{
-		get { return GetComponent<Camera>(); }
-	}
-
 	private void Start()
 	{
 		UpdateWidgetBounds();
@@ -41,24 +35,6 @@ public class UIDraggableCamera : MonoBehaviour
 	{
 		UpdateWidgetBounds();
 		transform.position += ConstrainOffset();
-	}
-
-	/// <summary>Drags the content by delta: the camera moves the other way.</summary>
-	public void Drag( Vector2 delta )
-	{
-		transform.position -= new Vector3( delta.x, delta.y, 0f );
-		Vector3 offset = ConstrainOffset();
-		if ( watchReachEdge && reachEdgeEvent != null && offset.y != 0f )
-		{
-			loopY = false;
-			reachEdgeEvent( offset.y < 0f ? emReachType.Top : emReachType.Bottom );
-			if ( loopY )
-			{
-				UpdateWidgetBounds();
-				offset = ConstrainOffset();
-			}
-		}
-		transform.position += offset;
 	}
 
 	/// <summary>How far the camera must move for its view to lie within the content.</summary>

@@ -1,12 +1,10 @@
 // Replacement of the UI library's UIWidget: the base of what the UI shows. A widget holds its colour
-// (with its alpha) and depth; its size is its transform's scale. Drawing is the renderer's and is
-// left out.
+// (with its alpha); its size is its transform's scale. Drawing is the renderer's and is left out.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
 	[SerializeField] private Color m_color = Color.white;
-	[SerializeField] private int m_depth;
 
 	public Color color
 	{
@@ -18,16 +16,5 @@ public class UIWidget : MonoBehaviour
 	{
 		get { return m_color.a; }
 		set { m_color.a = value; }
-	}
-
-	public int depth
-	{
-		get { return m_depth; }
-		set { m_depth = value; }
-	}
-
-	/// <summary>Tells the renderer to draw the widget again; there is no renderer here.</summary>
-	public void MarkAsChanged()
-	{
 	}
 }

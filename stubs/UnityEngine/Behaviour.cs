@@ -18,10 +18,5 @@ namespace UnityEngine
 				EngineLoop.OnEnabledChanged( this );
 			}
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return m_enabled && gameObject.activeInHierarchy; }
-		}
 	}
 }

@@ -37,10 +37,5 @@ namespace UnityEngine
 			center = ( low + high ) * 0.5f;
 			size = high - low;
 		}
-
-		public override string ToString()
-		{
-			return "Center: " + center + ", Extents: " + extents;
-		}
 	}
 }

@@ -26,11 +26,6 @@ namespace UnityEngine
 			get { return new Color( 0f, 0f, 0f ); }
 		}
 
-		public static Color red
-		{
-			get { return new Color( 1f, 0f, 0f ); }
-		}
-
 		public override string ToString()
 		{
 			return "RGBA(" + r.ToString( "F3" ) + ", " + g.ToString( "F3" ) + ", " + b.ToString( "F3" ) + ", " + a.ToString( "F3" ) + ")";

@@ -45,34 +45,9 @@ namespace UnityEngine
 			return m_gameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent( Type type )
-		{
-			return m_gameObject.GetComponent( type );
-		}
-
-		public T[] GetComponents<T>() where T : class
-		{
-			return m_gameObject.GetComponents<T>();
-		}
-
-		public T GetComponentInChildren<T>() where T : class
-		{
-			return m_gameObject.GetComponentInChildren<T>();
-		}
-
 		public T[] GetComponentsInChildren<T>( bool includeInactive = false ) where T : class
 		{
 			return m_gameObject.GetComponentsInChildren<T>( includeInactive );
-		}
-
-		public void SendMessage( string methodName )
-		{
-			m_gameObject.SendMessage( methodName );
-		}
-
-		public void SendMessage( string methodName, object value )
-		{
-			m_gameObject.SendMessage( methodName, value );
 		}
 	}
 }

@@ -367,18 +367,6 @@ namespace UnityEngine
 			return coroutine;
 		}
 
-		internal static void StopCoroutines( MonoBehaviour owner, object which )
-		{
-			foreach ( Coroutine coroutine in s_coroutines.ToArray() )
-			{
-				if ( coroutine.m_owner == owner && ( which == null || which == coroutine || which == coroutine.m_routine ) )
-				{
-					coroutine.m_done = true;
-					s_coroutines.Remove( coroutine );
-				}
-			}
-		}
-
 		private static void ResumeCoroutines()
 		{
 			foreach ( Coroutine coroutine in s_coroutines.ToArray() )

@@ -5,19 +5,5 @@ namespace UnityEngine
 	{
 		public string text;
 		public Texture image;
-
-		public GUIContent()
-		{
-		}
-
-		public GUIContent( string text )
-		{
-			this.text = text;
-		}
-
-		public GUIContent( Texture image )
-		{
-			this.image = image;
-		}
 	}
 }

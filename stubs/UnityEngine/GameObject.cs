@@ -10,10 +10,6 @@ namespace UnityEngine
 		internal bool m_activeSelf = true;
 		private readonly Transform m_transform;
 
-		public GameObject() : this( "New Game Object" )
-		{
-		}
-
 		public GameObject( string name, params Type[] components )
 		{
 			this.name = name;
@@ -157,21 +153,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void SendMessage( string methodName )
-		{
-			SendMessage( methodName, null, SendMessageOptions.RequireReceiver );
-		}
-
-		public void SendMessage( string methodName, object value )
-		{
-			SendMessage( methodName, value, SendMessageOptions.RequireReceiver );
-		}
-
-		public void SendMessage( string methodName, SendMessageOptions options )
-		{
-			SendMessage( methodName, null, options );
-		}
-
 		public void SendMessage( string methodName, object value, SendMessageOptions options )
 		{
 			bool received = false;
@@ -183,15 +164,6 @@ namespace UnityEngine
 			{
 				Debug.LogError( "SendMessage " + methodName + " has no receiver!" );
 			}
-		}
-
-		public void BroadcastMessage( string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver )
-		{
-			foreach ( Transform child in m_transform )
-			{
-				child.gameObject.BroadcastMessage( methodName, value, SendMessageOptions.DontRequireReceiver );
-			}
-			SendMessage( methodName, value, options );
 		}
 
 		/// <summary>

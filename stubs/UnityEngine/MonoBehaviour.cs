@@ -6,26 +6,9 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine( IEnumerator routine )
 		{
 			return EngineLoop.StartCoroutine( this, routine );
-		}
-
-		public void StopCoroutine( Coroutine routine )
-		{
-			EngineLoop.StopCoroutines( this, routine );
-		}
-
-		public void StopCoroutine( IEnumerator routine )
-		{
-			EngineLoop.StopCoroutines( this, routine );
-		}
-
-		public void StopAllCoroutines()
-		{
-			EngineLoop.StopCoroutines( this, null );
 		}
 
 		public static void print( object message )

@@ -15,35 +15,5 @@ namespace UnityEngine
 			this.width = width;
 			this.height = height;
 		}
-
-		public float xMin
-		{
-			get { return x; }
-		}
-
-		public float yMin
-		{
-			get { return y; }
-		}
-
-		public float xMax
-		{
-			get { return x + width; }
-		}
-
-		public float yMax
-		{
-			get { return y + height; }
-		}
-
-		public bool Contains( Vector2 point )
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public override string ToString()
-		{
-			return "(x:" + x + ", y:" + y + ", width:" + width + ", height:" + height + ")";
-		}
 	}
 }

@@ -4,26 +4,18 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float timeScale = 1f;
-		public static float fixedDeltaTime = 0.02f;
 
 		public static float time { get; internal set; }
-		public static float deltaTime { get; internal set; }
-		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
+		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
-
-		public static float realtimeSinceStartup
-		{
-			get { return unscaledTime; }
-		}
 
 		internal static void Advance( float step )
 		{
 			++frameCount;
 			unscaledDeltaTime = step;
-			unscaledTime += step;
-			deltaTime = step * timeScale;
-			time += deltaTime;
+			realtimeSinceStartup += step;
+			time += step * timeScale;
 		}
 	}
 }

@@ -47,21 +47,6 @@ namespace UnityEngine
 			set { localPosition = m_parent == null ? value : value - m_parent.position; }
 		}
 
-		public Transform root
-		{
-			get { return m_parent == null ? this : m_parent.root; }
-		}
-
-		public int childCount
-		{
-			get { return m_children.Count; }
-		}
-
-		public Transform GetChild( int index )
-		{
-			return m_children[index];
-		}
-
 		/// <summary>
 		/// A child by name, or a descendant by a path of names.
 		/// </summary>

@@ -43,10 +43,5 @@ namespace UnityEngine
 		{
 			return new Vector3( a.x * d, a.y * d, a.z * d );
 		}
-
-		public override string ToString()
-		{
-			return "(" + x.ToString( "F1" ) + ", " + y.ToString( "F1" ) + ", " + z.ToString( "F1" ) + ")";
-		}
 	}
 }

@@ -18,14 +18,9 @@ namespace UnityEngine
 		private volatile bool m_isDone;
 		private byte[] m_bytes = new byte[0];
 		private string m_error;
-		private Dictionary<string, string> m_responseHeaders = new Dictionary<string, string>();
 		private AssetBundle m_assetBundle;
 
 		public WWW( string url ) : this( url, null, null )
-		{
-		}
-
-		public WWW( string url, byte[] postData ) : this( url, postData, null )
 		{
 		}
 
@@ -42,19 +37,9 @@ namespace UnityEngine
 			get { return s_inFlight > 0; }
 		}
 
-		public string url
-		{
-			get { return m_url; }
-		}
-
 		public bool isDone
 		{
 			get { return m_isDone; }
-		}
-
-		public float progress
-		{
-			get { return m_isDone ? 1f : 0f; }
 		}
 
 		public string error
@@ -72,15 +57,10 @@ namespace UnityEngine
 			get { return Encoding.UTF8.GetString( bytes ); }
 		}
 
-		/// <summary>A new texture of the downloaded image; an 8 by 8 blank when the bytes are no PNG.</summary>
+		/// <summary>A new texture of the downloaded image.</summary>
 		public Texture2D texture
 		{
-			get
-			{
-				Texture2D texture = new Texture2D( 8, 8 );
-				texture.LoadImage( bytes );
-				return texture;
-			}
+			get { return new Texture2D(); }
 		}
 
 		/// <summary>The downloaded asset bundle, or null when the bytes are no zip.</summary>
@@ -94,11 +74,6 @@ namespace UnityEngine
 				}
 				return m_assetBundle;
 			}
-		}
-
-		public Dictionary<string, string> responseHeaders
-		{
-			get { return m_isDone ? m_responseHeaders : new Dictionary<string, string>(); }
 		}
 
 		internal override bool keepWaiting
@@ -165,12 +140,6 @@ namespace UnityEngine
 
 		private void Read( WebResponse response )
 		{
-			Dictionary<string, string> headers = new Dictionary<string, string>();
-			foreach ( string key in response.Headers.AllKeys )
-			{
-				headers[key.ToUpperInvariant()] = response.Headers[key];
-			}
-			m_responseHeaders = headers;
 			using ( MemoryStream data = new MemoryStream() )
 			{
 				response.GetResponseStream().CopyTo( data );
