@@ -25,7 +25,6 @@ namespace GameServer
 		private readonly HttpListener m_listener = new HttpListener();
 		private readonly string m_dataPath;
 		private readonly Dictionary<string, string[]> m_needs = new Dictionary<string, string[]>();
-		private Thread m_thread;
 
 		/// <summary>A server for the addresses the setting names, answering from the data folder.</summary>
 		public GameServer( string settingPath, string dataPath )
@@ -63,8 +62,7 @@ namespace GameServer
 		public void Start()
 		{
 			m_listener.Start();
-			m_thread = new Thread( Serve ) { IsBackground = true };
-			m_thread.Start();
+			new Thread( Serve ) { IsBackground = true }.Start();
 		}
 
 		public void Stop()

@@ -20,7 +20,7 @@ namespace UnityEngine
 		private static bool s_loading;
 
 		/// <summary>Seconds of game time one frame takes.</summary>
-		public static float FrameSeconds = 1f / 30f;
+		private const float FrameSeconds = 1f / 30f;
 
 		public static IList<GameObject> Roots
 		{
@@ -322,11 +322,6 @@ namespace UnityEngine
 				Debug.LogException( e.InnerException );
 			}
 			return true;
-		}
-
-		internal static bool SendMessage( MonoBehaviour behaviour, string message, object value )
-		{
-			return Call( behaviour, message, value );
 		}
 
 		/// <summary>

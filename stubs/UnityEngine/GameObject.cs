@@ -158,7 +158,7 @@ namespace UnityEngine
 			bool received = false;
 			foreach ( Component component in m_components.ToArray() )
 			{
-				received |= component is MonoBehaviour && EngineLoop.SendMessage( (MonoBehaviour)component, methodName, value );
+				received |= component is MonoBehaviour && EngineLoop.Call( (MonoBehaviour)component, methodName, value );
 			}
 			if ( !received && options == SendMessageOptions.RequireReceiver )
 			{

@@ -7,8 +7,8 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		/// <summary>The folder Load reads; the Resources folder beside the program unless the host sets another.</summary>
-		public static string RootPath = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "Resources" );
+		/// <summary>The folder Load reads: the Resources folder beside the program.</summary>
+		private static readonly string RootPath = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "Resources" );
 
 		public static Object Load( string path )
 		{

@@ -14,7 +14,6 @@ namespace UnityEngine
 	{
 		private static int s_inFlight;
 
-		private readonly string m_url;
 		private volatile bool m_isDone;
 		private byte[] m_bytes = new byte[0];
 		private string m_error;
@@ -26,9 +25,8 @@ namespace UnityEngine
 
 		public WWW( string url, byte[] postData, Dictionary<string, string> headers )
 		{
-			m_url = url;
 			Interlocked.Increment( ref s_inFlight );
-			ThreadPool.QueueUserWorkItem( _ => Fetch( postData, headers ) );
+			ThreadPool.QueueUserWorkItem( _ => Fetch( url, postData, headers ) );
 		}
 
 		/// <summary>Requests not yet done, for the frame loop.</summary>
@@ -85,11 +83,11 @@ namespace UnityEngine
 		{
 		}
 
-		private void Fetch( byte[] postData, Dictionary<string, string> headers )
+		private void Fetch( string url, byte[] postData, Dictionary<string, string> headers )
 		{
 			try
 			{
-				WebRequest request = WebRequest.Create( m_url );
+				WebRequest request = WebRequest.Create( url );
 				if ( headers != null && request is HttpWebRequest )
 				{
 					foreach ( KeyValuePair<string, string> header in headers )
