@@ -15,8 +15,7 @@ public class GuiTrigger : MonoBehaviour
 	public enum eButtonBlockMode
 	{
 		Login,
-		Error,
-		QuitGame
+		Error
 	}
 
 	private enum State
@@ -76,7 +75,6 @@ public class GuiTrigger : MonoBehaviour
 	public bool RequiresBackground
 	{
 		get { return m_requiresBackground; }
-		set { m_requiresBackground = value; }
 	}
 
 	/// <summary>

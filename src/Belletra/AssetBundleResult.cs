@@ -11,10 +11,6 @@ namespace Belletra
 	{
 		private AssetBundle mAssetBundle;
 
-		public AssetBundleResult(byte[] bytes) : this(null, bytes, null, null)
-		{
-		}
-
 		public AssetBundleResult(string path, byte[] bytes, Texture2D texture, AssetBundle assetBundle)
 		{
 			Path = path;

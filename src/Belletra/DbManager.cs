@@ -144,7 +144,7 @@ namespace Belletra
 					index += length;
 					int offset = Utility.GetValueInt32(bytes, ref index);
 					int size = Utility.GetValueInt32(bytes, ref index);
-					dicInfo[name] = new DbPackFileInfo(name, offset, size);
+					dicInfo[name] = new DbPackFileInfo(offset, size);
 				}
 
 				foreach (KeyValuePair<string, DbCtrBase> table in mDicTable)
