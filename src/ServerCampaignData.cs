@@ -1,8 +1,7 @@
 /// <summary>
-/// One campaign the server runs: its kind and what it gives.
+/// One campaign the server runs: its kind.
 /// </summary>
 public class ServerCampaignData
 {
 	public int campaignType;
-	public int iContent;
 }

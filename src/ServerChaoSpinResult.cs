@@ -1,7 +1,6 @@
 /// <summary>
-/// What a spin of the chao wheel won: the segment it stopped on.
+/// What a spin of the chao wheel won.
 /// </summary>
 public class ServerChaoSpinResult
 {
-	public int ItemWon { get; set; }
 }

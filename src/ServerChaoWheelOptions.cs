@@ -1,19 +1,9 @@
 /// <summary>
-/// The chao wheel: the rarity of each segment and the cost of a spin.
+/// A chao wheel: the normal one, or the one paid with red star rings.
 /// </summary>
 public class ServerChaoWheelOptions
 {
-	public int[] Rarities { get; set; }
-	public int Cost { get; set; }
-
-	public ServerChaoWheelOptions()
-	{
-		Rarities = new int[0];
-	}
-
 	public void CopyTo( ServerChaoWheelOptions to )
 	{
-		to.Rarities	= (int[])Rarities.Clone();
-		to.Cost		= Cost;
 	}
 }

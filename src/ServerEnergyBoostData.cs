@@ -4,5 +4,4 @@
 public class ServerEnergyBoostData
 {
 	public int m_type;
-	public bool m_isCampaign;
 }

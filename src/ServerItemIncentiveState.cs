@@ -1,8 +1,6 @@
 /// <summary>
-/// A reward for inviting friends: a number of one item.
+/// A reward for inviting friends.
 /// </summary>
 public class ServerItemIncentiveState
 {
-	public int m_itemId;
-	public int m_num;
 }

@@ -16,9 +16,4 @@ public class ServerMessageEntry
 		SendMessage			= 5,
 		Default				= 6,
 	}
-
-	public int m_messageId;
-	public MessageType m_messageType;
-	public string m_fromId;
-	public string m_name;
 }

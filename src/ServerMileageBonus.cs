@@ -1,14 +1,6 @@
 /// <summary>
-/// The bonus the mileage course gives the next run: more score or more rings, by a value.
+/// The bonus the mileage course gives the next run.
 /// </summary>
 public class ServerMileageBonus
 {
-	public enum emBonusType
-	{
-		Score	= 0,
-		Ring	= 1,
-	}
-
-	public emBonusType? m_type;
-	public int m_value;
 }

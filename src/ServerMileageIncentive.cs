@@ -1,8 +1,6 @@
 /// <summary>
-/// A reward met on the mileage map during a run: a number of one item.
+/// A reward met on the mileage map during a run.
 /// </summary>
 public class ServerMileageIncentive
 {
-	public int m_itemId;
-	public int m_num;
 }

@@ -3,7 +3,4 @@
 /// </summary>
 public class ServerOperatorMessageEntry
 {
-	public int m_messageId;
-	public string m_title;
-	public string m_content;
 }

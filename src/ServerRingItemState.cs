@@ -1,8 +1,6 @@
 /// <summary>
-/// An item that the player can buy with rings, and its price.
+/// An item that the player can buy with rings.
 /// </summary>
 public class ServerRingItemState
 {
-	public int m_itemId;
-	public int m_cost;
 }

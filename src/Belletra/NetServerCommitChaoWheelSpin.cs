@@ -21,9 +21,9 @@ namespace Belletra
 		protected override void DoDidSuccess( JsonData jdata )
 		{
 			resultPlayerState			= NetUtil.AnalyzePlayerStateJson( jdata, "playerState" );
-			resultChaoWheelOptions		= NetUtil.AnalyzeChaoWheelOptionsJson( jdata, "chaoWheelOptions" );
-			resultChaoWheelOptionsRSR	= NetUtil.AnalyzeChaoWheelOptionsJson( jdata, "chaoWheelOptionsRSR" );
-			resultChaoWheelResult		= NetUtil.AnalyzeChaoSpinResultJson( jdata, "chaoSpinResult" );
+			resultChaoWheelOptions		= new ServerChaoWheelOptions();
+			resultChaoWheelOptionsRSR	= new ServerChaoWheelOptions();
+			resultChaoWheelResult		= new ServerChaoSpinResult();
 		}
 
 		protected override void DoDidSuccessEmulation()

@@ -14,8 +14,8 @@ namespace Belletra
 
 		protected override void DoDidSuccess( JsonData jdata )
 		{
-			resultChaoWheelOptions		= NetUtil.AnalyzeChaoWheelOptionsJson( jdata, "chaoWheelOptions" );
-			resultChaoWheelOptionsRSR	= NetUtil.AnalyzeChaoWheelOptionsJson( jdata, "chaoWheelOptionsRSR" );
+			resultChaoWheelOptions		= new ServerChaoWheelOptions();
+			resultChaoWheelOptionsRSR	= new ServerChaoWheelOptions();
 		}
 
 		protected override void DoDidSuccessEmulation()

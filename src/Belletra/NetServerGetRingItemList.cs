@@ -4,7 +4,7 @@ using LitJson;
 namespace Belletra
 {
 	/// <summary>
-	/// Gets the items that the player can buy with rings, with their prices.
+	/// Gets the items that the player can buy with rings.
 	/// </summary>
 	public class NetServerGetRingItemList : NetBase
 	{
@@ -19,10 +19,7 @@ namespace Belletra
 			JsonData items = NetUtil.GetJsonArray( jdata, "ringItemList" );
 			for ( int i = 0; i < items.Count; ++i )
 			{
-				ServerRingItemState state = new ServerRingItemState();
-				state.m_itemId	= NetUtil.GetJsonInt( items[i], "itemId" );
-				state.m_cost	= NetUtil.GetJsonInt( items[i], "price" );
-				resultRingItemList.Add( state );
+				resultRingItemList.Add( new ServerRingItemState() );
 			}
 		}
 

@@ -29,7 +29,7 @@ namespace Belletra
 			resultPlayerState				= NetUtil.AnalyzePlayerStateJson( jdata, "playerState" );
 			resultWheelOptions				= NetUtil.AnalyzeWheelOptionsJson( jdata, "wheelOptions" );
 			resultMileageState				= NetUtil.AnalyzeMileageStateJson( jdata, "mileageState" );
-			resultSpecialSaleItem			= NetUtil.IsExist( jdata, "specialSaleItem" ) ? NetUtil.AnalyzeSpecialSaleItemJson( jdata, "specialSaleItem" ) : null;
+			resultSpecialSaleItem			= NetUtil.IsExist( jdata, "specialSaleItem" ) ? new ServerSpecialSaleItem() : null;
 			resultBeforeNumEvaluationGold	= NetUtil.GetJsonInt( jdata, "beforeNumEvaluationGold" );
 
 			m_dailyMissionIncentiveList = new List<ServerItemState>();
@@ -42,7 +42,7 @@ namespace Belletra
 			JsonData mileage = NetUtil.GetJsonArray( jdata, "mileageIncentiveList" );
 			for ( int i = 0; i < mileage.Count; ++i )
 			{
-				m_mileageIncentiveList.Add( NetUtil.AnalyzeMileageIncentiveJson( mileage[i], string.Empty ) );
+				m_mileageIncentiveList.Add( new ServerMileageIncentive() );
 			}
 		}
 

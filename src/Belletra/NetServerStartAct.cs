@@ -30,7 +30,7 @@ namespace Belletra
 		protected override void DoDidSuccess( JsonData jdata )
 		{
 			resultPlayerState	= NetUtil.AnalyzePlayerStateJson( jdata, "playerState" );
-			resultMileageBonus	= NetUtil.AnalyzeMileageBonusJson( jdata, "mileageBonus" );
+			resultMileageBonus	= new ServerMileageBonus();
 			resultSkillTokenId	= NetUtil.GetJsonInt( jdata, "skillTokenId" );
 		}
 

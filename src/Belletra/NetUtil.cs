@@ -140,22 +140,12 @@ namespace Belletra
 			return state;
 		}
 
+		/// <summary>
+		/// An invitation reward; the client reads none of its values.
+		/// </summary>
 		public static ServerItemIncentiveState AnalyzeItemIncentiveStateJson( JsonData jdata, string key )
 		{
-			JsonData obj = GetObject( jdata, key );
-			ServerItemIncentiveState state = new ServerItemIncentiveState();
-			state.m_itemId	= GetJsonInt( obj, "itemId" );
-			state.m_num		= GetJsonInt( obj, "numItem" );
-			return state;
-		}
-
-		public static ServerMileageIncentive AnalyzeMileageIncentiveJson( JsonData jdata, string key )
-		{
-			JsonData obj = GetObject( jdata, key );
-			ServerMileageIncentive incentive = new ServerMileageIncentive();
-			incentive.m_itemId	= GetJsonInt( obj, "itemId" );
-			incentive.m_num		= GetJsonInt( obj, "numItem" );
-			return incentive;
+			return new ServerItemIncentiveState();
 		}
 
 		public static ServerChaoPowerUpState AnalyzeChaoPowerUpStateJson( JsonData jdata, string key )
@@ -180,7 +170,6 @@ namespace Belletra
 			JsonData obj = GetObject( jdata, key );
 			ServerEnergyBoostData data = new ServerEnergyBoostData();
 			data.m_type			= GetJsonInt( obj, "type" );
-			data.m_isCampaign	= GetJsonBool( obj, "isCampaign" );
 			return data;
 		}
 
@@ -274,28 +263,6 @@ namespace Belletra
 			return state;
 		}
 
-		public static ServerMileageBonus AnalyzeMileageBonusJson( JsonData jdata, string key )
-		{
-			JsonData obj = GetObject( jdata, key );
-			ServerMileageBonus bonus = new ServerMileageBonus();
-			if ( IsExist( obj, "type" ) )
-			{
-				bonus.m_type = (ServerMileageBonus.emBonusType)GetJsonInt( obj, "type" );
-			}
-			bonus.m_value = GetJsonInt( obj, "value" );
-			return bonus;
-		}
-
-		public static ServerSpecialSaleItem AnalyzeSpecialSaleItemJson( JsonData jdata, string key )
-		{
-			JsonData obj = GetObject( jdata, key );
-			ServerSpecialSaleItem item = new ServerSpecialSaleItem();
-			item.m_storeItemId	= GetJsonInt( obj, "storeItemId" );
-			item.m_itemId		= GetJsonInt( obj, "itemId" );
-			item.m_numItem		= GetJsonInt( obj, "numItem" );
-			return item;
-		}
-
 		public static ServerWheelOptions AnalyzeWheelOptionsJson( JsonData jdata, string key )
 		{
 			JsonData obj = GetObject( jdata, key );
@@ -305,22 +272,6 @@ namespace Belletra
 			options.m_itemWon			= GetJsonInt( obj, "itemWon" );
 			options.m_spinCost			= GetJsonInt( obj, "spinCost" );
 			return options;
-		}
-
-		public static ServerChaoWheelOptions AnalyzeChaoWheelOptionsJson( JsonData jdata, string key )
-		{
-			JsonData obj = GetObject( jdata, key );
-			ServerChaoWheelOptions options = new ServerChaoWheelOptions();
-			options.Rarities	= GetJsonIntArray( obj, "rarities" );
-			options.Cost		= GetJsonInt( obj, "cost" );
-			return options;
-		}
-
-		public static ServerChaoSpinResult AnalyzeChaoSpinResultJson( JsonData jdata, string key )
-		{
-			ServerChaoSpinResult result = new ServerChaoSpinResult();
-			result.ItemWon = GetJsonInt( GetObject( jdata, key ), "itemWon" );
-			return result;
 		}
 
 		public static ServerTutorialData AnalyzeTutorialDataJson( JsonData jdata, string key )
@@ -337,29 +288,7 @@ namespace Belletra
 			JsonData obj = GetObject( jdata, key );
 			ServerCampaignData data = new ServerCampaignData();
 			data.campaignType	= GetJsonInt( obj, "campaignType" );
-			data.iContent		= GetJsonInt( obj, "content" );
 			return data;
-		}
-
-		public static ServerMessageEntry AnalyzeMessageEntryJson( JsonData jdata, string key )
-		{
-			JsonData obj = GetObject( jdata, key );
-			ServerMessageEntry entry = new ServerMessageEntry();
-			entry.m_messageId	= GetJsonInt( obj, "messageId" );
-			entry.m_messageType	= (ServerMessageEntry.MessageType)GetJsonInt( obj, "messageType" );
-			entry.m_fromId		= GetJsonString( obj, "friendId" );
-			entry.m_name		= GetJsonString( obj, "name" );
-			return entry;
-		}
-
-		public static ServerOperatorMessageEntry AnalyzeOperatorMessageEntryJson( JsonData jdata, string key )
-		{
-			JsonData obj = GetObject( jdata, key );
-			ServerOperatorMessageEntry entry = new ServerOperatorMessageEntry();
-			entry.m_messageId	= GetJsonInt( obj, "messageId" );
-			entry.m_title		= GetJsonString( obj, "title" );
-			entry.m_content		= GetJsonString( obj, "content" );
-			return entry;
 		}
 
 		/// <summary>
