@@ -325,7 +325,7 @@ namespace Belletra
 		/// </summary>
 		private static DateTime GetJsonTime( JsonData jdata, string key )
 		{
-			return DateTimeOffset.FromUnixTimeSeconds( GetJsonLong( jdata, key ) ).LocalDateTime;
+			return Utility.GetLocalDateTime( GetJsonLong( jdata, key ) );
 		}
 
 		private static long ToLong( JsonData value )

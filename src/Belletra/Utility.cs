@@ -32,11 +32,11 @@ namespace Belletra
 		}
 
 		/// <summary>
-		/// The time now, local.
+		/// The time now, local, as DCTime reckons it.
 		/// </summary>
 		public static System.DateTime GetCurrentTime()
 		{
-			return System.DateTime.Now;
+			return DCTime.GetCurrentTime();
 		}
 
 		/// <summary>
