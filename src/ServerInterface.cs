@@ -33,56 +33,31 @@ public class ServerInterface : MonoBehaviour
 		ReceiveFailureMessage	= 13,
 	}
 
-	private static ServerPlayerState			s_playerState			= new ServerPlayerState();
-	private static ServerLoginState				s_loginState			= new ServerLoginState();
-	private static ServerSettingState			s_settingState			= new ServerSettingState();
-	private static ServerTutorialState			s_tutorialState			= new ServerTutorialState();
-	private static ServerCampaignState			s_campaignState			= new ServerCampaignState();
-	private static List<ServerPresentState>		s_presentList			= new List<ServerPresentState>();
-	private static ServerWheelOptions			s_wheelOptions			= new ServerWheelOptions();
-	private static ServerChaoWheelOptions		s_chaoWheelOptions		= new ServerChaoWheelOptions();
-	private static ServerChaoWheelOptions		s_chaoWheelOptionsRSR	= new ServerChaoWheelOptions();
-	private static List<ServerChaoPowerUpState>	s_chaoPowerUpList		= new List<ServerChaoPowerUpState>();
-	private static ServerEnergyBoostState		s_energyBoostState		= new ServerEnergyBoostState();
-	private static ServerMileageState			s_mileageState			= new ServerMileageState();
-	private static ServerSpecialSaleItem		s_specialSaleItem		= new ServerSpecialSaleItem();
-	private static List<ServerItemState>		s_dailyMissionBonusList	= new List<ServerItemState>();
-	private static List<ServerFriendEntry>		s_friendsList			= new List<ServerFriendEntry>();
-	private static List<ServerGameFriendEntry>	s_gameFriendsList		= new List<ServerGameFriendEntry>();
-	private static ServerLeaderboardEntry		s_myLeaderboardEntry			= new ServerLeaderboardEntry();
-	private static ServerLeaderboardEntry		s_beforeMyLeaderboardEntry		= new ServerLeaderboardEntry();
-	private static List<ServerLeaderboardEntry>	s_leaderboardEntries			= new List<ServerLeaderboardEntry>();
-	private static List<ServerLeaderboardEntry>	s_beforeLeaderboardEntries		= new List<ServerLeaderboardEntry>();
-	private static List<ServerGameFriendEntry>	s_leaderboardFriendEntries		= new List<ServerGameFriendEntry>();
-	private static List<ServerGameFriendEntry>	s_beforeLeaderboardFriendEntries	= new List<ServerGameFriendEntry>();
-	private static ServerNoticeInfo				s_noticeInfo			= new ServerNoticeInfo();
-	private static ServerNoticeMessage			s_noticeMessage			= new ServerNoticeMessage();
-
-	public static ServerPlayerState				PlayerState				{ get { return s_playerState; } }
-	public static ServerLoginState				LoginState				{ get { return s_loginState; } }
-	public static ServerSettingState			SettingState			{ get { return s_settingState; } }
-	public static ServerTutorialState			TutorialState			{ get { return s_tutorialState; } }
-	public static ServerCampaignState			CampaignState			{ get { return s_campaignState; } }
-	public static List<ServerPresentState>		PresentList				{ get { return s_presentList; } }
-	public static ServerWheelOptions			WheelOptions			{ get { return s_wheelOptions; } }
-	public static ServerChaoWheelOptions		ChaoWheelOptions		{ get { return s_chaoWheelOptions; } }
-	public static ServerChaoWheelOptions		ChaoWheelOptionsRSR		{ get { return s_chaoWheelOptionsRSR; } }
-	public static List<ServerChaoPowerUpState>	ChaoPowerUpList			{ get { return s_chaoPowerUpList; } }
-	public static ServerEnergyBoostState		EnergyBoostState		{ get { return s_energyBoostState; } }
-	public static ServerMileageState			MileageState			{ get { return s_mileageState; } }
-	public static ServerSpecialSaleItem			SpecialSaleItem			{ get { return s_specialSaleItem; } }
-	public static List<ServerItemState>			DailyMissionBonusList	{ get { return s_dailyMissionBonusList; } }
-	public static List<ServerFriendEntry>		FriendsList				{ get { return s_friendsList; } }
-	public static List<ServerGameFriendEntry>	GameFriendsList			{ get { return s_gameFriendsList; } }
+	public static ServerPlayerState				PlayerState				{ get; } = new ServerPlayerState();
+	public static ServerLoginState				LoginState				{ get; } = new ServerLoginState();
+	public static ServerSettingState			SettingState			{ get; } = new ServerSettingState();
+	public static ServerTutorialState			TutorialState			{ get; } = new ServerTutorialState();
+	public static ServerCampaignState			CampaignState			{ get; } = new ServerCampaignState();
+	public static List<ServerPresentState>		PresentList				{ get; } = new List<ServerPresentState>();
+	public static ServerWheelOptions			WheelOptions			{ get; } = new ServerWheelOptions();
+	public static ServerChaoWheelOptions		ChaoWheelOptions		{ get; } = new ServerChaoWheelOptions();
+	public static ServerChaoWheelOptions		ChaoWheelOptionsRSR		{ get; } = new ServerChaoWheelOptions();
+	public static List<ServerChaoPowerUpState>	ChaoPowerUpList			{ get; } = new List<ServerChaoPowerUpState>();
+	public static ServerEnergyBoostState		EnergyBoostState		{ get; } = new ServerEnergyBoostState();
+	public static ServerMileageState			MileageState			{ get; } = new ServerMileageState();
+	public static ServerSpecialSaleItem			SpecialSaleItem			{ get; } = new ServerSpecialSaleItem();
+	public static List<ServerItemState>			DailyMissionBonusList	{ get; } = new List<ServerItemState>();
+	public static List<ServerFriendEntry>		FriendsList				{ get; } = new List<ServerFriendEntry>();
+	public static List<ServerGameFriendEntry>	GameFriendsList			{ get; } = new List<ServerGameFriendEntry>();
 	// The ranking of this week, and of the week before.
-	public static ServerLeaderboardEntry		MyLeaderboardEntry				{ get { return s_myLeaderboardEntry; } }
-	public static ServerLeaderboardEntry		BeforeMyLeaderboardEntry		{ get { return s_beforeMyLeaderboardEntry; } }
-	public static List<ServerLeaderboardEntry>	LeaderboardEntries				{ get { return s_leaderboardEntries; } }
-	public static List<ServerLeaderboardEntry>	BeforeLeaderboardEntries		{ get { return s_beforeLeaderboardEntries; } }
-	public static List<ServerGameFriendEntry>	LeaderboardFriendEntries		{ get { return s_leaderboardFriendEntries; } }
-	public static List<ServerGameFriendEntry>	BeforeLeaderboardFriendEntries	{ get { return s_beforeLeaderboardFriendEntries; } }
-	public static ServerNoticeInfo				NoticeInfo				{ get { return s_noticeInfo; } }
-	public static ServerNoticeMessage			NoticeMessage			{ get { return s_noticeMessage; } }
+	public static ServerLeaderboardEntry		MyLeaderboardEntry				{ get; } = new ServerLeaderboardEntry();
+	public static ServerLeaderboardEntry		BeforeMyLeaderboardEntry		{ get; } = new ServerLeaderboardEntry();
+	public static List<ServerLeaderboardEntry>	LeaderboardEntries				{ get; } = new List<ServerLeaderboardEntry>();
+	public static List<ServerLeaderboardEntry>	BeforeLeaderboardEntries		{ get; } = new List<ServerLeaderboardEntry>();
+	public static List<ServerGameFriendEntry>	LeaderboardFriendEntries		{ get; } = new List<ServerGameFriendEntry>();
+	public static List<ServerGameFriendEntry>	BeforeLeaderboardFriendEntries	{ get; } = new List<ServerGameFriendEntry>();
+	public static ServerNoticeInfo				NoticeInfo				{ get; } = new ServerNoticeInfo();
+	public static ServerNoticeMessage			NoticeMessage			{ get; } = new ServerNoticeMessage();
 
 	private const BindingFlags Handlers = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
