@@ -6,13 +6,13 @@ using UnityEngine;
 /// </summary>
 public class BelletraPlatformSettings
 {
-	private static BelletraPlatformSettings mInstance = null;
+	private static BelletraPlatformSettings s_instance = null;
 
 	public static void Create()
 	{
-		if (mInstance == null)
+		if (s_instance == null)
 		{
-			mInstance = new BelletraPlatformSettings();
+			s_instance = new BelletraPlatformSettings();
 			Debug.Log("BelletraPlatformSettings: " + Application.platform);
 		}
 	}

@@ -10,23 +10,23 @@ namespace Belletra
 	/// </summary>
 	public class AssetBundleManager : MonoBehaviour
 	{
-		private static AssetBundleManager mInstance = null;
+		private static AssetBundleManager s_instance = null;
 
 		// Requests by the file's own address (savePath, else path), until unloaded.
-		private Dictionary<string, AssetBundleRequest> mRequests = new Dictionary<string, AssetBundleRequest>();
+		private Dictionary<string, AssetBundleRequest> m_requests = new Dictionary<string, AssetBundleRequest>();
 
 		// Cancelled requests, until their downloads have stopped.
-		private List<AssetBundleRequest> mCanceling = new List<AssetBundleRequest>();
+		private List<AssetBundleRequest> m_canceling = new List<AssetBundleRequest>();
 
 		public static AssetBundleManager Instance
 		{
 			get
 			{
-				if (mInstance == null)
+				if (s_instance == null)
 				{
-					mInstance = new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
+					s_instance = new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>();
 				}
-				return mInstance;
+				return s_instance;
 			}
 		}
 
@@ -54,8 +54,8 @@ namespace Belletra
 																useCache, enableStoreStorage, enableOverWrite);
 			string key = string.IsNullOrEmpty(savePath) ? path : savePath;
 			AssetBundleRequest previous = null;
-			request.retry = mRequests.TryGetValue(key, out previous) && previous.IsFailed();
-			mRequests[key] = request;
+			request.retry = m_requests.TryGetValue(key, out previous) && previous.IsFailed();
+			m_requests[key] = request;
 			StartCoroutine(request.Load());
 			return request;
 		}
@@ -66,7 +66,7 @@ namespace Belletra
 		public AssetBundleRequest GetResource(string path)
 		{
 			AssetBundleRequest request = null;
-			mRequests.TryGetValue(path, out request);
+			m_requests.TryGetValue(path, out request);
 			return request;
 		}
 
@@ -99,13 +99,13 @@ namespace Belletra
 		public void Unload(string path, bool unloadAllLoadedObjects)
 		{
 			AssetBundleRequest request = null;
-			if (mRequests.TryGetValue(path, out request))
+			if (m_requests.TryGetValue(path, out request))
 			{
 				if (request.assetbundleResult != null)
 				{
 					request.assetbundleResult.Unload(unloadAllLoadedObjects);
 				}
-				mRequests.Remove(path);
+				m_requests.Remove(path);
 			}
 		}
 
@@ -128,7 +128,7 @@ namespace Belletra
 		public void Cancel()
 		{
 			List<string> cancelled = new List<string>();
-			foreach (KeyValuePair<string, AssetBundleRequest> pair in mRequests)
+			foreach (KeyValuePair<string, AssetBundleRequest> pair in m_requests)
 			{
 				if (CancelRequest(pair.Value))
 				{
@@ -137,7 +137,7 @@ namespace Belletra
 			}
 			foreach (string key in cancelled)
 			{
-				mRequests.Remove(key);
+				m_requests.Remove(key);
 			}
 		}
 
@@ -146,8 +146,8 @@ namespace Belletra
 		/// </summary>
 		public bool IsCancelRequest()
 		{
-			mCanceling.RemoveAll(request => !request.IsCanceling());
-			return mCanceling.Count > 0;
+			m_canceling.RemoveAll(request => !request.IsCanceling());
+			return m_canceling.Count > 0;
 		}
 
 		/// <summary>
@@ -165,7 +165,7 @@ namespace Belletra
 				return false;
 			}
 			request.Cancel();
-			mCanceling.Add(request);
+			m_canceling.Add(request);
 			return true;
 		}
 	}

@@ -33,7 +33,7 @@ namespace Belletra
 			CANCELED,
 		}
 
-		private State mState = State.NONE;
+		private State m_state = State.NONE;
 
 		public AssetBundleRequest(string path, string savePath, int version, Type type,
 								  DidDownloadSuccess didSuccess, DidDownloadFailure didFailure,
@@ -97,12 +97,12 @@ namespace Belletra
 
 		public bool IsInvalid()
 		{
-			return mState == State.NONE;
+			return m_state == State.NONE;
 		}
 
 		public bool IsExecuting()
 		{
-			return mState == State.EXECUTING;
+			return m_state == State.EXECUTING;
 		}
 
 		/// <summary>
@@ -110,17 +110,17 @@ namespace Belletra
 		/// </summary>
 		public bool IsRetry()
 		{
-			return retry && mState == State.EXECUTING;
+			return retry && m_state == State.EXECUTING;
 		}
 
 		public bool IsSucceeded()
 		{
-			return mState == State.SUCCEEDED;
+			return m_state == State.SUCCEEDED;
 		}
 
 		public bool IsFailed()
 		{
-			return mState == State.FAILED;
+			return m_state == State.FAILED;
 		}
 
 		/// <summary>
@@ -128,7 +128,7 @@ namespace Belletra
 		/// </summary>
 		public bool IsLoaded()
 		{
-			return mState == State.SUCCEEDED;
+			return m_state == State.SUCCEEDED;
 		}
 
 		/// <summary>
@@ -136,7 +136,7 @@ namespace Belletra
 		/// </summary>
 		public bool IsCanceling()
 		{
-			return mState == State.CANCELING;
+			return m_state == State.CANCELING;
 		}
 
 		/// <summary>
@@ -144,9 +144,9 @@ namespace Belletra
 		/// </summary>
 		public void Cancel()
 		{
-			if (mState == State.EXECUTING)
+			if (m_state == State.EXECUTING)
 			{
-				mState = State.CANCELING;
+				m_state = State.CANCELING;
 			}
 		}
 
@@ -156,15 +156,15 @@ namespace Belletra
 		/// </summary>
 		public IEnumerator Load()
 		{
-			mState = State.EXECUTING;
+			m_state = State.EXECUTING;
 			WWW www = new WWW(path);
-			while (!www.isDone && mState == State.EXECUTING)
+			while (!www.isDone && m_state == State.EXECUTING)
 			{
 				yield return null;
 			}
-			if (mState == State.CANCELING)
+			if (m_state == State.CANCELING)
 			{
-				mState = State.CANCELED;
+				m_state = State.CANCELED;
 				www.Dispose();
 				yield break;
 			}
@@ -181,13 +181,13 @@ namespace Belletra
 				{
 					Store(www.bytes);
 				}
-				mState = State.SUCCEEDED;
+				m_state = State.SUCCEEDED;
 				didSuccess(assetbundleResult);
 			}
 			else
 			{
 				assetbundleResult = new AssetBundleResult(path, www.bytes, null, null);
-				mState = State.FAILED;
+				m_state = State.FAILED;
 				didFailure(assetbundleResult);
 			}
 		}

@@ -9,14 +9,14 @@ namespace Belletra
 	/// </summary>
 	public class AssetBundleResult
 	{
-		private AssetBundle mAssetBundle;
+		private AssetBundle m_assetBundle;
 
 		public AssetBundleResult(string path, byte[] bytes, Texture2D texture, AssetBundle assetBundle)
 		{
 			Path = path;
 			this.bytes = bytes;
 			Texture = texture;
-			mAssetBundle = assetBundle;
+			m_assetBundle = assetBundle;
 		}
 
 		/// <summary>
@@ -46,7 +46,7 @@ namespace Belletra
 		/// </summary>
 		public Object LoadObject(string name)
 		{
-			return mAssetBundle != null ? mAssetBundle.Load(name) : null;
+			return m_assetBundle != null ? m_assetBundle.Load(name) : null;
 		}
 
 		/// <summary>
@@ -76,9 +76,9 @@ namespace Belletra
 		/// </summary>
 		public void Unload(bool unloadAllLoadedObjects)
 		{
-			if (mAssetBundle != null)
+			if (m_assetBundle != null)
 			{
-				mAssetBundle.Unload(unloadAllLoadedObjects);
+				m_assetBundle.Unload(unloadAllLoadedObjects);
 			}
 		}
 	}

@@ -12,47 +12,47 @@ namespace Belletra
 	/// </summary>
 	public class DbManager
 	{
-		private static DbManager mInstance = null;
+		private static DbManager s_instance = null;
 
 		// Each table by its name in the pack's directory.
-		private Dictionary<string, DbCtrBase> mDicTable;
+		private Dictionary<string, DbCtrBase> m_tables;
 
-		private bool mIsLoaded;
-		private bool mIsFailed;
-		private string mLoadUrl;
+		private bool m_isLoaded;
+		private bool m_isFailed;
+		private string m_loadUrl;
 
 		private DbManager()
 		{
-			mDicTable = new Dictionary<string, DbCtrBase>();
-			mDicTable.Add("ability", new DbCtrAbility());
-			mDicTable.Add("ability_level", new DbCtrAbilityLevel());
-			mDicTable.Add("chao", new DbCtrChao());
-			mDicTable.Add("character", new DbCtrCharacter());
-			mDicTable.Add("character_level", new DbCtrCharacterLevel());
-			mDicTable.Add("daily_mission", new DbCtrDailyMission());
-			mDicTable.Add("game", new DbCtrGame());
-			mDicTable.Add("item", new DbCtrItem());
-			mDicTable.Add("reduction_device", new DbCtrReductionDevice());
-			mDicTable.Add("road_pattern", new DbCtrRoadPattern());
-			mDicTable.Add("spring_ring", new DbCtrSpringRings());
-			mDicTable.Add("stage_change", new DbCtrStageChange());
+			m_tables = new Dictionary<string, DbCtrBase>();
+			m_tables.Add("ability", new DbCtrAbility());
+			m_tables.Add("ability_level", new DbCtrAbilityLevel());
+			m_tables.Add("chao", new DbCtrChao());
+			m_tables.Add("character", new DbCtrCharacter());
+			m_tables.Add("character_level", new DbCtrCharacterLevel());
+			m_tables.Add("daily_mission", new DbCtrDailyMission());
+			m_tables.Add("game", new DbCtrGame());
+			m_tables.Add("item", new DbCtrItem());
+			m_tables.Add("reduction_device", new DbCtrReductionDevice());
+			m_tables.Add("road_pattern", new DbCtrRoadPattern());
+			m_tables.Add("spring_ring", new DbCtrSpringRings());
+			m_tables.Add("stage_change", new DbCtrStageChange());
 
 			if (File.Exists(StoragePath))
 			{
-				mIsLoaded = Make(File.ReadAllBytes(StoragePath));
+				m_isLoaded = Make(File.ReadAllBytes(StoragePath));
 			}
 		}
 
 		public static DbManager Instance
 		{
-			get { return mInstance; }
+			get { return s_instance; }
 		}
 
 		public static void Create()
 		{
-			if (mInstance == null)
+			if (s_instance == null)
 			{
-				mInstance = new DbManager();
+				s_instance = new DbManager();
 			}
 		}
 
@@ -61,7 +61,7 @@ namespace Belletra
 		/// </summary>
 		public bool IsLoaded
 		{
-			get { return mIsLoaded; }
+			get { return m_isLoaded; }
 		}
 
 		/// <summary>
@@ -69,7 +69,7 @@ namespace Belletra
 		/// </summary>
 		public bool IsFailed
 		{
-			get { return mIsFailed; }
+			get { return m_isFailed; }
 		}
 
 		private static string StoragePath
@@ -95,11 +95,11 @@ namespace Belletra
 
 		private void Download(string fileName)
 		{
-			mIsLoaded = false;
-			mIsFailed = false;
-			mLoadUrl = Env.MakeFileURL("Database/" + fileName, true, Env.IsUseCdnAboutBasicFile());
+			m_isLoaded = false;
+			m_isFailed = false;
+			m_loadUrl = Env.MakeFileURL("Database/" + fileName, true, Env.IsUseCdnAboutBasicFile());
 			AssetBundleManager.Instance.Request(
-				mLoadUrl,
+				m_loadUrl,
 				null,
 				0,
 				AssetBundleRequest.Type.OTHER,
@@ -110,20 +110,20 @@ namespace Belletra
 
 		private void DidDownloadSuccess(AssetBundleResult result)
 		{
-			mIsFailed = !Make(result.bytes);
-			if (!mIsFailed)
+			m_isFailed = !Make(result.bytes);
+			if (!m_isFailed)
 			{
 				Directory.CreateDirectory(Application.persistentDataPath);
 				File.WriteAllBytes(StoragePath, result.bytes);
 			}
-			mIsLoaded = true;
-			AssetBundleManager.Instance.Unload(mLoadUrl, true);
+			m_isLoaded = true;
+			AssetBundleManager.Instance.Unload(m_loadUrl, true);
 		}
 
 		private void DidDownloadFailure(AssetBundleResult result)
 		{
-			mIsLoaded = true;
-			mIsFailed = true;
+			m_isLoaded = true;
+			m_isFailed = true;
 		}
 
 		/// <summary>
@@ -147,7 +147,7 @@ namespace Belletra
 					dicInfo[name] = new DbPackFileInfo(offset, size);
 				}
 
-				foreach (KeyValuePair<string, DbCtrBase> table in mDicTable)
+				foreach (KeyValuePair<string, DbCtrBase> table in m_tables)
 				{
 					DbPackFileInfo fileInfo;
 					dicInfo.TryGetValue(table.Key, out fileInfo);
@@ -165,62 +165,62 @@ namespace Belletra
 
 		public DbCtrAbility GetDbCtrAbility()
 		{
-			return (DbCtrAbility)mDicTable["ability"];
+			return (DbCtrAbility)m_tables["ability"];
 		}
 
 		public DbCtrAbilityLevel GetDbCtrAbilityLevel()
 		{
-			return (DbCtrAbilityLevel)mDicTable["ability_level"];
+			return (DbCtrAbilityLevel)m_tables["ability_level"];
 		}
 
 		public DbCtrChao GetDbCtrChao()
 		{
-			return (DbCtrChao)mDicTable["chao"];
+			return (DbCtrChao)m_tables["chao"];
 		}
 
 		public DbCtrCharacter GetDbCtrCharacter()
 		{
-			return (DbCtrCharacter)mDicTable["character"];
+			return (DbCtrCharacter)m_tables["character"];
 		}
 
 		public DbCtrCharacterLevel GetDbCtrCharacterLevel()
 		{
-			return (DbCtrCharacterLevel)mDicTable["character_level"];
+			return (DbCtrCharacterLevel)m_tables["character_level"];
 		}
 
 		public DbCtrDailyMission GetDbCtrDailyMission()
 		{
-			return (DbCtrDailyMission)mDicTable["daily_mission"];
+			return (DbCtrDailyMission)m_tables["daily_mission"];
 		}
 
 		public DbCtrGame GetDbCtrGame()
 		{
-			return (DbCtrGame)mDicTable["game"];
+			return (DbCtrGame)m_tables["game"];
 		}
 
 		public DbCtrItem GetDbCtrItem()
 		{
-			return (DbCtrItem)mDicTable["item"];
+			return (DbCtrItem)m_tables["item"];
 		}
 
 		public DbCtrReductionDevice GetDbCtrReductionDevice()
 		{
-			return (DbCtrReductionDevice)mDicTable["reduction_device"];
+			return (DbCtrReductionDevice)m_tables["reduction_device"];
 		}
 
 		public DbCtrRoadPattern GetDbCtrRoadPattern()
 		{
-			return (DbCtrRoadPattern)mDicTable["road_pattern"];
+			return (DbCtrRoadPattern)m_tables["road_pattern"];
 		}
 
 		public DbCtrSpringRings GetDbCtrSpringRings()
 		{
-			return (DbCtrSpringRings)mDicTable["spring_ring"];
+			return (DbCtrSpringRings)m_tables["spring_ring"];
 		}
 
 		public DbCtrStageChange GetDbCtrStageChange()
 		{
-			return (DbCtrStageChange)mDicTable["stage_change"];
+			return (DbCtrStageChange)m_tables["stage_change"];
 		}
 
 		/// <summary>

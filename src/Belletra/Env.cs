@@ -51,18 +51,18 @@ namespace Belletra
 		/// </summary>
 		public const string atlasTextureExportFolder = "Atlas";
 
-		private static JsonData sServers;
+		private static JsonData s_servers;
 
 		private static JsonData Servers
 		{
 			get
 			{
-				if ( sServers == null )
+				if ( s_servers == null )
 				{
 					TextAsset setting = Resources.Load( "Env/servers" ) as TextAsset;
-					sServers = JsonMapper.ToObject( setting.text );
+					s_servers = JsonMapper.ToObject( setting.text );
 				}
-				return sServers;
+				return s_servers;
 			}
 		}
 
