@@ -8,8 +8,6 @@ public class ServerConstants
 	/// </summary>
 	public enum ChaoSpinType
 	{
-		Normal	= 0,
-		RSR		= 1,
-		Special	= 2,
+		RSR	= 1,
 	}
 }

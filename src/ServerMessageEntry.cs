@@ -4,16 +4,10 @@
 public class ServerMessageEntry
 {
 	/// <summary>
-	/// What the message does; the server gives it as this number.
+	/// What the message does; the server takes it as this number.
 	/// </summary>
 	public enum MessageType
 	{
-		SendEnergy			= 0,
-		ReturnSendEnergy	= 1,
-		RequestEnergy		= 2,
-		ReturnRequestEnergy	= 3,
-		LendChao			= 4,
-		SendMessage			= 5,
-		Default				= 6,
+		SendEnergy	= 0,
 	}
 }
