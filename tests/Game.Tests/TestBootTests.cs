@@ -13,7 +13,7 @@ namespace Game.Tests
 	/// </summary>
 	public class TestBootTests : System.IDisposable
 	{
-		internal static readonly string[] BootScene =
+		private static readonly string[] BootScene =
 		{
 			"TestBoot=TestBootRoot,TestBootState", "TestBoot/mTestMain=TestBoot_TestMain", "!TestBoot/mTestServer=TestBoot_TestServer",
 			"!TestBoot/mTestTexture", "!TestBoot/mTestAssetBundle", "!TestBoot/mTestRsa", "!TestBoot/mTestPurchase"
@@ -21,16 +21,21 @@ namespace Game.Tests
 
 		private readonly Commands m_commands = new Commands( TextWriter.Null );
 		private bool m_destroyedAnnounced;
+		private ActiveProperties m_loaded;
 
 		public TestBootTests()
 		{
 			Application.persistentDataPath = Path.Combine( Path.GetTempPath(), "GameTests" );
 			SceneBuilder.Build( BootScene );
 			EngineLoop.RunFrame();
+			EventDispatch.RegisterInterest( TestBootRoot.OnDestroiedEventName, this );
+			EventDispatch.RegisterInterest( "OnGameDataLoaded", this );
 		}
 
 		public void Dispose()
 		{
+			EventDispatch.UnregisterInterest( TestBootRoot.OnDestroiedEventName, this );
+			EventDispatch.UnregisterInterest( "OnGameDataLoaded", this );
 			EngineLoop.Clear();
 		}
 
@@ -42,6 +47,11 @@ namespace Game.Tests
 		private void Event_OnDestroiedTestBoot()
 		{
 			m_destroyedAnnounced = true;
+		}
+
+		private void Event_OnGameDataLoaded( ActiveProperties activeProperties )
+		{
+			m_loaded = activeProperties;
 		}
 
 		[Fact]
@@ -58,9 +68,7 @@ namespace Game.Tests
 		[Fact]
 		public void GoGameDestroysTheBootAndAnnouncesIt()
 		{
-			EventDispatch.RegisterInterest( TestBootRoot.OnDestroiedEventName, this );
 			m_commands.Run( "press Go Game" );
-			EventDispatch.UnregisterInterest( TestBootRoot.OnDestroiedEventName, this );
 			Assert.Null( SceneBuilder.FindPath( "TestBoot" ) );
 			Assert.True( m_destroyedAnnounced );
 		}
@@ -76,6 +84,42 @@ namespace Game.Tests
 			Assert.True( encrypted.Length > 300 );
 			m_commands.Run( "press Decrypt" );
 			Assert.Contains( "label \"Decrypted : round trip\"", GUIScreen.Controls );
+		}
+
+		[Fact]
+		public void ServerScreenMovesBetweenSubViewsAndBackToTheBootMenu()
+		{
+			m_commands.Run( "press Test Server" );
+			m_commands.Run( "press Spin" );
+			Assert.Contains( "button \"Commit WoF\"", GUIScreen.Controls );
+			m_commands.Run( "press Back" );
+			Assert.Contains( "button \"Leaderboard\"", GUIScreen.Controls );
+			m_commands.Run( "press Back" );
+			Assert.True( SceneBuilder.FindPath( "TestBoot/mTestMain" ).activeSelf );
+			Assert.False( SceneBuilder.FindPath( "TestBoot/mTestServer" ).activeSelf );
+		}
+
+		/// <summary>
+		/// What Save writes comes back through Load, common values shadow game values, and Reset Player
+		/// Data forgets both.
+		/// </summary>
+		[Fact]
+		public void SavedValuesLoadBackAndResetForgetsThem()
+		{
+			PropertyStore.Store<int>( "Score", 120 );
+			PropertyStore.Store<string>( "Talk", "game" );
+			PropertyStore.StoreCommon<string>( "Talk", "common" );
+			PropertyStore.Save();
+			PropertyStore.Load();
+			Assert.Equal( 120, m_loaded.GetInt( "Score" ) );
+			Assert.Equal( "common", m_loaded.GetString( "Talk" ) );
+			Assert.Equal( 0, m_loaded.GetInt( "Missing" ) );
+			Assert.False( m_loaded.DoesPropertyExist( "Missing" ) );
+
+			m_commands.Run( "press Reset Player Data" );
+			PropertyStore.Load();
+			Assert.False( m_loaded.DoesPropertyExist( "Score" ) );
+			Assert.False( m_loaded.DoesPropertyExist( "Talk" ) );
 		}
 	}
 }
