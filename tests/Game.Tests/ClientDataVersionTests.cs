@@ -19,11 +19,7 @@ namespace Game.Tests
 
 		public ClientDataVersionTests()
 		{
-			Application.persistentDataPath = Path.Combine( Path.GetTempPath(), "GameDataVersionTests" );
-			if ( Directory.Exists( Application.persistentDataPath ) )
-			{
-				Directory.Delete( Application.persistentDataPath, true );
-			}
+			ServerStandIn.EmptyDataFolder( "GameDataVersionTests" );
 			ServerParam.updateListVersion = 0;
 			EventDispatch.RegisterInterest( "LoadRequiredData", this );
 			EventDispatch.RegisterInterest( "OnFinishedLoadingRequiredData", this );

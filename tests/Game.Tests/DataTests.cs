@@ -19,11 +19,7 @@ namespace Game.Tests
 
 		public DataTests()
 		{
-			Application.persistentDataPath = Path.Combine( Path.GetTempPath(), "GameDataTests" );
-			if ( Directory.Exists( Application.persistentDataPath ) )
-			{
-				Directory.Delete( Application.persistentDataPath, true );
-			}
+			ServerStandIn.EmptyDataFolder( "GameDataTests" );
 			CsvManager.Create();
 			DbManager.Create();
 			FileVersionManager.Create();

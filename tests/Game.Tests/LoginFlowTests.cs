@@ -32,11 +32,7 @@ namespace Game.Tests
 
 		public LoginFlowTests()
 		{
-			Application.persistentDataPath = Path.Combine( Path.GetTempPath(), "GameLoginTests" );
-			if ( Directory.Exists( Application.persistentDataPath ) )
-			{
-				Directory.Delete( Application.persistentDataPath, true );
-			}
+			ServerStandIn.EmptyDataFolder( "GameLoginTests" );
 			if ( FileVersionManager.Instance != null )
 			{
 				FileVersionManager.Instance.ResetAllVersion();

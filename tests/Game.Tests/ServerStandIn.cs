@@ -24,6 +24,16 @@ namespace Game.Tests
 			m_server.Stop();
 		}
 
+		/// <summary>Keeps the player's data in an empty folder of that name, so that no data file is current.</summary>
+		public static void EmptyDataFolder( string name )
+		{
+			Application.persistentDataPath = Path.Combine( Path.GetTempPath(), name );
+			if ( Directory.Exists( Application.persistentDataPath ) )
+			{
+				Directory.Delete( Application.persistentDataPath, true );
+			}
+		}
+
 		/// <summary>Runs frames until the condition holds, for at most ten seconds of requests.</summary>
 		public static void RunUntil( Func<bool> done )
 		{
