@@ -94,9 +94,11 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PlatformStartMakesTheServicesAndTheLoginLoadsTheirData()
+		public void PlatformStartAndGuestLoginLoadTheDataAndEndOnTheLandingPage()
 		{
 			Start();
+			Assert.True( IsActive( "Login" ) );
+			Assert.Equal( 0.0f, Time.timeScale );
 			RunUntilEnds( 1 );
 
 			Assert.Equal( 1, FileVersionManager.Instance.GetInfo( Constants.FILE_UPDATE_LIST ).currentVersion );
@@ -104,16 +106,6 @@ namespace Game.Tests
 			Assert.Equal( "undefined", NetBase.undefinedComparer );
 			Assert.Equal( 1.5f, DbManager.Instance.GetDbCtrGame().GetDbGameInfo().ForwardAttackRecoveryTime );
 			Assert.Equal( "Rings", LanguageStrings.First.GetString( "results_rings" ) );
-		}
-
-		[Fact]
-		public void GuestLoginEndsWithSuccessOnTheLandingPage()
-		{
-			Start();
-			Assert.True( IsActive( "Login" ) );
-			Assert.Equal( 0.0f, Time.timeScale );
-			RunUntilEnds( 1 );
-
 			Assert.Equal( new[] { true }, m_ends );
 			Assert.Equal( "session-0001", ServerInterface.LoginState.sessionId );
 			Assert.Equal( "10000001", ServerInterface.LoginState.m_altLineId );
