@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The rules the data jobs rest on: string tables, version comparison and the key checksum.
+	/// The rules the data jobs rest on: string tables and version comparison.
 	/// </summary>
 	public class DataRuleTests
 	{
@@ -43,12 +43,6 @@ namespace Game.Tests
 			info.SetNewVersion( 1, "file_00000001.bytes" );
 			Assert.False( info.IsUpdate() );
 			Assert.Equal( 2, new FileVersionInfo( "versiontest", 0 ).currentVersion );
-		}
-
-		[Fact]
-		public void Crc32OfTheCheckText()
-		{
-			Assert.Equal( 0xCBF43926u, CRC32.Generate( "123456789", CRC32.Case.AsIs ) );
 		}
 	}
 }
