@@ -13,7 +13,7 @@ namespace Game.Tests
 	/// </summary>
 	public class CommunicationErrorTests : IDisposable
 	{
-		internal static readonly string[] ErrorScene =
+		private static readonly string[] ErrorScene =
 		{
 			"Global=LanguageStrings", "State=GameState", "State:m_startMode=Game", "Server=ServerInterface,GameServerTest",
 			"Watcher=CommunicationErrorWatcher", "!ErrorDialog=ErrorDialogProperties,GuiTrigger", "ErrorDialog/Notice",
@@ -58,10 +58,25 @@ namespace Game.Tests
 			TimeScaler.SystemScale = 1.0f;
 		}
 
-		private void Event_ServerGetWheelOptions_Succeeded() { ++m_succeeded; }
-		private void Event_ServerGetWheelOptions_Failed() { ++m_failed; }
-		private void Event_OnGameReset() { ++m_resets; }
-		private void Event_StartGameState( GameState.Mode mode ) { m_startedMode = mode; }
+		private void Event_ServerGetWheelOptions_Succeeded()
+		{
+			++m_succeeded;
+		}
+
+		private void Event_ServerGetWheelOptions_Failed()
+		{
+			++m_failed;
+		}
+
+		private void Event_OnGameReset()
+		{
+			++m_resets;
+		}
+
+		private void Event_StartGameState( GameState.Mode mode )
+		{
+			m_startedMode = mode;
+		}
 
 		private static void Build()
 		{

@@ -15,7 +15,7 @@ namespace Game.Tests
 	/// </summary>
 	public class LoginFlowTests : IDisposable
 	{
-		internal static readonly string[] LoginScene =
+		private static readonly string[] LoginScene =
 		{
 			"State=GameState", "Menu=MenuStack", "!Menu/m_firstStartPage=GuiTrigger", "Global State=LanguageStrings",
 			"Platform=BelletraComponents,PlugInController,ServerInterface,ClientDataVersionWatcher,MenuServerLogin,MenuLoginManager,MenuLeaderboardInitializer",

@@ -11,7 +11,7 @@ namespace Game.Tests
 	/// </summary>
 	public class MenuPagesTests : System.IDisposable
 	{
-		internal static readonly string[] MenuScene = new[]
+		private static readonly string[] MenuScene = new[]
 		{
 			"Menu=GameState,PlugInController,MenuLoginManager,MenuStack", "!Menu/m_loginPage", "!Menu/m_backgroundPage",
 			"!Menu/m_resultsPage=GuiTrigger", "Menu/m_resultsPage/Shop=MoveToPageProperties", "Menu/m_resultsPage/Shop:m_destinationPage=Menu/m_ringPurchasePage",
