@@ -21,7 +21,12 @@ public class DialogStack : MonoBehaviour
 		MenuTutorial,
 		RecordPopup,
 		PurchasePopup,
-		ServerInfo
+		ServerInfo,
+		HintPopup,
+		ScrollMessagePopup,
+		PresentPopup,
+		EnergyBoostPopup,
+		SpecialSalePopup
 	}
 
 	private class Entry
@@ -102,6 +107,21 @@ public class DialogStack : MonoBehaviour
 		}
 		s_instance.m_stack.Clear();
 		s_instance.UpdateBackground();
+	}
+
+	/// <summary>
+	/// Whether a dialog is still moving in or out, the one just hidden included.
+	/// </summary>
+	public static bool IsDialogTransition()
+	{
+		foreach (GuiTrigger trigger in s_instance.GetComponentsInChildren<GuiTrigger>(true))
+		{
+			if (trigger.Transition)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 
 	private void Awake()

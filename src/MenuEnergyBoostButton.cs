@@ -104,7 +104,8 @@ public class MenuEnergyBoostButton : MonoBehaviour
 		energyMax = (EnergyStorage.Count < energyMax) ? EnergyStorage.Count : energyMax;
 		
 		// Cycles through 0 to energyMax-1. With energyMax 3 the costs go 1, 2, 3, then back to 1.
-		m_energyPanel.energyBoost = (m_energyPanel.energyBoost+1) % energyMax;
+		// With no energy held the boost stays at 0.
+		m_energyPanel.energyBoost = (m_energyPanel.energyBoost+1) % Mathf.Max(energyMax, 1);
 		
 		m_costEnegry.Num = m_energyPanel.energyBoost+1;
 		

@@ -247,5 +247,11 @@ public class MenuEnergyPanel : MonoBehaviour
 	void Event_ServerStartAct_Failed(ServerInterface.StatusCode statusCode)
 	{
 		m_energyBoost = 0;
+		// The panel takes down its waiting dialog and counts again.
+		if( DialogStack.GetDialogTrigger(DialogStack.Type.ServerInfo).Visible )
+		{
+			DialogStack.HideDialog();
+		}
+		m_bDoUpdate = true;
 	}
 }

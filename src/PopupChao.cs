@@ -1040,7 +1040,7 @@ public class PopupChao : PopupBase
         do { yield return null; } while (!guiTrigger.Idling);
         if (statusCode == ServerInterface.StatusCode.NotEnoughRedStarRings)
         {
-            StoreContent.emGroup storeGroup = StoreContent.emGroup.RSRChaoRoulette;
+            StoreContent.emGroup storeGroup = StoreContent.emGroup.ChaoWheelRSR;
             StoreContent.StoreEntry storeEntry = StoreContent.GetStoreEntry(storeGroup);
             StorePurchases.DisplayNotEnoughDialog(storeEntry);
         }

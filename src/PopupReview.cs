@@ -32,6 +32,7 @@ public class PopupReview : MonoBehaviour
         s_instance = this;
 
         EventDispatch.RegisterInterest("ServerSendReviewNotice_Succeeded", this);
+        EventDispatch.RegisterInterest("ServerSendReviewNotice_Failed", this);
     }
 
     /// <summary>レビュー促進ポップアップ作成</summary>
@@ -75,6 +76,13 @@ public class PopupReview : MonoBehaviour
 
         MenuTutorialSystem.Instance.UpdateComplete(Constants.Tutorial.emId._22);
 
+        m_isSending = false;
+    }
+
+    /// <summary>A refused notice gives no presents; the wait for the reply ends.</summary>
+    private void Event_ServerSendReviewNotice_Failed(ServerInterface.StatusCode statusCode)
+    {
+        m_presentList = new List<ServerPresentState>();
         m_isSending = false;
     }
 

@@ -160,6 +160,7 @@ public class PopupSpecialSale : PopupBase
 			// The info block stays hidden until the download callback has filled every field.
 			m_itemInfo.SetActive(false);
 			m_storeItemId = topEntry.m_storeItemId;
+			storeEntry = StoreContent.GetStoreEntryByStoreId(StoreContent.emGroup.SpecialSale, m_storeItemId);
 
 			if (m_audioClipObject != null)
 				Audio.PlayClip(m_audioClipObject, false);

@@ -7,4 +7,9 @@ public class ScoreTracker
 	/// How far the runner has gone in this run, in metres.
 	/// </summary>
 	public static float SonicDistanceTravelled { get; set; }
+
+	/// <summary>
+	/// What the energy spent on the run multiplies the score by, in thousandths: 1000 is no boost.
+	/// </summary>
+	public static int EnergyBoost { get; set; } = 1000;
 }

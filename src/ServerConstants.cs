@@ -4,6 +4,11 @@
 public class ServerConstants
 {
 	/// <summary>
+	/// The kinds of item a run can take: the items 120000 to 120002 of the data.
+	/// </summary>
+	public const int RunModifierNum = 3;
+
+	/// <summary>
 	/// The kind of chao wheel spin; the server takes it as this number.
 	/// </summary>
 	public enum ChaoSpinType

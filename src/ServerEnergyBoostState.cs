@@ -14,4 +14,13 @@ public class ServerEnergyBoostState
 	{
 		m_dic[data.m_type] = data;
 	}
+
+	/// <summary>
+	/// The boost of that kind, or null when the server offers none.
+	/// </summary>
+	public ServerEnergyBoostData Get( Belletra.Constants.EnergyBoost.emType type )
+	{
+		ServerEnergyBoostData data;
+		return m_dic.TryGetValue( (int)type, out data ) ? data : null;
+	}
 }

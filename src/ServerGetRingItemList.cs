@@ -7,7 +7,8 @@ public class ServerGetRingItemList
 	private const string FailEvent = "GetRingItemList_Failed";
 
 	/// <summary>
-	/// The success event carries the items that the player can buy with rings.
+	/// The items that the player can buy with rings replace ServerInterface.RingItemList, and the
+	/// success event carries them.
 	/// </summary>
 	public static IEnumerator Process()
 	{
@@ -17,6 +18,8 @@ public class ServerGetRingItemList
 
 		if ( net.IsSucceeded() == true )
 		{
+			ServerInterface.RingItemList.Clear();
+			ServerInterface.RingItemList.AddRange( net.resultRingItemList );
 			EventDispatch.GenerateEvent( SuccessEvent, net.resultRingItemList );
 		}
 		else

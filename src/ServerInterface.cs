@@ -43,6 +43,7 @@ public class ServerInterface : MonoBehaviour
 	public static ServerChaoWheelOptions		ChaoWheelOptions		{ get; } = new ServerChaoWheelOptions();
 	public static ServerChaoWheelOptions		ChaoWheelOptionsRSR		{ get; } = new ServerChaoWheelOptions();
 	public static List<ServerChaoPowerUpState>	ChaoPowerUpList			{ get; } = new List<ServerChaoPowerUpState>();
+	public static List<ServerRingItemState>		RingItemList			{ get; } = new List<ServerRingItemState>();
 	public static ServerEnergyBoostState		EnergyBoostState		{ get; } = new ServerEnergyBoostState();
 	public static ServerMileageState			MileageState			{ get; } = new ServerMileageState();
 	public static ServerSpecialSaleItem			SpecialSaleItem			{ get; } = new ServerSpecialSaleItem();

@@ -115,6 +115,7 @@ public class StorePopulator : MonoBehaviour
 
 	private void OnEnable()
 	{
+		StartCoroutine(StartPendingActivation());
 	}
 
 	private void OnDisable()

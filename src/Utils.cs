@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -34,5 +35,29 @@ public class Utils
 	{
 		T[] found = obj.GetComponentsInChildren<T>(true);
 		return (found.Length > 0) ? found[0] : null;
+	}
+
+	/// <summary>
+	/// The first object below obj (obj itself not counted) named tag, hidden objects included;
+	/// null when there is none.
+	/// </summary>
+	public static GameObject FindTagInChildren(GameObject obj, string tag)
+	{
+		foreach (Transform child in obj.GetComponentsInChildren<Transform>(true))
+		{
+			if (child != obj.transform && child.name == tag)
+			{
+				return child.gameObject;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// The number of values the enum declares.
+	/// </summary>
+	public static int GetEnumCount<T>()
+	{
+		return Enum.GetValues(typeof(T)).Length;
 	}
 }

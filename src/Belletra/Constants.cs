@@ -33,6 +33,15 @@ namespace Belletra
 		}
 
 		/// <summary>
+		/// The id of the picture that shows that many of a type of item: the type's id whose index
+		/// is the quantity, so 3000 of type 90 is 903000.
+		/// </summary>
+		public static int MakeIdByQuantity(int type, int quantity)
+		{
+			return MakeId(type, quantity);
+		}
+
+		/// <summary>
 		/// The days of the week as the data numbers them, 1 to 7.
 		/// </summary>
 		public class Day
@@ -43,6 +52,18 @@ namespace Belletra
 			public static int GetOffset(int day)
 			{
 				return day - 1;
+			}
+		}
+
+		public class EnergyBoost
+		{
+			/// <summary>
+			/// What a boost multiplies, by the type the server gives it.
+			/// </summary>
+			public enum emType
+			{
+				Ring	= 0,
+				Score	= 1,
 			}
 		}
 

@@ -16,6 +16,14 @@ namespace Belletra
 		}
 
 		/// <summary>
+		/// The name of a badge (an id of type 14), named as any id is.
+		/// </summary>
+		public static string GetBadgeNameById(int id)
+		{
+			return GetNameById(id);
+		}
+
+		/// <summary>
 		/// The message that the player got num of the id.
 		/// </summary>
 		public static string MakeAcquiredMessage(int id, int num)

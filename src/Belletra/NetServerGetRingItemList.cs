@@ -4,7 +4,7 @@ using LitJson;
 namespace Belletra
 {
 	/// <summary>
-	/// Gets the items that the player can buy with rings.
+	/// Gets the items that the player can buy with rings, with their prices.
 	/// </summary>
 	public class NetServerGetRingItemList : NetBase
 	{
@@ -19,7 +19,10 @@ namespace Belletra
 			JsonData items = NetUtil.GetJsonArray( jdata, "ringItemList" );
 			for ( int i = 0; i < items.Count; ++i )
 			{
-				resultRingItemList.Add( new ServerRingItemState() );
+				ServerRingItemState state = new ServerRingItemState();
+				state.m_itemId	= NetUtil.GetJsonInt( items[i], "itemId" );
+				state.m_cost	= NetUtil.GetJsonInt( items[i], "price" );
+				resultRingItemList.Add( state );
 			}
 		}
 

@@ -29,7 +29,7 @@ namespace Belletra
 			resultPlayerState				= NetUtil.AnalyzePlayerStateJson( jdata, "playerState" );
 			resultWheelOptions				= NetUtil.AnalyzeWheelOptionsJson( jdata, "wheelOptions" );
 			resultMileageState				= NetUtil.AnalyzeMileageStateJson( jdata, "mileageState" );
-			resultSpecialSaleItem			= NetUtil.IsExist( jdata, "specialSaleItem" ) ? new ServerSpecialSaleItem() : null;
+			resultSpecialSaleItem			= NetUtil.IsExist( jdata, "specialSaleItem" ) ? NetUtil.AnalyzeSpecialSaleItemJson( jdata, "specialSaleItem" ) : null;
 			resultBeforeNumEvaluationGold	= NetUtil.GetJsonInt( jdata, "beforeNumEvaluationGold" );
 
 			m_dailyMissionIncentiveList = new List<ServerItemState>();

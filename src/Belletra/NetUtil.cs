@@ -170,6 +170,12 @@ namespace Belletra
 			JsonData obj = GetObject( jdata, key );
 			ServerEnergyBoostData data = new ServerEnergyBoostData();
 			data.m_type			= GetJsonInt( obj, "type" );
+			data.m_effect1		= GetJsonInt( obj, "effect1" );
+			data.m_effect2		= GetJsonInt( obj, "effect2" );
+			data.m_effect3		= GetJsonInt( obj, "effect3" );
+			data.m_effect4		= GetJsonInt( obj, "effect4" );
+			data.m_effect5		= GetJsonInt( obj, "effect5" );
+			data.m_isCampaign	= GetJsonBool( obj, "isCampaign" );
 			return data;
 		}
 
@@ -261,6 +267,19 @@ namespace Belletra
 			state.prevMapIndex		= GetJsonInt( obj, "prevMapIndex" );
 			state.prevDistance		= GetJsonInt( obj, "prevDistance" );
 			return state;
+		}
+
+		public static ServerSpecialSaleItem AnalyzeSpecialSaleItemJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerSpecialSaleItem item = new ServerSpecialSaleItem();
+			item.m_storeItemId	= GetJsonInt( obj, "storeItemId" );
+			item.m_itemId		= GetJsonInt( obj, "itemId" );
+			item.m_numItem		= GetJsonInt( obj, "numItem" );
+			item.m_AddPerValue	= GetJsonInt( obj, "addPerValue" );
+			item.m_bonusRate	= GetJsonInt( obj, "bonusRate" );
+			item.m_priceDisp	= GetJsonString( obj, "priceDisp" );
+			return item;
 		}
 
 		public static ServerWheelOptions AnalyzeWheelOptionsJson( JsonData jdata, string key )
