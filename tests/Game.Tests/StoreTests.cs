@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>
+	/// The store's purchases, with the server's lists from the stand-in, the message popup of the
+	/// dialog stack and the platform's payment stand-in.
+	/// </summary>
+	public class StoreTests : IDisposable
+	{
+		private static readonly string[] StoreScene =
+		{
+			"Server=ServerInterface", "Global State=LanguageStrings", "Platform=PlugInController,MenuLoginManager,MenuServerLogin", "!Login=GuiTrigger",
+			"Platform:m_loginPage=Login", "Dialogs=DialogStack", "!Dialogs/MessagePopup=GuiTrigger,PopupMessage", "!Dialogs/ServerInfo=GuiTrigger"
+		};
+
+		private readonly ServerStandIn m_server = new ServerStandIn();
+		private readonly Commands m_commands = new Commands( TextWriter.Null );
+		private readonly List<StorePurchases.Result> m_results = new List<StorePurchases.Result>();
+
+		public StoreTests()
+		{
+			ServerStandIn.EmptyDataFolder( "GameTests-store" );
+			Directory.CreateDirectory( Application.persistentDataPath );
+			File.Copy( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data/file/Common/Message/english/message_common_00000001.bytes" ),
+				Path.Combine( Application.persistentDataPath, "message_common.bytes" ) );
+			EventDispatch.RegisterInterest( "OnStorePurchaseCompleted", this );
+			SceneBuilder.Build( StoreScene );
+			m_commands.Run( "frames 2" );
+			Fetch( "ServerRetrievePlayerState", () => ServerInterface.PlayerState.m_numRings == 1200 );
+			ServerInterface.RingItemList.Clear();
+			Fetch( "ServerGetRingItemList", () => ServerInterface.RingItemList.Count > 0 );
+		}
+
+		public void Dispose()
+		{
+			EventDispatch.UnregisterInterest( "OnStorePurchaseCompleted", this );
+			EngineLoop.Clear();
+			m_server.Dispose();
+			SocialPlatform.m_inst = null;
+		}
+
+		private void Event_OnStorePurchaseCompleted( StoreContent.StoreEntry entry, StorePurchases.Result result )
+		{
+			m_results.Add( result );
+		}
+
+		private static void Fetch( string request, Func<bool> done )
+		{
+			EventDispatch.GenerateEvent( request );
+			ServerStandIn.RunUntil( done );
+		}
+
+		private static string PopupText()
+		{
+			return SceneBuilder.FindPath( "Dialogs/MessagePopup/m_messageLabel" ).GetComponent<UILabel>().text;
+		}
+
+		[Fact]
+		public void EachPaymentMethodIsCheckedAgainstWhatThePlayerHolds()
+		{
+			ServerInterface.ChaoPowerUpList.Clear();
+			Fetch( "ServerGetChaoPowerUpData", () => ServerInterface.ChaoPowerUpList.Count > 0 );
+
+			StorePurchases.RequestPurchase( StoreContent.emGroup.PrePlayGame, 0, StorePurchases.LowCurrencyResponse.PurchaseCurrencyAndItem );
+			StorePurchases.RequestPurchase( StoreContent.emGroup.Modifiers, 120001, StorePurchases.LowCurrencyResponse.PurchaseCurrencyAndItem );
+			StorePurchases.RequestPurchase( StoreContent.emGroup.ChaoPowerUp, 400001, StorePurchases.LowCurrencyResponse.PurchaseCurrencyAndItem );
+			Assert.Equal( new[] { StorePurchases.Result.Success, StorePurchases.Result.Success, StorePurchases.Result.Success }, m_results.ToArray() );
+			Assert.Equal( 1000, StoreContent.GetStoreEntryByStoreId( StoreContent.emGroup.Modifiers, 120001 ).numCost );
+			Assert.Equal( 10, StoreContent.GetStoreEntryByStoreId( StoreContent.emGroup.ChaoPowerUp, 400001 ).numCost );
+
+			// 3000 rings for 1500 held: the player is offered the ring store, and declines.
+			StorePurchases.RequestPurchase( StoreContent.emGroup.Modifiers, 120000, StorePurchases.LowCurrencyResponse.PurchaseCurrencyAndItem );
+			m_commands.Run( "frames 2" );
+			Assert.Equal( "Not enough rings. Buy some?", PopupText() );
+			m_commands.Run( "send Dialogs/MessagePopup Trigger_CloseButton" );
+			Assert.Equal( StorePurchases.Result.Canceled, m_results[3] );
+
+			// The caller's price stands: a spin of the roulette for 30 red star rings, with 25 held.
+			StoreContent.GetStoreEntry( StoreContent.emGroup.Roulette ).numCost = 30;
+			StorePurchases.RequestPurchase( StoreContent.emGroup.Roulette, 0, StorePurchases.LowCurrencyResponse.PurchaseCurrencyAndItem );
+			m_commands.Run( "frames 2" );
+			Assert.Equal( "Not enough red star rings. Buy some?", PopupText() );
+		}
+
+		[Fact]
+		public void MoneyPurchaseIsPreparedWithTheServerAndThePaymentAnswersUnpaid()
+		{
+			ServerInterface.SpecialSaleItem.m_storeItemId = 910010;
+			ServerInterface.SpecialSaleItem.m_priceDisp = "$0.99";
+			StoreContent.StoreEntry entry = StoreContent.GetStoreEntryByStoreId( StoreContent.emGroup.SpecialSale, 910010 );
+			Assert.Equal( StoreContent.emPaymentMethod.Money, entry.paymentMethod );
+			Assert.Equal( "$0.99", entry.costText );
+
+			StorePurchases.RequestPurchase( entry, StorePurchases.LowCurrencyResponse.PurchaseCurrencyAndItem );
+			Assert.True( StorePurchases.IsPurchaseInProgress() );
+			ServerStandIn.RunUntil( () => m_results.Count > 0 );
+			Assert.Equal( new[] { StorePurchases.Result.Failed }, m_results.ToArray() );
+			Assert.False( StorePurchases.IsPurchaseInProgress() );
+		}
+	}
+}
