@@ -17,6 +17,14 @@ public class CharacterManager
 	}
 
 	/// <summary>
+	/// The current character's index, its id less the type part.
+	/// </summary>
+	public static int CurrentCharacter
+	{
+		get { return s_currentCharacterIndex; }
+	}
+
+	/// <summary>
 	/// The server names the character by its id: type 30 and the character's index.
 	/// </summary>
 	public static void SetCurrentCharacterId(int id)

@@ -50,7 +50,7 @@ public class DigitProperties : MonoBehaviour
 		{
 			UISprite ui_digit = mDigits[i];
 
-			if (mDigits != null)
+			if (ui_digit != null)
 			{
 				int n = num % 10;
 				if (0 <= n && 10 > n) 

@@ -15,7 +15,8 @@ public class GuiTrigger : MonoBehaviour
 	public enum eButtonBlockMode
 	{
 		Login,
-		Error
+		Error,
+		QuitGame
 	}
 
 	private enum State

@@ -10,4 +10,13 @@ public class IndependantTimeDelta
 	{
 		get { return Time.unscaledDeltaTime; }
 	}
+
+	/// <summary>
+	/// The frame's time for what runs while the game is paused: it runs on through the game's own
+	/// pause and stops while the system stops time.
+	/// </summary>
+	public static float DeltaPauseInGame
+	{
+		get { return Time.unscaledDeltaTime * TimeScaler.GamePauseScale; }
+	}
 }

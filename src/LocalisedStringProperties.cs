@@ -16,6 +16,20 @@ public class LocalisedStringProperties : MonoBehaviour
 		return LanguageStrings.First.GetString(m_stringId);
 	}
 
+	/// <summary>
+	/// Shows the text of the string id on the target's label, and keeps the id in the target's
+	/// properties when it has them.
+	/// </summary>
+	public static void SetLocalisedString(GameObject target, string stringId)
+	{
+		LocalisedStringProperties properties = target.GetComponent<LocalisedStringProperties>();
+		if (properties != null)
+		{
+			properties.m_stringId = stringId;
+		}
+		target.GetComponent<UILabel>().text = LanguageStrings.First.GetString(stringId);
+	}
+
 	public void SetActiveString(string text)
 	{
 		GetComponent<UILabel>().text = text;

@@ -18,7 +18,7 @@ public class MenuAdjustment : MonoBehaviour
   {
     m_baseScale = this.gameObject.transform.localScale;
 
-    m_rootHeight = m_root.manualHeight;
+    m_rootHeight = (null != m_root) ? m_root.manualHeight : 0;
     EventDispatch.RegisterInterest("StartGameState", this);
   }
 

@@ -21,15 +21,26 @@ public class MenuSaleBadge : MenuBadge
             if (m_campaignId == Constants.Campaign.emType.CharacterUpgradeCost)
             {
                 bool isCampaign = ServerInterface.CampaignState.InSession(m_campaignId, m_charaId);
-                // This sets the GameObject active through the MenuBadge property, so once
-                // inactive, Update stops running.
-                this.enabled = isCampaign;
+                // The badge's parts show and hide; its own object stays active, so Update goes on
+                // checking.
+                SetVisible(isCampaign);
             }
             else
             {
                 bool isCampaign = ServerInterface.CampaignState.InSession(m_campaignId);
-                this.enabled = isCampaign;
+                SetVisible(isCampaign);
             }
+        }
+    }
+
+    /// <summary>
+    /// Shows or hides the objects under the badge.
+    /// </summary>
+    private void SetVisible(bool visible)
+    {
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            transform.GetChild(i).gameObject.SetActive(visible);
         }
     }
 }

@@ -114,7 +114,7 @@ public class MenuTutorialControler : MonoBehaviour
 		if( null == m_nextTutorial )
 		{
 			s_endTutorial.Add( m_tutorialId );
-			EventDispatch.GenerateEvent( "ServerSetTutorialComplete", ( int )m_tutorialId );
+			MenuTutorialSystem.Instance.UpdateComplete( m_tutorialId );
 		}
 		else
 		{

@@ -65,10 +65,11 @@ public class MenuTutorialSystem : MonoBehaviour
 	/// </summary>
 	public void UpdateComplete( int id )
 	{
-		// Sends to the server only if the tutorial is not already complete, which avoids duplicate
-		// requests.
-		if( !this.IsDone(id) )
+		// Sends to the server only if the tutorial is not already complete and not sent already
+		// (a step's OK and its end both ask), which avoids duplicate requests.
+		if( !this.IsDone(id) && !m_sentIds.Contains(id) )
 		{
+			m_sentIds.Add( id );
 			EventDispatch.GenerateEvent( "ServerSetTutorialComplete", id );
 		}
 	}
@@ -142,7 +143,8 @@ public class MenuTutorialSystem : MonoBehaviour
 		this.m_numUpdating--;
 	}
 	/// <summary>
-	/// A failure also lowers the count, so a failed request does not leave IsUpdating stuck true.
+	/// A failure also lowers the count, so a failed request does not leave IsUpdating stuck true,
+	/// and lets the tutorials sent be sent again.
 	/// </summary>
 	private void Event_ServerSetTutorialComplete_Failed
 	(
@@ -150,10 +152,12 @@ public class MenuTutorialSystem : MonoBehaviour
 	)
 	{
 		this.m_numUpdating--;
+		this.m_sentIds.Clear();
 	}
 
 	private bool m_isValid = false; // Mainから制御
 	private int  m_numUpdating = 0;
+	private List<int> m_sentIds = new List<int>();
 
 	//-------------------------------------------------------------------------
 	// member

@@ -14,6 +14,14 @@ public class RingStorage
 		get { return ServerInterface.PlayerState.m_numBuyRings; }
 	}
 
+	/// <summary>
+	/// All the rings the player holds, free and bought.
+	/// </summary>
+	public static int TotalBankedRings
+	{
+		get { return BankedRingsFree + BankedRingsBuy; }
+	}
+
 	public static int StarRingsFree
 	{
 		get { return ServerInterface.PlayerState.m_numRedRings; }

@@ -1,17 +1,43 @@
 using System.Collections.Generic;
+using Belletra;
 
 /// <summary>
-/// The campaigns the server runs, one for each kind.
+/// The campaigns the server runs, one for each kind and id it is for.
 /// </summary>
 public class ServerCampaignState
 {
-	private Dictionary<int, ServerCampaignData> m_dic = new Dictionary<int, ServerCampaignData>();
+	private List<ServerCampaignData> m_list = new List<ServerCampaignData>();
 
 	/// <summary>
-	/// A campaign of a kind already held replaces it.
+	/// A campaign of a kind and id already held replaces it.
 	/// </summary>
 	public void RegistCampaign( ServerCampaignData data )
 	{
-		m_dic[data.campaignType] = data;
+		m_list.RemoveAll( held => held.campaignType == data.campaignType && held.iTargetId == data.iTargetId );
+		m_list.Add( data );
+	}
+
+	/// <summary>
+	/// The first campaign held of the kind, in its period or not; null when none is held.
+	/// </summary>
+	public ServerCampaignData GetCampaign( Constants.Campaign.emType type )
+	{
+		return m_list.Find( held => held.campaignType == (int)type );
+	}
+
+	/// <summary>
+	/// Whether a campaign of the kind is in its period.
+	/// </summary>
+	public bool InSession( Constants.Campaign.emType type )
+	{
+		return m_list.Exists( held => held.campaignType == (int)type && held.InSession() );
+	}
+
+	/// <summary>
+	/// Whether a campaign of the kind for the id is in its period.
+	/// </summary>
+	public bool InSession( Constants.Campaign.emType type, int id )
+	{
+		return m_list.Exists( held => held.campaignType == (int)type && held.iTargetId == id && held.InSession() );
 	}
 }

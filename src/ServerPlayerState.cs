@@ -25,9 +25,11 @@ public class ServerPlayerState
 	public long m_maxDistance;						// longest run
 	public int m_selectCharacterId;					// the character the player runs with
 	public int m_numUnreadMessages;
+	public int m_numBonusMedal;						// bonus medals earned, each lights one on the home page
 	public ServerDailyChallengeData m_dailyChallengeData = new ServerDailyChallengeData();
 	public List<ServerItemState> m_items = new List<ServerItemState>();
 	public List<ServerChaoState> m_chaoStates = new List<ServerChaoState>();
+	public List<ServerCharacterState> m_characterStates = new List<ServerCharacterState>();
 
 	/// <summary>The free energy, as the screens name it.</summary>
 	public int m_numFreeEnergy { get { return m_numEnergy; } set { m_numEnergy = value; } }
@@ -51,9 +53,11 @@ public class ServerPlayerState
 		to.m_maxDistance		= m_maxDistance;
 		to.m_selectCharacterId	= m_selectCharacterId;
 		to.m_numUnreadMessages	= m_numUnreadMessages;
+		to.m_numBonusMedal		= m_numBonusMedal;
 		m_dailyChallengeData.CopyTo( to.m_dailyChallengeData );
 		to.m_items				= new List<ServerItemState>( m_items );
 		to.m_chaoStates			= new List<ServerChaoState>( m_chaoStates );
+		to.m_characterStates	= new List<ServerCharacterState>( m_characterStates );
 	}
 
 	/// <summary>

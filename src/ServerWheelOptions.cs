@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The item wheel: the items on its segments, how many of each, the segment last won and the cost
-/// of a spin.
+/// The item wheel: the items on its segments, how many of each, the segment last won, the cost
+/// of a spin and the roulette tokens held, each a free spin.
 /// </summary>
 public class ServerWheelOptions
 {
@@ -10,6 +10,7 @@ public class ServerWheelOptions
 	public int[] m_itemQuantities = new int[0];
 	public int m_itemWon;
 	public int m_spinCost;
+	public int m_numRouletteToken;
 
 	public void CopyTo( ServerWheelOptions to )
 	{
@@ -17,6 +18,15 @@ public class ServerWheelOptions
 		to.m_itemQuantities	= (int[])m_itemQuantities.Clone();
 		to.m_itemWon		= m_itemWon;
 		to.m_spinCost		= m_spinCost;
+		to.m_numRouletteToken	= m_numRouletteToken;
+	}
+
+	/// <summary>
+	/// The spins the player can make for free: one for each roulette token held.
+	/// </summary>
+	public int GetFreeNum()
+	{
+		return m_numRouletteToken;
 	}
 
 	public void Dump()

@@ -33,6 +33,30 @@ namespace Belletra
 		}
 
 		/// <summary>
+		/// The campaigns the server runs, by the type number its replies give.
+		/// </summary>
+		public class Campaign
+		{
+			public enum emType
+			{
+				ChaoRouletteCost		= 1,	// the content is the chao wheel's spin cost
+				CharacterUpgradeCost	= 2,	// the content is the level-up cost of the target character
+			}
+		}
+
+		/// <summary>
+		/// The kinds of downloaded art: the type part of an art id (see MakeId), which DLCManager
+		/// maps to a folder.
+		/// </summary>
+		public class DLC
+		{
+			public enum emType
+			{
+				MenuCharacter	= 30,	// a character's picture in the menus (Texture/character)
+			}
+		}
+
+		/// <summary>
 		/// The days of the week as the data numbers them, 1 to 7.
 		/// </summary>
 		public class Day
@@ -54,9 +78,25 @@ namespace Belletra
 			public enum emId
 			{
 				_1	= 1,
+				_2	= 2,
+				_3	= 3,
+				_4	= 4,
+				_5	= 5,
+				_6	= 6,
+				_7	= 7,
+				_8	= 8,
 				_9	= 9,
 				_10	= 10,
+				_11	= 11,
 				_12	= 12,
+				_13	= 13,
+				_14	= 14,
+				_15	= 15,
+				_16	= 16,
+				_17	= 17,
+				_18	= 18,
+				_19	= 19,
+				_20	= 20,
 				_21	= 21,
 				_22	= 22,
 			}

@@ -40,6 +40,17 @@ namespace Belletra
 		}
 
 		/// <summary>
+		/// The level of the player's character of the index (its id less the type part); 0 for a
+		/// character the player state does not list.
+		/// </summary>
+		public static int GetOwnCharacterLevelByIndex(int index)
+		{
+			ServerCharacterState state = ServerInterface.PlayerState.m_characterStates.Find(
+				character => Constants.GetIdIndex(character.Id) == index);
+			return (state != null) ? state.Level : 0;
+		}
+
+		/// <summary>
 		/// The chao's rarity as the server gives it in the player's chao list; -1, which shows no
 		/// rarity, for a chao the list lacks.
 		/// </summary>

@@ -14,8 +14,8 @@ namespace Belletra
 
 		protected override void DoDidSuccess( JsonData jdata )
 		{
-			resultChaoWheelOptions		= new ServerChaoWheelOptions();
-			resultChaoWheelOptionsRSR	= new ServerChaoWheelOptions();
+			resultChaoWheelOptions		= NetUtil.AnalyzeChaoWheelOptionsJson( jdata, "chaoWheelOptions" );
+			resultChaoWheelOptionsRSR	= NetUtil.AnalyzeChaoWheelOptionsJson( jdata, "chaoWheelOptionsRSR" );
 		}
 
 		protected override void DoDidSuccessEmulation()

@@ -93,6 +93,7 @@ namespace Belletra
 			state.m_maxDistance			= GetJsonLong( obj, "maxDistance" );
 			state.m_selectCharacterId	= GetJsonInt( obj, "selectCharacterId" );
 			state.m_numUnreadMessages	= GetJsonInt( obj, "numUnreadMessages" );
+			state.m_numBonusMedal		= GetJsonInt( obj, "numBonusMedal" );
 			JsonData daily = GetObject( obj, "dailyChallengeData" );
 			state.m_dailyChallengeData.m_missionId		= GetJsonInt( daily, "missionId" );
 			state.m_dailyChallengeData.m_missionType	= GetJsonInt( daily, "missionType" );
@@ -117,6 +118,14 @@ namespace Belletra
 				chaoState.PowerUpLevel	= GetJsonInt( chao[i], "powerUpLevel" );
 				chaoState.NumInvite		= GetJsonInt( chao[i], "numInvite" );
 				state.m_chaoStates.Add( chaoState );
+			}
+			JsonData characters = GetJsonArray( obj, "characterState" );
+			for ( int i = 0; i < characters.Count; ++i )
+			{
+				ServerCharacterState characterState = new ServerCharacterState();
+				characterState.Id		= GetJsonInt( characters[i], "characterId" );
+				characterState.Level	= GetJsonInt( characters[i], "level" );
+				state.m_characterStates.Add( characterState );
 			}
 			return state;
 		}
@@ -271,6 +280,15 @@ namespace Belletra
 			options.m_itemQuantities	= GetJsonIntArray( obj, "itemQuantities" );
 			options.m_itemWon			= GetJsonInt( obj, "itemWon" );
 			options.m_spinCost			= GetJsonInt( obj, "spinCost" );
+			options.m_numRouletteToken	= GetJsonInt( obj, "numRouletteToken" );
+			return options;
+		}
+
+		public static ServerChaoWheelOptions AnalyzeChaoWheelOptionsJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerChaoWheelOptions options = new ServerChaoWheelOptions();
+			options.Cost		= GetJsonInt( obj, "cost" );
 			return options;
 		}
 
@@ -288,6 +306,10 @@ namespace Belletra
 			JsonData obj = GetObject( jdata, key );
 			ServerCampaignData data = new ServerCampaignData();
 			data.campaignType	= GetJsonInt( obj, "campaignType" );
+			data.iContent		= GetJsonInt( obj, "content" );
+			data.iTargetId		= GetJsonInt( obj, "targetId" );
+			data.beginDate		= GetJsonLong( obj, "beginDate" );
+			data.endDate		= GetJsonLong( obj, "endDate" );
 			return data;
 		}
 

@@ -1,14 +1,16 @@
 #!/usr/bin/env python3
-"""Makes the binary data files of this project: the packed database, the two string tables and a
-texture.
+"""Makes the binary data files of this project: the packed database, the two string tables and
+two textures.
 
 Run from anywhere: python3 stubs/GameServer/make_data.py
 Writes data/file/Common/Database/database_00000001.bytes and
 data/file/Common/Message/english/message_common_00000001.bytes beside this script (the file
-server's files), data/file/Common/Texture/chao/400000.png (the art of chao 400000, a blank image:
-no art comes with this project), and src/Resources/Message/english/message_inApk.bytes (the table
-shipped in the application). The tables are little-endian (the PNG big-endian, as its format
-says); texts are UTF-16, their lengths counted in bytes.
+server's files), data/file/Common/Texture/chao/400000.png and
+data/file/Common/Texture/character/300000.png (the art of chao 400000 and the menu picture of
+character 300000, blank images: no art comes with this project), and
+src/Resources/Message/english/message_inApk.bytes (the table shipped in the application). The
+tables are little-endian (the PNG big-endian, as its format says); texts are UTF-16, their
+lengths counted in bytes.
 """
 import os
 import struct
@@ -143,9 +145,28 @@ COMMON = [
     ("TIMELINE_TEXT1", "I am playing."),
     ("TIMELINE_TEXT2", "Join me."),
     ("TIMELINE_TITLE", "Timeline"),
+    ("TUTORIAL_GAME_JUMP", "Swipe up to jump."),
+    ("TUTORIAL_GAME_RINGS", "Collect rings as you run."),
+    ("TUTORIAL_MENU00", "Welcome! Let's get started."),
+    ("TUTORIAL_MENU01", "Spin the chao roulette to get a chao."),
+    ("TUTORIAL_MENU02", "Pick items to take with you, then start the run."),
+    ("TUTORIAL_MENU03", "You have enough rings to spin the chao roulette."),
+    ("TUTORIAL_MENU04", "Invite friends to get rewards."),
+    ("TUTORIAL_MENU05", "See how your friends did in the ranking."),
     ("TUTORIAL_MENU06", "Pick a character."),
     ("TUTORIAL_MENU07", "Spin to get a chao."),
     ("TUTORIAL_MENU08", "Set a chao to help you."),
+    ("TUTORIAL_MENU09", "Daily missions give rewards every day."),
+    ("TUTORIAL_MENU10", "Send energy to your friends."),
+    ("TUTORIAL_MENU11", "Spin the item roulette. This spin is free."),
+    ("TUTORIAL_MENU12", "Read your messages here."),
+    ("TUTORIAL_MENU13", "Buy rings and red star rings in the shop."),
+    ("TUTORIAL_MENU14", "Change your settings here."),
+    ("TUTORIAL_MENU15", "Spin the chao roulette with your rings."),
+    ("TUTORIAL_MENU16", "Look at your characters, your chao and the shop."),
+    ("TUTORIAL_MENU17", "Level up a character with rings."),
+    ("TUTORIAL_MENU18", "Power up a chao with rings."),
+    ("TUTORIAL_MENU19", "The item roulette gives items for your runs."),
     ("WEEKLYRANK", "Rank {0} this week"),
     ("WEEKLYRANK_GET", "You got {0} x{1}."),
 ]
@@ -171,4 +192,5 @@ if __name__ == "__main__":
     write(os.path.join(common, "Database", "database_00000001.bytes"), pack(TABLES))
     write(os.path.join(common, "Message", "english", "message_common_00000001.bytes"), string_table(COMMON))
     write(os.path.join(common, "Texture", "chao", "400000.png"), png(128, 96))
+    write(os.path.join(common, "Texture", "character", "300000.png"), png(128, 128))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))

@@ -1,0 +1,52 @@
+using UnityEngine;
+
+/// <summary>
+/// The tutorials of a run: a scene that holds an enabled TutorialSystem plays the tutorial run.
+/// It hands each trigger's popup its settings and the runner's controller.
+/// </summary>
+public class TutorialSystem : MonoBehaviour
+{
+	private static TutorialSystem s_instance = null;
+
+	[SerializeField]
+	private GameTutorialPopup m_popup = null;
+
+	[SerializeField]
+	private SonicController m_controller = null;
+
+	/// <summary>
+	/// The scene's TutorialSystem; a run without one gets a disabled one, which is not valid.
+	/// </summary>
+	public static TutorialSystem instance()
+	{
+		if (s_instance == null)
+		{
+			s_instance = new GameObject("TutorialSystem").AddComponent<TutorialSystem>();
+			s_instance.enabled = false;
+		}
+		return s_instance;
+	}
+
+	/// <summary>
+	/// Whether this run is the tutorial run.
+	/// </summary>
+	public bool IsValid
+	{
+		get { return enabled; }
+	}
+
+	void Awake()
+	{
+		s_instance = this;
+	}
+
+	/// <summary>
+	/// Gives the popup the runner's controller and the trigger's text, time and control; the
+	/// trigger's own OnClick then shows it.
+	/// </summary>
+	public void CallPopup(GameTutorialPopupTrigger trigger)
+	{
+		m_popup.SetController(m_controller);
+		m_popup.SetParam(trigger);
+	}
+}
