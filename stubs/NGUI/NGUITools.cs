@@ -1,4 +1,5 @@
-// Replacement of the UI library's NGUITools: adds children.
+// Replacement of the UI library's NGUITools: adds children, destroys objects and finds a component in
+// an object's parents.
 using UnityEngine;
 
 public static class NGUITools
@@ -11,5 +12,30 @@ public static class NGUITools
 		child.transform.localPosition = Vector3.zero;
 		child.transform.localScale = Vector3.one;
 		return child;
+	}
+
+	/// <summary>Destroys the object at the end of the frame, taking it out of its parent now.</summary>
+	public static void Destroy( Object obj )
+	{
+		GameObject go = obj as GameObject;
+		if ( go != null )
+		{
+			go.transform.parent = null;
+		}
+		Object.Destroy( obj );
+	}
+
+	/// <summary>The T on go or on the nearest of its parents that has one, or null.</summary>
+	public static T FindInParents<T>( GameObject go ) where T : Component
+	{
+		for ( Transform t = go != null ? go.transform : null; t != null; t = t.parent )
+		{
+			T found = t.GetComponent<T>();
+			if ( found != null )
+			{
+				return found;
+			}
+		}
+		return null;
 	}
 }

@@ -20,6 +20,11 @@ public class UIDraggableCamera : MonoBehaviour
 
 	private Bounds m_bounds;
 
+	public Camera camera
+	{
+		get { return GetComponent<Camera>(); }
+	}
+
 	private void Start()
 	{
 		UpdateWidgetBounds();

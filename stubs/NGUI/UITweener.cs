@@ -1,11 +1,21 @@
-// Replacement of the UI library's UITweener: moves a value linearly from its start to its end over
-// duration seconds of the engine's unscaled clock, forward or back. When it reaches the end it stops
+// Replacement of the UI library's UITweener: moves a value from its start to its end over duration
+// seconds of the engine's unscaled clock, forward or back. When it reaches the end it stops
 // (disables itself) and sends callWhenFinished to eventReceiver. Subclasses apply the value.
 using System;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
+	public enum Method
+	{
+		Linear,
+		EaseIn,
+		EaseOut,
+		EaseInOut,
+	}
+
+	public Method method = Method.Linear;
+	public AnimationCurve animationCurve = new AnimationCurve( new Keyframe( 0f, 0f, 0f, 1f ), new Keyframe( 1f, 1f, 1f, 0f ) );
 	public float duration = 1f;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
@@ -19,7 +29,7 @@ public abstract class UITweener : MonoBehaviour
 		m_factor += m_forward ? step : -step;
 		bool finished = m_forward ? m_factor >= 1f : m_factor <= 0f;
 		m_factor = Math.Max( 0f, Math.Min( 1f, m_factor ) );
-		OnUpdate( m_factor );
+		Sample( m_factor, finished );
 		if ( finished )
 		{
 			enabled = false;
@@ -30,7 +40,27 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	protected abstract void OnUpdate( float factor );
+	/// <summary>Applies the value at factor (0 start, 1 end) through the method and the curve.</summary>
+	public void Sample( float factor, bool isFinished )
+	{
+		float value = Math.Max( 0f, Math.Min( 1f, factor ) );
+		const float halfPi = (float)Math.PI * 0.5f;
+		switch ( method )
+		{
+			case Method.EaseIn:
+				value = 1f - (float)Math.Sin( halfPi * ( 1f - value ) );
+				break;
+			case Method.EaseOut:
+				value = (float)Math.Sin( halfPi * value );
+				break;
+			case Method.EaseInOut:
+				value = value - (float)Math.Sin( value * 4f * halfPi ) / ( 4f * halfPi );
+				break;
+		}
+		OnUpdate( animationCurve != null ? animationCurve.Evaluate( value ) : value, isFinished );
+	}
+
+	protected abstract void OnUpdate( float factor, bool isFinished );
 
 	/// <summary>Plays towards the end (forward) or back towards the start.</summary>
 	public void Play( bool forward )
@@ -43,6 +73,21 @@ public abstract class UITweener : MonoBehaviour
 	public void Reset()
 	{
 		m_factor = m_forward ? 0f : 1f;
-		OnUpdate( m_factor );
+		Sample( m_factor, false );
+	}
+
+	/// <summary>Plays the object's tween of type T from its start, adding one when there is none.</summary>
+	public static T Begin<T>( GameObject go, float duration ) where T : UITweener
+	{
+		T tween = go.GetComponent<T>() ?? go.AddComponent<T>();
+		tween.duration = duration;
+		tween.m_factor = 0f;
+		tween.m_forward = true;
+		tween.method = Method.Linear;
+		tween.animationCurve = new AnimationCurve( new Keyframe( 0f, 0f, 0f, 1f ), new Keyframe( 1f, 1f, 1f, 0f ) );
+		tween.eventReceiver = null;
+		tween.callWhenFinished = null;
+		tween.enabled = true;
+		return tween;
 	}
 }

@@ -17,4 +17,9 @@ public class UIWidget : MonoBehaviour
 		get { return m_color.a; }
 		set { m_color.a = value; }
 	}
+
+	/// <summary>Tells the renderer to draw the widget again; there is no renderer here.</summary>
+	public void MarkAsChanged()
+	{
+	}
 }

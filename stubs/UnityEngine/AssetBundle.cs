@@ -48,7 +48,17 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				Object asset = Path.GetExtension( entry.Key ).ToLowerInvariant() == ".png" ? (Object)new Texture2D() : new TextAsset( entry.Value );
+				Object asset;
+				if ( Path.GetExtension( entry.Key ).ToLowerInvariant() == ".png" )
+				{
+					Texture2D texture = new Texture2D( 8, 8 );
+					texture.LoadImage( entry.Value );
+					asset = texture;
+				}
+				else
+				{
+					asset = new TextAsset( entry.Value );
+				}
 				asset.name = name;
 				m_loaded.Add( asset );
 				return asset;

@@ -45,9 +45,40 @@ namespace UnityEngine
 			return m_gameObject.GetComponent<T>();
 		}
 
+		public T[] GetComponents<T>() where T : class
+		{
+			return m_gameObject.GetComponents<T>();
+		}
+
+		public T GetComponentInChildren<T>() where T : class
+		{
+			return m_gameObject.GetComponentInChildren<T>();
+		}
+
 		public T[] GetComponentsInChildren<T>( bool includeInactive = false ) where T : class
 		{
 			return m_gameObject.GetComponentsInChildren<T>( includeInactive );
+		}
+
+		/// <summary>The components of the type on the object and on those below it, as Components.</summary>
+		public Component[] GetComponentsInChildren( Type type, bool includeInactive )
+		{
+			return Array.FindAll( m_gameObject.GetComponentsInChildren<Component>( includeInactive ), type.IsInstanceOfType );
+		}
+
+		public void SendMessage( string methodName )
+		{
+			m_gameObject.SendMessage( methodName );
+		}
+
+		public void SendMessage( string methodName, object value )
+		{
+			m_gameObject.SendMessage( methodName, value );
+		}
+
+		public void SendMessage( string methodName, SendMessageOptions options )
+		{
+			m_gameObject.SendMessage( methodName, options );
 		}
 	}
 }

@@ -8,6 +8,10 @@ namespace UnityEngine
 		public float inTangent;
 		public float outTangent;
 
+		public Keyframe( float time, float value ) : this( time, value, 0f, 0f )
+		{
+		}
+
 		public Keyframe( float time, float value, float inTangent, float outTangent )
 		{
 			this.time = time;

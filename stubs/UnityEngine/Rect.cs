@@ -15,5 +15,25 @@ namespace UnityEngine
 			this.width = width;
 			this.height = height;
 		}
+
+		public float xMin
+		{
+			get { return x; }
+		}
+
+		public float yMin
+		{
+			get { return y; }
+		}
+
+		public float xMax
+		{
+			get { return x + width; }
+		}
+
+		public float yMax
+		{
+			get { return y + height; }
+		}
 	}
 }

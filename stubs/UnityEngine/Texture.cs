@@ -1,7 +1,9 @@
-// Stand-in for the engine's Texture: an image; nothing is drawn.
+// Stand-in for the engine's Texture: an image's size; nothing is drawn.
 namespace UnityEngine
 {
 	public class Texture : Object
 	{
+		public int width;
+		public int height;
 	}
 }

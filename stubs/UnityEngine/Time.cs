@@ -4,8 +4,10 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float timeScale = 1f;
+		public static float fixedDeltaTime = 0.02f;
 
 		public static float time { get; internal set; }
+		public static float deltaTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
@@ -15,7 +17,8 @@ namespace UnityEngine
 			++frameCount;
 			unscaledDeltaTime = step;
 			realtimeSinceStartup += step;
-			time += step * timeScale;
+			deltaTime = step * timeScale;
+			time += deltaTime;
 		}
 	}
 }

@@ -11,5 +11,30 @@ namespace UnityEngine
 			this.x = x;
 			this.y = y;
 		}
+
+		public static Vector2 zero
+		{
+			get { return new Vector2( 0f, 0f ); }
+		}
+
+		public static implicit operator Vector2( Vector3 v )
+		{
+			return new Vector2( v.x, v.y );
+		}
+
+		public static Vector2 operator +( Vector2 a, Vector2 b )
+		{
+			return new Vector2( a.x + b.x, a.y + b.y );
+		}
+
+		public static Vector2 operator -( Vector2 a, Vector2 b )
+		{
+			return new Vector2( a.x - b.x, a.y - b.y );
+		}
+
+		public static Vector2 operator *( Vector2 a, float d )
+		{
+			return new Vector2( a.x * d, a.y * d );
+		}
 	}
 }

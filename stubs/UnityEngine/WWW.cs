@@ -55,10 +55,15 @@ namespace UnityEngine
 			get { return Encoding.UTF8.GetString( bytes ); }
 		}
 
-		/// <summary>A new texture of the downloaded image.</summary>
+		/// <summary>A new texture of the downloaded image; an 8 by 8 blank when the bytes are no PNG.</summary>
 		public Texture2D texture
 		{
-			get { return new Texture2D(); }
+			get
+			{
+				Texture2D texture = new Texture2D( 8, 8 );
+				texture.LoadImage( bytes );
+				return texture;
+			}
 		}
 
 		/// <summary>The downloaded asset bundle, or null when the bytes are no zip.</summary>
