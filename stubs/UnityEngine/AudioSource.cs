@@ -17,5 +17,9 @@ namespace UnityEngine
 		public void Play()
 		{
 		}
+
+		public void Stop()
+		{
+		}
 	}
 }

@@ -26,6 +26,26 @@ namespace UnityEngine
 			get { return new Color( 0f, 0f, 0f ); }
 		}
 
+		public static Color red
+		{
+			get { return new Color( 1f, 0f, 0f ); }
+		}
+
+		public static Color blue
+		{
+			get { return new Color( 0f, 0f, 1f ); }
+		}
+
+		public static Color grey
+		{
+			get { return new Color( 0.5f, 0.5f, 0.5f ); }
+		}
+
+		public static Color magenta
+		{
+			get { return new Color( 1f, 0f, 1f ); }
+		}
+
 		public override string ToString()
 		{
 			return "RGBA(" + r.ToString( "F3" ) + ", " + g.ToString( "F3" ) + ", " + b.ToString( "F3" ) + ", " + a.ToString( "F3" ) + ")";

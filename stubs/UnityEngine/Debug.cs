@@ -20,6 +20,11 @@ namespace UnityEngine
 			Console.WriteLine( "Error: " + message );
 		}
 
+		/// <summary>Draws a line in the editor's scene view; a built player, like this one, draws none.</summary>
+		public static void DrawLine( Vector3 start, Vector3 end, Color color )
+		{
+		}
+
 		/// <summary>Pauses the editor; a built player, like this one, goes on.</summary>
 		public static void Break()
 		{

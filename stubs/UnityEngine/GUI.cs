@@ -5,6 +5,13 @@ namespace UnityEngine
 {
 	public static class GUI
 	{
+		private static readonly GUISkin s_skin = new GUISkin();
+
+		public static GUISkin skin
+		{
+			get { return s_skin; }
+		}
+
 		private static string TextOf( Texture image )
 		{
 			return image == null ? "" : image.name;
