@@ -1,5 +1,5 @@
-// Stand-in for the engine's Application: where the program keeps the player's files, and the platform
-// it runs on.
+// Stand-in for the engine's Application: where the program keeps the player's files, the platform it
+// runs on, and the level it shows. Opening a web page and quitting are written to standard output.
 using System;
 using System.IO;
 
@@ -14,6 +14,25 @@ namespace UnityEngine
 		public static RuntimePlatform platform
 		{
 			get { return Environment.OSVersion.Platform == PlatformID.Win32NT ? RuntimePlatform.WindowsPlayer : RuntimePlatform.LinuxPlayer; }
+		}
+
+		/// <summary>The number of the level shown, 0 for the one the host built first.</summary>
+		public static int loadedLevel { get; internal set; }
+
+		/// <summary>Leaves the scene at the end of the frame and has the host build the level again.</summary>
+		public static void LoadLevel( int index )
+		{
+			EngineLoop.LoadLevel( index );
+		}
+
+		public static void OpenURL( string url )
+		{
+			Console.WriteLine( "OpenURL: " + url );
+		}
+
+		public static void Quit()
+		{
+			Console.WriteLine( "Quit" );
 		}
 	}
 }

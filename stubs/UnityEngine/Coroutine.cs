@@ -8,6 +8,7 @@ namespace UnityEngine
 		internal readonly MonoBehaviour m_owner;
 		internal readonly IEnumerator m_routine;
 		internal object m_waitFor;
+		internal string m_methodName;
 		internal int m_lastStepFrame = -1;
 		internal bool m_done;
 

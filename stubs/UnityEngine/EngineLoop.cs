@@ -18,6 +18,13 @@ namespace UnityEngine
 		private static readonly List<Object> s_destroyQueue = new List<Object>();
 		private static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
 		private static bool s_loading;
+		private static int s_levelToLoad = -1;
+
+		/// <summary>
+		/// The host's part in Application.LoadLevel: called with the level's number once the frame
+		/// has ended and every object of the old level is gone, to build the level again.
+		/// </summary>
+		public static Action<int> LevelLoader;
 
 		/// <summary>Seconds of game time one frame takes.</summary>
 		private const float FrameSeconds = 1f / 30f;
@@ -96,6 +103,46 @@ namespace UnityEngine
 				DestroyNow( obj );
 			}
 			s_destroyQueue.Clear();
+			if ( s_levelToLoad >= 0 )
+			{
+				int level = s_levelToLoad;
+				s_levelToLoad = -1;
+				Clear();
+				Application.loadedLevel = level;
+				if ( LevelLoader != null )
+				{
+					LevelLoader( level );
+				}
+			}
+		}
+
+		/// <summary>Leaves the scene at the end of the frame for the level of that number.</summary>
+		internal static void LoadLevel( int level )
+		{
+			s_levelToLoad = level;
+		}
+
+		/// <summary>The objects active in the scene, each parent before its children.</summary>
+		internal static IEnumerable<GameObject> ActiveObjects()
+		{
+			Stack<Transform> pending = new Stack<Transform>();
+			foreach ( GameObject root in s_roots.ToArray() )
+			{
+				pending.Push( root.transform );
+				while ( pending.Count > 0 )
+				{
+					Transform current = pending.Pop();
+					if ( !current.gameObject.activeInHierarchy )
+					{
+						continue;
+					}
+					yield return current.gameObject;
+					for ( int i = current.childCount - 1; i >= 0; --i )
+					{
+						pending.Push( current.GetChild( i ) );
+					}
+				}
+			}
 		}
 
 		private static bool IsRunning( MonoBehaviour behaviour )
@@ -360,6 +407,38 @@ namespace UnityEngine
 				s_coroutines.Add( coroutine );
 			}
 			return coroutine;
+		}
+
+		/// <summary>Starts the script's coroutine method of that name, which StopCoroutine can then stop by name.</summary>
+		internal static Coroutine StartCoroutine( MonoBehaviour owner, string methodName, params object[] args )
+		{
+			MethodInfo method = FindMethod( owner.GetType(), methodName, args.Length );
+			if ( method == null || !typeof( IEnumerator ).IsAssignableFrom( method.ReturnType ) )
+			{
+				Debug.LogError( "Coroutine '" + methodName + "' couldn't be started!" );
+				return null;
+			}
+			IEnumerator routine = (IEnumerator)method.Invoke( owner, method.GetParameters().Length == 0 ? null : args );
+			Coroutine coroutine = new Coroutine( owner, routine );
+			coroutine.m_methodName = methodName;
+			Step( coroutine );
+			if ( !coroutine.m_done )
+			{
+				s_coroutines.Add( coroutine );
+			}
+			return coroutine;
+		}
+
+		internal static void StopCoroutines( MonoBehaviour owner, object which )
+		{
+			foreach ( Coroutine coroutine in s_coroutines.ToArray() )
+			{
+				if ( coroutine.m_owner == owner && ( which == null || which == coroutine || which == coroutine.m_routine || ( which is string && (string)which == coroutine.m_methodName ) ) )
+				{
+					coroutine.m_done = true;
+					s_coroutines.Remove( coroutine );
+				}
+			}
 		}
 
 		private static void ResumeCoroutines()

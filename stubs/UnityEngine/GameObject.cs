@@ -1,4 +1,5 @@
-// Stand-in for the engine's GameObject: components, active flags, messages and look-up by name.
+// Stand-in for the engine's GameObject: components, active flags, layer and tag, messages and look-up
+// by name or tag.
 using System;
 using System.Collections.Generic;
 
@@ -9,6 +10,11 @@ namespace UnityEngine
 		internal readonly List<Component> m_components = new List<Component>();
 		internal bool m_activeSelf = true;
 		private readonly Transform m_transform;
+
+		/// <summary>The layer, 0 to 31, that linecasts and cameras pick objects by.</summary>
+		public int layer;
+
+		public string tag = "Untagged";
 
 		public GameObject( string name, params Type[] components )
 		{
@@ -29,6 +35,12 @@ namespace UnityEngine
 		public GameObject gameObject
 		{
 			get { return this; }
+		}
+
+		/// <summary>The engine's old shortcut to the object's Animation, or null.</summary>
+		public Animation animation
+		{
+			get { return GetComponent<Animation>(); }
 		}
 
 		public bool activeSelf
@@ -192,6 +204,19 @@ namespace UnityEngine
 				if ( found != null )
 				{
 					return found;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>An active object with the tag, or null.</summary>
+		public static GameObject FindGameObjectWithTag( string tag )
+		{
+			foreach ( GameObject obj in EngineLoop.ActiveObjects() )
+			{
+				if ( obj.tag == tag )
+				{
+					return obj;
 				}
 			}
 			return null;

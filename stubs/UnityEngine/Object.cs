@@ -25,10 +25,40 @@ namespace UnityEngine
 			EngineLoop.DestroyNow( obj );
 		}
 
+		/// <summary>Destroys the object now; the stand-in's assets may be destroyed either way.</summary>
+		public static void DestroyImmediate( Object obj, bool allowDestroyingAssets )
+		{
+			EngineLoop.DestroyNow( obj );
+		}
+
 		/// <summary>A copy of the object, or of a component's object, with its children.</summary>
 		public static Object Instantiate( Object original )
 		{
 			return ObjectCloner.Clone( original );
+		}
+
+		/// <summary>A copy as Instantiate( original ) makes it, placed at the position and rotation.</summary>
+		public static Object Instantiate( Object original, Vector3 position, Quaternion rotation )
+		{
+			Object copy = ObjectCloner.Clone( original );
+			Transform transform = copy is GameObject ? ( (GameObject)copy ).transform : ( (Component)copy ).transform;
+			transform.position = position;
+			transform.rotation = rotation;
+			return copy;
+		}
+
+		/// <summary>The first active component of the type in the scene, or null.</summary>
+		public static Object FindObjectOfType( Type type )
+		{
+			foreach ( GameObject obj in EngineLoop.ActiveObjects() )
+			{
+				Component found = obj.GetComponent( type );
+				if ( found != null )
+				{
+					return found;
+				}
+			}
+			return null;
 		}
 
 		private static bool IsNull( Object obj )

@@ -1,5 +1,6 @@
 // Stand-in for the engine's Resources: loads src/Resources/<path>.<any extension>, copied beside the
-// program by the build, as a TextAsset.
+// program by the build, as a TextAsset, or as a Texture2D of the image's size when a texture is asked
+// for. Unloading frees nothing, as the stand-in keeps no memory for its assets.
 using System;
 using System.IO;
 
@@ -12,6 +13,39 @@ namespace UnityEngine
 
 		public static Object Load( string path )
 		{
+			byte[] bytes = ReadFile( path );
+			return bytes == null ? null : new TextAsset( bytes ) { name = Path.GetFileName( path ) };
+		}
+
+		public static Object Load( string path, Type systemTypeInstance )
+		{
+			if ( !systemTypeInstance.IsAssignableFrom( typeof( Texture2D ) ) )
+			{
+				Object asset = Load( path );
+				return systemTypeInstance.IsInstanceOfType( asset ) ? asset : null;
+			}
+			byte[] bytes = ReadFile( path );
+			if ( bytes == null )
+			{
+				return null;
+			}
+			Texture2D texture = new Texture2D( 8, 8 );
+			texture.LoadImage( bytes );
+			texture.name = Path.GetFileName( path );
+			return texture;
+		}
+
+		public static void UnloadAsset( Object assetToUnload )
+		{
+		}
+
+		public static void UnloadUnusedAssets()
+		{
+		}
+
+		/// <summary>The bytes of the file of that path with any extension, or null when there is none.</summary>
+		private static byte[] ReadFile( string path )
+		{
 			string folder = Path.Combine( RootPath, Path.GetDirectoryName( path ) );
 			string file = Path.GetFileName( path );
 			if ( !Directory.Exists( folder ) )
@@ -22,16 +56,10 @@ namespace UnityEngine
 			{
 				if ( Path.GetFileNameWithoutExtension( found ) == file )
 				{
-					return new TextAsset( File.ReadAllBytes( found ) ) { name = file };
+					return File.ReadAllBytes( found );
 				}
 			}
 			return null;
-		}
-
-		public static Object Load( string path, Type systemTypeInstance )
-		{
-			Object asset = Load( path );
-			return systemTypeInstance.IsInstanceOfType( asset ) ? asset : null;
 		}
 	}
 }

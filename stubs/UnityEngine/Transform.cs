@@ -1,4 +1,5 @@
-// Stand-in for the engine's Transform: the parent and children of an object and its position.
+// Stand-in for the engine's Transform: the parent and children of an object, its position, rotation
+// and scale, local and in the world.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -11,6 +12,7 @@ namespace UnityEngine
 
 		public Vector3 localPosition;
 		public Vector3 localScale = Vector3.one;
+		public Quaternion localRotation = Quaternion.identity;
 
 		public Transform parent
 		{
@@ -43,8 +45,83 @@ namespace UnityEngine
 
 		public Vector3 position
 		{
-			get { return m_parent == null ? localPosition : m_parent.position + localPosition; }
-			set { localPosition = m_parent == null ? value : value - m_parent.position; }
+			get { return m_parent == null ? localPosition : m_parent.TransformPoint( localPosition ); }
+			set { localPosition = m_parent == null ? value : m_parent.InverseTransformPoint( value ); }
+		}
+
+		public Quaternion rotation
+		{
+			get { return m_parent == null ? localRotation : m_parent.rotation * localRotation; }
+			set { localRotation = m_parent == null ? value : Quaternion.Inverse( m_parent.rotation ) * value; }
+		}
+
+		/// <summary>The rotation in the world as angles in degrees.</summary>
+		public Vector3 eulerAngles
+		{
+			get { return rotation.eulerAngles; }
+			set { rotation = Quaternion.Euler( value ); }
+		}
+
+		public Vector3 forward
+		{
+			get { return rotation * new Vector3( 0f, 0f, 1f ); }
+		}
+
+		public Vector3 up
+		{
+			get { return rotation * Vector3.up; }
+		}
+
+		/// <summary>Turns the object by the angles in degrees about its own axes.</summary>
+		public void Rotate( float xAngle, float yAngle, float zAngle )
+		{
+			localRotation = localRotation * Quaternion.Euler( xAngle, yAngle, zAngle );
+		}
+
+		/// <summary>Turns the object so that its forward axis points at the point.</summary>
+		public void LookAt( Vector3 worldPosition, Vector3 worldUp )
+		{
+			Vector3 direction = worldPosition - position;
+			if ( direction.sqrMagnitude > 0f )
+			{
+				rotation = Quaternion.LookRotation( direction, worldUp );
+			}
+		}
+
+		/// <summary>A point in this object's space in the world's.</summary>
+		internal Vector3 TransformPoint( Vector3 point )
+		{
+			Vector3 inParent = localPosition + localRotation * Vector3.Scale( localScale, point );
+			return m_parent == null ? inParent : m_parent.TransformPoint( inParent );
+		}
+
+		/// <summary>A point in the world in this object's space; an axis scaled to 0 gives 0.</summary>
+		private Vector3 InverseTransformPoint( Vector3 point )
+		{
+			Vector3 inParent = m_parent == null ? point : m_parent.InverseTransformPoint( point );
+			Vector3 turned = Quaternion.Inverse( localRotation ) * ( inParent - localPosition );
+			return new Vector3( Divide( turned.x, localScale.x ), Divide( turned.y, localScale.y ), Divide( turned.z, localScale.z ) );
+		}
+
+		private static float Divide( float value, float scale )
+		{
+			return scale == 0f ? 0f : value / scale;
+		}
+
+		public int childCount
+		{
+			get { return m_children.Count; }
+		}
+
+		/// <summary>The engine's old name for childCount.</summary>
+		public int GetChildCount()
+		{
+			return m_children.Count;
+		}
+
+		public Transform GetChild( int index )
+		{
+			return m_children[index];
 		}
 
 		/// <summary>
