@@ -2,9 +2,13 @@
 // touch or the scene would, in one frame, and then runs one more frame so that the screen shows
 // its result.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace Player
@@ -13,7 +17,9 @@ namespace Player
 	{
 		private const string Help =
 			"commands: frames N | press <button text> | type <field number> <text> | click <object path> |\n" +
-			"          send <object path> <method> [argument] | dump | quit";
+			"          send <object path> <method> [arguments] | key <KeyCode> | dump | quit";
+
+		private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		private readonly TextWriter m_out;
 
@@ -58,16 +64,27 @@ namespace Player
 					EngineLoop.RunFrames( 2 );
 					break;
 				case "click":
-					Send( rest, "OnClick", null );
+					Send( rest, "OnClick", new string[0] );
 					break;
 				case "send":
-					string[] parts = rest.Split( new[] { ' ' }, 3 );
+					// Words, or "quoted words" for one string argument.
+					string[] parts = Regex.Matches( rest, "\"([^\"]*)\"|\\S+" ).Cast<Match>().Select( m => m.Groups[1].Success ? m.Groups[1].Value : m.Value ).ToArray();
 					if ( parts.Length < 2 )
 					{
 						m_out.WriteLine( "send needs an object path and a method" );
 						break;
 					}
-					Send( parts[0], parts[1], parts.Length > 2 ? parts[2] : null );
+					Send( parts[0], parts[1], parts.Skip( 2 ).ToArray() );
+					break;
+				case "key":
+					KeyCode key;
+					if ( !Enum.TryParse( rest, out key ) )
+					{
+						m_out.WriteLine( "no key " + rest );
+						break;
+					}
+					Input.PressKey( key );
+					EngineLoop.RunFrames( 2 );
 					break;
 				case "dump":
 					m_out.Write( Dump() );
@@ -81,7 +98,11 @@ namespace Player
 			return true;
 		}
 
-		private void Send( string path, string method, object argument )
+		/// <summary>
+		/// Calls the method on each of the object's scripts that has it, in any access, as the engine's
+		/// SendMessage does, with the arguments converted to its parameters' types as scene values are.
+		/// </summary>
+		private void Send( string path, string method, string[] arguments )
 		{
 			GameObject obj = SceneBuilder.FindPath( path );
 			if ( obj == null || !obj.activeInHierarchy )
@@ -89,8 +110,69 @@ namespace Player
 				m_out.WriteLine( "no active object " + path );
 				return;
 			}
-			obj.SendMessage( method, argument, SendMessageOptions.DontRequireReceiver );
+			bool received = false;
+			foreach ( MonoBehaviour behaviour in obj.GetComponents<MonoBehaviour>() )
+			{
+				MethodInfo handler = FindMethod( behaviour.GetType(), method, arguments.Length );
+				if ( handler == null )
+				{
+					continue;
+				}
+				received = true;
+				ParameterInfo[] parameters = handler.GetParameters();
+				if ( parameters.Length != arguments.Length )
+				{
+					m_out.WriteLine( method + " takes " + parameters.Length + " arguments: " + string.Join( ", ", parameters.Select( p => p.ParameterType.Name + " " + p.Name ) ) );
+					return;
+				}
+				object[] values = new object[parameters.Length];
+				for ( int i = 0; i < values.Length; ++i )
+				{
+					try
+					{
+						values[i] = SceneBuilder.Parse( parameters[i].ParameterType, arguments[i] );
+					}
+					catch ( Exception )
+					{
+						m_out.WriteLine( "bad argument \"" + arguments[i] + "\" for " + parameters[i].ParameterType.Name + " " + parameters[i].Name );
+						return;
+					}
+				}
+				try
+				{
+					IEnumerator routine = handler.Invoke( behaviour, values ) as IEnumerator;
+					if ( routine != null )
+					{
+						behaviour.StartCoroutine( routine );
+					}
+				}
+				catch ( TargetInvocationException e )
+				{
+					Debug.LogException( e.InnerException );
+				}
+			}
+			if ( !received )
+			{
+				m_out.WriteLine( "no method " + method + " on " + path );
+			}
 			EngineLoop.RunFrames( 2 );
+		}
+
+		/// <summary>The method of that name from the script's own class up, with count parameters where it has such a one.</summary>
+		private static MethodInfo FindMethod( Type type, string name, int count )
+		{
+			MethodInfo found = null;
+			for ( Type t = type; t != null; t = t.BaseType )
+			{
+				foreach ( MethodInfo method in t.GetMethods( AnyInstance ) )
+				{
+					if ( method.Name == name && ( found == null || ( method.GetParameters().Length == count && found.GetParameters().Length != count ) ) )
+					{
+						found = method;
+					}
+				}
+			}
+			return found;
 		}
 
 		/// <summary>What a component shows, where it has them: text, sprite, texture, and colour when not white.</summary>

@@ -3,10 +3,13 @@
 // of names separated by '/' makes children and '!' makes the object start inactive. Serialized
 // fields the arguments leave empty are filled as a scene would hold them: a reference field takes
 // the object named like the field (its child first), or else a new child of that name with the
-// field's type; strings, arrays and lists start empty.
+// field's type; strings, arrays and lists start empty, and each empty element of a reference array
+// or list takes the object named like the field and index (m_prizes[2]) the same way.
 // An argument path:field=value sets that serialized field (or property) of the object's components
-// instead: a number, a word, an enum name, or for a reference field the path of the object it takes
-// (nothing after '=' leaves the reference empty).
+// instead: a number, a word, an enum name, numbers x,y[,z] or r,g,b[,a] for a vector or colour, or
+// for a reference field the path of the object it takes (nothing after '=' leaves the reference
+// empty). For an array or list, path:field=A,B,C gives all its elements (a vector element takes
+// its numbers in turn) and path:field[2]=value sets one, growing it to hold that index.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -80,6 +83,13 @@ namespace Player
 			string path = parts[0].Substring( 0, colon );
 			string name = parts[0].Substring( colon + 1 );
 			string text = parts.Length > 1 ? parts[1] : "";
+			int index = -1;
+			int bracket = name.IndexOf( '[' );
+			if ( bracket > 0 && name.EndsWith( "]" ) )
+			{
+				index = int.Parse( name.Substring( bracket + 1, name.Length - bracket - 2 ) );
+				name = name.Substring( 0, bracket );
+			}
 			GameObject obj = FindPath( path );
 			foreach ( Component component in obj != null ? obj.GetComponents<Component>() : new Component[0] )
 			{
@@ -89,7 +99,7 @@ namespace Player
 					PropertyInfo property = type.GetProperty( name, AnyInstance );
 					if ( field != null && IsSerialized( field ) )
 					{
-						field.SetValue( component, Parse( field.FieldType, text ) );
+						field.SetValue( component, index < 0 ? Parse( field.FieldType, text ) : SetElement( field.FieldType, field.GetValue( component ) as IList, index, text ) );
 						s_setFields.Add( new KeyValuePair<Component, string>( component, name ) );
 						return;
 					}
@@ -103,8 +113,28 @@ namespace Player
 			throw new ArgumentException( "no object " + path + " with a field " + name );
 		}
 
-		private static object Parse( Type type, string text )
+		/// <summary>A value of the type from its text, as scene arguments and send arguments write it.</summary>
+		public static object Parse( Type type, string text )
 		{
+			Type element = ElementType( type );
+			if ( element != null )
+			{
+				string[] values = text == "" ? new string[0] : text.Split( ',' );
+				ConstructorInfo elementVector = VectorConstructor( element, -1 );
+				int size = elementVector != null ? elementVector.GetParameters().Length : 1;
+				List<object> items = new List<object>();
+				for ( int i = 0; i < values.Length; i += size )
+				{
+					items.Add( Parse( element, string.Join( ",", values, i, Math.Min( size, values.Length - i ) ) ) );
+				}
+				return MakeList( type, items );
+			}
+			ConstructorInfo vector = VectorConstructor( type, text.Split( ',' ).Length );
+			if ( vector != null )
+			{
+				string[] numbers = text.Split( ',' );
+				return vector.Invoke( vector.GetParameters().Select( ( p, i ) => i < numbers.Length ? float.Parse( numbers[i], CultureInfo.InvariantCulture ) : p.DefaultValue ).ToArray() );
+			}
 			if ( type == typeof( GameObject ) || typeof( Component ).IsAssignableFrom( type ) )
 			{
 				if ( text == "" )
@@ -119,6 +149,59 @@ namespace Player
 				return type == typeof( GameObject ) ? (object)obj : obj.GetComponent( type );
 			}
 			return type.IsEnum ? Enum.Parse( type, text ) : Convert.ChangeType( text, type, CultureInfo.InvariantCulture );
+		}
+
+		/// <summary>
+		/// The constructor of a vector or colour type that takes count numbers (some of them optional),
+		/// or with count -1 its longest; null for other types.
+		/// </summary>
+		private static ConstructorInfo VectorConstructor( Type type, int count )
+		{
+			return type.IsValueType ? type.GetConstructors()
+				.Where( c => c.GetParameters().Length > 0 && c.GetParameters().All( p => p.ParameterType == typeof( float ) ) )
+				.Where( c => count < 0 || ( count <= c.GetParameters().Length && count >= c.GetParameters().Count( p => !p.IsOptional ) ) )
+				.OrderByDescending( c => c.GetParameters().Length ).FirstOrDefault() : null;
+		}
+
+		/// <summary>The element type of an array or list type, or null.</summary>
+		private static Type ElementType( Type type )
+		{
+			if ( type.IsArray )
+			{
+				return type.GetElementType();
+			}
+			return type.IsGenericType && typeof( IList ).IsAssignableFrom( type ) ? type.GetGenericArguments()[0] : null;
+		}
+
+		private static IList MakeList( Type type, List<object> items )
+		{
+			Type element = ElementType( type );
+			IList list = type.IsArray ? Array.CreateInstance( element, items.Count ) : (IList)Activator.CreateInstance( type );
+			for ( int i = 0; i < items.Count; ++i )
+			{
+				object item = items[i] ?? ( element.IsValueType ? Activator.CreateInstance( element ) : null );
+				if ( type.IsArray )
+				{
+					list[i] = item;
+				}
+				else
+				{
+					list.Add( item );
+				}
+			}
+			return list;
+		}
+
+		/// <summary>The array or list with one element set, grown to hold its index.</summary>
+		private static IList SetElement( Type type, IList list, int index, string text )
+		{
+			List<object> items = list != null ? list.Cast<object>().ToList() : new List<object>();
+			while ( items.Count <= index )
+			{
+				items.Add( null );
+			}
+			items[index] = Parse( ElementType( type ), text );
+			return MakeList( type, items );
 		}
 
 		/// <summary>The object at a path of names from a root, inactive ones included, or null.</summary>
@@ -195,22 +278,27 @@ namespace Player
 			{
 				foreach ( FieldInfo field in type.GetFields( AnyInstance ) )
 				{
-					if ( !IsSerialized( field ) || field.GetValue( component ) != null || s_setFields.Contains( new KeyValuePair<Component, string>( component, field.Name ) ) )
+					Type fieldType = field.FieldType;
+					Type element = ElementType( fieldType );
+					if ( IsSerialized( field ) && element != null )
+					{
+						IList list = (IList)field.GetValue( component ) ?? MakeList( fieldType, new List<object>() );
+						field.SetValue( component, list );
+						for ( int i = 0; i < list.Count; ++i )
+						{
+							if ( list[i] == null && ( element == typeof( GameObject ) || typeof( Component ).IsAssignableFrom( element ) ) )
+							{
+								list[i] = Reference( component, field.Name + "[" + i + "]", element, mayMake, made );
+							}
+						}
+					}
+					if ( element != null || !IsSerialized( field ) || field.GetValue( component ) != null || s_setFields.Contains( new KeyValuePair<Component, string>( component, field.Name ) ) )
 					{
 						continue;
 					}
-					Type fieldType = field.FieldType;
 					if ( fieldType == typeof( string ) )
 					{
 						field.SetValue( component, "" );
-					}
-					else if ( fieldType.IsArray )
-					{
-						field.SetValue( component, Array.CreateInstance( fieldType.GetElementType(), 0 ) );
-					}
-					else if ( typeof( IList ).IsAssignableFrom( fieldType ) && !fieldType.IsAbstract && !fieldType.IsInterface )
-					{
-						field.SetValue( component, Activator.CreateInstance( fieldType ) );
 					}
 					else if ( fieldType == typeof( GameObject ) || typeof( Component ).IsAssignableFrom( fieldType ) )
 					{

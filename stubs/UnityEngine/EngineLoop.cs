@@ -96,6 +96,7 @@ namespace UnityEngine
 				DestroyNow( obj );
 			}
 			s_destroyQueue.Clear();
+			Input.EndFrame();
 		}
 
 		private static bool IsRunning( MonoBehaviour behaviour )

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using Belletra;
+using Player;
 using UnityEngine;
 using Xunit;
 
@@ -117,6 +119,27 @@ namespace Game.Tests
 			EventDispatch.UnregisterInterest( "ServerGetLeaderboardEntries", this );
 
 			Assert.Equal( 20, m_retriedFirst );
+		}
+
+		private void Event_ServerSelectCharacter_Succeeded()
+		{
+			m_heard.Add( "selected" );
+		}
+
+		[Fact]
+		public void PlayersSendConvertsItsArgumentsAndReportsABadOne()
+		{
+			StringWriter output = new StringWriter();
+			Commands commands = new Commands( output );
+			EventDispatch.RegisterInterest( "ServerSelectCharacter_Succeeded", this );
+			commands.Run( "send Server Event_ServerSelectCharacter two" );
+			commands.Run( "send Server Event_ServerSelectCharacter" );
+			commands.Run( "send Server Event_ServerSelectCharacter 300001" );
+			ServerStandIn.RunUntil( () => m_heard.Count == 1 );
+			EventDispatch.UnregisterInterest( "ServerSelectCharacter_Succeeded", this );
+
+			Assert.Equal( new[] { "selected" }, m_heard );
+			Assert.Equal( "bad argument \"two\" for Int32 characterId\nEvent_ServerSelectCharacter takes 1 arguments: Int32 characterId\n", output.ToString().Replace( "\r", "" ) );
 		}
 
 		[Fact]
