@@ -114,6 +114,7 @@ namespace UnityEngine
 					LevelLoader( level );
 				}
 			}
+			Input.EndFrame();
 		}
 
 		/// <summary>Leaves the scene at the end of the frame for the level of that number.</summary>
