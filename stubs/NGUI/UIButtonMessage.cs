@@ -1,6 +1,6 @@
-// Replacement of the UI library's UIButtonMessage: when the button is clicked, sends functionName to
-// target (the button itself when empty), with the button as the argument. A click is the one trigger
-// the host delivers.
+// Replacement of the UI library's UIButtonMessage: on its trigger, a click (or a double click that a
+// script sends), sends functionName to target (the button itself when empty), with the button as the
+// argument. A click is the one trigger the host delivers.
 using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
@@ -8,6 +8,7 @@ public class UIButtonMessage : MonoBehaviour
 	public enum Trigger
 	{
 		OnClick,
+		OnDoubleClick,
 	}
 
 	public GameObject target;
@@ -16,7 +17,17 @@ public class UIButtonMessage : MonoBehaviour
 
 	private void OnClick()
 	{
-		if ( enabled && !string.IsNullOrEmpty( functionName ) )
+		Send( Trigger.OnClick );
+	}
+
+	private void OnDoubleClick()
+	{
+		Send( Trigger.OnDoubleClick );
+	}
+
+	private void Send( Trigger received )
+	{
+		if ( enabled && trigger == received && !string.IsNullOrEmpty( functionName ) )
 		{
 			( target != null ? target : gameObject ).SendMessage( functionName, gameObject, SendMessageOptions.DontRequireReceiver );
 		}

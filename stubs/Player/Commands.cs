@@ -28,7 +28,7 @@ namespace Player
 			m_out = output;
 		}
 
-		/// <summary>Runs one command line; false once the command is quit.</summary>
+		/// <summary>Runs one command line; false once the command is quit or the program quit.</summary>
 		public bool Run( string line )
 		{
 			string[] words = line.Trim().Split( new[] { ' ' }, 2 );
@@ -95,12 +95,13 @@ namespace Player
 					m_out.WriteLine( Help );
 					break;
 			}
-			return true;
+			return !EngineLoop.QuitRequested;
 		}
 
 		/// <summary>
 		/// Calls the method on each of the object's scripts that has it, in any access, as the engine's
-		/// SendMessage does, with the arguments converted to its parameters' types as scene values are.
+		/// SendMessage does, with the arguments converted to its parameters' types as scene values are;
+		/// prints what a method that is not a coroutine returns.
 		/// </summary>
 		private void Send( string path, string method, string[] arguments )
 		{
@@ -140,10 +141,15 @@ namespace Player
 				}
 				try
 				{
-					IEnumerator routine = handler.Invoke( behaviour, values ) as IEnumerator;
+					object result = handler.Invoke( behaviour, values );
+					IEnumerator routine = result as IEnumerator;
 					if ( routine != null )
 					{
 						behaviour.StartCoroutine( routine );
+					}
+					else if ( handler.ReturnType != typeof( void ) )
+					{
+						m_out.WriteLine( method + " returned " + result );
 					}
 				}
 				catch ( TargetInvocationException e )

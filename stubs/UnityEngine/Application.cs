@@ -1,5 +1,6 @@
 // Stand-in for the engine's Application: where the program keeps the player's files, the platform it
-// runs on, and the level it shows. Opening a web page and quitting are written to standard output.
+// runs on, and the level it shows. Opening a web page and quitting are written to standard output;
+// quitting also has the host end.
 using System;
 using System.IO;
 
@@ -33,6 +34,7 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			Console.WriteLine( "Quit" );
+			EngineLoop.QuitRequested = true;
 		}
 	}
 }

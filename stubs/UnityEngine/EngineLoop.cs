@@ -26,6 +26,9 @@ namespace UnityEngine
 		/// </summary>
 		public static Action<int> LevelLoader;
 
+		/// <summary>Set by Application.Quit: the host ends after the command it was asked in.</summary>
+		public static bool QuitRequested { get; internal set; }
+
 		/// <summary>Seconds of game time one frame takes.</summary>
 		private const float FrameSeconds = 1f / 30f;
 
@@ -61,6 +64,7 @@ namespace UnityEngine
 			}
 			s_coroutines.Clear();
 			s_destroyQueue.Clear();
+			QuitRequested = false;
 		}
 
 		public static void RunFrames( int count )
