@@ -158,13 +158,13 @@ public class StorePurchases
 	}
 
 	/// <summary>
-	/// The upgrade takes the character one level up, the level that the items held of its id count
-	/// (level 1 when none): the request names the character and the first ability of the next
+	/// The upgrade takes the character from its level in the player's state (1 when the state does
+	/// not list it) one level up: the request names the character and the first ability of the next
 	/// level in the database, with its level. A character at its top level cannot be upgraded.
 	/// </summary>
 	private static void RequestUpgradeCharacter(StoreContent.StoreEntry entry)
 	{
-		int level = Math.Max(1, ServerInterface.PlayerState.GetNumItemById(entry.itemId));
+		int level = Math.Max(1, Belletra.DataMediator.GetOwnCharacterLevelByIndex(Belletra.Constants.GetIdIndex(entry.itemId)));
 		Belletra.DbCharacterLevelInfo next = Belletra.DbManager.Instance.GetDbCtrCharacterLevel().GetDbCharacterLevelInfoById(entry.itemId, level + 1);
 		if (next == null || next.abilityCount == 0)
 		{
