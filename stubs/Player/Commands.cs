@@ -170,7 +170,7 @@ namespace Player
 			MethodInfo found = null;
 			for ( Type t = type; t != null; t = t.BaseType )
 			{
-				foreach ( MethodInfo method in t.GetMethods( AnyInstance ) )
+				foreach ( MethodInfo method in t.GetMethods( AnyInstance | BindingFlags.Static ) )
 				{
 					if ( method.Name == name && ( found == null || ( method.GetParameters().Length == count && found.GetParameters().Length != count ) ) )
 					{
@@ -181,8 +181,12 @@ namespace Player
 			return found;
 		}
 
-		/// <summary>What a component shows, where it has them: text, sprite, texture, and colour when not white.</summary>
-		private static readonly string[] Shown = { "text", "spriteName", "mainTexture", "color" };
+		/// <summary>
+		/// What a component shows, where it has them: text, sprite, texture, colour when not white, a
+		/// panel's alpha (a widget's shows in its colour), a scroll bar's value, and whether an effect or
+		/// animation plays.
+		/// </summary>
+		private static readonly string[] Shown = { "text", "spriteName", "mainTexture", "color", "alpha", "scrollValue", "isPlaying" };
 
 		/// <summary>The object tree with active flags and components, then the last OnGUI controls.</summary>
 		public static string Dump()
@@ -202,7 +206,7 @@ namespace Player
 
 		private static void DumpObject( StringBuilder text, GameObject obj, int depth )
 		{
-			text.Append( new string( ' ', depth * 2 ) ).Append( obj.name ).Append( obj.activeSelf ? " [active]" : " [inactive]" );
+			text.Append( new string( ' ', depth * 2 ) ).Append( obj.name ).Append( obj.activeSelf ? " [active]" : " [inactive]" ).Append( Place( obj.transform ) );
 			string separator = " ";
 			foreach ( Component component in obj.GetComponents<Component>() )
 			{
@@ -221,12 +225,36 @@ namespace Player
 			}
 		}
 
+		/// <summary>The object's position, rotation (in degrees) and scale under its parent, each where it is not the rest one.</summary>
+		private static string Place( Transform transform )
+		{
+			StringBuilder text = new StringBuilder();
+			Vector3 angles = transform.localRotation.eulerAngles;
+			if ( transform.localPosition.magnitude > 0.01f )
+			{
+				text.Append( " pos=" ).Append( transform.localPosition );
+			}
+			if ( angles.magnitude > 0.01f )
+			{
+				text.Append( " rot=" ).Append( angles );
+			}
+			if ( ( transform.localScale - Vector3.one ).magnitude > 0.01f )
+			{
+				text.Append( " scale=" ).Append( transform.localScale );
+			}
+			return text.ToString();
+		}
+
 		private static string Describe( Component component )
 		{
 			StringBuilder text = new StringBuilder();
 			foreach ( string name in Shown )
 			{
 				PropertyInfo property = component.GetType().GetProperty( name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase );
+				if ( name == "alpha" && component.GetType().GetProperty( "color" ) != null )
+				{
+					continue;
+				}
 				object value = property != null ? property.GetValue( component, null ) : null;
 				if ( value != null && !value.Equals( Color.white ) )
 				{

@@ -93,6 +93,11 @@ namespace UnityEngine
 			return new Vector3( a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x );
 		}
 
+		public override string ToString()
+		{
+			return "(" + x.ToString( "F1" ) + ", " + y.ToString( "F1" ) + ", " + z.ToString( "F1" ) + ")";
+		}
+
 		public static implicit operator Vector3( Vector2 v )
 		{
 			return new Vector3( v.x, v.y, 0f );
