@@ -148,7 +148,7 @@ public class CharaBadgeListItem : MonoBehaviour
             bool hideInfo = false;
             // A locked character hides its info only while its badge level is zero. An unlocked
             // one hides it only when it is the character currently equipped.
-            if (m_charaState.Status == ServerCharacterState.Status_Type.LOCK)
+            if (m_charaState.Status == CharacterPossessionStatus.Locked)
             {
                 hideInfo |= (lv <= 0);
             }

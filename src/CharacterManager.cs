@@ -17,11 +17,12 @@ public class CharacterManager
 	}
 
 	/// <summary>
-	/// The current character's index, its id less the type part.
+	/// The current character, held as its index (its id less the type part).
 	/// </summary>
-	public static int CurrentCharacter
+	public static Characters.Type CurrentCharacter
 	{
-		get { return s_currentCharacterIndex; }
+		get { return (Characters.Type)s_currentCharacterIndex; }
+		set { s_currentCharacterIndex = (int)value; }
 	}
 
 	/// <summary>
@@ -30,6 +31,22 @@ public class CharacterManager
 	public static void SetCurrentCharacterId(int id)
 	{
 		s_currentCharacterIndex = Constants.GetIdIndex(id);
+	}
+
+	/// <summary>
+	/// The character's name, named as its id (type 30 and its index) is.
+	/// </summary>
+	public static string GetCharacterName(Characters.Type character)
+	{
+		return DataMediator.GetNameById(Constants.MakeId(30, (int)character));
+	}
+
+	/// <summary>
+	/// The character as the player's state holds it; a state with id 0 for one it does not list.
+	/// </summary>
+	public static ServerCharacterState GetCharacterState(Characters.Type character)
+	{
+		return ServerInterface.PlayerState.CharacterState(character);
 	}
 
 	/// <summary>

@@ -15,6 +15,7 @@ public class DialogStack : MonoBehaviour
 	{
 		MessagePopup,
 		ChaoPopup,
+		CharaBadgePopup,
 		RewardPopup,
 		RankingPopup,
 		TapNext,

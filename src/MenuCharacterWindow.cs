@@ -516,7 +516,7 @@ public class MenuCharacterWindow : MonoBehaviour
             if (campaignData != null)
             {
                 // キャラアップグレードコスト安くするキャンペーン実施中？
-                if (campaignData.campaignType == Constants.Campaign.emType.CharacterUpgradeCost)
+                if (campaignData.campaignType == (int)Constants.Campaign.emType.CharacterUpgradeCost)
                 {
                     return campaignData.iContent;
                 }

@@ -336,7 +336,7 @@ public class MenuHomeWindow : MonoBehaviour
 			string message = LanguageStrings.First.GetString("COMEBACK_REWARD");
 			PopupHint dialog = PopupBase.Create<PopupHint>(DialogStack.Type.HintPopup, true) as PopupHint;
 			dialog.SetContent(message, present.m_itemId, present.m_num);
-			dialog.TriggerOkButton = () => { m_isWaiting = false; };
+			dialog.TriggerOkButton = dialog.TriggerCloseButton = () => { m_isWaiting = false; };
 
 			do
 			{
@@ -486,8 +486,8 @@ public class MenuHomeWindow : MonoBehaviour
 
 			if (chaoId > 0)
 			{
-				// Asset id is built from type 41 and the chao id.
-				int unloadId = Belletra.Constants.MakeId(41, chaoId);
+				// Asset id is built from type 41 and the chao id's index.
+				int unloadId = Belletra.Constants.MakeId(41, Belletra.Constants.GetIdIndex(chaoId));
 				DLCManager.Instance.Load(unloadId,
 				delegate(AssetBundleResult result)
 				{

@@ -19,6 +19,11 @@ public class MoveToPageProperties : MonoBehaviour
 		set { m_destinationPage = value; }
 	}
 
+	public bool ReplaceCurrentPage
+	{
+		get { return m_replaceCurrentPage; }
+	}
+
 	private void OnClick()
 	{
 		MenuStack.MoveToPage(m_destinationPage, m_replaceCurrentPage);

@@ -367,16 +367,16 @@ public class PopupCharaBadge : PopupBase {
 			bool hideInfo = false;
 
 			///ステータスが判断可能な場合はバッジレベルで、所持数をしないようにする
-			if(state.Status == CharacterPossessionStatus.Owned)
+			if(state.Status == CharacterPossessionStatus.Locked)
 			{
-				// An owned character whose badge level is 0 or less is shown hidden: no count, no
+				// A locked character whose badge level is 0 or less is shown hidden: no count, no
 				// price, OK only, picture in grey.
 				hideInfo	= level <= 0;			//バッジレベルが0以下だった場合は、チャラ伏字にします
 			}
 			else 
 			{
-				// A character that is not owned is hidden when its id matches the one built from
-				// 30 and the current character.
+				// An owned character is hidden when its id matches the one built from 30 and the
+				// current character.
 				if(id == Constants.MakeId(30, (int)CharacterManager.CurrentCharacter))
 				{
 					hideInfo = true;

@@ -26,6 +26,48 @@ public class ServerCampaignState
 	}
 
 	/// <summary>
+	/// The first campaign of the kind in its period; null when none is.
+	/// </summary>
+	public ServerCampaignData GetCampaignInSession( Constants.Campaign.emType type )
+	{
+		return m_list.Find( held => held.campaignType == (int)type && held.InSession() );
+	}
+
+	/// <summary>
+	/// The campaign of the kind for the id, when it is in its period; else null.
+	/// </summary>
+	public ServerCampaignData GetCampaignInSession( Constants.Campaign.emType type, int id )
+	{
+		return m_list.Find( held => held.campaignType == (int)type && held.iTargetId == id && held.InSession() );
+	}
+
+	/// <summary>
+	/// The first campaign of any kind for the id that is in its period; null when none is.
+	/// </summary>
+	public ServerCampaignData GetCampaignInSession( int id )
+	{
+		return m_list.Find( held => held.iTargetId == id && held.InSession() );
+	}
+
+	/// <summary>
+	/// The campaigns held for the id, in their period or not.
+	/// </summary>
+	public int CampaignCount( int id )
+	{
+		return m_list.FindAll( held => held.iTargetId == id ).Count;
+	}
+
+	/// <summary>
+	/// The index-th campaign held for the id (as CampaignCount counts them), when it is in its
+	/// period; else null.
+	/// </summary>
+	public ServerCampaignData GetCampaignInSession( int id, int index )
+	{
+		List<ServerCampaignData> held = m_list.FindAll( campaign => campaign.iTargetId == id );
+		return ( index < held.Count && held[index].InSession() ) ? held[index] : null;
+	}
+
+	/// <summary>
 	/// Whether a campaign of the kind is in its period.
 	/// </summary>
 	public bool InSession( Constants.Campaign.emType type )

@@ -107,6 +107,15 @@ public class ServerPlayerState
 		return m_chaoStates.Find( chao => chao.Id == id );
 	}
 
+	/// <summary>
+	/// The player's character of the type; a state with id 0 for one the list lacks.
+	/// </summary>
+	public ServerCharacterState CharacterState( Characters.Type type )
+	{
+		ServerCharacterState state = m_characterStates.Find( character => Belletra.Constants.GetIdIndex( character.Id ) == (int)type );
+		return ( state != null ) ? state : new ServerCharacterState();
+	}
+
 	public void Dump()
 	{
 		Debug.Log( string.Format( "PlayerState: energy {0}/{1}, renews at {2:yyyy-MM-dd HH:mm:ss} every {3}, continues used {4}, total distance {5}",

@@ -42,6 +42,15 @@ namespace Belletra
 		}
 
 		/// <summary>
+		/// The kinds of ids and pictures, by the type part of an id (see MakeId).
+		/// </summary>
+		public enum Category
+		{
+			CHARACTER		= 30,	// a character, and its picture in the menus (Texture/character)
+			CHARACTER_IMAGE	= 31,	// a character's small picture (Texture/character_thumb)
+		}
+
+		/// <summary>
 		/// The campaigns the server runs, by the type number its replies give.
 		/// </summary>
 		public class Campaign
@@ -50,6 +59,7 @@ namespace Belletra
 			{
 				ChaoRouletteCost		= 1,	// the content is the chao wheel's spin cost
 				CharacterUpgradeCost	= 2,	// the content is the level-up cost of the target character
+				CharacterBadgeLevel		= 3,	// the content is the sale price of the target badge
 			}
 		}
 

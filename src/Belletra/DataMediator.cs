@@ -1,3 +1,5 @@
+using System;
+
 namespace Belletra
 {
 	/// <summary>
@@ -21,6 +23,37 @@ namespace Belletra
 		public static string GetBadgeNameById(int id)
 		{
 			return GetNameById(id);
+		}
+
+		/// <summary>
+		/// The abilities of a badge: the one its row in the item table gives, none when the table
+		/// lacks it.
+		/// </summary>
+		public static int GetBadgeAbilityCountById(int badgeId)
+		{
+			return (DbManager.Instance.GetDbCtrItem().GetDbItemInfoById(badgeId) != null) ? 1 : 0;
+		}
+
+		public static int GetBadgeAbilityIdById(int badgeId, int index)
+		{
+			DbItemInfo info = DbManager.Instance.GetDbCtrItem().GetDbItemInfoById(badgeId);
+			return (info != null && index == 0) ? info.abilityId : 0;
+		}
+
+		/// <summary>
+		/// The level of the badge's ability: the badge's level in the player's state, or its
+		/// row's level when no character the player has holds the badge at a level.
+		/// </summary>
+		public static int GetBadgeAbilityLevelById(int badgeId, int index)
+		{
+			DbItemInfo info = DbManager.Instance.GetDbCtrItem().GetDbItemInfoById(badgeId);
+			if (info == null || index != 0)
+			{
+				return 0;
+			}
+			ServerCharacterState state = ServerInterface.PlayerState.m_characterStates.Find(
+				character => character.BadgeId == badgeId && character.GetBadgeLevel() > 0);
+			return (state != null) ? state.GetBadgeLevel() : info.abilityLv;
 		}
 
 		/// <summary>
@@ -56,6 +89,184 @@ namespace Belletra
 			ServerCharacterState state = ServerInterface.PlayerState.m_characterStates.Find(
 				character => Constants.GetIdIndex(character.Id) == index);
 			return (state != null) ? state.Level : 0;
+		}
+
+		public static bool GetOwnCharacterIsUnlockedByIndex(int index)
+		{
+			return ServerInterface.PlayerState.CharacterState((Characters.Type)index).Status == CharacterPossessionStatus.Owned;
+		}
+
+		/// <summary>
+		/// Whether the player's character of the index has its top level in the database.
+		/// </summary>
+		public static bool GetOwnCharacterIsMaxLevelByIndex(int index)
+		{
+			int maxLevel = GetCharacterMaxLevelByIndex(index);
+			return maxLevel > 0 && GetOwnCharacterLevelByIndex(index) >= maxLevel;
+		}
+
+		/// <summary>
+		/// The top level of the character of the index in the database; 0 when it has no levels
+		/// there.
+		/// </summary>
+		public static int GetCharacterMaxLevelByIndex(int index)
+		{
+			DbCtrCharacterLevel levels = DbManager.Instance.GetDbCtrCharacterLevel();
+			return (levels.GetDbCharacterLevelInfoByIndex(index, 1) != null) ? levels.GetDbCharacterMaxLevelByIndex(index) : 0;
+		}
+
+		/// <summary>
+		/// The red star rings of the owned character's next level (the state's cost); 0 while it
+		/// is locked.
+		/// </summary>
+		public static int GetOwnCharacterLevelUpCostByIndex(int index)
+		{
+			ServerCharacterState state = ServerInterface.PlayerState.CharacterState((Characters.Type)index);
+			return (state.Status == CharacterPossessionStatus.Owned) ? state.Cost : 0;
+		}
+
+		/// <summary>
+		/// The red star rings of the locked character's unlock (the state's cost); 0 once it is
+		/// owned.
+		/// </summary>
+		public static int GetOwnCharacterUnlockCostByIndex(int index)
+		{
+			ServerCharacterState state = ServerInterface.PlayerState.CharacterState((Characters.Type)index);
+			return (state.Status == CharacterPossessionStatus.Locked) ? state.Cost : 0;
+		}
+
+		/// <summary>
+		/// When the character of the index is offered, in seconds since 1970; 0 for one the
+		/// database lacks.
+		/// </summary>
+		public static long GetCharacterOpenDateByIndex(int index)
+		{
+			DbCharacterInfo info = DbManager.Instance.GetDbCtrCharacter().GetDbCharacterInfoByIndex(index);
+			return (info != null) ? info.openDate : 0;
+		}
+
+		public static long GetCharacterCloseDateByIndex(int index)
+		{
+			DbCharacterInfo info = DbManager.Instance.GetDbCtrCharacter().GetDbCharacterInfoByIndex(index);
+			return (info != null) ? info.closeDate : 0;
+		}
+
+		/// <summary>
+		/// The text of the index-th ability of the character (its id) at the level, with its value;
+		/// empty past the level's last ability.
+		/// </summary>
+		public static string GetCharacterAbilityProcessExplanationById(int index, int characterId, int level)
+		{
+			DbCharacterLevelInfo info = DbManager.Instance.GetDbCtrCharacterLevel().GetDbCharacterLevelInfoById(characterId, level);
+			if (info == null || index >= info.abilityCount)
+			{
+				return string.Empty;
+			}
+			return GetAbilityExplanationById(info.GetAbilityId(index), characterId, info.GetAbilityLevel(index));
+		}
+
+		/// <summary>
+		/// The text of the index-th ability the character has at its top level, and whether the
+		/// character has it at the level (then with the level's value); past the last, empty and
+		/// open, as no ability is left closed.
+		/// </summary>
+		public static string GetCharacterAbilityProcessExplanationById(out bool isOpen, int index, int characterId, int level)
+		{
+			DbCtrCharacterLevel levels = DbManager.Instance.GetDbCtrCharacterLevel();
+			DbCharacterLevelInfo top = (levels.GetDbCharacterLevelInfoById(characterId, 1) != null)
+				? levels.GetDbCharacterLevelInfoById(characterId, levels.GetDbCharacterMaxLevelById(characterId)) : null;
+			isOpen = true;
+			if (top == null || index >= top.abilityCount)
+			{
+				return string.Empty;
+			}
+			int abilityId = top.GetAbilityId(index);
+			int abilityLevel = top.GetAbilityLevel(index);
+			DbCharacterLevelInfo info = levels.GetDbCharacterLevelInfoById(characterId, level);
+			isOpen = false;
+			for (int i = 0; info != null && i < info.abilityCount; i++)
+			{
+				if (info.GetAbilityId(i) == abilityId && info.GetAbilityLevel(i) > 0)
+				{
+					isOpen = true;
+					abilityLevel = info.GetAbilityLevel(i);
+				}
+			}
+			return GetAbilityExplanationById(abilityId, characterId, abilityLevel);
+		}
+
+		/// <summary>
+		/// The next level above the given one at which the character of the index gets an ability
+		/// or a higher ability level: the ability and its level there, not open yet (0). False,
+		/// with the top level, when no level above brings one.
+		/// </summary>
+		public static bool FindCharacterDifferAbilityByIndex(int index, int level, out int abilityId, out int abilityLevel, out int isOpen, out int openLevel)
+		{
+			isOpen = 0;
+			int maxLevel = GetCharacterMaxLevelByIndex(index);
+			for (openLevel = level + 1; openLevel <= maxLevel; openLevel++)
+			{
+				if (FindGottenAbility(index, openLevel, out abilityId, out abilityLevel))
+				{
+					return true;
+				}
+			}
+			abilityId = 0;
+			abilityLevel = 0;
+			openLevel = maxLevel;
+			return false;
+		}
+
+		/// <summary>
+		/// The last level, up to the given one and above the first, at which the character of the
+		/// index got an ability or a higher ability level: the ability and its level there, open
+		/// (1). False, with level 1, when none did.
+		/// </summary>
+		public static bool FindCharacterLastGetAbilityByIndex(int index, int level, out int abilityId, out int abilityLevel, out int isOpen, out int openLevel)
+		{
+			isOpen = 1;
+			for (openLevel = level; openLevel > 1; openLevel--)
+			{
+				if (FindGottenAbility(index, openLevel, out abilityId, out abilityLevel))
+				{
+					return true;
+				}
+			}
+			abilityId = 0;
+			abilityLevel = 0;
+			openLevel = 1;
+			return false;
+		}
+
+		/// <summary>
+		/// The first ability of the character's level that the level below lacks, or has at a lower
+		/// level.
+		/// </summary>
+		private static bool FindGottenAbility(int index, int level, out int abilityId, out int abilityLevel)
+		{
+			DbCtrCharacterLevel levels = DbManager.Instance.GetDbCtrCharacterLevel();
+			DbCharacterLevelInfo info = levels.GetDbCharacterLevelInfoByIndex(index, level);
+			DbCharacterLevelInfo below = levels.GetDbCharacterLevelInfoByIndex(index, level - 1);
+			for (int i = 0; info != null && below != null && !info.EqualsAbility(below) && i < info.abilityCount; i++)
+			{
+				int belowLevel = 0;
+				for (int j = 0; j < below.abilityCount; j++)
+				{
+					if (below.GetAbilityId(j) == info.GetAbilityId(i))
+					{
+						belowLevel = below.GetAbilityLevel(j);
+					}
+				}
+				if (info.GetAbilityLevel(i) > belowLevel)
+				{
+					abilityId = info.GetAbilityId(i);
+					abilityLevel = info.GetAbilityLevel(i);
+					return true;
+				}
+			}
+			abilityId = 0;
+			abilityLevel = 0;
+			return false;
 		}
 
 		/// <summary>
@@ -151,6 +362,120 @@ namespace Belletra
 		{
 			DbChaoInfo info = DbManager.Instance.GetDbCtrChao().GetDbChaoInfoById(chaoId);
 			return info != null && info.IsValidDayAndBgTime() && info.IsValidForBgTime(level, bgTime);
+		}
+
+		/// <summary>
+		/// What MakePlayerModifiedData sums the abilities of.
+		/// </summary>
+		[System.Flags]
+		public enum MakeSource
+		{
+			UsingCharacter	= 1,	// the current character at its level
+			Chao			= 2,	// the leader and the sub chao at their levels
+			ModifierItem	= 4,	// the items and the badge chosen for the run (RunModifierStorage)
+		}
+
+		/// <summary>
+		/// The abilities of the sources, each with its value summed: a character's and an item's
+		/// or badge's value is the column of that character, of items or of badges in the ability's
+		/// row for its level; a chao's, the column of its grade at the chao's level.
+		/// </summary>
+		public static PlayerModifiedData MakePlayerModifiedData(MakeSource source)
+		{
+			PlayerModifiedData data = new PlayerModifiedData();
+			if ((source & MakeSource.UsingCharacter) != 0)
+			{
+				int index = (int)CharacterManager.CurrentCharacter;
+				int characterId = Constants.MakeId(30, index);
+				DbCharacterLevelInfo info = DbManager.Instance.GetDbCtrCharacterLevel().GetDbCharacterLevelInfoByIndex(index, Math.Max(1, GetOwnCharacterLevelByIndex(index)));
+				for (int i = 0; info != null && i < info.abilityCount; i++)
+				{
+					data.AddAbility(info.GetAbilityId(i), GetAbilityValue(info.GetAbilityId(i), characterId, info.GetAbilityLevel(i)));
+				}
+			}
+			if ((source & MakeSource.Chao) != 0)
+			{
+				foreach (int chaoId in new int[] { GetOwnChaoLeaderId(), GetOwnChaoSubId() })
+				{
+					ServerChaoState state = ServerInterface.PlayerState.ChaoStateById(chaoId);
+					DbChaoInfo info = DbManager.Instance.GetDbCtrChao().GetDbChaoInfoById(chaoId);
+					for (int i = 0; state != null && info != null && i < info.abilityCount; i++)
+					{
+						data.AddAbility(info.GetAbilityId(i), GetGradeValue(info.GetAbilityId(i), info.GetAbilityGrade(i), state.Level));
+					}
+				}
+			}
+			if ((source & MakeSource.ModifierItem) != 0)
+			{
+				foreach (int itemId in RunModifierStorage.UseItemIDList)
+				{
+					for (int i = 0; i < GetBadgeAbilityCountById(itemId); i++)
+					{
+						data.AddAbility(GetBadgeAbilityIdById(itemId, i), GetAbilityValue(GetBadgeAbilityIdById(itemId, i), itemId, GetBadgeAbilityLevelById(itemId, i)));
+					}
+				}
+			}
+			return data;
+		}
+
+		/// <summary>
+		/// The ability's text with the value.
+		/// </summary>
+		public static string GetAbilityExplanationById(int abilityId, float value)
+		{
+			return string.Format(LanguageStrings.First.GetString("ABILITY_" + abilityId), value);
+		}
+
+		/// <summary>
+		/// The ability's text with its value for what has it (a character's, an item's or a
+		/// badge's id) at the ability's level; empty when the data holds no value for that level.
+		/// </summary>
+		public static string GetAbilityExplanationById(int abilityId, int ownerId, int level)
+		{
+			if (DbManager.Instance.GetDbCtrAbilityLevel().GetDbAbilityLevelInfoById(abilityId, level) == null)
+			{
+				return string.Empty;
+			}
+			return GetAbilityExplanationById(abilityId, GetAbilityValue(abilityId, ownerId, level));
+		}
+
+		/// <summary>
+		/// The ability's value at the level in the column of the owner: a character's own (by the
+		/// index of its id, type 30), the badges' (type 14) or the items'; 0 without a row.
+		/// </summary>
+		private static float GetAbilityValue(int abilityId, int ownerId, int level)
+		{
+			DbAbilityLevelInfo info = DbManager.Instance.GetDbCtrAbilityLevel().GetDbAbilityLevelInfoById(abilityId, level);
+			if (info == null)
+			{
+				return 0;
+			}
+			if (Constants.GetIdType(ownerId) == 14)
+			{
+				return info.contentBadge;
+			}
+			if (Constants.GetIdType(ownerId) != 30)
+			{
+				return info.contentItem;
+			}
+			int[] characters = { info.contentSonic, info.contentTails, info.contentAmy, info.contentKnuckles, info.contentShadow, info.contentBlaze, info.contentSilver };
+			int index = Constants.GetIdIndex(ownerId);
+			return (index < characters.Length) ? characters[index] : 0;
+		}
+
+		/// <summary>
+		/// The value of the level for the grade: 1 is the smallest value of the level's row, 5 the
+		/// largest; 0 without a row.
+		/// </summary>
+		private static float GetGradeValue(int abilityId, int grade, int level)
+		{
+			DbAbilityLevelInfo levelInfo = DbManager.Instance.GetDbCtrAbilityLevel().GetDbAbilityLevelInfoById(abilityId, level);
+			if (levelInfo == null)
+			{
+				return 0;
+			}
+			int[] values = { levelInfo.contentMinimum, levelInfo.contentSmall, levelInfo.contentMedium, levelInfo.contentLarge, levelInfo.contentMaximum };
+			return values[grade - 1];
 		}
 
 		/// <summary>

@@ -125,6 +125,14 @@ namespace Belletra
 				ServerCharacterState characterState = new ServerCharacterState();
 				characterState.Id		= GetJsonInt( characters[i], "characterId" );
 				characterState.Level	= GetJsonInt( characters[i], "level" );
+				characterState.Status	= (CharacterPossessionStatus)GetJsonInt( characters[i], "status" );
+				characterState.BadgeId	= GetJsonInt( characters[i], "badgeId" );
+				characterState.Cost		= GetJsonInt( characters[i], "cost" );
+				characterState.m_badgeLevel		= GetJsonInt( characters[i], "badgeLevel" );
+				characterState.m_badgeCost		= GetJsonInt( characters[i], "badgeCost" );
+				characterState.m_numTokens		= GetJsonInt( characters[i], "numTokens" );
+				characterState.m_currentUnlocks	= GetJsonInt( characters[i], "currentUnlocks" );
+				characterState.m_tokenCost		= GetJsonInt( characters[i], "tokenCost" );
 				state.m_characterStates.Add( characterState );
 			}
 			return state;
