@@ -34,11 +34,17 @@ namespace Belletra
 
 		/// <summary>
 		/// The id of the picture that shows that many of a type of item: the type's id whose index
-		/// is the quantity, so 3000 of type 90 is 903000.
+		/// is the quantity's number of digits less one, so one item of type 12 is 120000 and 3000 of
+		/// type 90 is 900003.
 		/// </summary>
 		public static int MakeIdByQuantity(int type, int quantity)
 		{
-			return MakeId(type, quantity);
+			int index = 0;
+			for (int rest = quantity / 10; rest > 0; rest /= 10)
+			{
+				++index;
+			}
+			return MakeId(type, index);
 		}
 
 		/// <summary>

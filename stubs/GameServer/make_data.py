@@ -1,13 +1,15 @@
 #!/usr/bin/env python3
 """Makes the binary data files of this project: the packed database, the two string tables and
-two textures.
+the textures.
 
 Run from anywhere: python3 stubs/GameServer/make_data.py
 Writes data/file/Common/Database/database_00000001.bytes and
 data/file/Common/Message/english/message_common_00000001.bytes beside this script (the file
 server's files), data/file/Common/Texture/chao/400000.png and
 data/file/Common/Texture/character/300000.png (the art of chao 400000 and the menu picture of
-character 300000, blank images: no art comes with this project), and
+character 300000; the pictures of items 120000 to 120002 in Texture/item and of red star rings
+910000 and of ten of them, 910001, in Texture/other: blank images, as no art comes with this
+project), and
 src/Resources/Message/english/message_inApk.bytes (the table shipped in the application). The
 tables are little-endian (the PNG big-endian, as its format says); texts are UTF-16, their
 lengths counted in bytes.
@@ -208,4 +210,6 @@ if __name__ == "__main__":
     write(os.path.join(common, "Message", "english", "message_common_00000001.bytes"), string_table(COMMON))
     write(os.path.join(common, "Texture", "chao", "400000.png"), png(128, 96))
     write(os.path.join(common, "Texture", "character", "300000.png"), png(128, 128))
+    for folder, art in (("item", 120000), ("item", 120001), ("item", 120002), ("other", 910000), ("other", 910001)):
+        write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))
