@@ -124,6 +124,14 @@ public class DialogStack : MonoBehaviour
 		return false;
 	}
 
+	/// <summary>
+	/// Runs the routine on the dialog stack, which stays active while the dialogs under it close.
+	/// </summary>
+	public static void StartStackCoroutine(IEnumerator routine)
+	{
+		s_instance.StartCoroutine(routine);
+	}
+
 	private void Awake()
 	{
 		s_instance = this;

@@ -200,8 +200,8 @@ public class PopupSpecialSale : PopupBase
 	{
 		CloseDialog();
 		// The purchase waits until the close transition ends so it does not overlap the closing
-		// dialog.
-		StartCoroutine(IsDialogTransitionCoroutine());
+		// dialog; the wait runs on the dialog stack, as the popup goes inactive once closed.
+		DialogStack.StartStackCoroutine(IsDialogTransitionCoroutine());
 	}
 
 	IEnumerator IsDialogTransitionCoroutine()

@@ -17,9 +17,11 @@ namespace Player
 	{
 		private const string Help =
 			"commands: frames N | press <button text> | type <field number> <text> | click <object path> |\n" +
-			"          send <object path> <method> [arguments] | key <KeyCode> | dump | quit";
+			"          send <object path> <method> [arguments] | call <class> <method> [arguments] | key <KeyCode> |\n" +
+			"          dump | quit";
 
 		private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		private const BindingFlags AnyStatic = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
 
 		private readonly TextWriter m_out;
 
@@ -67,14 +69,22 @@ namespace Player
 					Send( rest, "OnClick", new string[0] );
 					break;
 				case "send":
+				case "call":
 					// Words, or "quoted words" for one string argument.
 					string[] parts = Regex.Matches( rest, "\"([^\"]*)\"|\\S+" ).Cast<Match>().Select( m => m.Groups[1].Success ? m.Groups[1].Value : m.Value ).ToArray();
 					if ( parts.Length < 2 )
 					{
-						m_out.WriteLine( "send needs an object path and a method" );
+						m_out.WriteLine( words[0] + " needs " + ( words[0] == "send" ? "an object path" : "a class" ) + " and a method" );
 						break;
 					}
-					Send( parts[0], parts[1], parts.Skip( 2 ).ToArray() );
+					if ( words[0] == "send" )
+					{
+						Send( parts[0], parts[1], parts.Skip( 2 ).ToArray() );
+					}
+					else
+					{
+						Call( parts[0], parts[1], parts.Skip( 2 ).ToArray() );
+					}
 					break;
 				case "key":
 					KeyCode key;
@@ -120,41 +130,9 @@ namespace Player
 					continue;
 				}
 				received = true;
-				ParameterInfo[] parameters = handler.GetParameters();
-				if ( parameters.Length != arguments.Length )
+				if ( !Invoke( behaviour, handler, arguments ) )
 				{
-					m_out.WriteLine( method + " takes " + parameters.Length + " arguments: " + string.Join( ", ", parameters.Select( p => p.ParameterType.Name + " " + p.Name ) ) );
 					return;
-				}
-				object[] values = new object[parameters.Length];
-				for ( int i = 0; i < values.Length; ++i )
-				{
-					try
-					{
-						values[i] = SceneBuilder.Parse( parameters[i].ParameterType, arguments[i] );
-					}
-					catch ( Exception )
-					{
-						m_out.WriteLine( "bad argument \"" + arguments[i] + "\" for " + parameters[i].ParameterType.Name + " " + parameters[i].Name );
-						return;
-					}
-				}
-				try
-				{
-					object result = handler.Invoke( behaviour, values );
-					IEnumerator routine = result as IEnumerator;
-					if ( routine != null )
-					{
-						behaviour.StartCoroutine( routine );
-					}
-					else if ( handler.ReturnType != typeof( void ) )
-					{
-						m_out.WriteLine( method + " returned " + result );
-					}
-				}
-				catch ( TargetInvocationException e )
-				{
-					Debug.LogException( e.InnerException );
 				}
 			}
 			if ( !received )
@@ -164,13 +142,97 @@ namespace Player
 			EngineLoop.RunFrames( 2 );
 		}
 
+		/// <summary>
+		/// Calls the static method of the project's class, in any access, as the project's code would,
+		/// with the arguments converted as send converts them; prints what it returns.
+		/// </summary>
+		private void Call( string className, string method, string[] arguments )
+		{
+			Assembly game = Assembly.Load( "Game" );
+			Type type = game.GetType( className ) ?? game.GetTypes().FirstOrDefault( t => t.Name == className );
+			MethodInfo handler = type != null ? FindMethod( type, method, arguments.Length, AnyStatic ) : null;
+			if ( handler == null )
+			{
+				m_out.WriteLine( "no static method " + method + " on " + className );
+				return;
+			}
+			if ( Invoke( null, handler, arguments ) )
+			{
+				EngineLoop.RunFrames( 2 );
+			}
+		}
+
+		/// <summary>
+		/// Invokes the method on the script (null for a static one) with the arguments converted to its
+		/// parameters' types; false when they do not fit, after printing why.
+		/// </summary>
+		private bool Invoke( MonoBehaviour behaviour, MethodInfo handler, string[] arguments )
+		{
+			ParameterInfo[] parameters = handler.GetParameters();
+			if ( parameters.Length != arguments.Length )
+			{
+				m_out.WriteLine( handler.Name + " takes " + parameters.Length + " arguments: " + string.Join( ", ", parameters.Select( p => p.ParameterType.Name + " " + p.Name ) ) );
+				return false;
+			}
+			object[] values = new object[parameters.Length];
+			for ( int i = 0; i < values.Length; ++i )
+			{
+				try
+				{
+					values[i] = ( arguments[i] == "null" && !parameters[i].ParameterType.IsValueType ) ? null : StaticValue( parameters[i].ParameterType, arguments[i] ) ?? SceneBuilder.Parse( parameters[i].ParameterType, arguments[i] );
+				}
+				catch ( Exception )
+				{
+					m_out.WriteLine( "bad argument \"" + arguments[i] + "\" for " + parameters[i].ParameterType.Name + " " + parameters[i].Name );
+					return false;
+				}
+			}
+			try
+			{
+				object result = handler.Invoke( behaviour, values );
+				IEnumerator routine = result as IEnumerator;
+				if ( routine != null && behaviour != null )
+				{
+					behaviour.StartCoroutine( routine );
+				}
+				else if ( handler.ReturnType != typeof( void ) )
+				{
+					m_out.WriteLine( handler.Name + " returned " + result );
+				}
+			}
+			catch ( TargetInvocationException e )
+			{
+				Debug.LogException( e.InnerException );
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// For an argument Class.Member of a class type that is not a component, the value of that
+		/// static property or field of the project's class (ServerInterface.EnergyBoostState), as the
+		/// project's callers pass it; else null.
+		/// </summary>
+		private static object StaticValue( Type type, string text )
+		{
+			int dot = text.LastIndexOf( '.' );
+			if ( !type.IsClass || type == typeof( string ) || typeof( Component ).IsAssignableFrom( type ) || dot < 0 )
+			{
+				return null;
+			}
+			Assembly game = Assembly.Load( "Game" );
+			Type owner = game.GetType( text.Substring( 0, dot ) ) ?? game.GetTypes().FirstOrDefault( t => t.Name == text.Substring( 0, dot ) );
+			PropertyInfo property = owner != null ? owner.GetProperty( text.Substring( dot + 1 ), AnyStatic ) : null;
+			FieldInfo field = owner != null ? owner.GetField( text.Substring( dot + 1 ), AnyStatic ) : null;
+			return property != null ? property.GetValue( null ) : ( field != null ? field.GetValue( null ) : null );
+		}
+
 		/// <summary>The method of that name from the script's own class up, with count parameters where it has such a one.</summary>
-		private static MethodInfo FindMethod( Type type, string name, int count )
+		private static MethodInfo FindMethod( Type type, string name, int count, BindingFlags flags = AnyInstance )
 		{
 			MethodInfo found = null;
 			for ( Type t = type; t != null; t = t.BaseType )
 			{
-				foreach ( MethodInfo method in t.GetMethods( AnyInstance ) )
+				foreach ( MethodInfo method in t.GetMethods( flags | BindingFlags.DeclaredOnly ) )
 				{
 					if ( method.Name == name && ( found == null || ( method.GetParameters().Length == count && found.GetParameters().Length != count ) ) )
 					{
