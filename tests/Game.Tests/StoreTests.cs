@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -15,8 +16,21 @@ namespace Game.Tests
 	{
 		private static readonly string[] StoreScene =
 		{
+			"Boot=BelletraComponents", "Watcher=CommunicationErrorWatcher", "!ErrorDialog=ErrorDialogProperties,GuiTrigger",
+			"ErrorDialog:m_guiTrigger=ErrorDialog", "Watcher:m_dialogProperties=ErrorDialog",
 			"Server=ServerInterface", "Global State=LanguageStrings", "Platform=PlugInController,MenuLoginManager,MenuServerLogin", "!Login=GuiTrigger",
-			"Platform:m_loginPage=Login", "Dialogs=DialogStack", "!Dialogs/MessagePopup=GuiTrigger,PopupMessage", "!Dialogs/ServerInfo=GuiTrigger"
+			"Platform:m_loginPage=Login", "Dialogs=DialogStack", "!Dialogs/MessagePopup=GuiTrigger,PopupMessage", "Dialogs/MessagePopup/Message=UILabel",
+			"Dialogs/MessagePopup:m_messageLabel=Dialogs/MessagePopup/Message", "!Dialogs/ServerInfo=GuiTrigger", "Store=StoreFront", "Store/Item=StorePopulator", "Store/Item:m_storeGroup=Modifiers", "Store/Item:m_storeId=120000",
+			"Store/Sale=StorePopulator", "Store/Sale:m_storeGroup=SpecialSale", "Store/Sale:m_storeId=910010"
+		};
+
+		// The parts of a store entry that StorePopulator fills, by name.
+		private static readonly string[] EntryParts =
+		{
+			"StoreEntry_Title=UILabel", "StoreEntry_Amount=UILabel", "StoreEntry_CurrencyGroup", "StoreEntry_CurrencyGroup/StoreEntry_MoneyCost=UILabel",
+			"StoreEntry_CurrencyGroup/StoreEntry_Free=UILabel", "StoreEntry_ConversionGroup", "StoreEntry_ConversionGroup/StoreEntry_RingCost=UILabel",
+			"StoreEntry_ConversionGroup/StoreEntry_CurrencyIcon_Ring", "StoreEntry_ConversionGroup/StoreEntry_CurrencyIcon_Star", "StoreEntry_TimeOut",
+			"StoreEntry_ItemSprite=UITexture", "StoreEntry_CampaignIncreased=UILabel"
 		};
 
 		private readonly ServerStandIn m_server = new ServerStandIn();
@@ -30,7 +44,11 @@ namespace Game.Tests
 			File.Copy( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data/file/Common/Message/english/message_common_00000001.bytes" ),
 				Path.Combine( Application.persistentDataPath, "message_common.bytes" ) );
 			EventDispatch.RegisterInterest( "OnStorePurchaseCompleted", this );
-			SceneBuilder.Build( StoreScene );
+			ServerInterface.SpecialSaleItem.m_storeItemId = 910010;
+			ServerInterface.SpecialSaleItem.m_itemId = 910000;
+			ServerInterface.SpecialSaleItem.m_numItem = 10;
+			ServerInterface.SpecialSaleItem.m_priceDisp = "$0.99";
+			SceneBuilder.Build( StoreScene.Concat( EntryParts.Select( p => "Store/Item/" + p ) ).Concat( EntryParts.Select( p => "Store/Sale/" + p ) ) );
 			m_commands.Run( "frames 2" );
 			Fetch( "ServerRetrievePlayerState", () => ServerInterface.PlayerState.m_numRings == 1200 );
 			ServerInterface.RingItemList.Clear();
@@ -58,7 +76,42 @@ namespace Game.Tests
 
 		private static string PopupText()
 		{
-			return SceneBuilder.FindPath( "Dialogs/MessagePopup/m_messageLabel" ).GetComponent<UILabel>().text;
+			return Text( "Dialogs/MessagePopup/Message" );
+		}
+
+		private static string Text( string path )
+		{
+			return SceneBuilder.FindPath( path ).GetComponent<UILabel>().text;
+		}
+
+		private static bool Shown( string path )
+		{
+			return SceneBuilder.FindPath( path ).activeInHierarchy;
+		}
+
+		[Fact]
+		public void EntriesShowTheirCostByPaymentMethodAndBuyOnlyWhenAvailable()
+		{
+			ServerStandIn.RunUntil( () => Shown( "Store/Sale/StoreEntry_ItemSprite" ) );
+			Assert.Equal( "Magnet", Text( "Store/Item/StoreEntry_Title" ) );
+			Assert.Equal( "3,000", Text( "Store/Item/StoreEntry_ConversionGroup/StoreEntry_RingCost" ) );
+			Assert.True( Shown( "Store/Item/StoreEntry_ConversionGroup/StoreEntry_CurrencyIcon_Ring" ) );
+			Assert.False( Shown( "Store/Item/StoreEntry_ConversionGroup/StoreEntry_CurrencyIcon_Star" ) );
+			Assert.False( Shown( "Store/Item/StoreEntry_CurrencyGroup" ) );
+			Assert.Equal( "Red Star Rings", Text( "Store/Sale/StoreEntry_Title" ) );
+			Assert.Equal( "10", Text( "Store/Sale/StoreEntry_Amount" ) );
+			Assert.Equal( "$0.99", Text( "Store/Sale/StoreEntry_CurrencyGroup/StoreEntry_MoneyCost" ) );
+			Assert.False( Shown( "Store/Sale/StoreEntry_CurrencyGroup/StoreEntry_Free" ) );
+			Assert.False( Shown( "Store/Sale/StoreEntry_ConversionGroup" ) );
+
+			// Without the server's ring item list the store is preparing: the time-out mark shows
+			// and a tap buys nothing.
+			ServerInterface.RingItemList.Clear();
+			SceneBuilder.FindPath( "Store/Item" ).GetComponent<StorePopulator>().Populate();
+			Assert.True( Shown( "Store/Item/StoreEntry_TimeOut" ) );
+			Assert.False( Shown( "Store/Item/StoreEntry_ConversionGroup" ) );
+			m_commands.Run( "click Store/Item" );
+			Assert.Empty( m_results );
 		}
 
 		[Fact]
@@ -91,8 +144,6 @@ namespace Game.Tests
 		[Fact]
 		public void MoneyPurchaseIsPreparedWithTheServerAndThePaymentAnswersUnpaid()
 		{
-			ServerInterface.SpecialSaleItem.m_storeItemId = 910010;
-			ServerInterface.SpecialSaleItem.m_priceDisp = "$0.99";
 			StoreContent.StoreEntry entry = StoreContent.GetStoreEntryByStoreId( StoreContent.emGroup.SpecialSale, 910010 );
 			Assert.Equal( StoreContent.emPaymentMethod.Money, entry.paymentMethod );
 			Assert.Equal( "$0.99", entry.costText );
