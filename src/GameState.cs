@@ -27,6 +27,29 @@ public class GameState : MonoBehaviour
 	private GameResetMonitor m_resetMonitor = null;
 
 	/// <summary>
+	/// Whether a GameState runs the scene: the runner's track environment.
+	/// </summary>
+	public static bool IsAvailable
+	{
+		get { return s_instance != null; }
+	}
+
+	/// <summary>
+	/// How many times the runner came back in this run.
+	/// </summary>
+	public static int ResurrectCount { get; private set; }
+
+	/// <summary>
+	/// Whether the last spurt has come in this run.
+	/// </summary>
+	public static bool IsLastSpurt { get; set; }
+
+	/// <summary>
+	/// Whether the pause menu shows the continue screen of a game over.
+	/// </summary>
+	public static bool IsContinueScreen { get; private set; }
+
+	/// <summary>
 	/// The running mode; Initial before the first starts, or with no GameState in the scene.
 	/// </summary>
 	public static Mode GetMode()
@@ -42,11 +65,59 @@ public class GameState : MonoBehaviour
 		s_instance.m_requestedMode = mode;
 	}
 
+	/// <summary>
+	/// The runner died: it comes back at once with an automatic respawn, is offered the continue
+	/// screen when a respawn is allowed, and otherwise the game finishes and the results show.
+	/// </summary>
+	public static void RequestGameOver(bool allowRespawn, bool autoRespawn)
+	{
+		if (autoRespawn)
+		{
+			Resurrect();
+		}
+		else if (allowRespawn)
+		{
+			IsContinueScreen = true;
+			RequestReset(Mode.PauseMenu);
+		}
+		else
+		{
+			FinishGame();
+		}
+	}
+
+	private static void Resurrect()
+	{
+		++ResurrectCount;
+		EventDispatch.GenerateEvent("OnSonicResurrection");
+	}
+
+	private static void FinishGame()
+	{
+		EventDispatch.GenerateEvent("OnGameFinished");
+		RequestReset(Mode.ResultsMenu);
+	}
+
+	private void Event_OnContinueGameOk()
+	{
+		IsContinueScreen = false;
+		RequestReset(Mode.Game);
+		Resurrect();
+	}
+
+	private void Event_OnContinueGameCancel()
+	{
+		IsContinueScreen = false;
+		FinishGame();
+	}
+
 	private void Awake()
 	{
 		s_instance = this;
 		m_requestedMode = m_startMode;
 		m_resetMonitor = new GameResetMonitor();
+		EventDispatch.RegisterInterest("OnContinueGameOk", this);
+		EventDispatch.RegisterInterest("OnContinueGameCancel", this);
 	}
 
 	private void OnDestroy()
@@ -66,6 +137,12 @@ public class GameState : MonoBehaviour
 			if (m_mode != Mode.Initial)
 			{
 				EventDispatch.GenerateEvent("DisableGameState", nextMode);
+			}
+			// A game started from anywhere but the pause menu is a new run.
+			if (nextMode == Mode.Game && m_mode != Mode.PauseMenu)
+			{
+				ResurrectCount = 0;
+				IsLastSpurt = false;
 			}
 			m_mode = nextMode;
 			EventDispatch.GenerateEvent("StartGameState", nextMode);

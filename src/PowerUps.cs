@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The power-ups of the run in play: each type holds a parameter (a count, a time, a rate), set
-/// when the run gives it and active while it is not zero.
+/// The power-ups of the run in play: each type holds a parameter (a count, a time, a rate; infinity
+/// for one that never runs out), set when the run gives it and active while it is not zero, and
+/// the sources that gave it (the character, an item, the chao).
 /// </summary>
 public class PowerUps
 {
@@ -25,7 +26,36 @@ public class PowerUps
 		Slip,
 	}
 
+	/// <summary>
+	/// What gave a power-up, one bit each; the chao's bits follow their slots (8 << slot).
+	/// </summary>
+	[System.Flags]
+	public enum Source
+	{
+		None	= 0,
+		Chara	= 1 << 0,
+		Item	= 1 << 1,
+		Chao0	= 1 << 3,
+		Chao1	= 1 << 4,
+		Chao2	= 1 << 5,
+		Chao	= Chao0 | Chao1 | Chao2,
+	}
+
 	private static readonly Dictionary<Type, float> s_parameters = new Dictionary<Type, float>();
+	private static readonly Dictionary<Type, Source> s_sources = new Dictionary<Type, Source>();
+
+	/// <summary>
+	/// Whether the run has given its power-ups.
+	/// </summary>
+	public static bool IsReady
+	{
+		get { return s_parameters.Count > 0; }
+	}
+
+	/// <summary>
+	/// The time of day (0 to 3) the run's background has reached.
+	/// </summary>
+	public static int TimeOfDay { get; private set; }
 
 	public static bool IsActive(Type type)
 	{
@@ -41,8 +71,56 @@ public class PowerUps
 		return s_parameters.TryGetValue(type, out parameter) ? parameter : 0.0f;
 	}
 
+	/// <summary>
+	/// The parameter as the HUD shows it: the same value.
+	/// </summary>
+	public static float GetParameterView(Type type)
+	{
+		return GetParameter(type);
+	}
+
+	public static bool IsInfinity(Type type)
+	{
+		return float.IsPositiveInfinity(GetParameter(type));
+	}
+
 	public static void SetParameter(Type type, float parameter)
 	{
 		s_parameters[type] = parameter;
+	}
+
+	public static void SetParameter(Type type, float parameter, Source source)
+	{
+		s_parameters[type] = parameter;
+		s_sources[type] = source;
+	}
+
+	/// <summary>
+	/// Adds to a count, not below zero, and gives the new count.
+	/// </summary>
+	public static int UpdateCount(Type type, int add)
+	{
+		int count = System.Math.Max(0, (int)GetParameter(type) + add);
+		s_parameters[type] = count;
+		return count;
+	}
+
+	public static Source GetSource(Type type)
+	{
+		Source source;
+		return s_sources.TryGetValue(type, out source) ? source : Source.None;
+	}
+
+	public static bool IsSource(Type type, Source source)
+	{
+		return (GetSource(type) & source) != Source.None;
+	}
+
+	/// <summary>
+	/// The background has moved on to the time of day given.
+	/// </summary>
+	public static void Update(int timeOfDay)
+	{
+		TimeOfDay = timeOfDay;
 	}
 }

@@ -9,6 +9,16 @@ public class ServerConstants
 	public const int RunModifierNum = 3;
 
 	/// <summary>
+	/// The kinds of item a run can take, in the order of their item ids.
+	/// </summary>
+	public enum RunModifierType
+	{
+		EnemyCombo,
+		GoldenEnemy,
+		RingStreak,
+	}
+
+	/// <summary>
 	/// The kind of chao wheel spin; the server takes it as this number.
 	/// </summary>
 	public enum ChaoSpinType

@@ -100,6 +100,14 @@ public class ServerPlayerState
 	}
 
 	/// <summary>
+	/// The item id of the kind of run item: 120000 on, in the kinds' order.
+	/// </summary>
+	public static int GetItemID( ServerConstants.RunModifierType type )
+	{
+		return 120000 + (int)type;
+	}
+
+	/// <summary>
 	/// The player's chao of that id, or null.
 	/// </summary>
 	public ServerChaoState ChaoStateById( int id )

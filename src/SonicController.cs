@@ -46,6 +46,14 @@ public class SonicController : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Forgets a jump asked for and not yet made, as the runner's physics does where it cannot jump.
+	/// </summary>
+	public void ClearJump()
+	{
+		m_done &= ~Type.Jump;
+	}
+
+	/// <summary>
 	/// Whether the control was done since the last SetAllow.
 	/// </summary>
 	public bool isControl(Type type)

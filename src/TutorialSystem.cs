@@ -14,6 +14,8 @@ public class TutorialSystem : MonoBehaviour
 	[SerializeField]
 	private SonicController m_controller = null;
 
+	private float m_previousDialogStartPosition = 0.0f;
+
 	/// <summary>
 	/// The scene's TutorialSystem; a run without one gets a disabled one, which is not valid.
 	/// </summary>
@@ -35,6 +37,23 @@ public class TutorialSystem : MonoBehaviour
 		get { return enabled; }
 	}
 
+	/// <summary>
+	/// Whether the tutorial plays on the run's track, where a death takes the runner back to the
+	/// last popup instead of ending the run.
+	/// </summary>
+	public bool isTrackTutorialEnabled()
+	{
+		return IsValid;
+	}
+
+	/// <summary>
+	/// How far the runner had gone when the last popup was called.
+	/// </summary>
+	public float getPreviousDialogStartPosition()
+	{
+		return m_previousDialogStartPosition;
+	}
+
 	void Awake()
 	{
 		s_instance = this;
@@ -46,6 +65,10 @@ public class TutorialSystem : MonoBehaviour
 	/// </summary>
 	public void CallPopup(GameTutorialPopupTrigger trigger)
 	{
+		if (SonicSplineTracker.Tracker != null)
+		{
+			m_previousDialogStartPosition = SonicSplineTracker.Tracker.CumulativeDistanceTravelled;
+		}
 		m_popup.SetController(m_controller);
 		m_popup.SetParam(trigger);
 	}

@@ -43,6 +43,11 @@ namespace UnityEngine
 			get { return new Vector3( 1f, 0f, 0f ); }
 		}
 
+		public static Vector3 forward
+		{
+			get { return new Vector3( 0f, 0f, 1f ); }
+		}
+
 		public float sqrMagnitude
 		{
 			get { return x * x + y * y + z * z; }
