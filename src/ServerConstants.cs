@@ -23,6 +23,8 @@ public class ServerConstants
 	/// </summary>
 	public enum ChaoSpinType
 	{
-		RSR	= 1,
+		Normal	= 0,
+		RSR		= 1,
+		Special	= 2,
 	}
 }
