@@ -1,13 +1,15 @@
 #!/usr/bin/env python3
 """Makes the binary data files of this project: the packed database, the two string tables and
-two textures.
+the textures.
 
 Run from anywhere: python3 stubs/GameServer/make_data.py
 Writes data/file/Common/Database/database_00000001.bytes and
 data/file/Common/Message/english/message_common_00000001.bytes beside this script (the file
 server's files), data/file/Common/Texture/chao/400000.png and
 data/file/Common/Texture/character/300000.png (the art of chao 400000 and the menu picture of
-character 300000, blank images: no art comes with this project), and
+character 300000, blank images: no art comes with this project), the menus' other blank pictures
+beside them (chao thumbnails, characters, character thumbnails, items, badges, rings and red star rings),
+and
 src/Resources/Message/english/message_inApk.bytes (the table shipped in the application). The
 tables are little-endian (the PNG big-endian, as its format says); texts are UTF-16, their
 lengths counted in bytes.
@@ -39,24 +41,33 @@ TABLES = {
     "ability": [i32(800000 + n, n % 2, 0, 0, 0, 0, 0) for n in range(3)],
     # id, Int16 level, 19 contents
     "ability_level": [i32(800000 + n) + i16(level) + i32(*[level * 10] * 19)
-                      for n in range(3) for level in (1, 2)],
+                      for n in range(3) for level in (1, 2, 3)],
     # id, open and close dates, ability and power-up lists, 7 days, 4 background times, 7 reserved
     "chao": [i32(400000 + n, 1704067200, 2000000000) + text16("800001_1") + text16("800002_1")
              + i32(*[-1] * 7) + i32(*[-1] * 4) + i32(*[0] * 7) for n in range(2)],
-    # id, open and close dates, 10 reserved
-    "character": [i32(300000 + n, 1704067200, 2000000000, *[0] * 10) for n in range(2)],
-    # id, Int16 level, score and ring bonus, ability list, badge list
-    "character_level": [i32(300000 + n) + i16(level) + i32(level * 5, level * 2)
-                        + text16("800000_%d" % level) + text16("140000_1")
-                        for n, top in ((0, 5), (1, 3)) for level in range(1, top + 1)],
+    # id, open and close dates, 10 reserved; the third closed in 2024, so the menus hide it
+    "character": [i32(300000 + n, 1704067200, close, *[0] * 10)
+                  for n, close in ((0, 2000000000), (1, 2000000000), (2, 1710000000))],
+    # id, Int16 level, score and ring bonus, ability list (ability_level pairs), badge list; each
+    # character gets an ability, or a higher ability level, at some levels
+    "character_level": [i32(300000 + n) + i16(level + 1) + i32((level + 1) * bonus[0], (level + 1) * bonus[1])
+                        + text16(abilities) + text16("%d_1" % (140000 + n))
+                        for n, bonus, levels in (
+                            (0, (5, 2), ("800000_1", "800000_1", "800000_2", "800000_2_800001_1", "800000_3_800001_1")),
+                            (1, (2, 5), ("800001_1", "800001_2", "800001_2_800002_1")),
+                            (2, (5, 2), ("800002_1",)))
+                        for level, abilities in enumerate(levels)],
     # id, Int16 period, Int16 type, needs, 5 reserved
     "daily_mission": [i32(1000 + n) + i16(1, n) + i32(100 * (n + 1), 0, 0, 0, 0, 0) for n in range(3)],
     # thirty tuning values, each times 1000
     "game": [i32(*[int(v * 1000) for v in (
         10, 10, 1, 0.5, 8, 10, 100, 150, 200, 1, 5, 60, 0.25, 2, 12, 24, 0.1, 500, 300, 100,
         1.5, 1.5, 20, 30, 5, 100, 200, 300, 400, 0.2)])],
-    # id, ability id, ability level, 10 reserved
-    "item": [i32(120000 + n, 800000 + n, 1, *[0] * 10) for n in range(3)],
+    # id, ability id, ability level, 10 reserved: the items, the home page's boost items and the
+    # characters' badges (type 14, one a character)
+    "item": [i32(item, 800000 + n % 3, 1, *[0] * 10)
+             for n, item in enumerate([120000, 120001, 120002, 100000, 100001, 100002] + list(range(110000, 110006))
+                                      + list(range(140000, 140003)))],
     # Int16 size of the name and its two-byte end, name, 9 flags, 8 reserved
     "reduction_device": [text16(name, b"\0\0") + i32(*flags) + i32(*[0] * 8)
                          for name, flags in (("Score", [1] * 9), ("Rings", [1, 0] * 4 + [1]))],
@@ -104,10 +115,18 @@ IN_APK = [
 ]
 
 COMMON = [
+    ("ABILITY_800000", "Speed +{0}"),
     ("ABILITY_800001", "Rings +{0}"),
     ("ABILITY_800002", "Score +{0}"),
     ("BOOST_COUNT", "{0} x{1}"),
     ("CHAO_INFO_INVITE", "Invite {0} friends to get this chao."),
+    ("CHARA_BADGE_GUIDE_TEXT", "Pick a character's badge to take on your run."),
+    ("CHARACTER_ABILITY_RING_BONUS", "Ring bonus"),
+    ("CHARACTER_ABILITY_SCORE_BONUS", "Score bonus"),
+    ("CHARACTER_INFO_300001", "Unlock this runner with tokens or red star rings."),
+    ("CHARACTER_INFO_300002", "Only for a limited time."),
+    ("CHARACTER_USE", "Use"),
+    ("COMEBACK_REWARD", "Welcome back! A present for you."),
     ("DAILYCHALLENGE_BONUS_CONTINUE", " left"),
     ("DAILYCHALLENGE_BONUS_LEFT_DAY", "{0} days {1} hours left"),
     ("DAILYCHALLENGE_BONUS_LEFT_HOUR", "{0} hours {1} minutes left"),
@@ -117,9 +136,24 @@ COMMON = [
     ("DIALOG_NICKNAME", "Choose a nickname."),
     ("DIALOG_REQUEST_ENERGY", "Energy requested."),
     ("FRIEND_ADD_REWARD", "Reward: {0} x{1}"),
+    ("ITEM_100000", "Head Start"),
+    ("ITEM_100001", "Ring Boost"),
+    ("ITEM_100002", "Score Boost"),
+    ("ITEM_110000", "Spring"),
+    ("ITEM_110001", "Double Jump"),
+    ("ITEM_110002", "Slow Start"),
+    ("ITEM_110003", "Combo"),
+    ("ITEM_110004", "Ring Magnet"),
+    ("ITEM_110005", "Barrier"),
     ("ITEM_120000", "Magnet"),
     ("ITEM_120001", "Shield"),
     ("ITEM_120002", "Speed Up"),
+    ("ITEM_140000", "Runner Badge"),
+    ("ITEM_140001", "Flyer Badge"),
+    ("ITEM_140002", "Climber Badge"),
+    ("ITEM_300000", "Runner"),
+    ("ITEM_300001", "Flyer"),
+    ("ITEM_300002", "Climber"),
     ("ITEM_400000", "Chao"),
     ("ITEM_400001", "Hero Chao"),
     ("ITEM_910000", "Red Star Rings"),
@@ -132,6 +166,7 @@ COMMON = [
     ("LINK_NEWS", "http://127.0.0.1:8780/file/news"),
     ("LINK_TOP", "http://127.0.0.1:8780/file/top"),
     ("MESSAGE_ENERGY_BOOST", "Spend more energy for a boost."),
+    ("MILEAGE_DISTANCE", "Total distance: "),
     ("NO_SELECT_BADGE", "No badge"),
     ("OPTIONS_OFF", "Off"),
     ("OPTIONS_ON", "On"),
@@ -208,4 +243,13 @@ if __name__ == "__main__":
     write(os.path.join(common, "Message", "english", "message_common_00000001.bytes"), string_table(COMMON))
     write(os.path.join(common, "Texture", "chao", "400000.png"), png(128, 96))
     write(os.path.join(common, "Texture", "character", "300000.png"), png(128, 128))
+    # the menus' other pictures: chao thumbnails, characters, character thumbnails, items and badges,
+    # and the rings and red star rings of the presents
+    for folder, ids, size in (("chao_thumb", [410000], (64, 64)), ("character", [300001, 300002], (128, 128)),
+                              ("other", [900000, 910000], (64, 64)),
+                              ("character_thumb", [310000, 310001, 310002], (64, 64)),
+                              ("item", [100000, 100001, 100002] + list(range(110000, 110006))
+                               + list(range(140000, 140003)), (64, 64))):
+        for art in ids:
+            write(os.path.join(common, "Texture", folder, "%d.png" % art), png(*size))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))

@@ -17,7 +17,7 @@ namespace Player
 	{
 		private const string Help =
 			"commands: frames N | press <button text> | type <field number> <text> | click <object path> |\n" +
-			"          send <object path> <method> [arguments] | key <KeyCode> | dump | quit";
+			"          send <object path> <method> [arguments] | key <KeyCode> | dump [object path] | quit";
 
 		private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -87,7 +87,12 @@ namespace Player
 					EngineLoop.RunFrames( 2 );
 					break;
 				case "dump":
-					m_out.Write( Dump() );
+					if ( rest.Length > 0 && SceneBuilder.FindPath( rest ) == null )
+					{
+						m_out.WriteLine( "no object " + rest );
+						break;
+					}
+					m_out.Write( rest.Length > 0 ? DumpTree( SceneBuilder.FindPath( rest ) ) : Dump() );
 					break;
 				case "quit":
 					return false;
@@ -201,6 +206,14 @@ namespace Player
 			{
 				text.AppendLine( "  " + control );
 			}
+			return text.ToString();
+		}
+
+		/// <summary>One object's tree, as dump prints it.</summary>
+		public static string DumpTree( GameObject obj )
+		{
+			StringBuilder text = new StringBuilder();
+			DumpObject( text, obj, 0 );
 			return text.ToString();
 		}
 

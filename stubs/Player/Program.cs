@@ -20,6 +20,10 @@ namespace Player
 				{
 					Application.persistentDataPath = Path.GetFullPath( args[++i] );
 				}
+				else if ( args[i].StartsWith( "@" ) )
+				{
+					objects.AddRange( SceneBuilder.ReadSceneFile( args[i].Substring( 1 ) ) );
+				}
 				else
 				{
 					objects.Add( args[i] );
@@ -27,7 +31,7 @@ namespace Player
 			}
 			if ( objects.Count == 0 )
 			{
-				Console.WriteLine( "usage: Player [--data folder] [!]path[=Component,...] ...  (see README.md)" );
+				Console.WriteLine( "usage: Player [--data folder] [@scene file] [!]path[=Component,...] ...  (see README.md)" );
 				return 2;
 			}
 			SceneBuilder.Build( objects );

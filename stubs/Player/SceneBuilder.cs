@@ -2,8 +2,8 @@
 // engine loads a scene. Each argument is one object: [!]path[=Component,Component...], where a path
 // of names separated by '/' makes children and '!' makes the object start inactive. Serialized
 // fields the arguments leave empty are filled as a scene would hold them: a reference field takes
-// the object named like the field (its child first), or else a new child of that name with the
-// field's type; strings, arrays and lists start empty, and each empty element of a reference array
+// the object named like the field (its child first, else one the arguments name), or else a new
+// child of that name with the field's type; strings, arrays and lists start empty, and each empty element of a reference array
 // or list takes the object named like the field and index (m_prizes[2]) the same way.
 // An argument path:field=value sets that serialized field (or property) of the object's components
 // instead: a number, a word, an enum name, numbers x,y[,z] or r,g,b[,a] for a vector or colour, or
@@ -14,6 +14,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -28,10 +29,15 @@ namespace Player
 		// The fields that arguments set, which the filler leaves as they are.
 		private static readonly HashSet<KeyValuePair<Component, string>> s_setFields = new HashSet<KeyValuePair<Component, string>>();
 
+		// The children made for empty fields, which belong to their owner: another field of the
+		// same name elsewhere makes its own.
+		private static readonly HashSet<GameObject> s_madeChildren = new HashSet<GameObject>();
+
 		public static void Build( IEnumerable<string> objectArguments )
 		{
 			EngineLoop.BeginLoad();
 			s_setFields.Clear();
+			s_madeChildren.Clear();
 			try
 			{
 				List<Component> loaded = new List<Component>();
@@ -204,6 +210,15 @@ namespace Player
 			return MakeList( type, items );
 		}
 
+		/// <summary>
+		/// The arguments a scene file holds, one a line, as they would be written on the command line
+		/// without the shell's quotes; blank lines and lines starting with # are left out.
+		/// </summary>
+		public static IEnumerable<string> ReadSceneFile( string path )
+		{
+			return File.ReadAllLines( path ).Select( line => line.Trim() ).Where( line => line.Length > 0 && !line.StartsWith( "#" ) );
+		}
+
 		/// <summary>The object at a path of names from a root, inactive ones included, or null.</summary>
 		public static GameObject FindPath( string path )
 		{
@@ -330,6 +345,7 @@ namespace Player
 				}
 				obj = new GameObject( name );
 				obj.transform.parent = owner.transform;
+				s_madeChildren.Add( obj );
 			}
 			if ( fieldType == typeof( GameObject ) )
 			{
@@ -359,7 +375,7 @@ namespace Player
 
 		private static GameObject FindBelow( GameObject obj, string name )
 		{
-			if ( obj.name == name )
+			if ( obj.name == name && !s_madeChildren.Contains( obj ) )
 			{
 				return obj;
 			}
