@@ -27,15 +27,11 @@ namespace Game.Tests
 		};
 
 		private readonly Commands m_commands = new Commands( TextWriter.Null );
-		private readonly string m_data = Path.Combine( Path.GetTempPath(), "GameTests-noenergy" );
 		private ServerStandIn m_server;
 
 		public EnergyTests()
 		{
-			ServerStandIn.EmptyDataFolder( "GameTests-energy" );
-			Directory.CreateDirectory( Application.persistentDataPath );
-			File.Copy( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data/file/Common/Message/english/message_common_00000001.bytes" ),
-				Path.Combine( Application.persistentDataPath, "message_common.bytes" ) );
+			ServerStandIn.DataFolderWithStrings( "GameTests-energy" );
 		}
 
 		public void Dispose()
@@ -121,21 +117,12 @@ namespace Game.Tests
 		[Fact]
 		public void WithNoEnergyTheRequestButtonShowsABoostTapStaysAtOneAndARefusedStartLeavesThePanelWorking()
 		{
-			if ( Directory.Exists( m_data ) )
-			{
-				Directory.Delete( m_data, true );
-			}
-			foreach ( string file in Directory.GetFiles( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data" ), "*", SearchOption.AllDirectories ) )
-			{
-				string copy = Path.Combine( m_data, file.Substring( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data" ).Length + 1 ) );
-				Directory.CreateDirectory( Path.GetDirectoryName( copy ) );
-				File.Copy( file, copy );
-			}
-			string state = Path.Combine( m_data, "action/Player/getPlayerState.json" );
+			string data = ServerStandIn.CopyData( "GameTests-noenergy" );
+			string state = Path.Combine( data, "action/Player/getPlayerState.json" );
 			File.WriteAllText( state, File.ReadAllText( state ).Replace( "\"numEnergy\": 5, \"numBuyEnergy\": 2, \"energyMax\": 5, \"energyRenewsAt\": 1767225600",
 				"\"numEnergy\": 0, \"numBuyEnergy\": 0, \"energyMax\": 5, \"energyRenewsAt\": 1893456000" ) );
-			File.WriteAllText( Path.Combine( m_data, "action/Game/actStart.json" ), "{ \"statusCode\": 10 }" );
-			Start( m_data );
+			File.WriteAllText( Path.Combine( data, "action/Game/actStart.json" ), "{ \"statusCode\": 10 }" );
+			Start( data );
 			Assert.Equal( 0, LitTokens() );
 			Assert.Matches( "^[0-9]+:[0-9][0-9]$", Text( "Panel/m_timeCountLabel" ) );
 			Assert.True( Shown( "Front/m_requestButton" ) );

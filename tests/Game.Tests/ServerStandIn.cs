@@ -34,6 +34,33 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A copy of the stand-in's data folder in a temporary folder of that name, for a test to change.</summary>
+		public static string CopyData( string name )
+		{
+			string data = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data" );
+			string copy = Path.Combine( Path.GetTempPath(), name );
+			if ( Directory.Exists( copy ) )
+			{
+				Directory.Delete( copy, true );
+			}
+			foreach ( string file in Directory.GetFiles( data, "*", SearchOption.AllDirectories ) )
+			{
+				string target = Path.Combine( copy, file.Substring( data.Length + 1 ) );
+				Directory.CreateDirectory( Path.GetDirectoryName( target ) );
+				File.Copy( file, target );
+			}
+			return copy;
+		}
+
+		/// <summary>Keeps the player's data in an empty folder of that name, holding the common string table the login downloads.</summary>
+		public static void DataFolderWithStrings( string name )
+		{
+			EmptyDataFolder( name );
+			Directory.CreateDirectory( Application.persistentDataPath );
+			File.Copy( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data/file/Common/Message/english/message_common_00000001.bytes" ),
+				Path.Combine( Application.persistentDataPath, "message_common.bytes" ) );
+		}
+
 		/// <summary>Runs frames until the condition holds, for at most ten seconds of requests.</summary>
 		public static void RunUntil( Func<bool> done )
 		{

@@ -39,10 +39,7 @@ namespace Game.Tests
 
 		public StoreTests()
 		{
-			ServerStandIn.EmptyDataFolder( "GameTests-store" );
-			Directory.CreateDirectory( Application.persistentDataPath );
-			File.Copy( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data/file/Common/Message/english/message_common_00000001.bytes" ),
-				Path.Combine( Application.persistentDataPath, "message_common.bytes" ) );
+			ServerStandIn.DataFolderWithStrings( "GameTests-store" );
 			EventDispatch.RegisterInterest( "OnStorePurchaseCompleted", this );
 			ServerInterface.SpecialSaleItem.m_storeItemId = 910010;
 			ServerInterface.SpecialSaleItem.m_itemId = 910000;
