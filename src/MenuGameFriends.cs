@@ -243,6 +243,7 @@ public class MenuGameFriends : MonoBehaviour
 
 		EventDispatch.RegisterInterest("ServerGetGameFriendsList_Succeeded", this);
 		EventDispatch.RegisterInterest("ServerRequestEnergy_Succeeded", this);
+		EventDispatch.RegisterInterest("OnMoreLoadListItemAction", this);
 		// Every enable starts paging again from offset 0, because OnDisable clears the list and
 		// resets the offsets.
 		if (m_inialised)
@@ -260,6 +261,7 @@ public class MenuGameFriends : MonoBehaviour
 	{
 		EventDispatch.UnregisterInterest("ServerGetGameFriendsList_Succeeded", this);
 		EventDispatch.UnregisterInterest("ServerRequestEnergy_Succeeded", this);
+		EventDispatch.UnregisterInterest("OnMoreLoadListItemAction", this);
 		
 		// Null checks cover a disable that comes before Initialize has run.
 		if (null != m_displayEntries)
@@ -493,6 +495,12 @@ public class MenuGameFriends : MonoBehaviour
 		}
 	}
 	
+	/// <summary>The more row (LeaderboardMoreListItemProperties) raises this.</summary>
+	private void Event_OnMoreLoadListItemAction()
+	{
+		Trigger_OnMoreLoadListItemAction();
+	}
+
 	public void Trigger_OnMoreLoadListItemAction()
 	{
 		// Only one page request at a time; taps while loading do nothing.

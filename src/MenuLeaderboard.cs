@@ -431,6 +431,7 @@ public class MenuLeaderboard : MonoBehaviour
 
     private void OnEnable()
     {
+        EventDispatch.RegisterInterest("OnMoreLoadListItemAction", this);
         UpdateInbox();
         UpdateInviteIncentive();
 
@@ -457,6 +458,7 @@ public class MenuLeaderboard : MonoBehaviour
 
     private void OnDisable()
     {
+        EventDispatch.UnregisterInterest("OnMoreLoadListItemAction", this);
         ResetDragCamera();
     }
 
@@ -758,6 +760,12 @@ public class MenuLeaderboard : MonoBehaviour
             dialog.TriggerOkButton = Event_FriendsMessageConfirmSendEnergyOK;
             dialog.TriggerBackButton = dialog.TriggerCloseButton = Event_FriendsMessageConfirmSendEnergyCancel;
         }
+    }
+
+    /// <summary>The more row (LeaderboardMoreListItemProperties) raises this.</summary>
+    private void Event_OnMoreLoadListItemAction()
+    {
+        Trigger_OnMoreLoadListItemAction();
     }
 
     public void Trigger_OnMoreLoadListItemAction()

@@ -982,7 +982,7 @@ public class MenuMessages : MonoBehaviour
       if (NumDisplayMessage > (entryCount - startIndex))
       {
         // 足らない分の補う
-        startIndex -= NumDisplayMessage - entryCount - startIndex;
+        startIndex -= NumDisplayMessage - (entryCount - startIndex);
         count = NumDisplayMessage;
       }
     }

@@ -54,7 +54,7 @@ public class MenuWeeklyLeaderboard : MonoBehaviour
 	// -------------------------------------------------------------------------
 	public static void	Refresh()
 	{
-		EventDispatch.GenerateEvent("ServerGetLeaderboardEntries", 0, s_maxListLength);
+		EventDispatch.GenerateEvent("ServerGetLeaderboardEntries", 0, s_maxListLength, 0, s_maxListLength, false);
 	}
 
 	public static DateTime LastCacheViewed
@@ -72,6 +72,8 @@ public class MenuWeeklyLeaderboard : MonoBehaviour
 		// register for interest
 		EventDispatch.RegisterInterest("OnGameDataLoaded", this);
 		EventDispatch.RegisterInterest("OnGameDataSaveRequest", this);
+		EventDispatch.RegisterInterest("ServerGetLeaderboardEntries_Succeeded", this);
+		EventDispatch.RegisterInterest("ServerGetLeaderboardEntries_Failed", this);
 	}
 
 	private void OnEnable()
@@ -122,7 +124,7 @@ public class MenuWeeklyLeaderboard : MonoBehaviour
 		playerEntry.m_hspId				= ServerInterface.LoginState.m_lineId;
 		// The sort uses this cast value. The row itself gets the uncast long high score through
 		// AddEntry.
-		playerEntry.m_score				= (int)ServerInterface.PlayerState.m_highScore; // server implemented as 'int'!?
+		playerEntry.m_score				= (int)ServerInterface.PlayerState.m_totalHighScore; // server implemented as 'int'!?
 		playerEntry.m_userData			= 0;
 		combinedFriends.Add(playerEntry);
 
@@ -150,7 +152,7 @@ public class MenuWeeklyLeaderboard : MonoBehaviour
 						// rows.
 						rank = -1;
 					}
-					AddEntry(ServerInterface.LoginState.m_lineId, ServerInterface.PlayerState.m_highScore, rank);
+					AddEntry(ServerInterface.LoginState.m_lineId, ServerInterface.PlayerState.m_totalHighScore, rank);
 					counter++;
 					foundPlayer = true;
 				}
@@ -304,13 +306,13 @@ public class MenuWeeklyLeaderboard : MonoBehaviour
 		}
 	}
 	// -------------------------------------------------------------------------
-	private void Event_ServerGetLeaderboardEntries_Succeeded(List<ServerLeaderboardEntry> entryList, int totalEntries)
+	private void Event_ServerGetLeaderboardEntries_Succeeded(ServerLeaderboardEntry myEntry, List<ServerLeaderboardEntry> entryList, List<ServerGameFriendEntry> friendList, int lastOffset, int friendLastOffset)
 	{
 		m_rankItems = null;
 	}
 
 	// -------------------------------------------------------------------------
-	private void Event_ServerGetLeaderboardEntries_Failed()
+	private void Event_ServerGetLeaderboardEntries_Failed(ServerInterface.StatusCode statusCode)
 	{
 	}
 	// -------------------------------------------------------------------------

@@ -11,8 +11,11 @@ public class ServerFriendEntry
 	{
 		None			= 0,
 		RequestedEnergy	= 1,
+		Invited			= 2,
 	}
 
 	public string m_hspId;
 	public string m_name;
+	public string m_url;						// the friend's picture
+	public FriendStateFlags m_stateFlags;
 }

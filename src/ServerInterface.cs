@@ -60,6 +60,14 @@ public class ServerInterface : MonoBehaviour
 	public static ServerNoticeInfo				NoticeInfo				{ get; } = new ServerNoticeInfo();
 	public static ServerNoticeMessage			NoticeMessage			{ get; } = new ServerNoticeMessage();
 
+	/// <summary>
+	/// The friend of FriendsList with that platform id, or null.
+	/// </summary>
+	public static ServerFriendEntry FindFriendByID( string id )
+	{
+		return FriendsList.Find( friend => friend.m_hspId == id );
+	}
+
 	private const BindingFlags Handlers = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 	/// <summary>
@@ -260,5 +268,10 @@ public class ServerInterface : MonoBehaviour
 	private void Event_ServerSendMessage( string friendId, ServerMessageEntry.MessageType messageType, bool evocationPlayer, bool talkSend )
 	{
 		StartCoroutine( ServerSendMessage.Process( friendId, messageType, evocationPlayer, talkSend ) );
+	}
+
+	private void Event_ServerUpdateMessage( int messageId, int operatorMessageId, long serverTime, ServerMessageEntry.MessageState messageState )
+	{
+		StartCoroutine( ServerUpdateMessage.Process( messageId, operatorMessageId, serverTime, messageState ) );
 	}
 }

@@ -12,6 +12,7 @@ public class ServerLeaderboardEntry
 	public int m_rankIncentiveItemNum;
 	public bool m_energyFlg;					// the player has sent this one energy
 	public bool m_comebackFlg;					// a friend back after a long absence
+	public int m_userData;						// the screen's own value for the line
 
 	public bool IsSentEnergy()
 	{

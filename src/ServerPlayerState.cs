@@ -22,6 +22,7 @@ public class ServerPlayerState
 	public int m_mainChaoId;						// the chao set as leader, 0 for none
 	public int m_subChaoId;							// the chao set as support, 0 for none
 	public int m_totalHighScore;					// best score of one run
+	public DateTime m_nextWeeklyLeaderboard;		// when the weekly ranking starts again
 	public long m_maxDistance;						// longest run
 	public int m_selectCharacterId;					// the character the player runs with
 	public int m_numUnreadMessages;
@@ -50,6 +51,7 @@ public class ServerPlayerState
 		to.m_subChaoId			= m_subChaoId;
 		to.m_numBuyEnergy		= m_numBuyEnergy;
 		to.m_totalHighScore		= m_totalHighScore;
+		to.m_nextWeeklyLeaderboard	= m_nextWeeklyLeaderboard;
 		to.m_maxDistance		= m_maxDistance;
 		to.m_selectCharacterId	= m_selectCharacterId;
 		to.m_numUnreadMessages	= m_numUnreadMessages;

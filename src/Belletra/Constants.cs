@@ -66,6 +66,14 @@ namespace Belletra
 		}
 
 		/// <summary>
+		/// The type parts of ids (see MakeId) that the screens tell apart.
+		/// </summary>
+		public class Type
+		{
+			public const int ChaoIDStart	= 40;	// a chao, from 400000
+		}
+
+		/// <summary>
 		/// The days of the week as the data numbers them, 1 to 7.
 		/// </summary>
 		public class Day

@@ -16,6 +16,14 @@ namespace Belletra
 		}
 
 		/// <summary>
+		/// What the id's item does, in a sentence: the string "ITEM_EXP_" and the id in six digits.
+		/// </summary>
+		public static string GetItemExpById(int id)
+		{
+			return LanguageStrings.First.GetString(string.Format("ITEM_EXP_{0:D6}", id));
+		}
+
+		/// <summary>
 		/// The name of a badge (an id of type 14), named as any id is.
 		/// </summary>
 		public static string GetBadgeNameById(int id)

@@ -15,6 +15,7 @@ namespace Belletra
 
 		public int Id { get; set; }
 		public string Message { get; set; }
+		public int ImageId { get; set; }			// the notice's picture (an art id), 0 for none
 		public long Start { get; set; }
 		public long End { get; set; }
 		public int Priority { get; set; }			// smaller comes first

@@ -19,13 +19,13 @@ namespace Belletra
 			JsonData messages = NetUtil.GetJsonArray( jdata, "messageList" );
 			for ( int i = 0; i < messages.Count; ++i )
 			{
-				resultMessageEntries.Add( new ServerMessageEntry() );
+				resultMessageEntries.Add( NetUtil.AnalyzeMessageEntryJson( messages[i], string.Empty ) );
 			}
 			resultOperatorMessageEntries = new List<ServerOperatorMessageEntry>();
 			JsonData operatorMessages = NetUtil.GetJsonArray( jdata, "operatorMessageList" );
 			for ( int i = 0; i < operatorMessages.Count; ++i )
 			{
-				resultOperatorMessageEntries.Add( new ServerOperatorMessageEntry() );
+				resultOperatorMessageEntries.Add( NetUtil.AnalyzeOperatorMessageEntryJson( operatorMessages[i], string.Empty ) );
 			}
 		}
 

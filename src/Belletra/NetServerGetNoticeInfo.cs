@@ -23,6 +23,7 @@ namespace Belletra
 				NetNoticeItem item = new NetNoticeItem();
 				item.Id			= NetUtil.GetJsonInt( notices[i], "id" );
 				item.Message	= NetUtil.GetJsonString( notices[i], "message" );
+				item.ImageId	= NetUtil.GetJsonInt( notices[i], "imageId" );
 				item.Start		= NetUtil.GetJsonLong( notices[i], "start" );
 				item.End		= NetUtil.GetJsonLong( notices[i], "end" );
 				item.Priority	= NetUtil.GetJsonInt( notices[i], "priority" );

@@ -90,6 +90,7 @@ namespace Belletra
 			state.m_subChaoId			= GetJsonInt( obj, "subChaoId" );
 			state.m_numBuyEnergy		= GetJsonInt( obj, "numBuyEnergy" );
 			state.m_totalHighScore		= GetJsonInt( obj, "totalHighScore" );
+			state.m_nextWeeklyLeaderboard	= GetJsonTime( obj, "nextWeeklyLeaderboard" );
 			state.m_maxDistance			= GetJsonLong( obj, "maxDistance" );
 			state.m_selectCharacterId	= GetJsonInt( obj, "selectCharacterId" );
 			state.m_numUnreadMessages	= GetJsonInt( obj, "numUnreadMessages" );
@@ -145,16 +146,21 @@ namespace Belletra
 			ServerPresentState state = new ServerPresentState();
 			state.m_itemId			= GetJsonInt( obj, "itemId" );
 			state.m_num				= GetJsonInt( obj, "numItem" );
+			state.m_additionalInfo1	= GetJsonInt( obj, "additionalInfo1" );
 			state.m_additionalInfo2	= GetJsonInt( obj, "additionalInfo2" );
 			return state;
 		}
 
-		/// <summary>
-		/// An invitation reward; the client reads none of its values.
-		/// </summary>
 		public static ServerItemIncentiveState AnalyzeItemIncentiveStateJson( JsonData jdata, string key )
 		{
-			return new ServerItemIncentiveState();
+			JsonData obj = GetObject( jdata, key );
+			ServerItemIncentiveState state = new ServerItemIncentiveState();
+			state.m_itemId			= GetJsonInt( obj, "itemId" );
+			state.m_num				= GetJsonInt( obj, "numItem" );
+			state.m_inviteNum		= GetJsonInt( obj, "inviteNum" );
+			state.m_additionalInfo1	= GetJsonInt( obj, "additionalInfo1" );
+			state.m_additionalInfo2	= GetJsonInt( obj, "additionalInfo2" );
+			return state;
 		}
 
 		public static ServerChaoPowerUpState AnalyzeChaoPowerUpStateJson( JsonData jdata, string key )
@@ -192,8 +198,10 @@ namespace Belletra
 		{
 			JsonData obj = GetObject( jdata, key );
 			ServerFriendEntry entry = new ServerFriendEntry();
-			entry.m_hspId	= GetJsonString( obj, "hspId" );
-			entry.m_name	= GetJsonString( obj, "name" );
+			entry.m_hspId		= GetJsonString( obj, "hspId" );
+			entry.m_name		= GetJsonString( obj, "name" );
+			entry.m_url			= GetJsonString( obj, "url" );
+			entry.m_stateFlags	= (ServerFriendEntry.FriendStateFlags)GetJsonInt( obj, "stateFlags" );
 			return entry;
 		}
 
@@ -330,6 +338,33 @@ namespace Belletra
 			data.beginDate		= GetJsonLong( obj, "beginDate" );
 			data.endDate		= GetJsonLong( obj, "endDate" );
 			return data;
+		}
+
+		public static ServerMessageEntry AnalyzeMessageEntryJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerMessageEntry entry = new ServerMessageEntry();
+			entry.m_messageId		= GetJsonInt( obj, "messageId" );
+			entry.m_messageType		= (ServerMessageEntry.MessageType)GetJsonInt( obj, "messageType" );
+			entry.m_fromId			= GetJsonString( obj, "friendId" );
+			entry.m_name			= GetJsonString( obj, "name" );
+			entry.m_url				= GetJsonString( obj, "url" );
+			entry.m_expireTime		= GetJsonLong( obj, "expireTime" );
+			entry.m_serverTime		= GetJsonLong( obj, "serverTime" );
+			entry.m_periodIncentive	= GetJsonBool( obj, "periodIncentive" );
+			entry.m_presentState	= AnalyzePresentStateJson( obj, "present" );
+			return entry;
+		}
+
+		public static ServerOperatorMessageEntry AnalyzeOperatorMessageEntryJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerOperatorMessageEntry entry = new ServerOperatorMessageEntry();
+			entry.m_messageId	= GetJsonInt( obj, "messageId" );
+			entry.m_title		= GetJsonString( obj, "title" );
+			entry.m_content		= GetJsonString( obj, "content" );
+			entry.m_expireTime	= GetJsonLong( obj, "expireTime" );
+			return entry;
 		}
 
 		/// <summary>
