@@ -3,8 +3,10 @@
 // its data folder. A request's path names its answer: data/<path>, else data/<path>.json; a path under
 // application/ falls back to the same path without it, so the application servers answer like the
 // release ones unless the data says otherwise. An action's reply (data/action/...) holds its
-// "statusCode" and fields; data/needs.txt names the values each action needs, and a request body
-// (JSON) that lacks one, or holds it empty, is answered with data/missing.json instead.
+// "statusCode" and fields; "{host}" in a reply stands for the host and port the request came to, so
+// that the addresses it gives (such as pictures) are on this server. data/needs.txt names the values
+// each action needs, and a request body (JSON) that lacks one, or holds it empty, is answered with
+// data/missing.json instead.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -112,7 +114,9 @@ namespace GameServer
 				response.Close();
 				return;
 			}
-			byte[] body = File.ReadAllBytes( file );
+			byte[] body = file.EndsWith( ".json" )
+				? System.Text.Encoding.UTF8.GetBytes( File.ReadAllText( file ).Replace( "{host}", context.Request.Url.Authority ) )
+				: File.ReadAllBytes( file );
 			response.ContentLength64 = body.Length;
 			response.OutputStream.Write( body, 0, body.Length );
 			response.Close();

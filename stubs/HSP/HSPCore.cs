@@ -1,6 +1,8 @@
 // Stand-in for the social-platform SDK's HSPCore: sign-in is not rebuilt. A login signs in the one
-// guest member of HSPGuest.txt (beside the program); mapping to an account and suspending answer
-// success. Nothing logs out or resets the account, so the listeners are never called.
+// guest member of HSPGuest.txt (beside the program); mapping the guest to a messenger account
+// succeeds and holds for the rest of the run (HSPLine then answers the friends of HSPGuest.txt);
+// suspending answers success. Nothing logs out or resets the account, so the listeners are never
+// called.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,6 +64,7 @@ public class HSPCore
 
 	private readonly int m_gameNo;
 	private HSPState m_state = HSPState.STATE_INIT;
+	private bool m_mapped;
 
 	private HSPCore( int gameNo )
 	{
@@ -88,7 +91,7 @@ public class HSPCore
 	internal static HSPMyProfile Guest()
 	{
 		Dictionary<string, string> settings = new Dictionary<string, string>();
-		foreach ( string line in File.ReadAllLines( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "HSPGuest.txt" ) ) )
+		foreach ( string line in Settings() )
 		{
 			string[] pair = line.Split( new[] { '=' }, 2 );
 			if ( pair.Length == 2 && !line.StartsWith( "#" ) )
@@ -97,6 +100,29 @@ public class HSPCore
 			}
 		}
 		return new HSPMyProfile( long.Parse( settings["memberNo"] ), settings["nickname"] );
+	}
+
+	/// <summary>
+	/// The messenger friends of HSPGuest.txt, in its order: each "friend=mid,memberNo,nickname" line,
+	/// memberNo -1 for a friend who does not play.
+	/// </summary>
+	internal static List<HSPLine.HSPLineProfile> Friends()
+	{
+		List<HSPLine.HSPLineProfile> friends = new List<HSPLine.HSPLineProfile>();
+		foreach ( string line in Settings() )
+		{
+			if ( line.StartsWith( "friend=" ) )
+			{
+				string[] values = line.Substring( "friend=".Length ).Split( new[] { ',' }, 3 );
+				friends.Add( new HSPLine.HSPLineProfile( values[0].Trim(), long.Parse( values[1] ), values[2].Trim() ) );
+			}
+		}
+		return friends;
+	}
+
+	private static string[] Settings()
+	{
+		return File.ReadAllLines( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "HSPGuest.txt" ) );
 	}
 
 	public void AddAfterLogoutListener( HSPAfterLogoutListener listener )
@@ -122,7 +148,17 @@ public class HSPCore
 
 	public void RequestMappingToAccount( HSPRequestMappingToAccountCB callback )
 	{
-		HSPCallbacks.Post( () => callback.OnIdpIDMap( HSPResult.Success ) );
+		HSPCallbacks.Post( () =>
+		{
+			m_mapped = true;
+			callback.OnIdpIDMap( HSPResult.Success );
+		} );
+	}
+
+	/// <summary>Whether the guest has been mapped to a messenger account in this run.</summary>
+	internal bool IsMapped
+	{
+		get { return m_mapped; }
 	}
 
 	public void Suspend( HSPSuspendCB callback )

@@ -1,35 +1,47 @@
-// Stand-in for the social-platform SDK's messenger part (HSPLine): the guest is not an authorized
-// messenger account and has no friends; every query answers no entries and every message or
-// timeline post answers success, sending nothing.
+// Stand-in for the social-platform SDK's messenger part (HSPLine). The guest is a messenger account
+// once mapped (HSPCore.RequestMappingToAccount); its mid is its member number as text, and its
+// friends are those of HSPGuest.txt. Every message or timeline post answers success, sending nothing.
 using System.Collections.Generic;
 
 public class HSPLine
 {
-	/// <summary>A friend's profile; the stand-in has no friends, so none is ever made.</summary>
+	/// <summary>A friend's profile, from HSPGuest.txt; a friend has no picture here.</summary>
 	public class HSPLineProfile
 	{
-		private HSPLineProfile()
+		private readonly string m_mid;
+		private readonly long m_memberNo;
+		private readonly string m_displayName;
+
+		internal HSPLineProfile( string mid, long memberNo, string displayName )
 		{
+			m_mid = mid;
+			m_memberNo = memberNo;
+			m_displayName = displayName;
 		}
 
 		public string GetDisplayName()
 		{
-			return "";
+			return m_displayName;
 		}
 
 		public long GetMemberNo()
 		{
-			return 0;
+			return m_memberNo;
 		}
 
 		public string GetMid()
 		{
-			return "";
+			return m_mid;
 		}
 
 		public string GetPhotoUrl( bool thumbnail )
 		{
 			return "";
+		}
+
+		public override string ToString()
+		{
+			return "HSPLineProfile(" + m_mid + ", memberNo " + m_memberNo + ", " + m_displayName + ")";
 		}
 	}
 
@@ -58,19 +70,32 @@ public class HSPLine
 		void OnMessageSend( HSPResult result );
 	}
 
+	/// <summary>Whether the signed-in member is a messenger account: once the guest is mapped.</summary>
 	public static bool IsAccountAuthorized()
 	{
-		return false;
+		return HSPCore.GetInstance() != null && HSPCore.GetInstance().IsMapped;
 	}
 
+	/// <summary>
+	/// The friends from index on, at most count of them, with the number of friends from index on.
+	/// </summary>
 	public static void QueryLineFriends( int index, int count, HSPQueryLineFriendsCB callback )
 	{
-		HSPCallbacks.Post( () => callback.OnFriendsReceive( new List<HSPLineProfile>(), 0, HSPResult.Success ) );
+		List<HSPLineProfile> friends = HSPCore.Friends();
+		int first = System.Math.Min( index, friends.Count );
+		List<HSPLineProfile> page = friends.GetRange( first, System.Math.Min( count, friends.Count - first ) );
+		HSPCallbacks.Post( () => callback.OnFriendsReceive( page, friends.Count - first, HSPResult.Success ) );
 	}
 
+	/// <summary>Each member's mid: its member number as text.</summary>
 	public static void QueryMids( List<long> memberNos, HSPQueryMidsCB callback )
 	{
-		HSPCallbacks.Post( () => callback.OnMidsReceive( new Dictionary<long, string>(), HSPResult.Success ) );
+		Dictionary<long, string> mids = new Dictionary<long, string>();
+		foreach ( long memberNo in memberNos )
+		{
+			mids[memberNo] = memberNo.ToString();
+		}
+		HSPCallbacks.Post( () => callback.OnMidsReceive( mids, HSPResult.Success ) );
 	}
 
 	public static void RegisterLineTimelineActivity( long actionId, List<long> memberNos, Dictionary<string, string> extension,
