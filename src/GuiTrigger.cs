@@ -154,6 +154,11 @@ public class GuiTrigger : MonoBehaviour
 		}
 		m_state = state;
 		m_transitionElapsed = 0.0f;
+		// The page's own tweens move with it: in (forward) as it shows, out (back) as it hides
+		foreach (UITweener tween in GetComponents<UITweener>())
+		{
+			tween.Play(state == State.Showing);
+		}
 	}
 
 	private void EndTransition()

@@ -180,6 +180,14 @@ public class MenuWeeklyLeaderboard : MonoBehaviour
 	// -------------------------------------------------------------------------
 	private void CreateListEntries()
 	{
+		// A rebuild after a refresh replaces the rows made before
+		if (m_entries != null)
+		{
+			foreach (RankItemEntry oldEntry in m_entries)
+			{
+				NGUITools.Destroy(oldEntry.m_gameObject);
+			}
+		}
 		m_entries = new List<RankItemEntry>();
 
 		// Reset the panel so new content is placed at top

@@ -8,8 +8,8 @@ data/file/Common/Message/english/message_common_00000001.bytes beside this scrip
 server's files), data/file/Common/Texture/chao/400000.png and
 data/file/Common/Texture/character/300000.png (the art of chao 400000 and the menu picture of
 character 300000; the pictures of items 120000 to 120002 in Texture/item and of red star rings
-910000 and of ten of them, 910001, in Texture/other: blank images, as no art comes with this
-project), and
+910000 and of ten of them, 910001, in Texture/other; of rings 900000, energy 920000, chao 400001,
+notice 500001 and of four friends in Texture/avatar: blank images, as no art comes with this project), and
 src/Resources/Message/english/message_inApk.bytes (the table shipped in the application). The
 tables are little-endian (the PNG big-endian, as its format says); texts are UTF-16, their
 lengths counted in bytes.
@@ -108,32 +108,61 @@ IN_APK = [
 COMMON = [
     ("ABILITY_800001", "Rings +{0}"),
     ("ABILITY_800002", "Score +{0}"),
+    ("ATTENTION_TALK_OFF", "Turn on messages in the settings to invite friends."),
     ("BOOST_COUNT", "{0} x{1}"),
     ("CHAO_INFO_INVITE", "Invite {0} friends to get this chao."),
     ("DAILYCHALLENGE_BONUS_CONTINUE", " left"),
     ("DAILYCHALLENGE_BONUS_LEFT_DAY", "{0} days {1} hours left"),
     ("DAILYCHALLENGE_BONUS_LEFT_HOUR", "{0} hours {1} minutes left"),
     ("DAILYCHALLENGE_BONUS_LEFT_MINUTE", "{0} minutes {1} seconds left"),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_ACCEPT_BODY", "Send energy back to this friend."),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_REQUEST_BODY", "Ask this friend for energy?"),
     ("DIALOG_FRIEND_MESSAGE_CONFIRM_SEND_BODY", "Send energy to this friend?"),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_SHARE_RANK_BODY", "Tell this friend about your new rank?"),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_SHARE_SCORE_BODY", "Tell this friend about your new high score?"),
     ("DIALOG_GET_REWARD", "You got {0} x{1}."),
+    ("DIALOG_GET_REWARD_ALL", "You got all your presents."),
+    ("DIALOG_GET_REWARD_NOTALL", "Some presents could not be received."),
+    ("DIALOG_GET_REWARD_NOTHING", "No present could be received."),
+    ("DIALOG_GET_REWARD_RENTAL", "You got a lent chao for {0} hours. x{1}"),
+    ("DIALOG_GIVE_ENERGY", "You sent energy to your friend."),
+    ("DIALOG_LINE_INVITE_FRIEND_BODY", "Invite this friend? A message will be sent."),
     ("DIALOG_NICKNAME", "Choose a nickname."),
     ("DIALOG_REQUEST_ENERGY", "Energy requested."),
     ("FRIEND_ADD_REWARD", "Reward: {0} x{1}"),
+    ("FRIEND_MESSAGE_ITEM_RECEIVED", "{0} sent you energy."),
+    ("FRIEND_MESSAGE_ITEM_RECEIVED_ANDSEND", "{0} sent you energy and rings."),
+    ("INVITE_RINGGET", "Invite to get {0} red star rings!"),
     ("ITEM_120000", "Magnet"),
     ("ITEM_120001", "Shield"),
     ("ITEM_120002", "Speed Up"),
     ("ITEM_400000", "Chao"),
     ("ITEM_400001", "Hero Chao"),
+    ("ITEM_900000", "Rings"),
     ("ITEM_910000", "Red Star Rings"),
     ("ITEM_920000", "Energy"),
+    ("ITEM_EXP_900000", "Rings buy items and level up characters."),
+    ("ITEM_EXP_910000", "Red star rings buy special items."),
     ("LEGAL_MESSAGE_1", "Terms of use"),
     ("LEGAL_MESSAGE_2", "Privacy"),
     ("LETS_BOOST", "Boost your {0} x{1}!"),
+    ("LINE_MESSAGE_REQUEST_ENERGY", "Please send me some energy!"),
+    ("LINE_MESSAGE_REQUEST_ENERGY_SUB", "Energy request"),
+    ("LINE_MESSAGE_SHARE_RANK", "I passed {0} with {1} points!"),
+    ("LINE_MESSAGE_SHARE_RANK_BEAT_YOU", "I beat your score with {0} points!"),
+    ("LINE_MESSAGE_SHARE_RANK_SUB", "New rank"),
+    ("LINE_MESSAGE_SHARE_SCORE", "My new high score is {0}!"),
+    ("LINE_MESSAGE_SHARE_SCORE_SUB", "New high score"),
     ("LINK_EBIZ_RULES", "http://127.0.0.1:8780/file/rules"),
     ("LINK_LEGAL1", "http://127.0.0.1:8780/file/legal"),
     ("LINK_NEWS", "http://127.0.0.1:8780/file/news"),
     ("LINK_TOP", "http://127.0.0.1:8780/file/top"),
     ("MESSAGE_ENERGY_BOOST", "Spend more energy for a boost."),
+    ("MESSAGE_LOST", "This message has already been removed."),
+    ("MESSAGE_TITLE_GET", "{0} sent you {1}."),
+    ("MESSAGE_TITLE_RENTAL", "{0} lent you a chao."),
+    ("MESSAGE_TITLE_SEND", "{0} asks you for {1}."),
+    ("NEWS_DONTSHOW", "Don't show this again"),
     ("NO_SELECT_BADGE", "No badge"),
     ("OPTIONS_OFF", "Off"),
     ("OPTIONS_ON", "On"),
@@ -186,6 +215,7 @@ COMMON = [
     ("TUTORIAL_MENU19", "The item roulette gives items for your runs."),
     ("WEEKLYRANK", "Rank {0} this week"),
     ("WEEKLYRANK_GET", "You got {0} x{1}."),
+    ("WEEKLYRANK_MORE_FRIENDS", "Play with more friends to get the weekly rewards."),
 ]
 
 
@@ -212,4 +242,8 @@ if __name__ == "__main__":
     write(os.path.join(common, "Texture", "character", "300000.png"), png(128, 128))
     for folder, art in (("item", 120000), ("item", 120001), ("item", 120002), ("other", 910000), ("other", 910001)):
         write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
+    for folder, art in (("other", 900000), ("other", 920000), ("chao", 400001), ("notice", 500001)):
+        write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
+    for member in (10000002, 10000003, 20000001, 20000002):
+        write(os.path.join(common, "Texture", "avatar", "%d.png" % member), png(32, 32))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))

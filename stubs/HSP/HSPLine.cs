@@ -1,6 +1,7 @@
 // Stand-in for the social-platform SDK's messenger part (HSPLine). The guest is a messenger account
 // once mapped (HSPCore.RequestMappingToAccount); its mid is its member number as text, and its
-// friends are those of HSPGuest.txt. Every message or timeline post answers success, sending nothing.
+// friends are those of HSPGuest.txt. Every message or timeline post answers success, sending nothing
+// (a message to friends is written to the log).
 using System.Collections.Generic;
 
 public class HSPLine
@@ -111,9 +112,11 @@ public class HSPLine
 		HSPCallbacks.Post( () => callback.OnMessageSend( HSPResult.Success ) );
 	}
 
+	/// <summary>Writes the message to the log instead of sending it, and answers success.</summary>
 	public static void SendAppLinkMessageWithMid( List<string> mids, string title, string subTitle, string text,
 		string linkText, string imageUrl, string androidScheme, string iosScheme, HSPSendAppLinkMessageCB callback )
 	{
+		UnityEngine.Debug.Log( "HSPLine message to " + string.Join( ",", mids ) + ": " + title + " (" + text + ")" );
 		HSPCallbacks.Post( () => callback.OnMessageSend( HSPResult.Success ) );
 	}
 }
