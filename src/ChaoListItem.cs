@@ -43,7 +43,7 @@ public class ChaoListItem : MonoBehaviour
 		// its earlier contents.
 		if ( m_chaoState.Id > 0 )
 		{			
-			int assetId = Belletra.Constants.MakeId( 41, m_chaoState.Id );			
+			int assetId = Belletra.Constants.MakeId( 41, Belletra.Constants.GetIdIndex( m_chaoState.Id ) );			
 		
 			// The callback reads m_chaoState when it runs, not when Load is called. A second Init
 			// before the load finishes makes the first callback draw the newer state.

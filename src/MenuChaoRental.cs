@@ -872,7 +872,7 @@ public class MenuChaoRental : MonoBehaviour
 			// the window becomes one screen.
 			if (NumDisplayRental > usedItemCount - newDispStartIndex)
 			{
-				newDispStartIndex -= (NumDisplayRental - usedItemCount - newDispStartIndex);
+				newDispStartIndex -= (NumDisplayRental - (usedItemCount - newDispStartIndex));
 				newDispCount = NumDisplayRental;
 			}
 		}

@@ -137,6 +137,7 @@ public class MenuChaoRentalCheck : MonoBehaviour
 	
 	void Event_ServerGetChaoRentalStates_Failed(ServerInterface.StatusCode statusCode)
 	{
+		EndWithServerError();
 	}
 	
 	void Event_ServerGetEnergyBoostList_Succeeded()
@@ -150,5 +151,21 @@ public class MenuChaoRentalCheck : MonoBehaviour
 	
 	void Event_ServerGetEnergyBoostList_Failed(ServerInterface.StatusCode statusCode)
 	{
+		EndWithServerError();
+	}
+
+	/// <summary>
+	/// A refused request takes down the waiting dialog and ends the gate without starting the game.
+	/// </summary>
+	void EndWithServerError()
+	{
+		if (DialogStack.GetDialogTrigger(DialogStack.Type.ServerInfo).Visible)
+		{
+			DialogStack.HideDialog();
+		}
+		if (gameObject.active == true)
+		{
+			StartCoroutine(EndProcess(true));
+		}
 	}
 }

@@ -17,6 +17,7 @@ public class MenuChaoTokenExchangeWindow : MonoBehaviour
 	private ChaoTokenListItem m_selectItem;
 	private int m_selectId;
 	private List< ChaoTokenListItem > m_chaoTokenIcon = new List< ChaoTokenListItem >();
+	private List< ServerTokenExchangeData > m_exchangeList;
 	private bool m_isActiveButtons = true;
 
 	private static string[] m_interests = new string[]{
@@ -143,6 +144,7 @@ public class MenuChaoTokenExchangeWindow : MonoBehaviour
 		}
 		while ( null != guiTrigger && guiTrigger.Idling == false );
 
+		m_exchangeList = exchangeList;
 		SetupDisplay( exchangeList );
 	}
 
@@ -153,6 +155,11 @@ public class MenuChaoTokenExchangeWindow : MonoBehaviour
 	//
 	private void Event_ServerTokenExchange_Succeeded( ServerPlayerState playerState )
 	{
+		// The offers are drawn again against the tokens the player holds now.
+		if ( m_exchangeList != null )
+		{
+			SetupDisplay( m_exchangeList );
+		}
 	}
 
 	private void Event_ServerTokenExchange_Failed( ServerInterface.StatusCode statusCode )

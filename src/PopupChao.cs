@@ -758,7 +758,7 @@ public class PopupChao : PopupBase
                 SetButtonActive(emButtonPos.Right, false);
             }
 
-            int chaoDid = Constants.MakeId(41, id);
+            int chaoDid = Constants.MakeId(41, Constants.GetIdIndex(id));
             // The picture arrives asynchronously, and m_chaoInfo stays hidden (it was hidden
             // above) until the texture callback runs. On failure it stays hidden.
             DLCManager.Instance.Load(

@@ -9,6 +9,11 @@ public class ScoreTracker
 	public static float SonicDistanceTravelled { get; set; }
 
 	/// <summary>
+	/// How many checkpoints the runner has passed in this run; the runner counts them.
+	/// </summary>
+	public static int PastCheckPoint { get; set; }
+
+	/// <summary>
 	/// The score as the screens show it, as the run counts it up.
 	/// </summary>
 	public static long CurrentScoreView { get; set; }

@@ -13,5 +13,18 @@ public class ServerChaoState : ServerChaoData
 		Sub		= 2,
 	}
 
+	public ServerChaoState()
+	{
+	}
+
+	/// <summary>
+	/// A chao of that data that goes with no one, as a friend's rental chao is shown.
+	/// </summary>
+	public ServerChaoState( ServerChaoData data )
+		: base( data )
+	{
+	}
+
 	public int NumInvite { get; set; }			// friends invited toward this chao
+	public ChaoDealing Dealing { get; set; }	// leader, sub or neither, from the player's chao ids
 }

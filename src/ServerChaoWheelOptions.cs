@@ -4,9 +4,11 @@
 public class ServerChaoWheelOptions
 {
 	public int Cost { get; set; }
+	public int NumSpecialEggs { get; set; }		// special eggs got so far; ten make a free spin
 
 	public void CopyTo( ServerChaoWheelOptions to )
 	{
 		to.Cost		= Cost;
+		to.NumSpecialEggs	= NumSpecialEggs;
 	}
 }

@@ -220,6 +220,11 @@ public class ServerInterface : MonoBehaviour
 		StartCoroutine( ServerChaoPowerUp.Process( chaoId ) );
 	}
 
+	private void Event_ServerGetChaoRentalStates( int offset, int count )
+	{
+		StartCoroutine( ServerGetChaoRentalStates.Process( offset, count ) );
+	}
+
 	private void Event_ServerGetTokenExchangeList()
 	{
 		StartCoroutine( ServerGetTokenExchangeList.Process() );

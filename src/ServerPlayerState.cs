@@ -21,6 +21,7 @@ public class ServerPlayerState
 	public int m_numBuyRedRings;					// red star rings bought
 	public int m_mainChaoId;						// the chao set as leader, 0 for none
 	public int m_subChaoId;							// the chao set as support, 0 for none
+	public int m_chaoRingBonus;						// percent more rings that the player's chao give
 	public int m_totalHighScore;					// best score of one run
 	public DateTime m_nextWeeklyLeaderboard;		// when the weekly ranking starts again
 	public long m_maxDistance;						// longest run
@@ -49,6 +50,7 @@ public class ServerPlayerState
 		to.m_numBuyRedRings		= m_numBuyRedRings;
 		to.m_mainChaoId			= m_mainChaoId;
 		to.m_subChaoId			= m_subChaoId;
+		to.m_chaoRingBonus		= m_chaoRingBonus;
 		to.m_numBuyEnergy		= m_numBuyEnergy;
 		to.m_totalHighScore		= m_totalHighScore;
 		to.m_nextWeeklyLeaderboard	= m_nextWeeklyLeaderboard;
@@ -115,6 +117,35 @@ public class ServerPlayerState
 	public ServerChaoState ChaoStateById( int id )
 	{
 		return m_chaoStates.Find( chao => chao.Id == id );
+	}
+
+	public int GetChaoStateArrayCount()
+	{
+		return m_chaoStates.Count;
+	}
+
+	/// <summary>
+	/// The player's chao at that place in the list, in the server's order.
+	/// </summary>
+	public ServerChaoState ChaoStateByArrayIndex( int index )
+	{
+		return m_chaoStates[ index ];
+	}
+
+	/// <summary>
+	/// The ring bonus of the player's chao as a fraction: 0.3 for 30 percent.
+	/// </summary>
+	public float GetChaoRingBonus()
+	{
+		return m_chaoRingBonus / 100.0f;
+	}
+
+	/// <summary>
+	/// The ring bonus as the screens write it in percent, without the sign.
+	/// </summary>
+	public string GetChaoRingBonusPercentText()
+	{
+		return m_chaoRingBonus.ToString();
 	}
 
 	/// <summary>

@@ -90,6 +90,38 @@ namespace Belletra
 		}
 
 		/// <summary>
+		/// The chao that go with the player in a run, in slot order.
+		/// </summary>
+		public enum ChaoOrder
+		{
+			Leader,
+			Sub,
+			Rental,
+		}
+
+		/// <summary>
+		/// The chao tokens a run can give: item ids of type 22, by the token's number, which the
+		/// tokens' effects and Eggman's models follow (platinum 0 to copper 3).
+		/// </summary>
+		public class ChaoToken
+		{
+			public class TYPE
+			{
+				public const int PLATINUM	= 0;
+				public const int GOLD		= 1;
+				public const int SILVER		= 2;
+				public const int COPPER		= 3;
+			}
+
+			public const int ItemType = 22;
+
+			public static int GetID(int type)
+			{
+				return MakeId(ItemType, type);
+			}
+		}
+
+		/// <summary>
 		/// The days of the week as the data numbers them, 1 to 7.
 		/// </summary>
 		public class Day

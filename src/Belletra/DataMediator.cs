@@ -89,6 +89,45 @@ namespace Belletra
 		}
 
 		/// <summary>
+		/// The friend's chao the player has rented for the next run, 0 for none.
+		/// </summary>
+		public static int GetOwnChaoRentalId()
+		{
+			return MenuChaoRental.RentalChaoId;
+		}
+
+		/// <summary>
+		/// The ids of the chao's models in a run: type 42 with the chao's index, 0 for an empty slot.
+		/// </summary>
+		public static int GetOwnChaoLeader3dId()
+		{
+			return MakeChao3dId(GetOwnChaoLeaderId());
+		}
+
+		public static int GetOwnChaoSub3dId()
+		{
+			return MakeChao3dId(GetOwnChaoSubId());
+		}
+
+		public static int GetOwnChaoRental3dId()
+		{
+			return MakeChao3dId(GetOwnChaoRentalId());
+		}
+
+		private static int MakeChao3dId(int chaoId)
+		{
+			return (chaoId > 0) ? Constants.MakeId(42, Constants.GetIdIndex(chaoId)) : 0;
+		}
+
+		/// <summary>
+		/// How many chao the database has on sale now.
+		/// </summary>
+		public static int GetChaoEnableDateCount()
+		{
+			return DbManager.Instance.GetDbCtrChao().GetEnableDateCount();
+		}
+
+		/// <summary>
 		/// The level of the player's character of the index (its id less the type part); 0 for a
 		/// character the player state does not list.
 		/// </summary>

@@ -88,6 +88,7 @@ namespace Belletra
 			state.m_numBuyRedRings		= GetJsonInt( obj, "numBuyRedRings" );
 			state.m_mainChaoId			= GetJsonInt( obj, "mainChaoId" );
 			state.m_subChaoId			= GetJsonInt( obj, "subChaoId" );
+			state.m_chaoRingBonus		= GetJsonInt( obj, "chaoRingBonus" );
 			state.m_numBuyEnergy		= GetJsonInt( obj, "numBuyEnergy" );
 			state.m_totalHighScore		= GetJsonInt( obj, "totalHighScore" );
 			state.m_nextWeeklyLeaderboard	= GetJsonTime( obj, "nextWeeklyLeaderboard" );
@@ -118,6 +119,8 @@ namespace Belletra
 				chaoState.Rarity		= GetJsonInt( chao[i], "rarity" );
 				chaoState.PowerUpLevel	= GetJsonInt( chao[i], "powerUpLevel" );
 				chaoState.NumInvite		= GetJsonInt( chao[i], "numInvite" );
+				chaoState.Dealing		= ( chaoState.Id == state.m_mainChaoId ) ? ServerChaoState.ChaoDealing.Leader
+										: ( chaoState.Id == state.m_subChaoId ) ? ServerChaoState.ChaoDealing.Sub : ServerChaoState.ChaoDealing.None;
 				state.m_chaoStates.Add( chaoState );
 			}
 			JsonData characters = GetJsonArray( obj, "characterState" );
@@ -211,6 +214,23 @@ namespace Belletra
 			entry.m_url			= GetJsonString( obj, "url" );
 			entry.m_stateFlags	= (ServerFriendEntry.FriendStateFlags)GetJsonInt( obj, "stateFlags" );
 			return entry;
+		}
+
+		public static ServerChaoRentalState AnalyzeChaoRentalStateJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerChaoRentalState state = new ServerChaoRentalState();
+			state.FriendId		= GetJsonString( obj, "friendId" );
+			state.Name			= GetJsonString( obj, "name" );
+			state.Url			= GetJsonString( obj, "url" );
+			state.NextRentalAt	= GetJsonLong( obj, "nextRentalAt" );
+			JsonData chao = GetObject( obj, "chaoData" );
+			state.ChaoData.Id			= GetJsonInt( chao, "chaoId" );
+			state.ChaoData.Level		= GetJsonInt( chao, "level" );
+			state.ChaoData.Status		= (ServerChaoData.ChaoStatus)GetJsonInt( chao, "status" );
+			state.ChaoData.Rarity		= GetJsonInt( chao, "rarity" );
+			state.ChaoData.PowerUpLevel	= GetJsonInt( chao, "powerUpLevel" );
+			return state;
 		}
 
 		public static ServerGameFriendEntry AnalyzeGameFriendEntryJson( JsonData jdata, string key )
@@ -324,6 +344,7 @@ namespace Belletra
 			JsonData obj = GetObject( jdata, key );
 			ServerChaoWheelOptions options = new ServerChaoWheelOptions();
 			options.Cost		= GetJsonInt( obj, "cost" );
+			options.NumSpecialEggs	= GetJsonInt( obj, "numSpecialEgg" );
 			return options;
 		}
 

@@ -89,5 +89,13 @@ namespace Belletra
 		{
 			return IsWithinPeriod(GetCurrentUnixTime() + BelletraComponents.Instance.TimeDifference, start, end);
 		}
+
+		/// <summary>
+		/// A draw that wins percent times in a hundred.
+		/// </summary>
+		public static bool Lootery(int percent)
+		{
+			return UnityEngine.Random.Range(0, 100) < percent;
+		}
 	}
 }

@@ -17,8 +17,7 @@ namespace Player
 	{
 		private const string Help =
 			"commands: frames N | press <button text> | type <field number> <text> | click <object path> |\n" +
-			"          send <object path> <method> [arguments] | call <class> <method> [arguments] | key <KeyCode> |
-" +
+			"          send <object path> <method> [arguments] | call <class> <method> [arguments] | key <KeyCode> |\n" +
 			"          dump [object path] | quit";
 
 		private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
