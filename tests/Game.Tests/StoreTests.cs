@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Belletra;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -36,6 +37,7 @@ namespace Game.Tests
 		private readonly ServerStandIn m_server = new ServerStandIn();
 		private readonly Commands m_commands = new Commands( TextWriter.Null );
 		private readonly List<StorePurchases.Result> m_results = new List<StorePurchases.Result>();
+		private int[] m_upgrade;
 
 		public StoreTests()
 		{
@@ -136,6 +138,26 @@ namespace Game.Tests
 			StorePurchases.RequestPurchase( StoreContent.emGroup.Roulette, 0, StorePurchases.LowCurrencyResponse.PurchaseCurrencyAndItem );
 			m_commands.Run( "frames 2" );
 			Assert.Equal( "Not enough red star rings. Buy some?", PopupText() );
+		}
+
+		[Fact]
+		public void CharacterUpgradeSendsTheNextLevelsAbilityAndEndsWithTheServersReply()
+		{
+			FileVersionManager.Instance.GetInfo( Constants.FILE_DATABASE ).SetNewVersion( 1, "database_00000001.bytes" );
+			DbManager.Instance.ReDownload();
+			ServerStandIn.RunUntil( () => DbManager.Instance.IsLoaded );
+			EventDispatch.RegisterInterest( "ServerUpgradeCharacter", this );
+			StorePurchases.RequestPurchase( StoreContent.emGroup.CharacterUpgrade, 300000, StorePurchases.LowCurrencyResponse.PurchaseCurrencyAndItem );
+			EventDispatch.UnregisterInterest( "ServerUpgradeCharacter", this );
+			Assert.Equal( new[] { 300000, 800000, 2 }, m_upgrade );
+			Assert.True( StorePurchases.IsPurchaseInProgress() );
+			ServerStandIn.RunUntil( () => m_results.Count > 0 );
+			Assert.Equal( new[] { StorePurchases.Result.Success }, m_results.ToArray() );
+		}
+
+		private void Event_ServerUpgradeCharacter( int characterId, int abilityId, int abilityLevel )
+		{
+			m_upgrade = new[] { characterId, abilityId, abilityLevel };
 		}
 
 		[Fact]
