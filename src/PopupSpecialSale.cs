@@ -160,6 +160,7 @@ public class PopupSpecialSale : PopupBase
 			// The info block stays hidden until the download callback has filled every field.
 			m_itemInfo.SetActive(false);
 			m_storeItemId = topEntry.m_storeItemId;
+			storeEntry = StoreContent.GetStoreEntryByStoreId(StoreContent.emGroup.SpecialSale, m_storeItemId);
 
 			if (m_audioClipObject != null)
 				Audio.PlayClip(m_audioClipObject, false);
@@ -199,8 +200,8 @@ public class PopupSpecialSale : PopupBase
 	{
 		CloseDialog();
 		// The purchase waits until the close transition ends so it does not overlap the closing
-		// dialog.
-		StartCoroutine(IsDialogTransitionCoroutine());
+		// dialog; the wait runs on the dialog stack, as the popup goes inactive once closed.
+		DialogStack.StartStackCoroutine(IsDialogTransitionCoroutine());
 	}
 
 	IEnumerator IsDialogTransitionCoroutine()

@@ -33,6 +33,21 @@ namespace Belletra
 		}
 
 		/// <summary>
+		/// The id of the picture that shows that many of a type of item: the type's id whose index
+		/// is the quantity's number of digits less one, so one item of type 12 is 120000 and 3000 of
+		/// type 90 is 900003.
+		/// </summary>
+		public static int MakeIdByQuantity(int type, int quantity)
+		{
+			int index = 0;
+			for (int rest = quantity / 10; rest > 0; rest /= 10)
+			{
+				++index;
+			}
+			return MakeId(type, index);
+		}
+
+		/// <summary>
 		/// The campaigns the server runs, by the type number its replies give.
 		/// </summary>
 		public class Campaign
@@ -67,6 +82,18 @@ namespace Belletra
 			public static int GetOffset(int day)
 			{
 				return day - 1;
+			}
+		}
+
+		public class EnergyBoost
+		{
+			/// <summary>
+			/// What a boost multiplies, by the type the server gives it.
+			/// </summary>
+			public enum emType
+			{
+				Ring	= 0,
+				Score	= 1,
 			}
 		}
 

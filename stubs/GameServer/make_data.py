@@ -1,13 +1,15 @@
 #!/usr/bin/env python3
 """Makes the binary data files of this project: the packed database, the two string tables and
-two textures.
+the textures.
 
 Run from anywhere: python3 stubs/GameServer/make_data.py
 Writes data/file/Common/Database/database_00000001.bytes and
 data/file/Common/Message/english/message_common_00000001.bytes beside this script (the file
 server's files), data/file/Common/Texture/chao/400000.png and
 data/file/Common/Texture/character/300000.png (the art of chao 400000 and the menu picture of
-character 300000, blank images: no art comes with this project), and
+character 300000; the pictures of items 120000 to 120002 in Texture/item and of red star rings
+910000 and of ten of them, 910001, in Texture/other: blank images, as no art comes with this
+project), and
 src/Resources/Message/english/message_inApk.bytes (the table shipped in the application). The
 tables are little-endian (the PNG big-endian, as its format says); texts are UTF-16, their
 lengths counted in bytes.
@@ -106,6 +108,7 @@ IN_APK = [
 COMMON = [
     ("ABILITY_800001", "Rings +{0}"),
     ("ABILITY_800002", "Score +{0}"),
+    ("BOOST_COUNT", "{0} x{1}"),
     ("CHAO_INFO_INVITE", "Invite {0} friends to get this chao."),
     ("DAILYCHALLENGE_BONUS_CONTINUE", " left"),
     ("DAILYCHALLENGE_BONUS_LEFT_DAY", "{0} days {1} hours left"),
@@ -116,15 +119,22 @@ COMMON = [
     ("DIALOG_NICKNAME", "Choose a nickname."),
     ("DIALOG_REQUEST_ENERGY", "Energy requested."),
     ("FRIEND_ADD_REWARD", "Reward: {0} x{1}"),
+    ("ITEM_120000", "Magnet"),
+    ("ITEM_120001", "Shield"),
+    ("ITEM_120002", "Speed Up"),
     ("ITEM_400000", "Chao"),
     ("ITEM_400001", "Hero Chao"),
+    ("ITEM_910000", "Red Star Rings"),
     ("ITEM_920000", "Energy"),
     ("LEGAL_MESSAGE_1", "Terms of use"),
     ("LEGAL_MESSAGE_2", "Privacy"),
+    ("LETS_BOOST", "Boost your {0} x{1}!"),
     ("LINK_EBIZ_RULES", "http://127.0.0.1:8780/file/rules"),
     ("LINK_LEGAL1", "http://127.0.0.1:8780/file/legal"),
     ("LINK_NEWS", "http://127.0.0.1:8780/file/news"),
     ("LINK_TOP", "http://127.0.0.1:8780/file/top"),
+    ("MESSAGE_ENERGY_BOOST", "Spend more energy for a boost."),
+    ("NO_SELECT_BADGE", "No badge"),
     ("OPTIONS_OFF", "Off"),
     ("OPTIONS_ON", "On"),
     ("OPTIONS_PURCHASE", "Purchases"),
@@ -133,12 +143,19 @@ COMMON = [
     ("RANKING_WEEKLY_RANKING", "This week"),
     ("RANKING_WEEKLY_RANKING_BEFORE", "Last week"),
     ("RESULTS_RINGS", "Rings"),
+    ("RESULTS_SCORE", "Score"),
+    ("REVIEW_POPUP", "Enjoying the game? Please write a review."),
+    ("REVIEW_URL_ANDROID", "http://127.0.0.1:8780/file/review"),
+    ("SHOP_BONUS", "+{0}% bonus"),
     ("STAGE_MORE", "Stage {0}"),
+    ("STAR_RING_REWARD_RETURNING", "Welcome back! Here are red star rings for you."),
     ("STATS_LIFETIME_HEADER", "All runs"),
     ("STATS_SINGLERUN_HEADER", "Best run"),
     ("STATS_TIME_DAYS_HOURS", "{0} d {1} h"),
     ("STATS_TIME_MINUTES", "{0} min"),
     ("STATS_TIME_MINUTES_HOURS", "{0} h {1} min"),
+    ("STORE_FREE", "Free"),
+    ("STORE_NOT_ENOUGH_RINGS", "Not enough rings. Buy some?"),
     ("STORE_NOT_ENOUGH_RSR", "Not enough red star rings. Buy some?"),
     ("TALK_RANKUP", "{0} ranked up!"),
     ("TALK_TITLE", "News"),
@@ -193,4 +210,6 @@ if __name__ == "__main__":
     write(os.path.join(common, "Message", "english", "message_common_00000001.bytes"), string_table(COMMON))
     write(os.path.join(common, "Texture", "chao", "400000.png"), png(128, 96))
     write(os.path.join(common, "Texture", "character", "300000.png"), png(128, 128))
+    for folder, art in (("item", 120000), ("item", 120001), ("item", 120002), ("other", 910000), ("other", 910001)):
+        write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))

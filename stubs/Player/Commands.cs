@@ -131,7 +131,7 @@ namespace Player
 				{
 					try
 					{
-						values[i] = SceneBuilder.Parse( parameters[i].ParameterType, arguments[i] );
+						values[i] = ( arguments[i] == "null" && !parameters[i].ParameterType.IsValueType ) ? null : StaticValue( parameters[i].ParameterType, arguments[i] ) ?? SceneBuilder.Parse( parameters[i].ParameterType, arguments[i] );
 					}
 					catch ( Exception )
 					{
@@ -162,6 +162,26 @@ namespace Player
 				m_out.WriteLine( "no method " + method + " on " + path );
 			}
 			EngineLoop.RunFrames( 2 );
+		}
+
+		/// <summary>
+		/// For an argument Class.Member of a class type that is not a component, the value of that
+		/// static property or field of the project's class (ServerInterface.EnergyBoostState), as the
+		/// project's callers pass it; else null.
+		/// </summary>
+		private static object StaticValue( Type type, string text )
+		{
+			int dot = text.LastIndexOf( '.' );
+			if ( !type.IsClass || type == typeof( string ) || typeof( Component ).IsAssignableFrom( type ) || dot < 0 )
+			{
+				return null;
+			}
+			const BindingFlags AnyStatic = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+			Assembly game = Assembly.Load( "Game" );
+			Type owner = game.GetType( text.Substring( 0, dot ) ) ?? game.GetTypes().FirstOrDefault( t => t.Name == text.Substring( 0, dot ) );
+			PropertyInfo property = owner != null ? owner.GetProperty( text.Substring( dot + 1 ), AnyStatic ) : null;
+			FieldInfo field = owner != null ? owner.GetField( text.Substring( dot + 1 ), AnyStatic ) : null;
+			return property != null ? property.GetValue( null ) : ( field != null ? field.GetValue( null ) : null );
 		}
 
 		/// <summary>The method of that name from the script's own class up, with count parameters where it has such a one.</summary>
