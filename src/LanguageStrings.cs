@@ -90,6 +90,14 @@ public class LanguageStrings : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Whether a table holds the id.
+	/// </summary>
+	public bool IsExistString(string id)
+	{
+		return m_tables[MessageData.RESOURCE_ID_COMMON].IsExist(id) || m_tables[MessageData.RESOURCE_ID_INAPK].IsExist(id);
+	}
+
+	/// <summary>
 	/// Downloads the common table of the version that the update list names.
 	/// </summary>
 	public void ReloadStringFileFromServer()

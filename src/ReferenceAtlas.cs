@@ -16,9 +16,9 @@ public class ReferenceAtlas : MonoBehaviour {
 
         //discrimination atlas
         UIAtlas atlas = GetAtlas();
-        Belletra.UIAtlasManager atMan = atlas.replacement.GetComponent<Belletra.UIAtlasManager>();
+        Belletra.UIAtlasManager atMan = (atlas.replacement != null) ? atlas.replacement.GetComponent<Belletra.UIAtlasManager>() : null;
         // When only Resources-backed atlases are requested, any other atlas is left as it is.
-        if (!atMan.IsResources && isOnlyResources)
+        if (atMan != null && !atMan.IsResources && isOnlyResources)
         {
             yield break;
         }

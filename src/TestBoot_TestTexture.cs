@@ -94,8 +94,7 @@ public class TestBoot_TestTexture : TestBoot_TestBase
 
 			CustomGUI.Label( TextRect( 0, 3 ), "ID:[YYXXXX:YY=Category,XXXX=Index]" );
 			mText = CustomGUI.TextField( TextRect( 0, 4 ), mText );
-			// Strips non-digits so int.Parse later only sees digits; an emptied field would still
-			// make int.Parse throw.
+			// Strips non-digits; an emptied field loads nothing.
 			mText = Regex.Replace( mText, @"[^0-9]", "");
 		
 		} else {
@@ -130,8 +129,16 @@ public class TestBoot_TestTexture : TestBoot_TestBase
 			return;
 		}
 
+		int id;
+		if ( ! int.TryParse( mText, out id ) )
+		{
+			IsExecuting = false;
+			mOnGUI = OnGUI_Standby;
+			return;
+		}
+
 		// The returned key is kept so the next load or exit can unload this one.
-		mKey = DLCManager.Instance.Load( int.Parse( mText ), DidDownloadSuccess, DidDownloadFailure );
+		mKey = DLCManager.Instance.Load( id, DidDownloadSuccess, DidDownloadFailure );
 		mOnGUI = OnGUI_Standby;
 	}
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Look-ups in the object tree.
+/// Look-ups in the object tree, and bit flags.
 /// </summary>
 public class Utils
 {
@@ -34,5 +34,21 @@ public class Utils
 	{
 		T[] found = obj.GetComponentsInChildren<T>(true);
 		return (found.Length > 0) ? found[0] : null;
+	}
+
+	/// <summary>
+	/// The flags with the bits of bit set.
+	/// </summary>
+	public static int BitOn(int flags, int bit)
+	{
+		return flags | bit;
+	}
+
+	/// <summary>
+	/// Whether every bit of bit is set in the flags.
+	/// </summary>
+	public static bool IsBitOn(int flags, int bit)
+	{
+		return (flags & bit) == bit;
 	}
 }

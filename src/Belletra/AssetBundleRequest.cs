@@ -176,7 +176,7 @@ namespace Belletra
 				{
 					texture = www.assetBundle != null ? www.assetBundle.mainAsset as Texture2D : www.texture;
 				}
-				assetbundleResult = new AssetBundleResult(path, www.bytes, texture, www.assetBundle);
+				assetbundleResult = new AssetBundleResult(path, www.bytes, texture, www.assetBundle, null);
 				if (enableStoreStorage || enableOverWrite)
 				{
 					Store(www.bytes);
@@ -186,7 +186,7 @@ namespace Belletra
 			}
 			else
 			{
-				assetbundleResult = new AssetBundleResult(path, www.bytes, null, null);
+				assetbundleResult = new AssetBundleResult(path, www.bytes, null, null, www.error);
 				m_state = State.FAILED;
 				didFailure(assetbundleResult);
 			}

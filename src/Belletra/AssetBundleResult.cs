@@ -11,12 +11,13 @@ namespace Belletra
 	{
 		private AssetBundle m_assetBundle;
 
-		public AssetBundleResult(string path, byte[] bytes, Texture2D texture, AssetBundle assetBundle)
+		public AssetBundleResult(string path, byte[] bytes, Texture2D texture, AssetBundle assetBundle, string error)
 		{
 			Path = path;
 			this.bytes = bytes;
 			Texture = texture;
 			m_assetBundle = assetBundle;
+			Error = error;
 		}
 
 		/// <summary>
@@ -31,6 +32,19 @@ namespace Belletra
 		/// and failed ones.
 		/// </summary>
 		public Texture2D Texture { get; private set; }
+
+		/// <summary>
+		/// The sound of an audio bundle (its first asset); null for other downloads and failed ones.
+		/// </summary>
+		public AudioClip Audio
+		{
+			get { return m_assetBundle != null ? m_assetBundle.mainAsset as AudioClip : null; }
+		}
+
+		/// <summary>
+		/// Why the download failed; null when it succeeded.
+		/// </summary>
+		public string Error { get; private set; }
 
 		/// <summary>
 		/// False for an empty download.

@@ -26,7 +26,7 @@ namespace Belletra
 
 		/// <summary>
 		/// Counts outstanding downloads; it is set to CHAO_LOAD_MAX on request and lowered once per
-		/// successful download.
+		/// finished download.
 		/// </summary>
 		private int m_loadCount;
 		private float m_drawTime;
@@ -80,7 +80,7 @@ namespace Belletra
 					DidDownloadFailure);
 			}
 			// This is set after all three loads are issued. IsLoading stays true until three
-			// successes arrive.
+			// downloads have ended.
 			m_loadCount = CHAO_LOAD_MAX;
 
 			// 透明化.
@@ -114,7 +114,7 @@ namespace Belletra
 		/// </summary>
 		private void DidDownloadFailure(AssetBundleResult result)
 		{
-			// なにもなし.
+			--m_loadCount;
 		}
 
 		/// <summary>

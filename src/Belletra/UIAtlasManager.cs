@@ -95,6 +95,8 @@ namespace Belletra
 		// -------------------------------------------------------------------
 		private void DidDownloadFailure (AssetBundleResult result)
 		{
+			// Is not Loading
+			m_isLoading = false;
 		}
 
 		// -------------------------------------------------------------------

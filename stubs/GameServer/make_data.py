@@ -99,6 +99,15 @@ IN_APK = [
     ("ERROR_ACCOUNT_CHANGE", "The account has changed."),
     ("ERROR_RELOAD", "Please try again."),
     ("ERROR_RESET", "The game will restart."),
+    ("ERROR_NETWORK", "Could not connect. Check the network and try again."),
+    ("HINT_400000", "Chao follow you on every run and lend you their abilities."),
+    ("HINT_400001", "A hero chao raises your score as you run."),
+    ("HINT_400002", "Spin the chao wheel to find new chao."),
+    ("HINT_400003", "Power up a chao to make its ability stronger."),
+    ("LOADING_1", "Loading the data..."),
+    ("LOADING_2", "Loading the art..."),
+    ("LOADING_3", "Loading the sounds..."),
+    ("LOADING_4", "Almost ready..."),
 ]
 
 COMMON = [
@@ -110,9 +119,11 @@ COMMON = [
     ("DAILYCHALLENGE_BONUS_LEFT_HOUR", "{0} hours {1} minutes left"),
     ("DAILYCHALLENGE_BONUS_LEFT_MINUTE", "{0} minutes {1} seconds left"),
     ("DIALOG_FRIEND_MESSAGE_CONFIRM_SEND_BODY", "Send energy to this friend?"),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_SHARE_SCORE_BODY", "Share this on your timeline?"),
     ("DIALOG_GET_REWARD", "You got {0} x{1}."),
     ("DIALOG_NICKNAME", "Choose a nickname."),
     ("DIALOG_REQUEST_ENERGY", "Energy requested."),
+    ("DIALOG_SUCCESS_TIMELINE_BODY", "Shared on your timeline."),
     ("FRIEND_ADD_REWARD", "Reward: {0} x{1}"),
     ("ITEM_400000", "Chao"),
     ("ITEM_400001", "Hero Chao"),
@@ -170,5 +181,6 @@ if __name__ == "__main__":
     common = os.path.join(HERE, "data", "file", "Common")
     write(os.path.join(common, "Database", "database_00000001.bytes"), pack(TABLES))
     write(os.path.join(common, "Message", "english", "message_common_00000001.bytes"), string_table(COMMON))
-    write(os.path.join(common, "Texture", "chao", "400000.png"), png(128, 96))
+    for chao in range(400000, 400004):
+        write(os.path.join(common, "Texture", "chao", "%d.png" % chao), png(128, 96))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))
