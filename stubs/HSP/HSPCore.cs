@@ -1,6 +1,6 @@
 // Stand-in for the social-platform SDK's HSPCore: sign-in is not rebuilt. A login signs in the one
-// guest member of HSPGuest.txt (beside the program); mapping to an account and suspending answer
-// success. Nothing logs out or resets the account, so the listeners are never called.
+// member of HSPGuest.txt (in the player's data folder, else beside the program); mapping to an
+// account and suspending answer success. Nothing logs out or resets the account, so the listeners are never called.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -84,11 +84,23 @@ public class HSPCore
 		get { return m_gameNo; }
 	}
 
-	/// <summary>The guest's member number and nickname, from HSPGuest.txt.</summary>
+	/// <summary>The member's member number and nickname, from HSPGuest.txt.</summary>
 	internal static HSPMyProfile Guest()
 	{
+		Dictionary<string, string> settings = Settings();
+		return new HSPMyProfile( long.Parse( settings["memberNo"] ), settings["nickname"] );
+	}
+
+	/// <summary>The settings of HSPGuest.txt: the one in the player's data folder, else the one beside the program.</summary>
+	internal static Dictionary<string, string> Settings()
+	{
+		string file = Path.Combine( UnityEngine.Application.persistentDataPath, "HSPGuest.txt" );
+		if ( !File.Exists( file ) )
+		{
+			file = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "HSPGuest.txt" );
+		}
 		Dictionary<string, string> settings = new Dictionary<string, string>();
-		foreach ( string line in File.ReadAllLines( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "HSPGuest.txt" ) ) )
+		foreach ( string line in File.ReadAllLines( file ) )
 		{
 			string[] pair = line.Split( new[] { '=' }, 2 );
 			if ( pair.Length == 2 && !line.StartsWith( "#" ) )
@@ -96,7 +108,7 @@ public class HSPCore
 				settings[pair[0].Trim()] = pair[1].Trim();
 			}
 		}
-		return new HSPMyProfile( long.Parse( settings["memberNo"] ), settings["nickname"] );
+		return settings;
 	}
 
 	public void AddAfterLogoutListener( HSPAfterLogoutListener listener )

@@ -1,10 +1,14 @@
-// Stand-in for the social-platform SDK's messenger part (HSPLine): the guest is not an authorized
-// messenger account and has no friends; every query answers no entries and every message or
-// timeline post answers success, sending nothing.
+// Stand-in for the social-platform SDK's messenger part (HSPLine): the member is an authorized
+// messenger account when HSPGuest.txt says so (authorized=true), else a guest; it has no friends.
+// Every query answers no entries and every message answers success, sending nothing; a timeline
+// post succeeds, posting nothing, for an authorized member who allows timeline posts (timeline=true)
+// and is refused otherwise.
 using System.Collections.Generic;
 
 public class HSPLine
 {
+	private const int TimelineRefused = 403;
+
 	/// <summary>A friend's profile; the stand-in has no friends, so none is ever made.</summary>
 	public class HSPLineProfile
 	{
@@ -60,7 +64,7 @@ public class HSPLine
 
 	public static bool IsAccountAuthorized()
 	{
-		return false;
+		return HSPCore.Settings()["authorized"] == "true";
 	}
 
 	public static void QueryLineFriends( int index, int count, HSPQueryLineFriendsCB callback )
@@ -77,7 +81,16 @@ public class HSPLine
 		string title, string text1, string text2, string text3, string text4, string linkUrl, string linkText,
 		string imageUrl, int imageWidth, int imageHeight, HSPRegisterLineTimelineActivityCB callback )
 	{
-		HSPCallbacks.Post( () => callback.OnLineTimelineActivityRegistered( HSPResult.Success ) );
+		HSPResult result = HSPResult.Success;
+		if ( !IsAccountAuthorized() )
+		{
+			result = new HSPResult( TimelineRefused, "HSPLine", "a guest has no timeline" );
+		}
+		else if ( HSPCore.Settings()["timeline"] != "true" )
+		{
+			result = new HSPResult( TimelineRefused, "HSPLine", "the member allows no timeline posts" );
+		}
+		HSPCallbacks.Post( () => callback.OnLineTimelineActivityRegistered( result ) );
 	}
 
 	public static void SendAppLinkMessageWithMemberNo( List<long> memberNos, string title, string subTitle, string text,
