@@ -103,6 +103,7 @@ namespace UnityEngine
 				DestroyNow( obj );
 			}
 			s_destroyQueue.Clear();
+			Input.EndFrame();
 			if ( s_levelToLoad >= 0 )
 			{
 				int level = s_levelToLoad;
