@@ -17,6 +17,11 @@ namespace UnityEngine
 			get { return new Vector2( 0f, 0f ); }
 		}
 
+		public float sqrMagnitude
+		{
+			get { return x * x + y * y; }
+		}
+
 		public static implicit operator Vector2( Vector3 v )
 		{
 			return new Vector2( v.x, v.y );
