@@ -175,7 +175,7 @@ namespace Player
 			return found;
 		}
 
-		/// <summary>What a component shows, where it has them: text, sprite, texture, and colour when not white.</summary>
+		/// <summary>What a component shows, where it has them: text, sprite, texture, and colour when not white; a widget's size when not 1 by 1.</summary>
 		private static readonly string[] Shown = { "text", "spriteName", "mainTexture", "color" };
 
 		/// <summary>The object tree with active flags and components, then the last OnGUI controls.</summary>
@@ -226,6 +226,11 @@ namespace Player
 				{
 					text.Append( ' ' ).Append( name ).Append( '=' ).Append( value is string ? "\"" + value + "\"" : value );
 				}
+			}
+			Vector3 scale = component.transform.localScale;
+			if ( component is UIWidget && ( scale.x != 1f || scale.y != 1f ) )
+			{
+				text.Append( " size=" ).Append( scale.x ).Append( 'x' ).Append( scale.y );
 			}
 			return text.ToString();
 		}

@@ -5,5 +5,10 @@ namespace UnityEngine
 	{
 		public int width;
 		public int height;
+
+		public override string ToString()
+		{
+			return name + " (" + GetType().Name + " " + width + "x" + height + ")";
+		}
 	}
 }
