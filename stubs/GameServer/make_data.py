@@ -1,17 +1,22 @@
 #!/usr/bin/env python3
-"""Makes the binary data files of this project: the packed database, the two string tables and a
-texture.
+"""Makes the binary data files of this project: the packed database, the two string tables, the
+textures and the asset bundles.
 
 Run from anywhere: python3 stubs/GameServer/make_data.py
 Writes data/file/Common/Database/database_00000001.bytes and
 data/file/Common/Message/english/message_common_00000001.bytes beside this script (the file
-server's files), data/file/Common/Texture/chao/400000.png (the art of chao 400000, a blank image:
-no art comes with this project), and src/Resources/Message/english/message_inApk.bytes (the table
-shipped in the application). The tables are little-endian (the PNG big-endian, as its format
-says); texts are UTF-16, their lengths counted in bytes.
+server's files), data/file/Common/Texture/chao/4000NN.png (the art of chao 400000 to 400003, blank
+images: no art comes with this project), the asset bundles under data/file/Standalone/AssetBundle,
+src/Resources/Message/english/message_inApk.bytes (the table shipped in the application) and
+src/Resources/AtlasTexture/Title_HD.png (the texture of the atlas shipped in the application). The
+tables are little-endian (the PNG big-endian, as its format says); texts are UTF-16, their lengths
+counted in bytes. An asset bundle, as the engine stand-in reads it, is a zip of named assets: a .png
+is a texture, a .prefab an object with its parts and components, one per line in the form of the
+Player's scene arguments (stubs/UnityEngine/Prefab.cs).
 """
 import os
 import struct
+import zipfile
 import zlib
 
 HERE = os.path.dirname(os.path.abspath(__file__))
@@ -171,6 +176,45 @@ def png(width, height):
             + chunk(b"IDAT", zlib.compress(rows)) + chunk(b"IEND", b""))
 
 
+def bundle(assets):
+    """A zip of the named assets, dated alike so that the bytes do not change between runs."""
+    import io
+    data = io.BytesIO()
+    with zipfile.ZipFile(data, "w", zipfile.ZIP_DEFLATED) as z:
+        for name, content in assets:
+            z.writestr(zipfile.ZipInfo(name, (2025, 1, 1, 0, 0, 0)), content)
+    return data.getvalue()
+
+
+def prefab(name, parts, components="Animation"):
+    """A figure: the root with its components and each part, a renderer at a height."""
+    lines = ["%s=%s" % (name, components)]
+    for part, height in parts:
+        lines += ["%s/%s=Renderer" % (name, part), "%s/%s:localPosition=0,%g,0" % (name, part, height)]
+    return ("\n".join(lines) + "\n").encode("utf-8")
+
+
+# The bundles of the file server, by their path under AssetBundle/: the textures, the characters
+# (Eggman 0 to 3, a body and a head), the stage pieces packed by area and the 3D chao.
+BUNDLES = {}
+for texture in ("ssh_grass_01_d", "ssh_temple_01_d", "ssh_beach_01_d_01", "ssh_beach_01_d_02",
+                "ssh_beach_01_d_03", "ssh_beach_01_d_04"):
+    BUNDLES["Resource/Texture/%s" % texture] = [(texture + ".png", png(256, 128))]
+for n in range(4):
+    BUNDLES["Resource/Character/Eggman_%d" % n] = [
+        ("Eggman_%d.prefab" % n, prefab("Eggman_%d" % n, (("Body", 1), ("Head", 2 + n * 0.5))))]
+for area in ("Grass", "Temple", "Beach"):
+    low = area.lower()
+    BUNDLES["Resource/Gameplay/Track/SeasideHill/%s" % area] = [
+        ("ssh_%s_straight.prefab" % low, prefab("ssh_%s_straight" % low, (("Floor", 0),), "BoxCollider")),
+        ("ssh_%s_slope.prefab" % low, prefab("ssh_%s_slope" % low, (("Floor", 0), ("Top", 4)), "BoxCollider"))]
+    BUNDLES["Resource/Gameplay/Obstacles/SeasideHill/%s" % area] = [
+        ("ssh_%s_rock.prefab" % low, prefab("ssh_%s_rock" % low, (("Rock", 1),), "BoxCollider"))]
+for chao in (420000, 420001):
+    BUNDLES["Chao3D/%d" % chao] = [("%d.prefab" % chao, prefab(str(chao), (("Body", 0.5), ("Ears", 1))))]
+BUNDLES["Resource/Atlas/Menu_HD"] = [("Menu_HD.png", png(512, 512))]
+
+
 def write(path, data):
     os.makedirs(os.path.dirname(path), exist_ok=True)
     with open(path, "wb") as f:
@@ -184,3 +228,6 @@ if __name__ == "__main__":
     for chao in range(400000, 400004):
         write(os.path.join(common, "Texture", "chao", "%d.png" % chao), png(128, 96))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))
+    write(os.path.join(ROOT, "src", "Resources", "AtlasTexture", "Title_HD.png"), png(256, 256))
+    for path, assets in BUNDLES.items():
+        write(os.path.join(HERE, "data", "file", "Standalone", "AssetBundle", path + ".assetbundle"), bundle(assets))

@@ -175,7 +175,7 @@ namespace Player
 			return found;
 		}
 
-		/// <summary>What a component shows, where it has them: text, sprite, texture, and colour when not white; a widget's size when not 1 by 1.</summary>
+		/// <summary>What a component shows, where it has them: text, sprite, texture, and colour when not white; a widget's size when not 1 by 1; a camera's position.</summary>
 		private static readonly string[] Shown = { "text", "spriteName", "mainTexture", "color" };
 
 		/// <summary>The object tree with active flags and components, then the last OnGUI controls.</summary>
@@ -231,6 +231,11 @@ namespace Player
 			if ( component is UIWidget && ( scale.x != 1f || scale.y != 1f ) )
 			{
 				text.Append( " size=" ).Append( scale.x ).Append( 'x' ).Append( scale.y );
+			}
+			if ( component is Camera )
+			{
+				Vector3 position = component.transform.position;
+				text.Append( " at " ).Append( position.x ).Append( ',' ).Append( position.y ).Append( ',' ).Append( position.z );
 			}
 			return text.ToString();
 		}

@@ -1,5 +1,5 @@
 // Stand-in for the engine's AssetBundle: a zip of named assets, each read by its file name without the
-// extension; a .png is a Texture2D, any other file a TextAsset.
+// extension; a .png is a Texture2D, a .prefab a GameObject (see Prefab), any other file a TextAsset.
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -39,9 +39,14 @@ namespace UnityEngine
 			get { return m_entries.Count > 0 ? Load( Path.GetFileNameWithoutExtension( m_entries[0].Key ) ) : null; }
 		}
 
-		/// <summary>The asset of that name, or null.</summary>
+		/// <summary>The asset of that name, or null; loading it again gives the same asset.</summary>
 		public Object Load( string name )
 		{
+			Object loaded = m_loaded.Find( asset => asset.name == name );
+			if ( loaded != null )
+			{
+				return loaded;
+			}
 			foreach ( KeyValuePair<string, byte[]> entry in m_entries )
 			{
 				if ( Path.GetFileNameWithoutExtension( entry.Key ) != name )
@@ -54,6 +59,10 @@ namespace UnityEngine
 					Texture2D texture = new Texture2D( 8, 8 );
 					texture.LoadImage( entry.Value );
 					asset = texture;
+				}
+				else if ( Path.GetExtension( entry.Key ).ToLowerInvariant() == ".prefab" )
+				{
+					asset = Prefab.Build( name, entry.Value );
 				}
 				else
 				{

@@ -1,7 +1,9 @@
 // Stand-in for the engine's Resources: loads src/Resources/<path>.<any extension>, copied beside the
-// program by the build, as a TextAsset, or as a Texture2D of the image's size when a texture is asked
-// for. Unloading frees nothing, as the stand-in keeps no memory for its assets.
+// program by the build, as a TextAsset, as a Texture2D of the image's size when a texture is asked
+// for, or as a prefab (see Prefab) when an object or a component is: the same asset at each load.
+// Unloading frees nothing, as the stand-in keeps no memory for its assets.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -11,6 +13,8 @@ namespace UnityEngine
 		/// <summary>The folder Load reads: the Resources folder beside the program.</summary>
 		private static readonly string RootPath = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "Resources" );
 
+		private static readonly Dictionary<string, GameObject> s_prefabs = new Dictionary<string, GameObject>();
+
 		public static Object Load( string path )
 		{
 			byte[] bytes = ReadFile( path );
@@ -19,6 +23,15 @@ namespace UnityEngine
 
 		public static Object Load( string path, Type systemTypeInstance )
 		{
+			if ( systemTypeInstance == typeof( GameObject ) || typeof( Component ).IsAssignableFrom( systemTypeInstance ) )
+			{
+				GameObject prefab = LoadPrefab( path );
+				if ( prefab == null || systemTypeInstance == typeof( GameObject ) )
+				{
+					return prefab;
+				}
+				return prefab.GetComponent( systemTypeInstance );
+			}
 			if ( !systemTypeInstance.IsAssignableFrom( typeof( Texture2D ) ) )
 			{
 				Object asset = Load( path );
@@ -41,6 +54,18 @@ namespace UnityEngine
 
 		public static void UnloadUnusedAssets()
 		{
+		}
+
+		private static GameObject LoadPrefab( string path )
+		{
+			GameObject prefab;
+			if ( !s_prefabs.TryGetValue( path, out prefab ) )
+			{
+				byte[] bytes = ReadFile( path );
+				prefab = bytes == null ? null : Prefab.Build( Path.GetFileName( path ), bytes );
+				s_prefabs[path] = prefab;
+			}
+			return prefab;
 		}
 
 		/// <summary>The bytes of the file of that path with any extension, or null when there is none.</summary>
