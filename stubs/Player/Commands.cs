@@ -100,7 +100,7 @@ namespace Player
 
 		/// <summary>
 		/// Calls the method on each of the object's scripts that has it, in any access, as the engine's
-		/// SendMessage does, with the arguments converted to its parameters' types as scene values are.
+		/// SendMessage does (or a static method of the script's class, as the program calls it), with the arguments converted to its parameters' types as scene values are.
 		/// </summary>
 		private void Send( string path, string method, string[] arguments )
 		{
@@ -164,7 +164,7 @@ namespace Player
 			MethodInfo found = null;
 			for ( Type t = type; t != null; t = t.BaseType )
 			{
-				foreach ( MethodInfo method in t.GetMethods( AnyInstance ) )
+				foreach ( MethodInfo method in t.GetMethods( AnyInstance | BindingFlags.Static ) )
 				{
 					if ( method.Name == name && ( found == null || ( method.GetParameters().Length == count && found.GetParameters().Length != count ) ) )
 					{
