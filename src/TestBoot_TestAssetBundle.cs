@@ -261,11 +261,8 @@ public partial class TestBoot_TestAssetBundle : TestBoot_TestBase
 			AdjustCamera();
 		}
 
-		// The bundle is unloaded once the object has been taken from it; a texture's bundle, whose
-		// unloading would destroy the texture shown, stays until the next load.
-		if( mLoadType != DLCManager.Type.ASSET_BUNDLE_RESOURCE_TEX ) {
-			DLCManager.Instance.UnloadWithCancel( mKey );
-		}
+		// The bundle is unloaded once the object or texture has been taken from it.
+		DLCManager.Instance.UnloadWithCancel( mKey );
 		IsExecuting = false;
 	}
 

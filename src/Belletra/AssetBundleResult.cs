@@ -86,13 +86,15 @@ namespace Belletra
 		}
 
 		/// <summary>
-		/// Frees the downloaded bundle; with unloadAllLoadedObjects, the objects loaded from it too.
+		/// Frees the downloaded bundle; with unloadAllLoadedObjects, the objects loaded from it too,
+		/// except the texture of a texture download, which its taker keeps and destroys itself (as
+		/// UIAtlasManager and TitleChaoHint do).
 		/// </summary>
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			if (m_assetBundle != null)
 			{
-				m_assetBundle.Unload(unloadAllLoadedObjects);
+				m_assetBundle.Unload(unloadAllLoadedObjects && Texture == null);
 			}
 		}
 	}

@@ -175,7 +175,7 @@ namespace Player
 			return found;
 		}
 
-		/// <summary>What a component shows, where it has them: text, sprite, texture, and colour when not white; a widget's size when not 1 by 1; a camera's position.</summary>
+		/// <summary>What a component shows, where it has them: text, sprite, texture, and colour when not white; a widget's size when not 1 by 1; a camera's position; an atlas's replacement and texture.</summary>
 		private static readonly string[] Shown = { "text", "spriteName", "mainTexture", "color" };
 
 		/// <summary>The object tree with active flags and components, then the last OnGUI controls.</summary>
@@ -222,7 +222,7 @@ namespace Player
 			{
 				PropertyInfo property = component.GetType().GetProperty( name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase );
 				object value = property != null ? property.GetValue( component, null ) : null;
-				if ( value != null && !value.Equals( Color.white ) )
+				if ( value != null && !value.Equals( Color.white ) && !( value is UnityEngine.Object && (UnityEngine.Object)value == null ) )
 				{
 					text.Append( ' ' ).Append( name ).Append( '=' ).Append( value is string ? "\"" + value + "\"" : value );
 				}
@@ -236,6 +236,15 @@ namespace Player
 			{
 				Vector3 position = component.transform.position;
 				text.Append( " at " ).Append( position.x ).Append( ',' ).Append( position.y ).Append( ',' ).Append( position.z );
+			}
+			UIAtlas atlas = component as UIAtlas;
+			if ( atlas != null && atlas.replacement != null )
+			{
+				text.Append( " replacement=" ).Append( atlas.replacement.name );
+			}
+			if ( atlas != null && atlas.spriteMaterial != null && atlas.spriteMaterial.mainTexture != null )
+			{
+				text.Append( " texture=" ).Append( atlas.spriteMaterial.mainTexture.ToString() );
 			}
 			return text.ToString();
 		}
