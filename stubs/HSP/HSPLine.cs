@@ -1,8 +1,9 @@
 // Stand-in for the social-platform SDK's messenger part (HSPLine): the member is an authorized
-// messenger account when HSPGuest.txt says so (authorized=true), else a guest; it has no friends.
-// Every query answers no entries and every message answers success, sending nothing; a timeline
-// post succeeds, posting nothing, for an authorized member who allows timeline posts (timeline=true)
-// and is refused otherwise.
+// messenger account, with the messenger id of HSPGuest.txt, when HSPGuest.txt says so
+// (authorized=true), else a guest; it has no friends. A query of messenger ids answers the
+// authorized member's own, other queries no entries; every message answers success, sending
+// nothing; a timeline post succeeds, posting nothing, for an authorized member who allows timeline
+// posts (timeline=true) and is refused otherwise.
 using System.Collections.Generic;
 
 public class HSPLine
@@ -74,7 +75,14 @@ public class HSPLine
 
 	public static void QueryMids( List<long> memberNos, HSPQueryMidsCB callback )
 	{
-		HSPCallbacks.Post( () => callback.OnMidsReceive( new Dictionary<long, string>(), HSPResult.Success ) );
+		Dictionary<long, string> mids = new Dictionary<long, string>();
+		Dictionary<string, string> settings = HSPCore.Settings();
+		long memberNo = long.Parse( settings["memberNo"] );
+		if ( IsAccountAuthorized() && memberNos.Contains( memberNo ) )
+		{
+			mids[memberNo] = settings["mid"];
+		}
+		HSPCallbacks.Post( () => callback.OnMidsReceive( mids, HSPResult.Success ) );
 	}
 
 	public static void RegisterLineTimelineActivity( long actionId, List<long> memberNos, Dictionary<string, string> extension,
