@@ -36,6 +36,9 @@ namespace Game.Tests
 		{
 			EngineLoop.Clear();
 			m_server.Dispose();
+			// What the error watcher leaves behind when a scene goes while it shows an error.
+			GuiTrigger.ButtonBlockOff( GuiTrigger.eButtonBlockMode.Error );
+			TimeScaler.SystemScale = 1.0f;
 		}
 
 		private static void RunUntil( Func<bool> done )
@@ -94,6 +97,10 @@ namespace Game.Tests
 			EngineLoop.RunFrames( 2 );
 			Assert.True( texture.mainTexture != null );
 			Assert.Equal( new Vector3( 128f, 64f, 0f ), texture.transform.localScale );
+			m_commands.Run( "press Clear" );
+			EngineLoop.RunFrames( 3 );
+			Assert.False( texture.gameObject.activeSelf );
+			Assert.False( DLCManager.Instance.IsLoaded( "AssetBundle/Resource/Texture/ssh_grass_01_d" ) );
 		}
 
 		[Fact]

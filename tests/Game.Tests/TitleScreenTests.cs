@@ -36,6 +36,9 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			EngineLoop.Clear();
+			// What the error watcher leaves behind when a scene goes while it shows an error.
+			GuiTrigger.ButtonBlockOff( GuiTrigger.eButtonBlockMode.Error );
+			TimeScaler.SystemScale = 1.0f;
 		}
 
 		private static void RunUntil( Func<bool> done )
