@@ -1,6 +1,7 @@
 // The host stand-in (stubs/Player): does the engine host's part and no more. It builds the scene
 // named on the command line (see SceneBuilder), runs a first frame, then reads typed commands from
-// standard input (see Commands) until quit or the end of input.
+// standard input (see Commands) until quit or the end of input. Application.LoadLevel builds the
+// same scene again.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,6 +32,7 @@ namespace Player
 				return 2;
 			}
 			SceneBuilder.Build( objects );
+			EngineLoop.LevelLoader = level => SceneBuilder.Build( objects );
 			EngineLoop.RunFrame();
 			Commands commands = new Commands( Console.Out );
 			string line;

@@ -3,6 +3,10 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		Escape = 27
+		Escape = 27,
+		UpArrow = 273,
+		DownArrow = 274,
+		RightArrow = 275,
+		LeftArrow = 276
 	}
 }
