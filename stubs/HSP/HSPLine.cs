@@ -1,10 +1,15 @@
-// Stand-in for the social-platform SDK's messenger part (HSPLine): the guest is not an authorized
-// messenger account and has no friends; every query answers no entries and every message or
-// timeline post answers success, sending nothing.
+// Stand-in for the social-platform SDK's messenger part (HSPLine): the member is an authorized
+// messenger account, with the messenger id of HSPGuest.txt, when HSPGuest.txt says so
+// (authorized=true), else a guest; it has no friends. A query of messenger ids answers the
+// authorized member's own, other queries no entries; every message answers success, sending
+// nothing; a timeline post succeeds, posting nothing, for an authorized member who allows timeline
+// posts (timeline=true) and is refused otherwise.
 using System.Collections.Generic;
 
 public class HSPLine
 {
+	private const int TimelineRefused = 403;
+
 	/// <summary>A friend's profile; the stand-in has no friends, so none is ever made.</summary>
 	public class HSPLineProfile
 	{
@@ -60,7 +65,7 @@ public class HSPLine
 
 	public static bool IsAccountAuthorized()
 	{
-		return false;
+		return HSPCore.Settings()["authorized"] == "true";
 	}
 
 	public static void QueryLineFriends( int index, int count, HSPQueryLineFriendsCB callback )
@@ -70,14 +75,30 @@ public class HSPLine
 
 	public static void QueryMids( List<long> memberNos, HSPQueryMidsCB callback )
 	{
-		HSPCallbacks.Post( () => callback.OnMidsReceive( new Dictionary<long, string>(), HSPResult.Success ) );
+		Dictionary<long, string> mids = new Dictionary<long, string>();
+		Dictionary<string, string> settings = HSPCore.Settings();
+		long memberNo = long.Parse( settings["memberNo"] );
+		if ( IsAccountAuthorized() && memberNos.Contains( memberNo ) )
+		{
+			mids[memberNo] = settings["mid"];
+		}
+		HSPCallbacks.Post( () => callback.OnMidsReceive( mids, HSPResult.Success ) );
 	}
 
 	public static void RegisterLineTimelineActivity( long actionId, List<long> memberNos, Dictionary<string, string> extension,
 		string title, string text1, string text2, string text3, string text4, string linkUrl, string linkText,
 		string imageUrl, int imageWidth, int imageHeight, HSPRegisterLineTimelineActivityCB callback )
 	{
-		HSPCallbacks.Post( () => callback.OnLineTimelineActivityRegistered( HSPResult.Success ) );
+		HSPResult result = HSPResult.Success;
+		if ( !IsAccountAuthorized() )
+		{
+			result = new HSPResult( TimelineRefused, "HSPLine", "a guest has no timeline" );
+		}
+		else if ( HSPCore.Settings()["timeline"] != "true" )
+		{
+			result = new HSPResult( TimelineRefused, "HSPLine", "the member allows no timeline posts" );
+		}
+		HSPCallbacks.Post( () => callback.OnLineTimelineActivityRegistered( result ) );
 	}
 
 	public static void SendAppLinkMessageWithMemberNo( List<long> memberNos, string title, string subTitle, string text,

@@ -204,7 +204,7 @@ namespace Player
 		/// <summary>
 		/// What a component shows, where it has them: text, sprite, texture, colour when not white, a
 		/// panel's alpha (a widget's shows in its colour), a scroll bar's value, and whether an effect or
-		/// animation plays.
+		/// animation plays; an atlas's replacement and texture. A destroyed object shows as none.
 		/// </summary>
 		private static readonly string[] Shown = { "text", "spriteName", "mainTexture", "color", "alpha", "scrollValue", "isPlaying" };
 
@@ -276,10 +276,19 @@ namespace Player
 					continue;
 				}
 				object value = property != null ? property.GetValue( component, null ) : null;
-				if ( value != null && !value.Equals( Color.white ) )
+				if ( value != null && !value.Equals( Color.white ) && !( value is UnityEngine.Object && (UnityEngine.Object)value == null ) )
 				{
 					text.Append( ' ' ).Append( name ).Append( '=' ).Append( value is string ? "\"" + value + "\"" : value );
 				}
+			}
+			UIAtlas atlas = component as UIAtlas;
+			if ( atlas != null && atlas.replacement != null )
+			{
+				text.Append( " replacement=" ).Append( atlas.replacement.name );
+			}
+			if ( atlas != null && atlas.spriteMaterial != null && atlas.spriteMaterial.mainTexture != null )
+			{
+				text.Append( " texture=" ).Append( atlas.spriteMaterial.mainTexture.ToString() );
 			}
 			return text.ToString();
 		}
