@@ -7,9 +7,10 @@ Writes data/file/Common/Database/database_00000001.bytes and
 data/file/Common/Message/english/message_common_00000001.bytes beside this script (the file
 server's files), data/file/Common/Texture/chao/400000.png and
 data/file/Common/Texture/character/300000.png (the art of chao 400000 and the menu picture of
-character 300000, blank images: no art comes with this project), the menus' other blank pictures
-beside them (chao thumbnails, characters, character thumbnails, items, badges, rings and red star rings),
-and
+character 300000; the pictures of items 120000 to 120002 in Texture/item and of red star rings
+910000 and of ten of them, 910001, in Texture/other; the menus' other pictures beside them (chao
+thumbnails, characters, character thumbnails, items, badges and rings): blank images, as no art
+comes with this project), and
 src/Resources/Message/english/message_inApk.bytes (the table shipped in the application). The
 tables are little-endian (the PNG big-endian, as its format says); texts are UTF-16, their
 lengths counted in bytes.
@@ -243,10 +244,12 @@ if __name__ == "__main__":
     write(os.path.join(common, "Message", "english", "message_common_00000001.bytes"), string_table(COMMON))
     write(os.path.join(common, "Texture", "chao", "400000.png"), png(128, 96))
     write(os.path.join(common, "Texture", "character", "300000.png"), png(128, 128))
-    # the menus' other pictures: chao thumbnails, characters, character thumbnails, items and badges,
-    # and the rings and red star rings of the presents
+    for folder, art in (("item", 120000), ("item", 120001), ("item", 120002), ("other", 910000), ("other", 910001)):
+        write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
+    # the menus' other pictures: chao thumbnails, characters, character thumbnails, the rings of the
+    # presents, items and badges
     for folder, ids, size in (("chao_thumb", [410000], (64, 64)), ("character", [300001, 300002], (128, 128)),
-                              ("other", [900000, 910000], (64, 64)),
+                              ("other", [900000], (64, 64)),
                               ("character_thumb", [310000, 310001, 310002], (64, 64)),
                               ("item", [100000, 100001, 100002] + list(range(110000, 110006))
                                + list(range(140000, 140003)), (64, 64))):
