@@ -117,7 +117,7 @@ public class MenuCharacterUpgrade : MonoBehaviour
 		if((UnlockState == State.SpendingTokens) && (m_tokenSpendTime < Time.realtimeSinceStartup))
 		{
 			// One request carries the whole batch. The pending count is cleared once it is sent.
-			EventDispatch.GenerateEvent("ServerUnlockCharacter", (int)CurrentCharacterSelection, m_tokensToSpend);
+			EventDispatch.GenerateEvent("ServerUnlockCharacter", Belletra.Constants.MakeId((int)InventoryItemCategory.character, (int)CurrentCharacterSelection), m_tokensToSpend);
 			m_tokensToSpend = 0;
 			UnlockState = State.WaitingForSpendResponse;
 			RefreshUseTokenButton();
@@ -374,7 +374,7 @@ public class MenuCharacterUpgrade : MonoBehaviour
 			return;
 		}
 		
-		int tokenCount = 0;
+		int tokenCount = CharacterManager.GetCharacterState(CurrentCharacterSelection).m_numTokens;
 		
 		if((m_tokensPurchased > 0) || (tokenCount == 0))
 		{

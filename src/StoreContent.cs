@@ -3,10 +3,11 @@ using System.Collections.Generic;
 /// <summary>
 /// The store's entries, one for each group and item, each with its payment method and cost. The
 /// entries of the server's lists are brought up to date at each look-up: an item bought with rings
-/// costs the ring item list's price, a chao power-up the power-up data's red star rings, and the
-/// special sale is the item of the last results reply. The wheels, the run and the continue are
-/// priced by their callers, which read the wheel costs, the items chosen for the run and the
-/// continue cost and set the entry's numCost before they ask for the purchase.
+/// costs the ring item list's price, a character's upgrade the red star rings of the character's
+/// next step in the player's state (or of a campaign), a chao power-up the power-up data's red star
+/// rings, and the special sale is the item of the last results reply. The wheels, the run and the
+/// continue are priced by their callers, which read the wheel costs, the items chosen for the run
+/// and the continue cost and set the entry's numCost before they ask for the purchase.
 /// </summary>
 public class StoreContent
 {
@@ -90,6 +91,11 @@ public class StoreContent
 		case emGroup.Modifiers:
 			ServerRingItemState item = ServerInterface.RingItemList.Find(s => s.m_itemId == itemId);
 			entry.numCost = (item != null) ? item.m_cost : 0;
+			break;
+		case emGroup.CharacterUpgrade:
+			// the character's next step (its unlock or next level), at a running campaign's price
+			ServerCampaignData campaign = ServerInterface.CampaignState.GetCampaignInSession(Belletra.Constants.Campaign.emType.CharacterUpgradeCost, itemId);
+			entry.numCost = (campaign != null) ? campaign.iContent : ServerInterface.PlayerState.CharacterState((Characters.Type)Belletra.Constants.GetIdIndex(itemId)).Cost;
 			break;
 		case emGroup.ChaoPowerUp:
 			ServerChaoPowerUpState state = ServerInterface.ChaoPowerUpList.Find(s => s.chaoId == itemId);
