@@ -205,6 +205,9 @@ public class CharaBadgeListItem : MonoBehaviour
             // キャンペーン中かどうか
             SetBadges(m_charaState.GetCampaignBadgeCost() > 0);
 
+            // The button is shown first: its collider is found only on an active object.
+            m_buttonObject.SetActive(true);
+
             // 選択ボタン
             if (false == hideInfo)
             {
@@ -227,7 +230,6 @@ public class CharaBadgeListItem : MonoBehaviour
             }
             );
 
-            m_buttonObject.SetActive(true);
             SetSelect(false);
         }
     }

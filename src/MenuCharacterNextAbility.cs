@@ -18,9 +18,10 @@ public class MenuCharacterNextAbility : MonoBehaviour
 	// ========================================
 	// private functions
 
-	void Start()
+	void Awake()
     {
         // The gauge's starting X scale is taken as 100%, so it must be at full width in the scene.
+        // Read on waking, before the window's Start sets a progress.
         m_maxGauge = m_progressGauge.transform.localScale.x;
     }
 
