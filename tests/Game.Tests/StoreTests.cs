@@ -149,7 +149,7 @@ namespace Game.Tests
 			EventDispatch.RegisterInterest( "ServerUpgradeCharacter", this );
 			StorePurchases.RequestPurchase( StoreContent.emGroup.CharacterUpgrade, 300000, StorePurchases.LowCurrencyResponse.PurchaseCurrencyAndItem );
 			EventDispatch.UnregisterInterest( "ServerUpgradeCharacter", this );
-			Assert.Equal( new[] { 300000, 800000, 2 }, m_upgrade );
+			Assert.Equal( new[] { 300000, 800000, 1 }, m_upgrade );
 			Assert.True( StorePurchases.IsPurchaseInProgress() );
 			ServerStandIn.RunUntil( () => m_results.Count > 0 );
 			Assert.Equal( new[] { StorePurchases.Result.Success }, m_results.ToArray() );
