@@ -148,7 +148,7 @@ public class CharaBadgeListItem : MonoBehaviour
             bool hideInfo = false;
             // A locked character hides its info only while its badge level is zero. An unlocked
             // one hides it only when it is the character currently equipped.
-            if (m_charaState.Status == ServerCharacterState.Status_Type.LOCK)
+            if (m_charaState.Status == CharacterPossessionStatus.Locked)
             {
                 hideInfo |= (lv <= 0);
             }
@@ -205,6 +205,9 @@ public class CharaBadgeListItem : MonoBehaviour
             // キャンペーン中かどうか
             SetBadges(m_charaState.GetCampaignBadgeCost() > 0);
 
+            // The button is shown first: its collider is found only on an active object.
+            m_buttonObject.SetActive(true);
+
             // 選択ボタン
             if (false == hideInfo)
             {
@@ -227,7 +230,6 @@ public class CharaBadgeListItem : MonoBehaviour
             }
             );
 
-            m_buttonObject.SetActive(true);
             SetSelect(false);
         }
     }

@@ -89,8 +89,8 @@ namespace Game.Tests
 			RunUntil( () => SceneBuilder.FindPath( "ssh_grass_slope(Clone)" ) != null );
 			Assert.True( SceneBuilder.FindPath( "Eggman_1(Clone)" ) == null );
 
-			// The screen's empty texture field took the texture screen's, named like it.
-			UITexture texture = SceneBuilder.FindPath( "TestBoot/mTestTexture/mUITexture" ).GetComponent<UITexture>();
+			// The screen's own texture, a child made for its empty field.
+			UITexture texture = SceneBuilder.FindPath( "TestBoot/mTestAssetBundle/mUITexture" ).GetComponent<UITexture>();
 			m_commands.Run( "type 0 ssh_grass_01_d" );
 			m_commands.Run( "press Load Tex" );
 			RunUntil( () => texture.gameObject.activeSelf );
