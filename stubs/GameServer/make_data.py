@@ -1,23 +1,22 @@
 #!/usr/bin/env python3
-"""Makes the binary data files of this project: the packed database, the two string tables and
-the textures.
+"""Makes the binary data files of this project: the packed database, the two string tables, the
+textures and the asset bundles.
 
 Run from anywhere: python3 stubs/GameServer/make_data.py
 Writes data/file/Common/Database/database_00000001.bytes and
 data/file/Common/Message/english/message_common_00000001.bytes beside this script (the file
-server's files), data/file/Common/Texture/chao/400000.png and
-data/file/Common/Texture/character/300000.png (the art of chao 400000 and the menu picture of
-character 300000, blank images: no art comes with this project), the menus' other blank pictures
-beside them (chao thumbnails, characters, character thumbnails, items, badges, rings and red star rings;
-the pictures of items 120000 to 120002 in Texture/item and of red star rings 910000 and of ten of
-them, 910001, in Texture/other; of rings 900000, energy 920000, chao 400001, notice 500001 and of four
-friends in Texture/avatar), and
-src/Resources/Message/english/message_inApk.bytes (the table shipped in the application). The
-tables are little-endian (the PNG big-endian, as its format says); texts are UTF-16, their
-lengths counted in bytes.
+server's files), blank pictures under data/file/Common/Texture (the art of chao, characters, items
+and red star rings: no art comes with this project), the asset bundles under
+data/file/Standalone/AssetBundle, src/Resources/Message/english/message_inApk.bytes (the table
+shipped in the application) and src/Resources/AtlasTexture/Title_HD.png (the texture of the atlas
+shipped in the application). The tables are little-endian (the PNG big-endian, as its format says);
+texts are UTF-16, their lengths counted in bytes. An asset bundle, as the engine stand-in reads it,
+is a zip of named assets: a .png is a texture, a .prefab an object with its parts and components,
+one per line in the form of the Player's scene arguments (stubs/UnityEngine/Prefab.cs).
 """
 import os
 import struct
+import zipfile
 import zlib
 
 HERE = os.path.dirname(os.path.abspath(__file__))
@@ -114,6 +113,17 @@ IN_APK = [
     ("ERROR_ACCOUNT_CHANGE", "The account has changed."),
     ("ERROR_RELOAD", "Please try again."),
     ("ERROR_RESET", "The game will restart."),
+    ("ERROR_NETWORK", "Could not connect. Check the network and try again."),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_SHARE_SCORE_BODY", "Share this on your timeline?"),
+    ("DIALOG_SUCCESS_TIMELINE_BODY", "Shared on your timeline."),
+    ("HINT_400000", "Chao follow you on every run and lend you their abilities."),
+    ("HINT_400001", "A hero chao raises your score as you run."),
+    ("HINT_400002", "Spin the chao wheel to find new chao."),
+    ("HINT_400003", "Power up a chao to make its ability stronger."),
+    ("LOADING_1", "Loading the data..."),
+    ("LOADING_2", "Loading the art..."),
+    ("LOADING_3", "Loading the sounds..."),
+    ("LOADING_4", "Almost ready..."),
 ]
 
 COMMON = [
@@ -263,6 +273,45 @@ def png(width, height):
             + chunk(b"IDAT", zlib.compress(rows)) + chunk(b"IEND", b""))
 
 
+def bundle(assets):
+    """A zip of the named assets, dated alike so that the bytes do not change between runs."""
+    import io
+    data = io.BytesIO()
+    with zipfile.ZipFile(data, "w", zipfile.ZIP_DEFLATED) as z:
+        for name, content in assets:
+            z.writestr(zipfile.ZipInfo(name, (2025, 1, 1, 0, 0, 0)), content)
+    return data.getvalue()
+
+
+def prefab(name, parts, components="Animation"):
+    """A figure: the root with its components and each part, a renderer at a height."""
+    lines = ["%s=%s" % (name, components)]
+    for part, height in parts:
+        lines += ["%s/%s=Renderer" % (name, part), "%s/%s:localPosition=0,%g,0" % (name, part, height)]
+    return ("\n".join(lines) + "\n").encode("utf-8")
+
+
+# The bundles of the file server, by their path under AssetBundle/: the textures, the characters
+# (Eggman 0 to 3, a body and a head), the stage pieces packed by area and the 3D chao.
+BUNDLES = {}
+for texture in ("ssh_grass_01_d", "ssh_temple_01_d", "ssh_beach_01_d_01", "ssh_beach_01_d_02",
+                "ssh_beach_01_d_03", "ssh_beach_01_d_04"):
+    BUNDLES["Resource/Texture/%s" % texture] = [(texture + ".png", png(256, 128))]
+for n in range(4):
+    BUNDLES["Resource/Character/Eggman_%d" % n] = [
+        ("Eggman_%d.prefab" % n, prefab("Eggman_%d" % n, (("Body", 1), ("Head", 2 + n * 0.5))))]
+for area in ("Grass", "Temple", "Beach"):
+    low = area.lower()
+    BUNDLES["Resource/Gameplay/Track/SeasideHill/%s" % area] = [
+        ("ssh_%s_straight.prefab" % low, prefab("ssh_%s_straight" % low, (("Floor", 0),), "BoxCollider")),
+        ("ssh_%s_slope.prefab" % low, prefab("ssh_%s_slope" % low, (("Floor", 0), ("Top", 4)), "BoxCollider"))]
+    BUNDLES["Resource/Gameplay/Obstacles/SeasideHill/%s" % area] = [
+        ("ssh_%s_rock.prefab" % low, prefab("ssh_%s_rock" % low, (("Rock", 1),), "BoxCollider"))]
+for chao in (420000, 420001):
+    BUNDLES["Chao3D/%d" % chao] = [("%d.prefab" % chao, prefab(str(chao), (("Body", 0.5), ("Ears", 1))))]
+BUNDLES["Resource/Atlas/Menu_HD"] = [("Menu_HD.png", png(512, 512))]
+
+
 def write(path, data):
     os.makedirs(os.path.dirname(path), exist_ok=True)
     with open(path, "wb") as f:
@@ -273,21 +322,25 @@ if __name__ == "__main__":
     common = os.path.join(HERE, "data", "file", "Common")
     write(os.path.join(common, "Database", "database_00000001.bytes"), pack(TABLES))
     write(os.path.join(common, "Message", "english", "message_common_00000001.bytes"), string_table(COMMON))
-    write(os.path.join(common, "Texture", "chao", "400000.png"), png(128, 96))
+    for chao in range(400000, 400004):
+        write(os.path.join(common, "Texture", "chao", "%d.png" % chao), png(128, 96))
     write(os.path.join(common, "Texture", "character", "300000.png"), png(128, 128))
     for folder, art in (("item", 120000), ("item", 120001), ("item", 120002), ("other", 910000), ("other", 910001)):
         write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
     # the menus' other pictures: chao thumbnails, characters, character thumbnails, items and badges,
     # and the rings and red star rings of the presents
     for folder, ids, size in (("chao_thumb", [410000], (64, 64)), ("character", [300001, 300002], (128, 128)),
-                              ("other", [900000, 910000], (64, 64)),
+                              ("other", [900000], (64, 64)),
                               ("character_thumb", [310000, 310001, 310002], (64, 64)),
                               ("item", [100000, 100001, 100002] + list(range(110000, 110006))
                                + list(range(140000, 140003)), (64, 64))):
         for art in ids:
             write(os.path.join(common, "Texture", folder, "%d.png" % art), png(*size))
-    for folder, art in (("other", 900000), ("other", 920000), ("chao", 400001), ("notice", 500001)):
+    for folder, art in (("other", 900000), ("other", 920000), ("notice", 500001)):
         write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
     for member in (10000002, 10000003, 20000001, 20000002):
         write(os.path.join(common, "Texture", "avatar", "%d.png" % member), png(32, 32))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))
+    write(os.path.join(ROOT, "src", "Resources", "AtlasTexture", "Title_HD.png"), png(256, 256))
+    for path, assets in BUNDLES.items():
+        write(os.path.join(HERE, "data", "file", "Standalone", "AssetBundle", path + ".assetbundle"), bundle(assets))

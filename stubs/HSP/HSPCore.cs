@@ -1,8 +1,8 @@
 // Stand-in for the social-platform SDK's HSPCore: sign-in is not rebuilt. A login signs in the one
-// guest member of HSPGuest.txt (beside the program); mapping the guest to a messenger account
-// succeeds and holds for the rest of the run (HSPLine then answers the friends of HSPGuest.txt);
-// suspending answers success. Nothing logs out or resets the account, so the listeners are never
-// called.
+// member of HSPGuest.txt (in the player's data folder, else beside the program); mapping the member to
+// a messenger account succeeds and holds for the rest of the run (HSPLine then answers the friends of
+// HSPGuest.txt); suspending answers success. Nothing logs out or resets the account, so the listeners
+// are never called.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -90,8 +90,15 @@ public class HSPCore
 	/// <summary>The guest's member number and nickname, from HSPGuest.txt.</summary>
 	internal static HSPMyProfile Guest()
 	{
+		Dictionary<string, string> settings = Settings();
+		return new HSPMyProfile( long.Parse( settings["memberNo"] ), settings["nickname"] );
+	}
+
+	/// <summary>The settings of HSPGuest.txt, each name with its value.</summary>
+	internal static Dictionary<string, string> Settings()
+	{
 		Dictionary<string, string> settings = new Dictionary<string, string>();
-		foreach ( string line in Settings() )
+		foreach ( string line in Lines() )
 		{
 			string[] pair = line.Split( new[] { '=' }, 2 );
 			if ( pair.Length == 2 && !line.StartsWith( "#" ) )
@@ -99,7 +106,7 @@ public class HSPCore
 				settings[pair[0].Trim()] = pair[1].Trim();
 			}
 		}
-		return new HSPMyProfile( long.Parse( settings["memberNo"] ), settings["nickname"] );
+		return settings;
 	}
 
 	/// <summary>
@@ -109,7 +116,7 @@ public class HSPCore
 	internal static List<HSPLine.HSPLineProfile> Friends()
 	{
 		List<HSPLine.HSPLineProfile> friends = new List<HSPLine.HSPLineProfile>();
-		foreach ( string line in Settings() )
+		foreach ( string line in Lines() )
 		{
 			if ( line.StartsWith( "friend=" ) )
 			{
@@ -120,9 +127,15 @@ public class HSPCore
 		return friends;
 	}
 
-	private static string[] Settings()
+	/// <summary>The lines of HSPGuest.txt: the one in the player's data folder, else the one beside the program.</summary>
+	private static string[] Lines()
 	{
-		return File.ReadAllLines( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "HSPGuest.txt" ) );
+		string file = Path.Combine( UnityEngine.Application.persistentDataPath, "HSPGuest.txt" );
+		if ( !File.Exists( file ) )
+		{
+			file = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "HSPGuest.txt" );
+		}
+		return File.ReadAllLines( file );
 	}
 
 	public void AddAfterLogoutListener( HSPAfterLogoutListener listener )

@@ -1,11 +1,15 @@
-// Stand-in for the social-platform SDK's messenger part (HSPLine). The guest is a messenger account
-// once mapped (HSPCore.RequestMappingToAccount); its mid is its member number as text, and its
-// friends are those of HSPGuest.txt. Every message or timeline post answers success, sending nothing
-// (a message to friends is written to the log).
+// Stand-in for the social-platform SDK's messenger part (HSPLine). The member is a messenger account
+// when HSPGuest.txt says so (authorized=true) or once mapped (HSPCore.RequestMappingToAccount); its
+// mid is the mid of HSPGuest.txt, else its member number as text, a friend's mid is its member number
+// as text, and its friends are those of HSPGuest.txt. Every message answers success, sending nothing
+// (a message to friends is written to the log); a timeline post succeeds, posting nothing, for a
+// messenger account that allows timeline posts (timeline=true) and is refused otherwise.
 using System.Collections.Generic;
 
 public class HSPLine
 {
+	private const int TimelineRefused = 403;
+
 	/// <summary>A friend's profile, from HSPGuest.txt; a friend has no picture here.</summary>
 	public class HSPLineProfile
 	{
@@ -71,10 +75,10 @@ public class HSPLine
 		void OnMessageSend( HSPResult result );
 	}
 
-	/// <summary>Whether the signed-in member is a messenger account: once the guest is mapped.</summary>
+	/// <summary>Whether the signed-in member is a messenger account: as HSPGuest.txt says, or once mapped.</summary>
 	public static bool IsAccountAuthorized()
 	{
-		return HSPCore.GetInstance() != null && HSPCore.GetInstance().IsMapped;
+		return HSPCore.Settings()["authorized"] == "true" || ( HSPCore.GetInstance() != null && HSPCore.GetInstance().IsMapped );
 	}
 
 	/// <summary>
@@ -88,13 +92,15 @@ public class HSPLine
 		HSPCallbacks.Post( () => callback.OnFriendsReceive( page, friends.Count - first, HSPResult.Success ) );
 	}
 
-	/// <summary>Each member's mid: its member number as text.</summary>
+	/// <summary>Each member's mid: the messenger account's own from HSPGuest.txt, else the member number as text.</summary>
 	public static void QueryMids( List<long> memberNos, HSPQueryMidsCB callback )
 	{
 		Dictionary<long, string> mids = new Dictionary<long, string>();
+		Dictionary<string, string> settings = HSPCore.Settings();
+		long own = long.Parse( settings["memberNo"] );
 		foreach ( long memberNo in memberNos )
 		{
-			mids[memberNo] = memberNo.ToString();
+			mids[memberNo] = memberNo == own && settings["mid"] != "" ? settings["mid"] : memberNo.ToString();
 		}
 		HSPCallbacks.Post( () => callback.OnMidsReceive( mids, HSPResult.Success ) );
 	}
@@ -103,7 +109,16 @@ public class HSPLine
 		string title, string text1, string text2, string text3, string text4, string linkUrl, string linkText,
 		string imageUrl, int imageWidth, int imageHeight, HSPRegisterLineTimelineActivityCB callback )
 	{
-		HSPCallbacks.Post( () => callback.OnLineTimelineActivityRegistered( HSPResult.Success ) );
+		HSPResult result = HSPResult.Success;
+		if ( !IsAccountAuthorized() )
+		{
+			result = new HSPResult( TimelineRefused, "HSPLine", "a guest has no timeline" );
+		}
+		else if ( HSPCore.Settings()["timeline"] != "true" )
+		{
+			result = new HSPResult( TimelineRefused, "HSPLine", "the member allows no timeline posts" );
+		}
+		HSPCallbacks.Post( () => callback.OnLineTimelineActivityRegistered( result ) );
 	}
 
 	public static void SendAppLinkMessageWithMemberNo( List<long> memberNos, string title, string subTitle, string text,
