@@ -93,6 +93,7 @@ namespace Game.Tests
 			yield return new object[] { new NetServerRequestEnergy( "10000003" ) };
 			yield return new object[] { new NetServerGetGameFriendsList( 0, 10 ) };
 			yield return new object[] { new NetServerGetLeaderboardEntries( 0, 10, 0, 10, false ) };
+			yield return new object[] { new NetServerUpdateMessage( 11, int.MinValue, 1767225600, ServerMessageEntry.MessageState.Used ) };
 		}
 
 		[Theory]
