@@ -26,8 +26,6 @@ namespace Game.Tests
 			"Dialogs/PresentPopup/m_messageLabel=UILabel"
 		};
 
-		private static readonly string ServedData = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data" );
-
 		private readonly Commands m_commands = new Commands( TextWriter.Null );
 		private readonly ServerStandIn m_server;
 		private int m_loginEnds;
@@ -40,20 +38,10 @@ namespace Game.Tests
 			{
 				FileVersionManager.Instance.ResetAllVersion();
 			}
-			string data = ServedData;
+			string data = null;
 			if ( changeData != null )
 			{
-				data = Path.Combine( Path.GetTempPath(), "GameFriendsTestsServer" );
-				if ( Directory.Exists( data ) )
-				{
-					Directory.Delete( data, true );
-				}
-				foreach ( string file in Directory.GetFiles( ServedData, "*", SearchOption.AllDirectories ) )
-				{
-					string copy = Path.Combine( data, file.Substring( ServedData.Length + 1 ) );
-					Directory.CreateDirectory( Path.GetDirectoryName( copy ) );
-					File.Copy( file, copy );
-				}
+				data = ServerStandIn.CopyData( "GameFriendsTestsServer" );
 				changeData( data );
 			}
 			m_server = new ServerStandIn( data );

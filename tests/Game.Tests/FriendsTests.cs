@@ -121,6 +121,7 @@ namespace Game.Tests
 			Open( "Menu/Invite" );
 			Assert.Equal( "Choose a nickname.", FriendsScene.PopupText() );
 			Run( "send Dialogs/MessagePopup Trigger_OkButton" );
+			m_scene.RunUntil( () => FriendsScene.Rows( "Menu/Invite/List", "m_nameLabel" ).Length == 2 );
 			Assert.Equal( new[] { "Mika", "Noa" }, FriendsScene.Rows( "Menu/Invite/List", "m_nameLabel" ) );
 			Assert.Equal( "Invite to get 5 red star rings!", FriendsScene.Text( "Menu/Invite/List/item_000000/m_guidLabel" ) );
 			Assert.Equal( "1 / 2", FriendsScene.Text( "Menu/Invite/List/m_friendNumLabel" ) );
@@ -128,6 +129,7 @@ namespace Game.Tests
 			Run( "click Menu/Invite/List/item_000000/m_infoObj/m_inviteButton" );
 			Assert.Equal( "Invite this friend? A message will be sent.", FriendsScene.PopupText() );
 			Run( "send Dialogs/MessagePopup Trigger_OkButton" );
+			m_scene.RunUntil( () => FriendsScene.IsActive( "Dialogs/RewardPopup" ) );
 
 			Assert.Equal( new[] { "invite 20000001" }, m_heard );
 			Assert.Equal( new[] { "Noa" }, FriendsScene.Rows( "Menu/Invite/List", "m_nameLabel" ) );
@@ -147,6 +149,7 @@ namespace Game.Tests
 			SettingParam.Instance.talkFlag = false;
 			Open( "Menu/Invite" );
 			Run( "send Dialogs/MessagePopup Trigger_OkButton" );
+			m_scene.RunUntil( () => FriendsScene.Rows( "Menu/Invite/List", "m_nameLabel" ).Length == 2 );
 			Run( "click Menu/Invite/List/item_000000/m_infoObj/m_inviteButton" );
 			Assert.Equal( "Turn on messages in the settings to invite friends.", FriendsScene.PopupText() );
 			Run( "send Dialogs/MessagePopup Trigger_OkButton" );
@@ -170,7 +173,11 @@ namespace Game.Tests
 
 			Run( "click Menu/RequestEnergy/List/001 item/ListItem_Button" );
 			Assert.Equal( "Ask this friend for energy?", FriendsScene.PopupText() );
-			string sent = Logged( () => Run( "send Dialogs/MessagePopup Trigger_OkButton" ) );
+			string sent = Logged( () =>
+			{
+				Run( "send Dialogs/MessagePopup Trigger_OkButton" );
+				m_scene.RunUntil( () => m_heard.Count == 2 );
+			} );
 
 			Assert.Contains( "HSPLine message to 20000001: Please send me some energy! (Energy request)", sent );
 			Assert.Equal( new[] { "RequestEnergy 20000001", "messenger" }, m_heard );
@@ -225,15 +232,18 @@ namespace Game.Tests
 			Start( MessagesPage.Concat( new[] { "Menu/Messages/AcceptAll=UIButtonMessage", "Menu/Messages/AcceptAll:target=Menu/Messages/List",
 				"Menu/Messages/AcceptAll:functionName=Trigger_AcceptAll" } ).ToArray() );
 			Open( "Menu/Messages" );
+			m_scene.RunUntil( () => FriendsScene.Rows( "Menu/Messages/List", "m_messageLabel" ).Length == 4 );
 			Assert.Equal( new[] { "Welcome", "Aki sent you energy.", "Mika asks you for Energy.", "Aki sent you Rings." },
 				FriendsScene.Rows( "Menu/Messages/List", "m_messageLabel" ) );
 
 			Run( "click Menu/Messages/List/item_000001/m_receiveBtn" );
+			m_scene.RunUntil( () => FriendsScene.IsActive( "Dialogs/PresentPopup" ) );
 			Assert.Equal( "You got Energy x1.", FriendsScene.Text( "Dialogs/PresentPopup/m_messageLabel" ) );
 			Run( "send Dialogs/PresentPopup Trigger_OkButton" );
 			Assert.Equal( new[] { "Welcome", "Mika asks you for Energy.", "Aki sent you Rings." }, FriendsScene.Rows( "Menu/Messages/List", "m_messageLabel" ) );
 
 			Run( "click Menu/Messages/AcceptAll" );
+			m_scene.RunUntil( () => FriendsScene.PopupText() != null );
 			Assert.Equal( "You got all your presents.", FriendsScene.PopupText() );
 			Run( "send Dialogs/MessagePopup Trigger_OkButton" );
 			Assert.Empty( FriendsScene.Rows( "Menu/Messages/List", "m_messageLabel" ) );
@@ -245,7 +255,9 @@ namespace Game.Tests
 		{
 			Start( MessagesPage, data => File.WriteAllText( Path.Combine( data, "action", "Message", "updateMessage.json" ), "{ \"statusCode\": 13 }" ) );
 			Open( "Menu/Messages" );
+			m_scene.RunUntil( () => FriendsScene.Rows( "Menu/Messages/List", "m_messageLabel" ).Length == 4 );
 			Run( "click Menu/Messages/List/item_000002/m_receiveBtn" );
+			m_scene.RunUntil( () => FriendsScene.PopupText() != null );
 
 			Assert.Equal( "This message has already been removed.", FriendsScene.PopupText() );
 			Assert.Equal( 4, FriendsScene.Rows( "Menu/Messages/List", "m_messageLabel" ).Length );
@@ -262,7 +274,9 @@ namespace Game.Tests
 					File.WriteAllText( reply, File.ReadAllText( reply ).Replace( "\"missingMessageIdList\": []", "\"missingMessageIdList\": [12]" ) );
 				} );
 			Open( "Menu/Messages" );
+			m_scene.RunUntil( () => FriendsScene.Rows( "Menu/Messages/List", "m_messageLabel" ).Length == 4 );
 			Run( "click Menu/Messages/AcceptAll" );
+			m_scene.RunUntil( () => FriendsScene.PopupText() != null );
 			Assert.Equal( "Some presents could not be received.", FriendsScene.PopupText() );
 			Run( "send Dialogs/MessagePopup Trigger_OkButton" );
 
@@ -279,6 +293,7 @@ namespace Game.Tests
 				File.WriteAllText( Path.Combine( data, "action", "Message", "getMessageList.json" ), "{ \"statusCode\": 0, \"messageList\": [" + list + "] }" );
 			} );
 			Open( "Menu/Messages" );
+			m_scene.RunUntil( () => FriendsScene.Rows( "Menu/Messages/List", "m_messageLabel" ).Length == 28 );
 			Run( "send Menu/Messages/List Trigger_ReachListEdge Bottom" );
 
 			string[] rows = FriendsScene.Rows( "Menu/Messages/List", "m_messageLabel" );
@@ -300,8 +315,11 @@ namespace Game.Tests
 			Assert.True( FriendsScene.IsActive( "Menu/Weekly/List/Item 003/m_playerHilitePanel" ) );
 			Assert.True( FriendsScene.IsActive( "Menu/Weekly/List/m_moreFriendsNeededLabel" ) );
 
+			int asked = ServerInterface.LeaderboardEntries.Count;
+			ServerInterface.LeaderboardEntries.Clear();
 			MenuWeeklyLeaderboard.Refresh();
-			m_scene.Run( "frames 30" );
+			m_scene.RunUntil( () => ServerInterface.LeaderboardEntries.Count == asked );
+			m_scene.Run( "frames 2" );
 			Assert.Equal( expected, WeeklyRows() );
 		}
 
