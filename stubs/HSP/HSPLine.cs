@@ -1,40 +1,52 @@
-// Stand-in for the social-platform SDK's messenger part (HSPLine): the member is an authorized
-// messenger account, with the messenger id of HSPGuest.txt, when HSPGuest.txt says so
-// (authorized=true), else a guest; it has no friends. A query of messenger ids answers the
-// authorized member's own, other queries no entries; every message answers success, sending
-// nothing; a timeline post succeeds, posting nothing, for an authorized member who allows timeline
-// posts (timeline=true) and is refused otherwise.
+// Stand-in for the social-platform SDK's messenger part (HSPLine). The member is a messenger account
+// when HSPGuest.txt says so (authorized=true) or once mapped (HSPCore.RequestMappingToAccount); its
+// mid is the mid of HSPGuest.txt, else its member number as text, a friend's mid is its member number
+// as text, and its friends are those of HSPGuest.txt. Every message answers success, sending nothing
+// (a message to friends is written to the log); a timeline post succeeds, posting nothing, for a
+// messenger account that allows timeline posts (timeline=true) and is refused otherwise.
 using System.Collections.Generic;
 
 public class HSPLine
 {
 	private const int TimelineRefused = 403;
 
-	/// <summary>A friend's profile; the stand-in has no friends, so none is ever made.</summary>
+	/// <summary>A friend's profile, from HSPGuest.txt; a friend has no picture here.</summary>
 	public class HSPLineProfile
 	{
-		private HSPLineProfile()
+		private readonly string m_mid;
+		private readonly long m_memberNo;
+		private readonly string m_displayName;
+
+		internal HSPLineProfile( string mid, long memberNo, string displayName )
 		{
+			m_mid = mid;
+			m_memberNo = memberNo;
+			m_displayName = displayName;
 		}
 
 		public string GetDisplayName()
 		{
-			return "";
+			return m_displayName;
 		}
 
 		public long GetMemberNo()
 		{
-			return 0;
+			return m_memberNo;
 		}
 
 		public string GetMid()
 		{
-			return "";
+			return m_mid;
 		}
 
 		public string GetPhotoUrl( bool thumbnail )
 		{
 			return "";
+		}
+
+		public override string ToString()
+		{
+			return "HSPLineProfile(" + m_mid + ", memberNo " + m_memberNo + ", " + m_displayName + ")";
 		}
 	}
 
@@ -63,24 +75,32 @@ public class HSPLine
 		void OnMessageSend( HSPResult result );
 	}
 
+	/// <summary>Whether the signed-in member is a messenger account: as HSPGuest.txt says, or once mapped.</summary>
 	public static bool IsAccountAuthorized()
 	{
-		return HSPCore.Settings()["authorized"] == "true";
+		return HSPCore.Settings()["authorized"] == "true" || ( HSPCore.GetInstance() != null && HSPCore.GetInstance().IsMapped );
 	}
 
+	/// <summary>
+	/// The friends from index on, at most count of them, with the number of friends from index on.
+	/// </summary>
 	public static void QueryLineFriends( int index, int count, HSPQueryLineFriendsCB callback )
 	{
-		HSPCallbacks.Post( () => callback.OnFriendsReceive( new List<HSPLineProfile>(), 0, HSPResult.Success ) );
+		List<HSPLineProfile> friends = HSPCore.Friends();
+		int first = System.Math.Min( index, friends.Count );
+		List<HSPLineProfile> page = friends.GetRange( first, System.Math.Min( count, friends.Count - first ) );
+		HSPCallbacks.Post( () => callback.OnFriendsReceive( page, friends.Count - first, HSPResult.Success ) );
 	}
 
+	/// <summary>Each member's mid: the messenger account's own from HSPGuest.txt, else the member number as text.</summary>
 	public static void QueryMids( List<long> memberNos, HSPQueryMidsCB callback )
 	{
 		Dictionary<long, string> mids = new Dictionary<long, string>();
 		Dictionary<string, string> settings = HSPCore.Settings();
-		long memberNo = long.Parse( settings["memberNo"] );
-		if ( IsAccountAuthorized() && memberNos.Contains( memberNo ) )
+		long own = long.Parse( settings["memberNo"] );
+		foreach ( long memberNo in memberNos )
 		{
-			mids[memberNo] = settings["mid"];
+			mids[memberNo] = memberNo == own && settings["mid"] != "" ? settings["mid"] : memberNo.ToString();
 		}
 		HSPCallbacks.Post( () => callback.OnMidsReceive( mids, HSPResult.Success ) );
 	}
@@ -107,9 +127,11 @@ public class HSPLine
 		HSPCallbacks.Post( () => callback.OnMessageSend( HSPResult.Success ) );
 	}
 
+	/// <summary>Writes the message to the log instead of sending it, and answers success.</summary>
 	public static void SendAppLinkMessageWithMid( List<string> mids, string title, string subTitle, string text,
 		string linkText, string imageUrl, string androidScheme, string iosScheme, HSPSendAppLinkMessageCB callback )
 	{
+		UnityEngine.Debug.Log( "HSPLine message to " + string.Join( ",", mids ) + ": " + title + " (" + text + ")" );
 		HSPCallbacks.Post( () => callback.OnMessageSend( HSPResult.Success ) );
 	}
 }
