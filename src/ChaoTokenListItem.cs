@@ -215,7 +215,7 @@ public class ChaoTokenListItem : MonoBehaviour
 		if ( m_itemId > 0 )
 		{
 			string messageStr = string.Empty;
-			// Reads Id and Num from every row, hidden ones included. The message therefore lists
+			// Reads Id and Cost from every row, hidden ones included. The message therefore lists
 			// only rows whose Id is still positive.
 			for ( int size = m_requiredTokenList.Length, i = 0; i < size; ++i )
 			{
@@ -228,7 +228,7 @@ public class ChaoTokenListItem : MonoBehaviour
 					if ( info.Id > 0 )
 					{
 						string tokenStr = Belletra.DataMediator.GetNameById( info.Id );
-						tokenStr += "x" + info.Num;
+						tokenStr += "x" + info.Cost;
 
 						messageStr += tokenStr + ", ";
 					}

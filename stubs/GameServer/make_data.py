@@ -1,6 +1,6 @@
 #!/usr/bin/env python3
-"""Makes the binary data files of this project: the packed database, the two string tables and
-the textures.
+"""Makes the binary data files of this project: the packed database, the two string tables, the
+textures and the asset bundles.
 
 Run from anywhere: python3 stubs/GameServer/make_data.py
 Writes data/file/Common/Database/database_00000001.bytes and
@@ -11,13 +11,17 @@ character 300000, blank images: no art comes with this project), the menus' othe
 beside them (chao thumbnails, characters, character thumbnails, items, badges, rings and red star rings;
 the pictures of items 120000 to 120002 in Texture/item and of red star rings 910000 and of ten of
 them, 910001, in Texture/other; of rings 900000, energy 920000, chao 400001, notice 500001 and of four
-friends in Texture/avatar), and
+friends in Texture/avatar; the chao pages' thumbnails, rental chao and chao tokens), the asset
+bundles under data/file/Standalone/AssetBundle and
 src/Resources/Message/english/message_inApk.bytes (the table shipped in the application). The
 tables are little-endian (the PNG big-endian, as its format says); texts are UTF-16, their
-lengths counted in bytes.
+lengths counted in bytes. An asset bundle, as the engine stand-in reads it, is a zip of named assets: a .png
+is a texture, a .prefab an object with its parts and components, one per line in the form of the
+Player's scene arguments (stubs/UnityEngine/Prefab.cs).
 """
 import os
 import struct
+import zipfile
 import zlib
 
 HERE = os.path.dirname(os.path.abspath(__file__))
@@ -45,8 +49,9 @@ TABLES = {
     "ability_level": [i32(800000 + n) + i16(level) + i32(*[level * 10] * 19)
                       for n in range(3) for level in (1, 2, 3)],
     # id, open and close dates, ability and power-up lists, 7 days, 4 background times, 7 reserved
-    "chao": [i32(400000 + n, 1704067200, 2000000000) + text16("800001_1") + text16("800002_1")
-             + i32(*[-1] * 7) + i32(*[-1] * 4) + i32(*[0] * 7) for n in range(2)],
+    # (twelve chao: two pages of the chao list; the last closed in 2024, so the list leaves it out)
+    "chao": [i32(400000 + n, 1704067200, 2000000000 if n < 11 else 1706745600) + text16("800001_1")
+             + text16("800002_1") + i32(*[-1] * 7) + i32(*[-1] * 4) + i32(*[0] * 7) for n in range(12)],
     # id, open and close dates, 10 reserved; the third closed in 2024, so the menus hide it
     "character": [i32(300000 + n, 1704067200, close, *[0] * 10)
                   for n, close in ((0, 2000000000), (1, 2000000000), (2, 1710000000))],
@@ -64,7 +69,7 @@ TABLES = {
     # thirty tuning values, each times 1000
     "game": [i32(*[int(v * 1000) for v in (
         10, 10, 1, 0.5, 8, 10, 100, 150, 200, 1, 5, 60, 0.25, 2, 12, 24, 0.1, 500, 300, 100,
-        1.5, 1.5, 20, 30, 5, 100, 200, 300, 400, 0.2)])],
+        1.5, 1.5, 20, 30, 5, 100, 200, 300, 400, 2)])],
     # id, ability id, ability level, 10 reserved: the items, the home page's boost items and the
     # characters' badges (type 14, one a character)
     "item": [i32(item, 800000 + n % 3, 1, *[0] * 10)
@@ -120,9 +125,11 @@ COMMON = [
     ("ABILITY_800000", "Speed +{0}"),
     ("ABILITY_800001", "Rings +{0}"),
     ("ABILITY_800002", "Score +{0}"),
+    ("ABILITY_800010", "Rings +{0}%"),
     ("ATTENTION_TALK_OFF", "Turn on messages in the settings to invite friends."),
     ("BOOST_COUNT", "{0} x{1}"),
     ("CHAO_INFO_INVITE", "Invite {0} friends to get this chao."),
+    ("CHAO_SET_RESET", "Remove"),
     ("CHARA_BADGE_GUIDE_TEXT", "Pick a character's badge to take on your run."),
     ("CHARACTER_ABILITY_RING_BONUS", "Ring bonus"),
     ("CHARACTER_ABILITY_SCORE_BONUS", "Score bonus"),
@@ -130,6 +137,7 @@ COMMON = [
     ("CHARACTER_INFO_300002", "Only for a limited time."),
     ("CHARACTER_USE", "Use"),
     ("COMEBACK_REWARD", "Welcome back! A present for you."),
+    ("CONFIRM_TOKEN_EXCHANGE", "Give {0}and get {1}?"),
     ("DAILYCHALLENGE_BONUS_CONTINUE", " left"),
     ("DAILYCHALLENGE_BONUS_LEFT_DAY", "{0} days {1} hours left"),
     ("DAILYCHALLENGE_BONUS_LEFT_HOUR", "{0} hours {1} minutes left"),
@@ -151,6 +159,7 @@ COMMON = [
     ("FRIEND_ADD_REWARD", "Reward: {0} x{1}"),
     ("FRIEND_MESSAGE_ITEM_RECEIVED", "{0} sent you energy."),
     ("FRIEND_MESSAGE_ITEM_RECEIVED_ANDSEND", "{0} sent you energy and rings."),
+    ("GUIDE_TOKEN_EXCHANGE", "Exchange chao tokens for chao and items."),
     ("INVITE_RINGGET", "Invite to get {0} red star rings!"),
     ("ITEM_100000", "Head Start"),
     ("ITEM_100001", "Ring Boost"),
@@ -170,8 +179,22 @@ COMMON = [
     ("ITEM_300000", "Runner"),
     ("ITEM_300001", "Flyer"),
     ("ITEM_300002", "Climber"),
+    ("ITEM_220000", "Platinum Token"),
+    ("ITEM_220001", "Gold Token"),
+    ("ITEM_220002", "Silver Token"),
+    ("ITEM_220003", "Copper Token"),
     ("ITEM_400000", "Chao"),
     ("ITEM_400001", "Hero Chao"),
+    ("ITEM_400002", "Dark Chao"),
+    ("ITEM_400003", "Pink Chao"),
+    ("ITEM_400004", "Blue Chao"),
+    ("ITEM_400005", "Green Chao"),
+    ("ITEM_400006", "Gold Chao"),
+    ("ITEM_400007", "Silver Chao"),
+    ("ITEM_400008", "Ruby Chao"),
+    ("ITEM_400009", "Star Chao"),
+    ("ITEM_400010", "Moon Chao"),
+    ("ITEM_400011", "Old Chao"),
     ("ITEM_900000", "Rings"),
     ("ITEM_910000", "Red Star Rings"),
     ("ITEM_920000", "Energy"),
@@ -198,6 +221,7 @@ COMMON = [
     ("MILEAGE_DISTANCE", "Total distance: "),
     ("MESSAGE_TITLE_SEND", "{0} asks you for {1}."),
     ("NEWS_DONTSHOW", "Don't show this again"),
+    ("NO_RENTAL", "No chao of friends to rent. Invite a friend to get {1} x{0}!"),
     ("NO_SELECT_BADGE", "No badge"),
     ("OPTIONS_OFF", "Off"),
     ("OPTIONS_ON", "On"),
@@ -210,6 +234,7 @@ COMMON = [
     ("RESULTS_SCORE", "Score"),
     ("REVIEW_POPUP", "Enjoying the game? Please write a review."),
     ("REVIEW_URL_ANDROID", "http://127.0.0.1:8780/file/review"),
+    ("SELECT", "Select"),
     ("SHOP_BONUS", "+{0}% bonus"),
     ("STAGE_MORE", "Stage {0}"),
     ("STAR_RING_REWARD_RETURNING", "Welcome back! Here are red star rings for you."),
@@ -248,6 +273,7 @@ COMMON = [
     ("TUTORIAL_MENU17", "Level up a character with rings."),
     ("TUTORIAL_MENU18", "Power up a chao with rings."),
     ("TUTORIAL_MENU19", "The item roulette gives items for your runs."),
+    ("UNDER_CHAO_CAMPAIGN", "Chao roulette campaign: spins cost less now!"),
     ("WEEKLYRANK", "Rank {0} this week"),
     ("WEEKLYRANK_GET", "You got {0} x{1}."),
     ("WEEKLYRANK_MORE_FRIENDS", "Play with more friends to get the weekly rewards."),
@@ -261,6 +287,34 @@ def png(width, height):
     rows = b"".join(b"\0" + bytes(width * 4) for _ in range(height))
     return (b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", width, height, 8, 6, 0, 0, 0))
             + chunk(b"IDAT", zlib.compress(rows)) + chunk(b"IEND", b""))
+
+
+def bundle(assets):
+    """A zip of the named assets, dated alike so that the bytes do not change between runs."""
+    import io
+    data = io.BytesIO()
+    with zipfile.ZipFile(data, "w", zipfile.ZIP_DEFLATED) as z:
+        for name, content in assets:
+            z.writestr(zipfile.ZipInfo(name, (2025, 1, 1, 0, 0, 0)), content)
+    return data.getvalue()
+
+
+def prefab(name, parts, components="Animation"):
+    """A figure: the root with its components and each part, a renderer at a height."""
+    lines = ["%s=%s" % (name, components)]
+    for part, height in parts:
+        lines += ["%s/%s=Renderer" % (name, part), "%s/%s:localPosition=0,%g,0" % (name, part, height)]
+    return ("\n".join(lines) + "\n").encode("utf-8")
+
+
+# The bundles of the file server, by their path under AssetBundle/: the characters (Eggman 0 to 3,
+# a body and a head) and the 3D chao.
+BUNDLES = {}
+for n in range(4):
+    BUNDLES["Resource/Character/Eggman_%d" % n] = [
+        ("Eggman_%d.prefab" % n, prefab("Eggman_%d" % n, (("Body", 1), ("Head", 2 + n * 0.5))))]
+for chao in (420000, 420001):
+    BUNDLES["Chao3D/%d" % chao] = [("%d.prefab" % chao, prefab(str(chao), (("Body", 0.5), ("Ears", 1))))]
 
 
 def write(path, data):
@@ -290,4 +344,10 @@ if __name__ == "__main__":
         write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
     for member in (10000002, 10000003, 20000001, 20000002):
         write(os.path.join(common, "Texture", "avatar", "%d.png" % member), png(32, 32))
+    # the chao pages' pictures: the chao's thumbnails, the rental chao and the chao tokens
+    for folder, ids in (("chao_thumb", range(410001, 410012)), ("chao", [400002]), ("item", range(220000, 220004))):
+        for art in ids:
+            write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))
+    for path, assets in BUNDLES.items():
+        write(os.path.join(HERE, "data", "file", "Standalone", "AssetBundle", path + ".assetbundle"), bundle(assets))

@@ -40,6 +40,13 @@ namespace UnityEngine
 			set { m_gameObject.name = value; }
 		}
 
+		/// <summary>The tag of the component's object.</summary>
+		public string tag
+		{
+			get { return m_gameObject.tag; }
+			set { m_gameObject.tag = value; }
+		}
+
 		public T GetComponent<T>() where T : class
 		{
 			return m_gameObject.GetComponent<T>();
