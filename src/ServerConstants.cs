@@ -9,10 +9,22 @@ public class ServerConstants
 	public const int RunModifierNum = 3;
 
 	/// <summary>
+	/// The kinds of item a run can take, in the order of their item ids.
+	/// </summary>
+	public enum RunModifierType
+	{
+		EnemyCombo,
+		GoldenEnemy,
+		RingStreak,
+	}
+
+	/// <summary>
 	/// The kind of chao wheel spin; the server takes it as this number.
 	/// </summary>
 	public enum ChaoSpinType
 	{
-		RSR	= 1,
+		Normal	= 0,
+		RSR		= 1,
+		Special	= 2,
 	}
 }
