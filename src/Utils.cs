@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Look-ups in the object tree.
+/// Look-ups in the object tree, and bit flags.
 /// </summary>
 public class Utils
 {
@@ -59,5 +59,21 @@ public class Utils
 	public static int GetEnumCount<T>()
 	{
 		return Enum.GetValues(typeof(T)).Length;
+	}
+
+	/// <summary>
+	/// The flags with the bits of bit set.
+	/// </summary>
+	public static int BitOn(int flags, int bit)
+	{
+		return flags | bit;
+	}
+
+	/// <summary>
+	/// Whether every bit of bit is set in the flags.
+	/// </summary>
+	public static bool IsBitOn(int flags, int bit)
+	{
+		return (flags & bit) == bit;
 	}
 }
