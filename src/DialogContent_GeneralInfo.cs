@@ -8,6 +8,7 @@ public class DialogContent_GeneralInfo : MonoBehaviour
 {
 	public enum Type
 	{
-		FatalNetworkError
+		FatalNetworkError,
+		NetworkError		// a network error the screen that raised it tries again after
 	}
 }

@@ -70,7 +70,7 @@ public class GameServerTest : MonoBehaviour
 		if (GUI.Button(rect, "Post Results"))
 		{
 			print("Posting Results...");
-			EventDispatch.GenerateEvent("ServerPostGameResults", new ServerGameResults(false));
+			EventDispatch.GenerateEvent("ServerPostGameResults", new INTzlQbhnv(false));
 		}
 		
 		rect.y += 40;

@@ -143,6 +143,8 @@ public class GameState : MonoBehaviour
 			{
 				ResurrectCount = 0;
 				IsLastSpurt = false;
+				ScoreTracker.Reset();
+				RingStorage.Reset();
 			}
 			m_mode = nextMode;
 			EventDispatch.GenerateEvent("StartGameState", nextMode);

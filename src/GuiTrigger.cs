@@ -76,6 +76,7 @@ public class GuiTrigger : MonoBehaviour
 	public bool RequiresBackground
 	{
 		get { return m_requiresBackground; }
+		set { m_requiresBackground = value; }
 	}
 
 	/// <summary>

@@ -1,6 +1,6 @@
 /// <summary>
-/// The results of a run that are posted to the server: score, rings and distance, and whether the
-/// run was suspended before its end.
+/// The results of a run that are posted to the server: score, rings and distance, taken from the
+/// run's figures when made, and whether the run was suspended before its end.
 /// </summary>
 public class INTzlQbhnv
 {
@@ -12,5 +12,8 @@ public class INTzlQbhnv
 	public INTzlQbhnv( bool isSuspended )
 	{
 		m_isSuspended = isSuspended;
+		m_score = ScoreTracker.FinalScore;
+		m_numRings = RingStorage.FinalBankedRings;
+		m_distance = (long)ScoreTracker.SonicDistanceTravelled;
 	}
 }

@@ -19,4 +19,13 @@ public class IndependantTimeDelta
 	{
 		get { return Time.unscaledDeltaTime * TimeScaler.GamePauseScale; }
 	}
+
+	/// <summary>
+	/// The frame's time for what runs through the game's own pause and stops while the login flow
+	/// (or another system dialog) stops time with the system's scale.
+	/// </summary>
+	public static float DeltaPauseLogin
+	{
+		get { return Time.unscaledDeltaTime * TimeScaler.SystemScale; }
+	}
 }

@@ -79,7 +79,7 @@ public class MenuPause : MonoBehaviour
 		DialogContent_ServerInfo.Display( DialogContent_ServerInfo.Type.WaitingForServer );
 
 		// The waiting dialog is shown before the request, and both reply handlers hide it.
-		m_parameters_1[ 0 ] = new PostGameResultsParam( true );
+		m_parameters_1[ 0 ] = new INTzlQbhnv( true );
 		EventDispatch.GenerateEvent( "ServerPostGameResults", m_parameters_1 );
 	}
 }

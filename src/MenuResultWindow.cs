@@ -357,7 +357,7 @@ public class MenuResultWindow : MonoBehaviour
 		m_resultPosted = false;
 		EventDispatch.GenerateEvent("ServerPostGameResults", new object[] 
 		{
-			false,
+			new INTzlQbhnv(false),
 		});
 	}
 

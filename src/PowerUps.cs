@@ -43,6 +43,21 @@ public class PowerUps
 
 	private static readonly Dictionary<Type, float> s_parameters = new Dictionary<Type, float>();
 	private static readonly Dictionary<Type, Source> s_sources = new Dictionary<Type, Source>();
+	private static readonly Dictionary<Type, Dictionary<Source, float>> s_sourceParameters = new Dictionary<Type, Dictionary<Source, float>>();
+
+	/// <summary>
+	/// What the mileage course multiplies the run's score and rings by (1 for none), and what it
+	/// adds to them, from the course's bonus for the run.
+	/// </summary>
+	public static float BonusCoefScore { get; set; } = 1.0f;
+	public static float BonusCoefRing { get; set; } = 1.0f;
+	public static float BonusAddScore { get; set; }
+	public static float BonusAddRing { get; set; }
+
+	/// <summary>
+	/// What a campaign in session multiplies the run's rings by, 1 for none.
+	/// </summary>
+	public static float CampaignCoefRing { get; set; } = 1.0f;
 
 	/// <summary>
 	/// Whether the run has given its power-ups.
@@ -72,6 +87,23 @@ public class PowerUps
 	}
 
 	/// <summary>
+	/// The part of the type's parameter that the sources given gave (any of the chao for Chao).
+	/// </summary>
+	public static float GetParameter(Type type, Source source)
+	{
+		float parameter = 0.0f;
+		Dictionary<Source, float> parts;
+		if (s_sourceParameters.TryGetValue(type, out parts))
+		{
+			foreach (KeyValuePair<Source, float> part in parts)
+			{
+				parameter += ((part.Key & source) != Source.None) ? part.Value : 0.0f;
+			}
+		}
+		return parameter;
+	}
+
+	/// <summary>
 	/// The parameter as the HUD shows it: the same value.
 	/// </summary>
 	public static float GetParameterView(Type type)
@@ -89,10 +121,25 @@ public class PowerUps
 		s_parameters[type] = parameter;
 	}
 
+	/// <summary>
+	/// Sets the source's part of the parameter: the parameter is the sum of the sources' parts.
+	/// </summary>
 	public static void SetParameter(Type type, float parameter, Source source)
 	{
-		s_parameters[type] = parameter;
-		s_sources[type] = source;
+		Dictionary<Source, float> parts;
+		if (!s_sourceParameters.TryGetValue(type, out parts))
+		{
+			parts = new Dictionary<Source, float>();
+			s_sourceParameters[type] = parts;
+		}
+		parts[source] = parameter;
+		float sum = 0.0f;
+		foreach (float part in parts.Values)
+		{
+			sum += part;
+		}
+		s_parameters[type] = sum;
+		s_sources[type] = GetSource(type) | source;
 	}
 
 	/// <summary>

@@ -180,7 +180,7 @@ public class ScoreBreakDownPanel2 : ScorePanelBase {
 			m_energyBoostBonusRingCount = new int[m_energyBoostNum];
 			// Energy boost rings are the banked rings minus the banked rings divided by the boost
 			// rate, e.g. 300 - 300/1.5 = 100. These are then shared out as score was.
-			int commonRingCount = RingStorage.TotalBankedRings - (int)(RingStorage.TotalBankedRings / RingStorage.EnergyBoostRate);
+			int commonRingCount = RingStorage.FinalBankedRings - (int)(RingStorage.FinalBankedRings / RingStorage.EnergyBoostRate);
 			int ringCountParEnergyBoost = commonRingCount / m_energyBoostNum;
 			for(int i = 0; i < m_energyBoostNum; i++){
 				m_energyBoostBonusRingCount[i] = ringCountParEnergyBoost;

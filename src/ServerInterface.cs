@@ -45,6 +45,7 @@ public class ServerInterface : MonoBehaviour
 	public static List<ServerChaoPowerUpState>	ChaoPowerUpList			{ get; } = new List<ServerChaoPowerUpState>();
 	public static List<ServerRingItemState>		RingItemList			{ get; } = new List<ServerRingItemState>();
 	public static ServerEnergyBoostState		EnergyBoostState		{ get; } = new ServerEnergyBoostState();
+	public static ServerContinueCostState		ContinueCostState		{ get; } = new ServerContinueCostState();
 	public static ServerMileageState			MileageState			{ get; } = new ServerMileageState();
 	public static ServerSpecialSaleItem			SpecialSaleItem			{ get; } = new ServerSpecialSaleItem();
 	public static List<ServerItemState>			DailyMissionBonusList	{ get; } = new List<ServerItemState>();

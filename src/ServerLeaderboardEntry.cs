@@ -8,6 +8,8 @@ public class ServerLeaderboardEntry
 	public string m_url;						// the player's picture
 	public int m_score;
 	public int m_grade;							// rank; 0 or less is unranked
+	public int m_gradeChanged;					// places the player's last score rose by
+	public bool m_isFromOutofRank;				// the last score brought the player into the ranking
 	public int m_rankIncentiveItemId;			// reward for the rank
 	public int m_rankIncentiveItemNum;
 	public bool m_energyFlg;					// the player has sent this one energy
@@ -31,6 +33,8 @@ public class ServerLeaderboardEntry
 		to.m_url					= m_url;
 		to.m_score					= m_score;
 		to.m_grade					= m_grade;
+		to.m_gradeChanged			= m_gradeChanged;
+		to.m_isFromOutofRank		= m_isFromOutofRank;
 		to.m_rankIncentiveItemId	= m_rankIncentiveItemId;
 		to.m_rankIncentiveItemNum	= m_rankIncentiveItemNum;
 		to.m_energyFlg				= m_energyFlg;

@@ -117,6 +117,28 @@ public class ServerPlayerState
 		return m_chaoStates.Find( chao => chao.Id == id );
 	}
 
+	/// <summary>
+	/// The rate the chao the player holds add to a run's rings: 1% for each level of each chao
+	/// held, at most 60%.
+	/// </summary>
+	public float GetChaoRingBonus()
+	{
+		int levels = 0;
+		foreach ( ServerChaoState chao in m_chaoStates )
+		{
+			levels += ( chao.Status != ServerChaoData.ChaoStatus.NotOwned ) ? chao.Level : 0;
+		}
+		return Mathf.Min( levels * 0.01f, 0.6f );
+	}
+
+	/// <summary>
+	/// The chao's ring bonus as a percentage, as the screens write it ("12%").
+	/// </summary>
+	public string GetChaoRingBonusPercentText()
+	{
+		return (int)Math.Round( GetChaoRingBonus() * 100.0f ) + "%";
+	}
+
 	public void Dump()
 	{
 		Debug.Log( string.Format( "PlayerState: energy {0}/{1}, renews at {2:yyyy-MM-dd HH:mm:ss} every {3}, continues used {4}, total distance {5}",

@@ -56,6 +56,7 @@ namespace Belletra
 			{
 				ChaoRouletteCost		= 1,	// the content is the chao wheel's spin cost
 				CharacterUpgradeCost	= 2,	// the content is the level-up cost of the target character
+				DailyMissionBonus		= 5,	// the daily mission's reward is raised
 			}
 		}
 
@@ -77,6 +78,14 @@ namespace Belletra
 		public class Type
 		{
 			public const int ChaoIDStart	= 40;	// a chao, from 400000
+		}
+
+		/// <summary>
+		/// The type parts of item ids (see MakeId), by what the item is.
+		/// </summary>
+		public class ItemType
+		{
+			public const int characters	= 30;	// a character, from 300000
 		}
 
 		/// <summary>

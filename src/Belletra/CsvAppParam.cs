@@ -193,6 +193,11 @@ namespace Belletra
 		{
 			switch (id)
 			{
+				case 200000:
+					// The red star rings of a continue.
+					ServerInterface.ContinueCostState.Regist(new ServerContinueCost(ServerContinueCost.Type.SURFACE_RINGS, GetInt(v)));
+					break;
+
 				default:
 					break;
 			}

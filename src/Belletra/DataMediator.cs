@@ -56,6 +56,80 @@ namespace Belletra
 		}
 
 		/// <summary>
+		/// The friend's chao the player has rented for the next run, 0 for none: none here, as the
+		/// rental page that rents one is not in this build.
+		/// </summary>
+		public static int GetOwnChaoRentalId()
+		{
+			return 0;
+		}
+
+		/// <summary>
+		/// The slots of the chao that go with the player in a run, in the results' order.
+		/// </summary>
+		public class BANK_CHAO_INDEX
+		{
+			public const int CHAO_01 = 0;	// the leader
+			public const int CHAO_02 = 1;	// the support
+			public const int CHAO_03 = 2;	// the rented
+		}
+
+		/// <summary>
+		/// The level and rarity of the chao in each slot, as the player's chao list gives them; 0
+		/// for an empty slot or a chao the list lacks.
+		/// </summary>
+		public static int GetOwnChaoLeaderLevel()
+		{
+			return GetOwnChaoLevelById(GetOwnChaoLeaderId());
+		}
+
+		public static int GetOwnChaoLeaderRarity()
+		{
+			return GetOwnChaoRarityById(GetOwnChaoLeaderId());
+		}
+
+		public static int GetOwnChaoSubLevel()
+		{
+			return GetOwnChaoLevelById(GetOwnChaoSubId());
+		}
+
+		public static int GetOwnChaoSubRarity()
+		{
+			return GetOwnChaoRarityById(GetOwnChaoSubId());
+		}
+
+		public static int GetOwnChaoRentalLevel()
+		{
+			return GetOwnChaoLevelById(GetOwnChaoRentalId());
+		}
+
+		public static int GetOwnChaoRentalRarity()
+		{
+			return GetOwnChaoRarityById(GetOwnChaoRentalId());
+		}
+
+		private static int GetOwnChaoLevelById(int id)
+		{
+			ServerChaoState state = ServerInterface.PlayerState.ChaoStateById(id);
+			return (state != null) ? state.Level : 0;
+		}
+
+		private static int GetOwnChaoRarityById(int id)
+		{
+			ServerChaoState state = ServerInterface.PlayerState.ChaoStateById(id);
+			return (state != null) ? state.Rarity : 0;
+		}
+
+		/// <summary>
+		/// Whether the player's chao of the id has reached its top level.
+		/// </summary>
+		public static bool GetOwnChaoIsMaxLevelById(int id)
+		{
+			ServerChaoState state = ServerInterface.PlayerState.ChaoStateById(id);
+			return state != null && state.Status == ServerChaoData.ChaoStatus.MaxLevel;
+		}
+
+		/// <summary>
 		/// The level of the player's character of the index (its id less the type part); 0 for a
 		/// character the player state does not list.
 		/// </summary>
@@ -64,6 +138,24 @@ namespace Belletra
 			ServerCharacterState state = ServerInterface.PlayerState.m_characterStates.Find(
 				character => Constants.GetIdIndex(character.Id) == index);
 			return (state != null) ? state.Level : 0;
+		}
+
+		/// <summary>
+		/// The level of the player's character of the id.
+		/// </summary>
+		public static int GetOwnCharacterLevelById(int id)
+		{
+			return GetOwnCharacterLevelByIndex(Constants.GetIdIndex(id));
+		}
+
+		/// <summary>
+		/// The top level of the character of the index in the database; 0 when it has no levels
+		/// there.
+		/// </summary>
+		public static int GetCharacterMaxLevelByIndex(int index)
+		{
+			DbCtrCharacterLevel levels = DbManager.Instance.GetDbCtrCharacterLevel();
+			return (levels.GetDbCharacterLevelInfoByIndex(index, 1) != null) ? levels.GetDbCharacterMaxLevelByIndex(index) : 0;
 		}
 
 		/// <summary>

@@ -233,6 +233,8 @@ namespace Belletra
 			entry.m_url			= GetJsonString( obj, "url" );
 			entry.m_score		= GetJsonInt( obj, "score" );
 			entry.m_grade		= GetJsonInt( obj, "grade" );
+			entry.m_gradeChanged	= GetJsonInt( obj, "gradeChanged" );
+			entry.m_isFromOutofRank	= GetJsonBool( obj, "isFromOutofRank" );
 			entry.m_energyFlg	= GetJsonBool( obj, "energyFlg" );
 			return entry;
 		}

@@ -64,6 +64,23 @@ namespace Belletra
 		}
 
 		/// <summary>
+		/// Whether the local day has changed since the last time this answered true for the key (or
+		/// true when it never has); a true answer records now under the key in the player's prefs.
+		/// </summary>
+		public static bool IsAcrossDay(string key)
+		{
+			long now = GetCurrentUnixTime();
+			string before = UnityEngine.PlayerPrefs.GetString(key, string.Empty);
+			if (before != string.Empty && !IsAcrossDay(long.Parse(before), now))
+			{
+				return false;
+			}
+			UnityEngine.PlayerPrefs.SetString(key, now.ToString());
+			UnityEngine.PlayerPrefs.Save();
+			return true;
+		}
+
+		/// <summary>
 		/// Whether now falls in another local hour than before (both in seconds since 1970).
 		/// </summary>
 		public static bool IsAcrossHour(long before, long now)
