@@ -44,8 +44,8 @@ public class MenuRsultChaoIcon : MonoBehaviour
 		// 実体
 		if (id > 0)
 		{
-			// The chao id is made into a downloadable item id with category 41.
-			int itemId = Constants.MakeId(41, id);
+			// The chao's index is made into a downloadable item id with category 41.
+			int itemId = Constants.MakeId(41, Constants.GetIdIndex(id));
 			Belletra.DLCManager.Instance.Load(itemId, delegate(AssetBundleResult result)
 			{
 				Texture tex = result.Texture;
