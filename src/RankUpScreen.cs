@@ -106,7 +106,7 @@ public class RankUpScreen : ResultsFlowScreen
     private IEnumerator CheckRankUp()
     {
         // メニューまでので待ち
-        if (MenuLeaderboard.IsFinishRefresh() == false)
+        while (MenuLeaderboard.IsFinishRefresh() == false)
         {
     		yield return null;
     	}
@@ -196,13 +196,16 @@ public class RankUpScreen : ResultsFlowScreen
         
         m_rankDown.AvatarTexture.mainTexture = PlayerImageManager.Instance.DefaultTexture;
 
-        // Needs m_friendRanking; an empty query result leaves it null.
+        // An empty query result leaves m_friendRanking null: then no one shows below.
+        if (m_friendRanking != null)
+        {
         PlayerImageManager.Instance.Load( m_friendRanking.m_memberNo.ToString(), m_friendRanking.m_url,
             (string url, Texture2D tex) =>
             {
                 m_rankDown.AvatarTexture.mainTexture = tex;
             }
         );
+        }
 
         // ここまでロード取得で待ってもらう
 
@@ -219,9 +222,16 @@ public class RankUpScreen : ResultsFlowScreen
         m_rankUp.RankLabel.text = ( myLeaderboardEntry.m_grade + myLeaderboardEntry.m_gradeChanged ).ToString();
 
         // 前のユーザー
+        if (m_friendRanking != null)
+        {
         m_rankDown.ScoreLabel.text = LanguageUtils.FormatNumber(m_friendRanking.m_score);
         m_rankDown.NameLabel.text = m_friendRanking.m_name;
         m_rankDown.RankLabel.text = myLeaderboardEntry.m_grade.ToString();
+        }
+        else
+        {
+            m_rankDown.gameObject.SetActiveRecursively(false);
+        }
         
         // フレンドのアバター読み込みが終了したら表示遷移をかける
         while (m_rankDown.AvatarTexture.mainTexture == null)
@@ -275,9 +285,13 @@ public class RankUpScreen : ResultsFlowScreen
         
         m_newScoreBadge.ShowBadge();
 
+        // The share tells the overtaken friend, so it shows only when there is one.
+        if (m_friendRanking != null)
+        {
         m_socialisePanel.SetActiveRecursively(true);
         anim = m_socialisePanel.GetComponent<Animation>();
         anim.Play();
+        }
     }
     
     

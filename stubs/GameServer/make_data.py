@@ -9,7 +9,8 @@ server's files), data/file/Common/Texture/chao/400000.png and
 data/file/Common/Texture/character/300000.png (the art of chao 400000 and the menu picture of
 character 300000; the pictures of items 120000 to 120002 in Texture/item and of red star rings
 910000 and of ten of them, 910001, in Texture/other; of rings 900000, energy 920000, chao 400001,
-notice 500001 and of four friends in Texture/avatar: blank images, as no art comes with this project), and
+notice 500001, the results' thumbnail of chao 400000 (Texture/chao_thumb/410000.png) and of four
+friends in Texture/avatar: blank images, as no art comes with this project), and
 src/Resources/Message/english/message_inApk.bytes (the table shipped in the application). The
 tables are little-endian (the PNG big-endian, as its format says); texts are UTF-16, their
 lengths counted in bytes.
@@ -298,7 +299,7 @@ if __name__ == "__main__":
     write(os.path.join(common, "Texture", "character", "300000.png"), png(128, 128))
     for folder, art in (("item", 120000), ("item", 120001), ("item", 120002), ("other", 910000), ("other", 910001)):
         write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
-    for folder, art in (("other", 900000), ("other", 920000), ("chao", 400001), ("notice", 500001)):
+    for folder, art in (("other", 900000), ("other", 920000), ("chao", 400001), ("notice", 500001), ("chao_thumb", 410000)):
         write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
     for member in (10000002, 10000003, 20000001, 20000002):
         write(os.path.join(common, "Texture", "avatar", "%d.png" % member), png(32, 32))

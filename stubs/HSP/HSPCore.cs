@@ -127,6 +127,20 @@ public class HSPCore
 		return friends;
 	}
 
+	/// <summary>The values of HSPGuest.txt's lines that start with the name and "=", in their order.</summary>
+	internal static List<string> SettingValues( string name )
+	{
+		List<string> values = new List<string>();
+		foreach ( string line in SettingLines() )
+		{
+			if ( line.StartsWith( name + "=" ) )
+			{
+				values.Add( line.Substring( name.Length + 1 ).Trim() );
+			}
+		}
+		return values;
+	}
+
 	/// <summary>The lines of HSPGuest.txt: the one in the player's data folder, else the one beside the program.</summary>
 	private static string[] SettingLines()
 	{

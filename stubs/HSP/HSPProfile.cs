@@ -1,5 +1,6 @@
-// Stand-in for the social-platform SDK's HSPProfile: a member's number and nickname. The stand-in
-// knows no other members, so loading profiles answers none.
+// Stand-in for the social-platform SDK's HSPProfile: a member's number and nickname. Loading
+// profiles answers one for each member number, in their order, named as HSPGuest.txt's friend of
+// that number is (else "Member" and the number).
 using System.Collections.Generic;
 
 public class HSPProfile
@@ -20,7 +21,14 @@ public class HSPProfile
 
 	public static void LoadProfiles( List<long> memberNos, HSPLoadProfilesCB callback )
 	{
-		HSPCallbacks.Post( () => callback.OnProfilesLoad( new List<HSPProfile>(), HSPResult.Success ) );
+		List<HSPLine.HSPLineProfile> friends = HSPCore.Friends();
+		List<HSPProfile> profiles = new List<HSPProfile>();
+		foreach ( long memberNo in memberNos )
+		{
+			HSPLine.HSPLineProfile friend = friends.Find( f => f.GetMemberNo() == memberNo );
+			profiles.Add( new HSPProfile( memberNo, friend != null ? friend.GetDisplayName() : "Member " + memberNo ) );
+		}
+		HSPCallbacks.Post( () => callback.OnProfilesLoad( profiles, HSPResult.Success ) );
 	}
 
 	public long GetMemberNo()

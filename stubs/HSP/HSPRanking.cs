@@ -1,4 +1,5 @@
-// Stand-in for the social-platform SDK's HSPRanking: a ranking of the game, which holds no scores.
+// Stand-in for the social-platform SDK's HSPRanking: a ranking of the game, whose scores are the
+// "rank=memberNo,score" lines of HSPGuest.txt, in their order from grade 1.
 using System.Collections.Generic;
 
 public class HSPRanking
@@ -36,9 +37,19 @@ public class HSPRanking
 		HSPCallbacks.Post( () => callback.OnRankingLoad( new HSPRanking(), HSPResult.Success ) );
 	}
 
-	/// <summary>Answers no scores, and no score of the member's own.</summary>
+	/// <summary>
+	/// Answers the scores of the grades from index (from 1) on, at most count of them, and no score
+	/// of the member's own.
+	/// </summary>
 	public void QueryScoresByScope( int scope, HSPRankingPeriod period, int index, int count, HSPQueryScoresByScopeCB callback )
 	{
-		HSPCallbacks.Post( () => callback.OnScoresReceive( null, new List<HSPScore>(), HSPResult.Success ) );
+		List<HSPScore> scores = new List<HSPScore>();
+		List<string> ranks = HSPCore.SettingValues( "rank" );
+		for ( int grade = System.Math.Max( index, 1 ); grade < index + count && grade <= ranks.Count; ++grade )
+		{
+			string[] values = ranks[grade - 1].Split( ',' );
+			scores.Add( new HSPScore( long.Parse( values[0] ), long.Parse( values[1] ), grade ) );
+		}
+		HSPCallbacks.Post( () => callback.OnScoresReceive( null, scores, HSPResult.Success ) );
 	}
 }
