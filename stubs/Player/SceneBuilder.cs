@@ -148,6 +148,12 @@ namespace Player
 				}
 				return type == typeof( GameObject ) ? (object)obj : obj.GetComponent( type );
 			}
+			if ( type.IsAssignableFrom( typeof( Texture2D ) ) && type != typeof( object ) )
+			{
+				// A picture the scene would hold: a blank placeholder of the size written WxH.
+				string[] size = text.Split( 'x' );
+				return text == "" ? null : new Texture2D( int.Parse( size[0] ), int.Parse( size[1] ) );
+			}
 			return type.IsEnum ? Enum.Parse( type, text ) : Convert.ChangeType( text, type, CultureInfo.InvariantCulture );
 		}
 
