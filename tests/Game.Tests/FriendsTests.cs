@@ -189,13 +189,14 @@ namespace Game.Tests
 		{
 			Start( SharePage );
 			m_scene.MapGuest();
-			ScoreTracker.CurrentScoreView = 70000;
+			ScoreTracker.Reset();
+			ScoreTracker.AddScore( ScoreTracker.Score.Distance, 70000 );
 			ScoreTracker.PreviousHighScore = 60000;
 			Open( "Menu/Share" );
 			Assert.Equal( new[] { "Aki", "Kai", "Mika" }, FriendsScene.Rows( "Menu/Share/List", "ListItem_Label" ) );
 
 			Run( "click Menu/Share/List/001 item/ListItem_Button" );
-			Assert.Equal( "Tell this friend about your new high score?", FriendsScene.PopupText() );
+			Assert.Equal( "Share this with your friends?", FriendsScene.PopupText() );
 			string scoreSent = Logged( () => Run( "send Dialogs/MessagePopup Trigger_OkButton" ) );
 			MenuShareWithFriends.s_shareType = MenuShareWithFriends.ShareType.NewRank;
 			Run( "click Menu/Share/List/002 item/ListItem_Button" );
