@@ -44,8 +44,9 @@ TABLES = {
     "ability_level": [i32(800000 + n) + i16(level) + i32(*[level * 10] * 19)
                       for n in range(3) for level in (1, 2, 3)],
     # id, open and close dates, ability and power-up lists, 7 days, 4 background times, 7 reserved
-    "chao": [i32(400000 + n, 1704067200, 2000000000) + text16("800001_1") + text16("800002_1")
-             + i32(*[-1] * 7) + i32(*[-1] * 4) + i32(*[0] * 7) for n in range(2)],
+    # (twelve chao: two pages of the chao list; the last closed in 2024, so the list leaves it out)
+    "chao": [i32(400000 + n, 1704067200, 2000000000 if n < 11 else 1706745600) + text16("800001_1")
+             + text16("800002_1") + i32(*[-1] * 7) + i32(*[-1] * 4) + i32(*[0] * 7) for n in range(12)],
     # id, open and close dates, 10 reserved; the third closed in 2024, so the menus hide it
     "character": [i32(300000 + n, 1704067200, close, *[0] * 10)
                   for n, close in ((0, 2000000000), (1, 2000000000), (2, 1710000000))],
@@ -63,7 +64,7 @@ TABLES = {
     # thirty tuning values, each times 1000
     "game": [i32(*[int(v * 1000) for v in (
         10, 10, 1, 0.5, 8, 10, 100, 150, 200, 1, 5, 60, 0.25, 2, 12, 24, 0.1, 500, 300, 100,
-        1.5, 1.5, 20, 30, 5, 100, 200, 300, 400, 0.2)])],
+        1.5, 1.5, 20, 30, 5, 100, 200, 300, 400, 2)])],
     # id, ability id, ability level, 10 reserved: the items, the home page's boost items and the
     # characters' badges (type 14, one a character)
     "item": [i32(item, 800000 + n % 3, 1, *[0] * 10)
@@ -130,9 +131,11 @@ COMMON = [
     ("ABILITY_800000", "Speed +{0}"),
     ("ABILITY_800001", "Rings +{0}"),
     ("ABILITY_800002", "Score +{0}"),
+    ("ABILITY_800010", "Rings +{0}%"),
     ("ATTENTION_TALK_OFF", "Turn on messages in the settings to invite friends."),
     ("BOOST_COUNT", "{0} x{1}"),
     ("CHAO_INFO_INVITE", "Invite {0} friends to get this chao."),
+    ("CHAO_SET_RESET", "Remove"),
     ("CHARA_BADGE_GUIDE_TEXT", "Pick a character's badge to take on your run."),
     ("CHARACTER_ABILITY_RING_BONUS", "Ring bonus"),
     ("CHARACTER_ABILITY_SCORE_BONUS", "Score bonus"),
@@ -140,15 +143,30 @@ COMMON = [
     ("CHARACTER_INFO_300002", "Only for a limited time."),
     ("CHARACTER_USE", "Use"),
     ("COMEBACK_REWARD", "Welcome back! A present for you."),
+    ("CONFIRM_TOKEN_EXCHANGE", "Give {0}and get {1}?"),
     ("DAILYCHALLENGE_BONUS_CONTINUE", " left"),
+    ("DAILYCHALLENGE_BONUS_GET", "Daily challenge bonus"),
     ("DAILYCHALLENGE_BONUS_LEFT_DAY", "{0} days {1} hours left"),
     ("DAILYCHALLENGE_BONUS_LEFT_HOUR", "{0} hours {1} minutes left"),
     ("DAILYCHALLENGE_BONUS_LEFT_MINUTE", "{0} minutes {1} seconds left"),
+    ("DAILYCHALLENGE_DIST_1", "Run {0} m in one run"),
+    ("DAILYCHALLENGE_DIST_T", "Run {0} m today"),
+    ("DAILYCHALLENGE_ENEMY_1", "Beat {0} enemies in one run"),
+    ("DAILYCHALLENGE_ENEMY_T", "Beat {0} enemies today"),
+    ("DAILYCHALLENGE_NOW", "{0} / {1}"),
+    ("DAILYCHALLENGE_PEARL_1", "Pick up {0} pearls in one run"),
+    ("DAILYCHALLENGE_PEARL_T", "Pick up {0} pearls today"),
+    ("DAILYCHALLENGE_RING_1", "Get {0} rings in one run"),
+    ("DAILYCHALLENGE_RING_T", "Get {0} rings today"),
+    ("DAILYCHALLENGE_SCORE_1", "Score {0} in one run"),
+    ("DAILYCHALLENGE_SCORE_T", "Score {0} today"),
+    ("DAILYCHALLENGE_STAR_1", "Earn {0} gold stars in one run"),
+    ("DAILYCHALLENGE_STAR_T", "Earn {0} gold stars today"),
     ("DIALOG_FRIEND_MESSAGE_CONFIRM_ACCEPT_BODY", "Send energy back to this friend."),
     ("DIALOG_FRIEND_MESSAGE_CONFIRM_REQUEST_BODY", "Ask this friend for energy?"),
     ("DIALOG_FRIEND_MESSAGE_CONFIRM_SEND_BODY", "Send energy to this friend?"),
     ("DIALOG_FRIEND_MESSAGE_CONFIRM_SHARE_RANK_BODY", "Tell this friend about your new rank?"),
-    ("DIALOG_FRIEND_MESSAGE_CONFIRM_SHARE_SCORE_BODY", "Tell this friend about your new high score?"),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_SHARE_SCORE_BODY", "Share this with your friends?"),
     ("DIALOG_GET_REWARD", "You got {0} x{1}."),
     ("DIALOG_GET_REWARD_ALL", "You got all your presents."),
     ("DIALOG_GET_REWARD_NOTALL", "Some presents could not be received."),
@@ -158,9 +176,19 @@ COMMON = [
     ("DIALOG_LINE_INVITE_FRIEND_BODY", "Invite this friend? A message will be sent."),
     ("DIALOG_NICKNAME", "Choose a nickname."),
     ("DIALOG_REQUEST_ENERGY", "Energy requested."),
+    ("DIALOG_SUCCESS_MESSAGE_BODY", "Message sent."),
+    ("DIALOG_SUCCESS_TIMELINE_BODY", "Shared on your timeline."),
     ("FRIEND_ADD_REWARD", "Reward: {0} x{1}"),
     ("FRIEND_MESSAGE_ITEM_RECEIVED", "{0} sent you energy."),
     ("FRIEND_MESSAGE_ITEM_RECEIVED_ANDSEND", "{0} sent you energy and rings."),
+    ("GAMEOVER_HINT_FALL", "[hint_fall]Jump before the edge to clear a gap."),
+    ("GAMEOVER_HINT_NOJUMP", "[hint_jump]Tap to jump over what is in your way."),
+    ("GAMEOVER_HINT_NORING", "[hint_ring]Hold on to a ring: a hit with none ends the run."),
+    ("GAMEOVER_HINT_NOSPIN", "[hint_spin]Swipe down to roll under what hangs low."),
+    ("GAMEOVER_HINT_NOTAP", "[hint_tap]Tap as you land on a spring to go higher."),
+    ("GAMEOVER_HINT_NOTURN", "[hint_turn]Swipe to change lanes before a wall."),
+    ("GAMEOVER_HINT_POT", "[hint_pot]Watch the course ahead and keep your rings."),
+    ("GUIDE_TOKEN_EXCHANGE", "Exchange chao tokens for chao and items."),
     ("INVITE_RINGGET", "Invite to get {0} red star rings!"),
     ("ITEM_100000", "Head Start"),
     ("ITEM_100001", "Ring Boost"),
@@ -180,8 +208,22 @@ COMMON = [
     ("ITEM_300000", "Runner"),
     ("ITEM_300001", "Flyer"),
     ("ITEM_300002", "Climber"),
+    ("ITEM_220000", "Platinum Token"),
+    ("ITEM_220001", "Gold Token"),
+    ("ITEM_220002", "Silver Token"),
+    ("ITEM_220003", "Copper Token"),
     ("ITEM_400000", "Chao"),
     ("ITEM_400001", "Hero Chao"),
+    ("ITEM_400002", "Dark Chao"),
+    ("ITEM_400003", "Pink Chao"),
+    ("ITEM_400004", "Blue Chao"),
+    ("ITEM_400005", "Green Chao"),
+    ("ITEM_400006", "Gold Chao"),
+    ("ITEM_400007", "Silver Chao"),
+    ("ITEM_400008", "Ruby Chao"),
+    ("ITEM_400009", "Star Chao"),
+    ("ITEM_400010", "Moon Chao"),
+    ("ITEM_400011", "Old Chao"),
     ("ITEM_900000", "Rings"),
     ("ITEM_910000", "Red Star Rings"),
     ("ITEM_920000", "Energy"),
@@ -202,12 +244,34 @@ COMMON = [
     ("LINK_NEWS", "http://127.0.0.1:8780/file/news"),
     ("LINK_TOP", "http://127.0.0.1:8780/file/top"),
     ("MESSAGE_ENERGY_BOOST", "Spend more energy for a boost."),
+    ("MILEAGE_DISTANCE", "Total distance: "),
     ("MESSAGE_LOST", "This message has already been removed."),
     ("MESSAGE_TITLE_GET", "{0} sent you {1}."),
     ("MESSAGE_TITLE_RENTAL", "{0} lent you a chao."),
     ("MILEAGE_DISTANCE", "Total distance: "),
     ("MESSAGE_TITLE_SEND", "{0} asks you for {1}."),
+    ("MILEAGE_BONUS", "{0} x{1}"),
+    ("MISSION_11", "Run 500 m in one run"),
+    ("MISSION_12", "Score 10,000 in one run"),
+    ("MISSION_13", "Bank 100 rings in one run"),
+    ("MISSION_21", "Run 1,000 m in one run"),
+    ("MISSION_22", "Beat 10 enemies in one run"),
+    ("MISSION_23", "Score 30,000 in one run"),
+    ("MISSION_31", "Bank 300 rings in one run"),
+    ("MISSION_32", "Run 2,000 m in one run"),
+    ("MISSION_33", "Beat 30 enemies in one run"),
+    ("MISSION_41", "Score 100,000 in one run"),
+    ("MISSION_42", "Bank 500 rings in one run"),
+    ("MISSION_43", "Run 3,000 m in one run"),
+    ("MISSION_51", "Beat 60 enemies in one run"),
+    ("MISSION_52", "Score 200,000 in one run"),
+    ("MISSION_53", "Run 5,000 m in one run"),
+    ("MISSION_TITLE_DISTANCE", "Distance"),
+    ("MISSION_TITLE_ENEMIES", "Enemies"),
+    ("MISSION_TITLE_RINGS", "Rings"),
+    ("MISSION_TITLE_SCORE", "Score"),
     ("NEWS_DONTSHOW", "Don't show this again"),
+    ("NO_RENTAL", "No chao of friends to rent. Invite a friend to get {1} x{0}!"),
     ("NO_SELECT_BADGE", "No badge"),
     ("OPTIONS_OFF", "Off"),
     ("OPTIONS_ON", "On"),
@@ -218,9 +282,12 @@ COMMON = [
     ("RANKING_WEEKLY_RANKING_BEFORE", "Last week"),
     ("RESULTS_RINGS", "Rings"),
     ("RESULTS_SCORE", "Score"),
+    ("RESULT_CHAO", "Chao ring bonus {0}%"),
     ("REVIEW_POPUP", "Enjoying the game? Please write a review."),
     ("REVIEW_URL_ANDROID", "http://127.0.0.1:8780/file/review"),
+    ("SELECT", "Select"),
     ("SHOP_BONUS", "+{0}% bonus"),
+    ("SONICHINT_JACKPOT", "Hit the jackpot on the item roulette to win a pile of rings!"),
     ("STAGE_MORE", "Stage {0}"),
     ("STAR_RING_REWARD_RETURNING", "Welcome back! Here are red star rings for you."),
     ("STATS_LIFETIME_HEADER", "All runs"),
@@ -258,6 +325,8 @@ COMMON = [
     ("TUTORIAL_MENU17", "Level up a character with rings."),
     ("TUTORIAL_MENU18", "Power up a chao with rings."),
     ("TUTORIAL_MENU19", "The item roulette gives items for your runs."),
+    ("UNDER_CHAO_CAMPAIGN", "Chao roulette campaign: spins cost less now!"),
+    ("UNDER_DAIRYCHALLENGE_CAMPAIGN", "Campaign: a bigger bonus for now!"),
     ("WEEKLYRANK", "Rank {0} this week"),
     ("WEEKLYRANK_GET", "You got {0} x{1}."),
     ("WEEKLYRANK_MORE_FRIENDS", "Play with more friends to get the weekly rewards."),
@@ -327,8 +396,8 @@ if __name__ == "__main__":
     write(os.path.join(common, "Texture", "character", "300000.png"), png(128, 128))
     for folder, art in (("item", 120000), ("item", 120001), ("item", 120002), ("other", 910000), ("other", 910001)):
         write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
-    # the menus' other pictures: chao thumbnails, characters, character thumbnails, items and badges,
-    # and the rings and red star rings of the presents
+    # the menus' other pictures: chao thumbnails, characters, character thumbnails, the rings of the
+    # presents, items and badges
     for folder, ids, size in (("chao_thumb", [410000], (64, 64)), ("character", [300001, 300002], (128, 128)),
                               ("other", [900000], (64, 64)),
                               ("character_thumb", [310000, 310001, 310002], (64, 64)),
@@ -336,10 +405,14 @@ if __name__ == "__main__":
                                + list(range(140000, 140003)), (64, 64))):
         for art in ids:
             write(os.path.join(common, "Texture", folder, "%d.png" % art), png(*size))
-    for folder, art in (("other", 900000), ("other", 920000), ("notice", 500001)):
+    for folder, art in (("other", 920000), ("notice", 500001)):
         write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
     for member in (10000002, 10000003, 20000001, 20000002):
         write(os.path.join(common, "Texture", "avatar", "%d.png" % member), png(32, 32))
+    # the chao pages' pictures: the chao's thumbnails and the chao tokens
+    for folder, ids in (("chao_thumb", range(410001, 410012)), ("item", range(220000, 220004))):
+        for art in ids:
+            write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))
     write(os.path.join(ROOT, "src", "Resources", "AtlasTexture", "Title_HD.png"), png(256, 256))
     for path, assets in BUNDLES.items():

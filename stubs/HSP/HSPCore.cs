@@ -1,8 +1,8 @@
 // Stand-in for the social-platform SDK's HSPCore: sign-in is not rebuilt. A login signs in the one
-// member of HSPGuest.txt (in the player's data folder, else beside the program); mapping the member to
-// a messenger account succeeds and holds for the rest of the run (HSPLine then answers the friends of
-// HSPGuest.txt); suspending answers success. Nothing logs out or resets the account, so the listeners
-// are never called.
+// member of HSPGuest.txt (in the player's data folder, else beside the program); mapping the member
+// to a messenger account succeeds and holds for the rest of the run (HSPLine then answers the friends
+// of HSPGuest.txt); suspending answers success. Nothing logs out or resets the account, so the
+// listeners are never called.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -87,18 +87,18 @@ public class HSPCore
 		get { return m_gameNo; }
 	}
 
-	/// <summary>The guest's member number and nickname, from HSPGuest.txt.</summary>
+	/// <summary>The member's member number and nickname, from HSPGuest.txt.</summary>
 	internal static HSPMyProfile Guest()
 	{
 		Dictionary<string, string> settings = Settings();
 		return new HSPMyProfile( long.Parse( settings["memberNo"] ), settings["nickname"] );
 	}
 
-	/// <summary>The settings of HSPGuest.txt, each name with its value.</summary>
+	/// <summary>The settings of HSPGuest.txt, by name.</summary>
 	internal static Dictionary<string, string> Settings()
 	{
 		Dictionary<string, string> settings = new Dictionary<string, string>();
-		foreach ( string line in Lines() )
+		foreach ( string line in SettingLines() )
 		{
 			string[] pair = line.Split( new[] { '=' }, 2 );
 			if ( pair.Length == 2 && !line.StartsWith( "#" ) )
@@ -116,7 +116,7 @@ public class HSPCore
 	internal static List<HSPLine.HSPLineProfile> Friends()
 	{
 		List<HSPLine.HSPLineProfile> friends = new List<HSPLine.HSPLineProfile>();
-		foreach ( string line in Lines() )
+		foreach ( string line in SettingLines() )
 		{
 			if ( line.StartsWith( "friend=" ) )
 			{
@@ -127,8 +127,22 @@ public class HSPCore
 		return friends;
 	}
 
+	/// <summary>The values of HSPGuest.txt's lines that start with the name and "=", in their order.</summary>
+	internal static List<string> SettingValues( string name )
+	{
+		List<string> values = new List<string>();
+		foreach ( string line in SettingLines() )
+		{
+			if ( line.StartsWith( name + "=" ) )
+			{
+				values.Add( line.Substring( name.Length + 1 ).Trim() );
+			}
+		}
+		return values;
+	}
+
 	/// <summary>The lines of HSPGuest.txt: the one in the player's data folder, else the one beside the program.</summary>
-	private static string[] Lines()
+	private static string[] SettingLines()
 	{
 		string file = Path.Combine( UnityEngine.Application.persistentDataPath, "HSPGuest.txt" );
 		if ( !File.Exists( file ) )
