@@ -435,13 +435,19 @@ public class Roulette : MonoBehaviour
 		}
 		else
 		{
-			// Set even on failure so the next closed dialog runs ReplacePrizes and re-enables the
-			// button.
+			// Set even on failure so the next closed dialog (or, with no dialog, the call below) runs
+			// ReplacePrizes and re-enables the button.
 			m_awardingPrize = true;
 			if (m_serverStatusCode == ServerInterface.StatusCode.NotEnoughRedStarRings)
 			{
 				StoreContent.StoreEntry storeEntry = StoreContent.GetStoreEntry(StoreContent.emGroup.Roulette);
 				StorePurchases.DisplayNotEnoughDialog(storeEntry);
+			}
+			else
+			{
+				// No dialog follows, so the wheel is made ready again at once.
+				m_isRequiredDailyMissionHint = false;
+				Event_OnDialogHidden();
 			}
 		}
 		
@@ -709,10 +715,11 @@ public class Roulette : MonoBehaviour
 	// ------------------------------------------------------------------------
 	void Event_ServerCommitWheelSpin_Failed(ServerInterface.StatusCode statusCode)
 	{
-		if (statusCode == ServerInterface.StatusCode.NotEnoughRedStarRings)
+		if (!NetBase.IsUnavailableFailed(statusCode))
 		{
-			// Only this failure releases the wheel to stop; other failures keep it spinning while
-			// the status is recorded.
+			// A refusal the screen answers (such as too few red star rings) releases the wheel to
+			// stop; for the others the error watcher sends the request again or resets the game, and
+			// the wheel keeps spinning until the answer.
 			m_waitingForCommitResponse = false;
 		}
 		

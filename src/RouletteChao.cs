@@ -443,7 +443,7 @@ public class RouletteChao : MonoBehaviour
 			StartCoroutine(AwardPrizeEnd());
 			
 			//ダイアログ出す.
-			if(ServerInterface.StatusCode.NotEnoughRings == m_serverStatusCode){
+			if(ServerInterface.StatusCode.NotEnoughRings == m_serverStatusCode || ServerInterface.StatusCode.NotEnoughRedStarRings == m_serverStatusCode){
 				StoreContent.emGroup storeGroup = m_chaoSpinType == ServerConstants.ChaoSpinType.RSR ? StoreContent.emGroup.ChaoWheelRSR : StoreContent.emGroup.ChaoWheel;
 				StoreContent.StoreEntry storeEntry = StoreContent.GetStoreEntry( storeGroup );
 				StorePurchases.DisplayNotEnoughDialog( storeEntry );
@@ -649,7 +649,7 @@ public class RouletteChao : MonoBehaviour
 			m_pendingPurchase.numCost = (int)options.Cost;
 			// A campaign price replaces only a non-zero cost, so a free spin stays free.
 			if( 0 != m_pendingPurchase.numCost ){
-				ServerCampaignData campaign = ServerInterface.CampaignState.GetCampaignInSession( Constants.Campaign.emType.ChaoRouletteCost );
+				ServerCampaignData campaign = ServerInterface.CampaignState.GetCampaignInSession( ( chaoSpinType == ServerConstants.ChaoSpinType.RSR )? Constants.Campaign.emType.RSRChaoRouletteCost : Constants.Campaign.emType.ChaoRouletteCost );
 				if(null != campaign){
 					m_pendingPurchase.numCost = campaign.iContent;
 				}
@@ -778,13 +778,16 @@ public class RouletteChao : MonoBehaviour
 	
 	void Event_ServerCommitChaoWheelSpin_Failed(ServerInterface.StatusCode statusCode)
 	{
-		// Only NotEnoughRings ends the waiting loop. For other failures the wheel keeps looping.
-		if(statusCode == ServerInterface.StatusCode.NotEnoughRings)
+		// A refusal the screen answers (such as too few rings) ends the waiting loop. For the
+		// others the error watcher sends the request again or resets the game, and the wheel keeps
+		// looping until the answer.
+		if(!NetBase.IsUnavailableFailed(statusCode))
 		{
 			m_waitingForCommitResponse = false;
 		}
 		
 		m_serverStatusCode = statusCode;
+		m_chaoSpinResult = null;
 	}
 	
 	/// <summary>

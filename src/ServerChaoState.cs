@@ -25,6 +25,16 @@ public class ServerChaoState : ServerChaoData
 	{
 	}
 
+	/// <summary>
+	/// A chao of that data that goes with the player as dealt, with the friends invited toward it.
+	/// </summary>
+	public ServerChaoState( ServerChaoData data, ChaoDealing dealing, int numInvite )
+		: base( data )
+	{
+		Dealing = dealing;
+		NumInvite = numInvite;
+	}
+
 	public int NumInvite { get; set; }			// friends invited toward this chao
 	public ChaoDealing Dealing { get; set; }	// leader, sub or neither, from the player's chao ids
 }

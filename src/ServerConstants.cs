@@ -19,12 +19,13 @@ public class ServerConstants
 	}
 
 	/// <summary>
-	/// The kind of chao wheel spin; the server takes it as this number.
+	/// The kind of chao wheel spin; the server takes it as this number, and the chao roulette's
+	/// buttons are in this order.
 	/// </summary>
 	public enum ChaoSpinType
 	{
 		Normal	= 0,
-		RSR		= 1,
-		Special	= 2,
+		Special	= 1,
+		RSR		= 2,
 	}
 }

@@ -6,11 +6,24 @@ using UnityEngine;
 /// </summary>
 public class ServerWheelOptions
 {
+	/// <summary>
+	/// The wheel's rank, which the jackpot call-out shows in its colours.
+	/// </summary>
+	public enum WheelRank
+	{
+		Normal,
+		Big,
+		Super,
+	}
+
 	public int[] m_items = new int[0];
 	public int[] m_itemQuantities = new int[0];
 	public int m_itemWon;
 	public int m_spinCost;
 	public int m_numRouletteToken;
+	public int m_numRemaining;		// spins left today
+	public int m_numJackpotRing;		// the rings the jackpot holds
+	public WheelRank m_rouletteRank;
 
 	public void CopyTo( ServerWheelOptions to )
 	{
@@ -19,6 +32,9 @@ public class ServerWheelOptions
 		to.m_itemWon		= m_itemWon;
 		to.m_spinCost		= m_spinCost;
 		to.m_numRouletteToken	= m_numRouletteToken;
+		to.m_numRemaining	= m_numRemaining;
+		to.m_numJackpotRing	= m_numJackpotRing;
+		to.m_rouletteRank	= m_rouletteRank;
 	}
 
 	/// <summary>

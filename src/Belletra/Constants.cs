@@ -66,7 +66,9 @@ namespace Belletra
 				ChaoRouletteCost		= 1,	// the content is the chao wheel's spin cost
 				CharacterUpgradeCost	= 2,	// the content is the level-up cost of the target character
 				CharacterBadgeLevel		= 3,	// the content is the sale price of the target badge
+				RSRChaoRouletteCost		= 4,	// the content is the red star ring chao wheel's spin cost
 				DailyMissionBonus		= 5,	// the daily mission's reward is raised
+				JackPotValueBonus		= 6,	// the item roulette's jackpot is raised (notice 110000 tells of it)
 			}
 		}
 
@@ -88,6 +90,14 @@ namespace Belletra
 		public class Type
 		{
 			public const int ChaoIDStart	= 40;	// a chao, from 400000
+		}
+
+		/// <summary>
+		/// The type parts of the item roulette's prizes (see MakeId) that it tells apart.
+		/// </summary>
+		public class IdType
+		{
+			public const int RouletteToken	= 21;	// the roulette's own prizes: big 210000, super 210001, jackpot 210002
 		}
 
 		/// <summary>
@@ -185,6 +195,11 @@ namespace Belletra
 				_20	= 20,
 				_21	= 21,
 				_22	= 22,
+
+				// the item roulette's tutorials under their own names
+				ROULETTE_GAGE			= _7,	// the roulette's guide, on its showing
+				ROULETTE_SPIN			= _8,	// a free spin to make
+				ROULETTE_STOP_SPICE2	= MaxCount,	// a second spin on one day: no tutorial the server knows, so none shows
 			}
 
 			/// <summary>

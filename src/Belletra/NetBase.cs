@@ -83,7 +83,16 @@ namespace Belletra
 		/// </summary>
 		public bool IsUnavailableFailed()
 		{
-			switch ( resultStCd )
+			return IsUnavailableFailed( resultStCd );
+		}
+
+		/// <summary>
+		/// Whether a request's status is a failure that the communication error watcher answers
+		/// (it sends the request again or resets the game), not the screen that sent it.
+		/// </summary>
+		public static bool IsUnavailableFailed( ServerInterface.StatusCode statusCode )
+		{
+			switch ( statusCode )
 			{
 			case ServerInterface.StatusCode.Ok:
 			case ServerInterface.StatusCode.NotEnoughEnergy:

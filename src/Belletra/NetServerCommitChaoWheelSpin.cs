@@ -21,9 +21,9 @@ namespace Belletra
 		protected override void DoDidSuccess( JsonData jdata )
 		{
 			resultPlayerState			= NetUtil.AnalyzePlayerStateJson( jdata, "playerState" );
-			resultChaoWheelOptions		= new ServerChaoWheelOptions();
-			resultChaoWheelOptionsRSR	= new ServerChaoWheelOptions();
-			resultChaoWheelResult		= new ServerChaoSpinResult();
+			resultChaoWheelOptions		= NetUtil.AnalyzeChaoWheelOptionsJson( jdata, "chaoWheelOptions" );
+			resultChaoWheelOptionsRSR	= NetUtil.AnalyzeChaoWheelOptionsJson( jdata, "chaoWheelOptionsRSR" );
+			resultChaoWheelResult		= NetUtil.AnalyzeChaoSpinResultJson( jdata, "chaoSpinResult" );
 		}
 
 		protected override void DoDidSuccessEmulation()

@@ -338,6 +338,9 @@ namespace Belletra
 			options.m_itemWon			= GetJsonInt( obj, "itemWon" );
 			options.m_spinCost			= GetJsonInt( obj, "spinCost" );
 			options.m_numRouletteToken	= GetJsonInt( obj, "numRouletteToken" );
+			options.m_numRemaining		= GetJsonInt( obj, "numRemaining" );
+			options.m_numJackpotRing	= GetJsonInt( obj, "numJackpotRing" );
+			options.m_rouletteRank		= (ServerWheelOptions.WheelRank)GetJsonInt( obj, "rouletteRank" );
 			return options;
 		}
 
@@ -345,9 +348,37 @@ namespace Belletra
 		{
 			JsonData obj = GetObject( jdata, key );
 			ServerChaoWheelOptions options = new ServerChaoWheelOptions();
+			options.Rarities	= GetJsonIntArray( obj, "rarities" );
 			options.Cost		= GetJsonInt( obj, "cost" );
+			options.SpinType	= (ServerConstants.ChaoSpinType)GetJsonInt( obj, "spinType" );
+			options.IsValid		= GetJsonBool( obj, "isValid" );
 			options.NumSpecialEggs	= GetJsonInt( obj, "numSpecialEgg" );
 			return options;
+		}
+
+		public static ServerChaoSpinResult AnalyzeChaoSpinResultJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerChaoSpinResult result = new ServerChaoSpinResult();
+			result.ItemWon				= GetJsonInt( obj, "itemWon" );
+			result.NumRequiredSpEggs	= GetJsonInt( obj, "numRequiredSpEgg" );
+			JsonData chao = GetJsonArray( obj, "acquiredChaoList" );
+			for ( int i = 0; i < chao.Count; ++i )
+			{
+				ServerChaoData data = new ServerChaoData();
+				data.Id				= GetJsonInt( chao[i], "chaoId" );
+				data.Level			= GetJsonInt( chao[i], "level" );
+				data.Status			= (ServerChaoData.ChaoStatus)GetJsonInt( chao[i], "status" );
+				data.Rarity			= GetJsonInt( chao[i], "rarity" );
+				data.PowerUpLevel	= GetJsonInt( chao[i], "powerUpLevel" );
+				result.AcquiredChaoList.Add( data );
+			}
+			JsonData items = GetJsonArray( obj, "throwInList" );
+			for ( int i = 0; i < items.Count; ++i )
+			{
+				result.ThrowInList.Add( AnalyzeItemStateJson( items[i], string.Empty ) );
+			}
+			return result;
 		}
 
 		public static ServerTutorialData AnalyzeTutorialDataJson( JsonData jdata, string key )

@@ -132,8 +132,13 @@ COMMON = [
     ("ABILITY_800001", "Rings +{0}"),
     ("ABILITY_800002", "Score +{0}"),
     ("ABILITY_800010", "Rings +{0}%"),
+    ("ACTIVITYFEED_CHAO", "I got a rare chao from the chao roulette!"),
+    ("ACTIVITYFEED_JACKPOT", "I hit the jackpot on the item roulette!"),
+    ("ALERT_00", "No spins left today. Come back tomorrow."),
     ("ATTENTION_TALK_OFF", "Turn on messages in the settings to invite friends."),
     ("BOOST_COUNT", "{0} x{1}"),
+    ("CHAO_ALLMAX", "Every chao is at its top level, so the chao roulette has nothing to give."),
+    ("CHAO_ALLMAX2", "The chao roulette has no chao to give right now."),
     ("CHAO_INFO_INVITE", "Invite {0} friends to get this chao."),
     ("CHAO_SET_RESET", "Remove"),
     ("CHARA_BADGE_GUIDE_TEXT", "Pick a character's badge to take on your run."),
@@ -162,6 +167,14 @@ COMMON = [
     ("DAILYCHALLENGE_SCORE_T", "Score {0} today"),
     ("DAILYCHALLENGE_STAR_1", "Earn {0} gold stars in one run"),
     ("DAILYCHALLENGE_STAR_T", "Earn {0} gold stars today"),
+    ("DIALOG_120000", "Magnet: draws nearby rings to you."),
+    ("DIALOG_120001", "Shield: takes one hit for you."),
+    ("DIALOG_120002", "Speed Up: run faster for a while."),
+    ("DIALOG_210000", "Big: the wheel moves up to the big rank."),
+    ("DIALOG_210001", "Super: the wheel moves up to the super rank."),
+    ("DIALOG_210002", "Jackpot: win all the jackpot's rings."),
+    ("DIALOG_900000", "Rings buy items and level up characters."),
+    ("DIALOG_910000", "Red star rings buy spins and special items."),
     ("DIALOG_FRIEND_MESSAGE_CONFIRM_ACCEPT_BODY", "Send energy back to this friend."),
     ("DIALOG_FRIEND_MESSAGE_CONFIRM_REQUEST_BODY", "Ask this friend for energy?"),
     ("DIALOG_FRIEND_MESSAGE_CONFIRM_SEND_BODY", "Send energy to this friend?"),
@@ -229,6 +242,7 @@ COMMON = [
     ("ITEM_920000", "Energy"),
     ("ITEM_EXP_900000", "Rings buy items and level up characters."),
     ("ITEM_EXP_910000", "Red star rings buy special items."),
+    ("JACKPOT_DESCRIPTION", "Land on the jackpot to win all its rings."),
     ("LEGAL_MESSAGE_1", "Terms of use"),
     ("LEGAL_MESSAGE_2", "Privacy"),
     ("LETS_BOOST", "Boost your {0} x{1}!"),
@@ -278,6 +292,7 @@ COMMON = [
     ("OPTIONS_PURCHASE", "Purchases"),
     ("OPTIONS_RECORD", "Records"),
     ("RANKING_RESET", "The ranking has been reset."),
+    ("RANKING_TIME_LEFT", "{0}"),
     ("RANKING_WEEKLY_RANKING", "This week"),
     ("RANKING_WEEKLY_RANKING_BEFORE", "Last week"),
     ("RESULTS_RINGS", "Rings"),
@@ -288,6 +303,10 @@ COMMON = [
     ("SELECT", "Select"),
     ("SHOP_BONUS", "+{0}% bonus"),
     ("SONICHINT_JACKPOT", "Hit the jackpot on the item roulette to win a pile of rings!"),
+    ("SONICHINT_ROULETTEMORE", "Finish the daily mission to get more free spins."),
+    ("SPIN_BIG", "Big! The wheel moves up a rank."),
+    ("SPIN_JACKPOT", "Jackpot! You won the jackpot's rings."),
+    ("SPIN_SUPER", "Super! The wheel moves up to the top rank."),
     ("STAGE_MORE", "Stage {0}"),
     ("STAR_RING_REWARD_RETURNING", "Welcome back! Here are red star rings for you."),
     ("STATS_LIFETIME_HEADER", "All runs"),
@@ -409,8 +428,10 @@ if __name__ == "__main__":
         write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
     for member in (10000002, 10000003, 20000001, 20000002):
         write(os.path.join(common, "Texture", "avatar", "%d.png" % member), png(32, 32))
-    # the chao pages' pictures: the chao's thumbnails and the chao tokens
-    for folder, ids in (("chao_thumb", range(410001, 410012)), ("item", range(220000, 220004))):
+    # the chao pages' pictures: the chao's thumbnails and the chao tokens; the item roulette's
+    # tokens (big, super, jackpot)
+    for folder, ids in (("chao_thumb", range(410001, 410012)), ("item", range(220000, 220004)),
+                        ("item", range(210000, 210003))):
         for art in ids:
             write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))
