@@ -10,4 +10,13 @@ public class ServerConstants
 	{
 		RSR	= 1,
 	}
+
+	/// <summary>
+	/// How a number the server gives reads: as it is, or as a coefficient in thousandths.
+	/// </summary>
+	public enum NumType
+	{
+		Number		= 0,
+		Coefficient	= 1,
+	}
 }

@@ -14,4 +14,7 @@ public class ServerMileageEvent
 
 	public emEventType EventType { get; set; }
 	public int Distance { get; set; }
+	public int Content { get; set; }					// the item of an incentive, the hint's number, the bonus's emBonusType
+	public int Num { get; set; }						// how many, or how much of the bonus
+	public ServerConstants.NumType NumType { get; set; }	// how Num reads
 }

@@ -2,7 +2,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Where the player is on the mileage course: its maps, the map and distance now and before the
-/// last run, the distance run in all, and the rewards met on the way.
+/// last run, the distance run in all, the rewards met on the way, the friends along it and the
+/// bonus the next run gets.
 /// </summary>
 public class ServerMileageState
 {
@@ -13,6 +14,8 @@ public class ServerMileageState
 	public int prevDistance;
 	public long totalDistance;
 	public List<ServerMileageIncentive> incentiveList = new List<ServerMileageIncentive>();
+	public List<ServerMileageFriendEntry> friendList = new List<ServerMileageFriendEntry>();
+	public ServerMileageBonus gameBonus = new ServerMileageBonus();
 
 	public void CopyTo( ServerMileageState to )
 	{
@@ -23,5 +26,7 @@ public class ServerMileageState
 		to.prevDistance		= prevDistance;
 		to.totalDistance	= totalDistance;
 		to.incentiveList	= new List<ServerMileageIncentive>( incentiveList );
+		to.friendList		= new List<ServerMileageFriendEntry>( friendList );
+		to.gameBonus		= gameBonus;
 	}
 }

@@ -149,5 +149,22 @@ namespace Belletra
 			string text = LanguageStrings.First.GetString("ABILITY_" + abilityId);
 			return string.Format(text, values[grade - 1]);
 		}
+
+		/// <summary>
+		/// A number the server gives as it is (ServerConstants.NumType.Number).
+		/// </summary>
+		public static float ConvertNumber(int num)
+		{
+			return num;
+		}
+
+		/// <summary>
+		/// A coefficient the server gives in thousandths (ServerConstants.NumType.Coefficient): 1500
+		/// is 1.5.
+		/// </summary>
+		public static float ConvertCoefficient(int num)
+		{
+			return num / 1000.0f;
+		}
 	}
 }

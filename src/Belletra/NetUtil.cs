@@ -238,6 +238,18 @@ namespace Belletra
 			return data;
 		}
 
+		public static ServerMileageBonus AnalyzeMileageBonusJson( JsonData jdata, string key )
+		{
+			JsonData obj = GetObject( jdata, key );
+			ServerMileageBonus bonus = new ServerMileageBonus();
+			if ( IsExist( obj, "type" ) )
+			{
+				bonus.m_type = (ServerMileageBonus.emBonusType)GetJsonInt( obj, "type" );
+			}
+			bonus.m_value = GetJsonInt( obj, "value" );
+			return bonus;
+		}
+
 		public static ServerMileageState AnalyzeMileageStateJson( JsonData jdata, string key )
 		{
 			JsonData obj = GetObject( jdata, key );
@@ -246,16 +258,33 @@ namespace Belletra
 			for ( int i = 0; i < maps.Count; ++i )
 			{
 				ServerMileageMap map = new ServerMileageMap();
+				map.Location		= GetJsonInt( maps[i], "location" );
+				map.LandData		= GetJsonIntArray( maps[i], "landData" );
+				map.MapData			= GetJsonIntArray( maps[i], "mapData" );
+				map.StartDistance	= GetJsonInt( maps[i], "startDistance" );
 				JsonData events = GetJsonArray( maps[i], "eventList" );
 				for ( int j = 0; j < events.Count; ++j )
 				{
 					ServerMileageEvent ev = new ServerMileageEvent();
 					ev.EventType	= (ServerMileageEvent.emEventType)GetJsonInt( events[j], "eventType" );
 					ev.Distance		= GetJsonInt( events[j], "distance" );
+					ev.Content		= GetJsonInt( events[j], "content" );
+					ev.Num			= GetJsonInt( events[j], "num" );
+					ev.NumType		= (ServerConstants.NumType)GetJsonInt( events[j], "numType" );
 					map.EventList.Add( ev );
 				}
 				state.mapList.Add( map );
 			}
+			JsonData friends = GetJsonArray( obj, "friendList" );
+			for ( int i = 0; i < friends.Count; ++i )
+			{
+				ServerMileageFriendEntry friend = new ServerMileageFriendEntry();
+				friend.m_friendId	= GetJsonString( friends[i], "friendId" );
+				friend.m_name		= GetJsonString( friends[i], "name" );
+				friend.m_distance	= GetJsonInt( friends[i], "distance" );
+				state.friendList.Add( friend );
+			}
+			state.gameBonus			= AnalyzeMileageBonusJson( obj, "gameBonus" );
 			state.currentMapIndex	= GetJsonInt( obj, "currentMapIndex" );
 			state.currentDistance	= GetJsonInt( obj, "currentDistance" );
 			state.prevMapIndex		= GetJsonInt( obj, "prevMapIndex" );
