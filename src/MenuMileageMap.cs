@@ -529,15 +529,15 @@ public class MenuMileageMap : MonoBehaviour
 			bool leftWall = false;
 			bool rightWall = false;
 
-			// The first and last markers get no wall flags; inner markers take their open
-			// directions from CheckRouteType.
+			// The first and last markers get no wall flags; inner markers have walls where
+			// CheckRouteType finds no open direction.
 			if (i != 0 && i != nodes.Count - 1)
 			{
 				int type = m_mapData.CheckRouteType(node);
-				upWall = (type & 1) != 0;
-				downWall = (type & 2) != 0;
-				leftWall = (type & 4) != 0;
-				rightWall = (type & 8) != 0;
+				upWall = (type & 1) == 0;
+				downWall = (type & 2) == 0;
+				leftWall = (type & 4) == 0;
+				rightWall = (type & 8) == 0;
 			}
 
 			obj.SetBonusEvent((ServerMileageBonus.emBonusType)start.Content, upWall, downWall, leftWall, rightWall);
@@ -950,8 +950,7 @@ public class MenuMileageMap : MonoBehaviour
 			// ゴール場所
 			m_goalNode = new Node(GetGoalPos());
 
-			// Counts nodes that were added to the open list for the first time. The distance
-			// helpers divide by this count as the number of route steps.
+			// The number of steps of the route found, which the distance helpers divide by.
 			m_routeCount = 0;				// ノードの数をリセット
 
 			openNodeList.Add(m_startNode);	// スタートを開いてるリストに入れておく
@@ -979,6 +978,7 @@ public class MenuMileageMap : MonoBehaviour
 					// The goal node is overwritten with the found node's parent chain, so goalNode
 					// then leads back to the start through GetParentNode.
 					node.CopyTo(m_goalNode);
+					m_routeCount = node.GetCostFromStartNode();
 					break;	// ループ抜ける
 				}
 
@@ -1025,7 +1025,7 @@ public class MenuMileageMap : MonoBehaviour
 						{
 							if (newNode.GetTotalCost() < tmpNode.GetTotalCost())
 							{
-								tmpNode = newNode;
+								newNode.CopyTo(tmpNode);
 							}
 
 							// 条件を満たしたならこのノードの処理は終了
@@ -1050,8 +1050,6 @@ public class MenuMileageMap : MonoBehaviour
 							// どちらのノードリストにも存在しない場合は
 							// 開いてるノードリストに入れる
 							openNodeList.Add(newNode);
-
-							m_routeCount++;
 						}
 					}
 				}

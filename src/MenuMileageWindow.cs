@@ -286,7 +286,8 @@ public class MenuMileageWindow : MonoBehaviour
 				Texture texture = obj.iconTexture;
 				SetIncentiveImage( texture );
 
-				m_incentiveObject = obj;
+				// The icon may still be loading: it is set again on the next update until it has come.
+				m_incentiveObject = ( texture != null ) ? obj : null;
 			}
 
 			if ( m_player != null )

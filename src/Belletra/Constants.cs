@@ -41,6 +41,7 @@ namespace Belletra
 			{
 				ChaoRouletteCost		= 1,	// the content is the chao wheel's spin cost
 				CharacterUpgradeCost	= 2,	// the content is the level-up cost of the target character
+				MileagePassingRingBonus	= 3,	// rings for passing the mileage map; its notice shows on the map
 			}
 		}
 

@@ -1,19 +1,23 @@
 #!/usr/bin/env python3
 """Makes the binary data files of this project: the packed database, the two string tables and
-two textures.
+blank art.
 
 Run from anywhere: python3 stubs/GameServer/make_data.py
 Writes data/file/Common/Database/database_00000001.bytes and
 data/file/Common/Message/english/message_common_00000001.bytes beside this script (the file
 server's files), data/file/Common/Texture/chao/400000.png and
 data/file/Common/Texture/character/300000.png (the art of chao 400000 and the menu picture of
-character 300000, blank images: no art comes with this project), and
-src/Resources/Message/english/message_inApk.bytes (the table shipped in the application). The
-tables are little-endian (the PNG big-endian, as its format says); texts are UTF-16, their
-lengths counted in bytes.
+character 300000, blank images: no art comes with this project), the blank icons of items 120000
+and 120001 (Texture/item), the mileage map's blank land art 510101 and 510102
+(data/file/Standalone/AssetBundle/mileage_map, each an asset bundle of the stand-in: a zip holding
+the image), and src/Resources/Message/english/message_inApk.bytes (the table shipped in the
+application). The tables are little-endian (the PNG big-endian, as its format says); texts are
+UTF-16, their lengths counted in bytes.
 """
+import io
 import os
 import struct
+import zipfile
 import zlib
 
 HERE = os.path.dirname(os.path.abspath(__file__))
@@ -60,9 +64,13 @@ TABLES = {
     # Int16 size of the name and its two-byte end, name, 9 flags, 8 reserved
     "reduction_device": [text16(name, b"\0\0") + i32(*flags) + i32(*[0] * 8)
                          for name, flags in (("Score", [1] * 9), ("Rings", [1, 0] * 4 + [1]))],
-    # id, 9 one-byte cells (upper, middle, lower rows), 3 padding bytes
+    # id, 9 one-byte cells (upper, middle, lower rows), 3 padding bytes; 0 is a wall. From id 3 the
+    # mileage map's roads: left-right, up-down, left-down, up-right, left-right-down
     "road_pattern": [i32(1 + n) + bytes(cells) + b"\0\0\0"
-                     for n, cells in enumerate(([0, 1, 0, 1, 2, 1, 0, 1, 0], [1, 1, 1, 0, 0, 0, 2, 2, 2]))],
+                     for n, cells in enumerate(([0, 1, 0, 1, 2, 1, 0, 1, 0], [1, 1, 1, 0, 0, 0, 2, 2, 2],
+                                                [0, 0, 0, 1, 1, 1, 0, 0, 0], [0, 1, 0, 0, 1, 0, 0, 1, 0],
+                                                [0, 0, 0, 1, 1, 0, 0, 1, 0], [0, 1, 0, 0, 1, 1, 0, 0, 0],
+                                                [0, 0, 0, 1, 1, 1, 0, 1, 0]))],
     # id, ring count
     "spring_ring": [i32(1 + n, 10 * (n + 1)) for n in range(3)],
     # Int16 stage, six Int16 odds in the order of SpringTV.Type; more than 11 stages, as the loop
@@ -125,6 +133,9 @@ COMMON = [
     ("LINK_LEGAL1", "http://127.0.0.1:8780/file/legal"),
     ("LINK_NEWS", "http://127.0.0.1:8780/file/news"),
     ("LINK_TOP", "http://127.0.0.1:8780/file/top"),
+    ("MILEAGE_BONUS", "{0} x{1}"),
+    ("MILEAGE_HINT_1", "A bonus stretch lies ahead."),
+    ("MILEAGE_MAP_LEFT", "{0} m to the next reward"),
     ("OPTIONS_OFF", "Off"),
     ("OPTIONS_ON", "On"),
     ("OPTIONS_PURCHASE", "Purchases"),
@@ -133,6 +144,7 @@ COMMON = [
     ("RANKING_WEEKLY_RANKING", "This week"),
     ("RANKING_WEEKLY_RANKING_BEFORE", "Last week"),
     ("RESULTS_RINGS", "Rings"),
+    ("RESULTS_SCORE", "Score"),
     ("STAGE_MORE", "Stage {0}"),
     ("STATS_LIFETIME_HEADER", "All runs"),
     ("STATS_SINGLERUN_HEADER", "Best run"),
@@ -192,5 +204,13 @@ if __name__ == "__main__":
     write(os.path.join(common, "Database", "database_00000001.bytes"), pack(TABLES))
     write(os.path.join(common, "Message", "english", "message_common_00000001.bytes"), string_table(COMMON))
     write(os.path.join(common, "Texture", "chao", "400000.png"), png(128, 96))
+    for item in (120000, 120001):
+        write(os.path.join(common, "Texture", "item", "%d.png" % item), png(64, 64))
+    for land in (510101, 510102):
+        bundle = io.BytesIO()
+        with zipfile.ZipFile(bundle, "w") as z:
+            z.writestr(zipfile.ZipInfo("%d.png" % land, (1980, 1, 1, 0, 0, 0)), png(384, 384))
+        write(os.path.join(HERE, "data", "file", "Standalone", "AssetBundle", "mileage_map", "%d.assetbundle" % land),
+              bundle.getvalue())
     write(os.path.join(common, "Texture", "character", "300000.png"), png(128, 128))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))
