@@ -17,6 +17,11 @@ namespace UnityEngine
 			return a > b ? a : b;
 		}
 
+		public static int Max( int a, int b )
+		{
+			return a > b ? a : b;
+		}
+
 		public static float Abs( float f )
 		{
 			return System.Math.Abs( f );
