@@ -22,6 +22,7 @@ public class ServerPlayerState
 	public int m_mainChaoId;						// the chao set as leader, 0 for none
 	public int m_subChaoId;							// the chao set as support, 0 for none
 	public int m_totalHighScore;					// best score of one run
+	public DateTime m_nextWeeklyLeaderboard;		// when the weekly ranking starts again
 	public long m_maxDistance;						// longest run
 	public int m_selectCharacterId;					// the character the player runs with
 	public int m_numUnreadMessages;
@@ -50,6 +51,7 @@ public class ServerPlayerState
 		to.m_subChaoId			= m_subChaoId;
 		to.m_numBuyEnergy		= m_numBuyEnergy;
 		to.m_totalHighScore		= m_totalHighScore;
+		to.m_nextWeeklyLeaderboard	= m_nextWeeklyLeaderboard;
 		to.m_maxDistance		= m_maxDistance;
 		to.m_selectCharacterId	= m_selectCharacterId;
 		to.m_numUnreadMessages	= m_numUnreadMessages;
@@ -100,11 +102,41 @@ public class ServerPlayerState
 	}
 
 	/// <summary>
+	/// The item id of the kind of run item: 120000 on, in the kinds' order.
+	/// </summary>
+	public static int GetItemID( ServerConstants.RunModifierType type )
+	{
+		return 120000 + (int)type;
+	}
+
+	/// <summary>
 	/// The player's chao of that id, or null.
 	/// </summary>
 	public ServerChaoState ChaoStateById( int id )
 	{
 		return m_chaoStates.Find( chao => chao.Id == id );
+	}
+
+	/// <summary>
+	/// The rate the chao the player holds add to a run's rings: 1% for each level of each chao
+	/// held, at most 60%.
+	/// </summary>
+	public float GetChaoRingBonus()
+	{
+		int levels = 0;
+		foreach ( ServerChaoState chao in m_chaoStates )
+		{
+			levels += ( chao.Status != ServerChaoData.ChaoStatus.NotOwned ) ? chao.Level : 0;
+		}
+		return Mathf.Min( levels * 0.01f, 0.6f );
+	}
+
+	/// <summary>
+	/// The chao's ring bonus as a percentage, as the screens write it ("12%").
+	/// </summary>
+	public string GetChaoRingBonusPercentText()
+	{
+		return (int)Math.Round( GetChaoRingBonus() * 100.0f ) + "%";
 	}
 
 	public void Dump()

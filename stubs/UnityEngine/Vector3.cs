@@ -43,6 +43,11 @@ namespace UnityEngine
 			get { return new Vector3( 1f, 0f, 0f ); }
 		}
 
+		public static Vector3 forward
+		{
+			get { return new Vector3( 0f, 0f, 1f ); }
+		}
+
 		public float sqrMagnitude
 		{
 			get { return x * x + y * y + z * z; }
@@ -91,6 +96,11 @@ namespace UnityEngine
 		public static Vector3 Cross( Vector3 a, Vector3 b )
 		{
 			return new Vector3( a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x );
+		}
+
+		public override string ToString()
+		{
+			return "(" + x.ToString( "F1" ) + ", " + y.ToString( "F1" ) + ", " + z.ToString( "F1" ) + ")";
 		}
 
 		public static implicit operator Vector3( Vector2 v )
