@@ -3,7 +3,6 @@
 /// </summary>
 public class ServerMileageFriendEntry
 {
-	public string m_friendId;
 	public string m_name;
 	public int m_distance;
 }

@@ -304,7 +304,6 @@ namespace Belletra
 			for ( int i = 0; i < friends.Count; ++i )
 			{
 				ServerMileageFriendEntry friend = new ServerMileageFriendEntry();
-				friend.m_friendId	= GetJsonString( friends[i], "friendId" );
 				friend.m_name		= GetJsonString( friends[i], "name" );
 				friend.m_distance	= GetJsonInt( friends[i], "distance" );
 				state.friendList.Add( friend );
