@@ -27,4 +27,13 @@ public class ServerConstants
 		RSR		= 1,
 		Special	= 2,
 	}
+
+	/// <summary>
+	/// How a number the server gives reads: as it is, or as a coefficient in thousandths.
+	/// </summary>
+	public enum NumType
+	{
+		Number		= 0,
+		Coefficient	= 1,
+	}
 }

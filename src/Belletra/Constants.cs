@@ -66,6 +66,7 @@ namespace Belletra
 				ChaoRouletteCost		= 1,	// the content is the chao wheel's spin cost
 				CharacterUpgradeCost	= 2,	// the content is the level-up cost of the target character
 				CharacterBadgeLevel		= 3,	// the content is the sale price of the target badge
+				MileagePassingRingBonus	= 4,	// rings for passing the mileage map; its notice shows on the map
 				DailyMissionBonus		= 5,	// the daily mission's reward is raised
 			}
 		}

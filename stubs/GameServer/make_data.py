@@ -7,13 +7,14 @@ Writes data/file/Common/Database/database_00000001.bytes and
 data/file/Common/Message/english/message_common_00000001.bytes beside this script (the file
 server's files), blank pictures under data/file/Common/Texture (the art of chao, characters, items
 and red star rings: no art comes with this project), the asset bundles under
-data/file/Standalone/AssetBundle, src/Resources/Message/english/message_inApk.bytes (the table
+data/file/Standalone/AssetBundle (the mileage map's land art among them), src/Resources/Message/english/message_inApk.bytes (the table
 shipped in the application) and src/Resources/AtlasTexture/Title_HD.png (the texture of the atlas
 shipped in the application). The tables are little-endian (the PNG big-endian, as its format says);
 texts are UTF-16, their lengths counted in bytes. An asset bundle, as the engine stand-in reads it,
 is a zip of named assets: a .png is a texture, a .prefab an object with its parts and components,
 one per line in the form of the Player's scene arguments (stubs/UnityEngine/Prefab.cs).
 """
+import io
 import os
 import struct
 import zipfile
@@ -73,9 +74,13 @@ TABLES = {
     # Int16 size of the name and its two-byte end, name, 9 flags, 8 reserved
     "reduction_device": [text16(name, b"\0\0") + i32(*flags) + i32(*[0] * 8)
                          for name, flags in (("Score", [1] * 9), ("Rings", [1, 0] * 4 + [1]))],
-    # id, 9 one-byte cells (upper, middle, lower rows), 3 padding bytes
+    # id, 9 one-byte cells (upper, middle, lower rows), 3 padding bytes; 0 is a wall. From id 3 the
+    # mileage map's roads: left-right, up-down, left-down, up-right, left-right-down
     "road_pattern": [i32(1 + n) + bytes(cells) + b"\0\0\0"
-                     for n, cells in enumerate(([0, 1, 0, 1, 2, 1, 0, 1, 0], [1, 1, 1, 0, 0, 0, 2, 2, 2]))],
+                     for n, cells in enumerate(([0, 1, 0, 1, 2, 1, 0, 1, 0], [1, 1, 1, 0, 0, 0, 2, 2, 2],
+                                                [0, 0, 0, 1, 1, 1, 0, 0, 0], [0, 1, 0, 0, 1, 0, 0, 1, 0],
+                                                [0, 0, 0, 1, 1, 0, 0, 1, 0], [0, 1, 0, 0, 1, 1, 0, 0, 0],
+                                                [0, 0, 0, 1, 1, 1, 0, 1, 0]))],
     # id, ring count
     "spring_ring": [i32(1 + n, 10 * (n + 1)) for n in range(3)],
     # Int16 stage, six Int16 odds in the order of SpringTV.Type; more than 11 stages, as the loop
@@ -251,6 +256,8 @@ COMMON = [
     ("MILEAGE_DISTANCE", "Total distance: "),
     ("MESSAGE_TITLE_SEND", "{0} asks you for {1}."),
     ("MILEAGE_BONUS", "{0} x{1}"),
+    ("MILEAGE_HINT_1", "A bonus stretch lies ahead."),
+    ("MILEAGE_MAP_LEFT", "{0} m to the next reward"),
     ("MISSION_11", "Run 500 m in one run"),
     ("MISSION_12", "Score 10,000 in one run"),
     ("MISSION_13", "Bank 100 rings in one run"),
@@ -393,6 +400,9 @@ if __name__ == "__main__":
     write(os.path.join(common, "Message", "english", "message_common_00000001.bytes"), string_table(COMMON))
     for chao in range(400000, 400004):
         write(os.path.join(common, "Texture", "chao", "%d.png" % chao), png(128, 96))
+    for land in (510101, 510102):
+        write(os.path.join(HERE, "data", "file", "Standalone", "AssetBundle", "mileage_map", "%d.assetbundle" % land),
+              bundle([("%d.png" % land, png(384, 384))]))
     write(os.path.join(common, "Texture", "character", "300000.png"), png(128, 128))
     for folder, art in (("item", 120000), ("item", 120001), ("item", 120002), ("other", 910000), ("other", 910001)):
         write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
