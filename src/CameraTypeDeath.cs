@@ -23,7 +23,7 @@ public class CameraTypeDeath : CameraType
 
     private void LateUpdate() {
 
-        Vector3 pt = Vector3.zero;
+        Vector3 pt = m_victim.transform.position;
 
         Debug.DrawLine(transform.position, pt, Color.red);
 

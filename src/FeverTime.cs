@@ -88,6 +88,7 @@ public class FeverTime : MonoBehaviour
 	
 	private void EnableFeverTimeVignette()
 	{
+		gameObject.SetActiveRecursively(true);
 	}
 
 	void Event_OnDashFinished ()

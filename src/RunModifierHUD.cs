@@ -112,11 +112,19 @@ public class RunModifierHUD : MonoBehaviour
 	{
 		int index = m_typeIndexTable[(int)modifierActivated];
 
-		// Icon particles play only for mapped types, while the per-type effects below play
-		// regardless.
-		if(index >= 0)
+		// Icon particles play only for mapped types with an icon, while the per-type effects below
+		// play regardless. The icons are packed, so a slot's icon follows the loaded slots before it.
+		if(index >= 0 && m_texture[index] != null)
 		{
-			m_particles.transform.position = m_singleton.m_runModifierIcons[index].transform.position;
+			int icon = 0;
+			for(int i=0; i<index; ++i)
+			{
+				if(m_texture[i] != null)
+				{
+					icon++;
+				}
+			}
+			m_particles.transform.position = m_singleton.m_runModifierIcons[icon].transform.position;
 			ParticlePlayer.Play( m_particles );
 		}
 

@@ -34,6 +34,8 @@ public class TrickCountHUD : MonoBehaviour
 	{
         EventDispatch.RegisterInterest("OnSpringStart", this);
         EventDispatch.RegisterInterest("OnNewGameStarted", this);
+        EventDispatch.RegisterInterest("OnGameFinished", this);
+        EventDispatch.RegisterInterest("OnGameSuspended", this);
 
 		// Indexed by digit count minus one in StartAnim, so it needs one TweenPosition per
 		// possible digit count, three for counts up to 999.

@@ -7,8 +7,10 @@ Writes data/file/Common/Database/database_00000001.bytes and
 data/file/Common/Message/english/message_common_00000001.bytes beside this script (the file
 server's files), data/file/Common/Texture/chao/400000.png and
 data/file/Common/Texture/character/300000.png (the art of chao 400000 and the menu picture of
-character 300000, blank images: no art comes with this project), and
-src/Resources/Message/english/message_inApk.bytes (the table shipped in the application). The
+character 300000, blank images: no art comes with this project),
+src/Resources/Message/english/message_inApk.bytes (the table shipped in the application), and the
+blank background textures of the four times of day (src/Resources/BGTex) and ring textures
+(src/Resources/Gameplay) that the run loads. The
 tables are little-endian (the PNG big-endian, as its format says); texts are UTF-16, their
 lengths counted in bytes.
 """
@@ -145,6 +147,9 @@ COMMON = [
     ("REVIEW_POPUP", "Enjoying the game? Please write a review."),
     ("REVIEW_URL_ANDROID", "http://127.0.0.1:8780/file/review"),
     ("SHOP_BONUS", "+{0}% bonus"),
+    ("STAGE_1", "Stage 1"),
+    ("STAGE_2", "Stage 2"),
+    ("STAGE_3", "Stage 3"),
     ("STAGE_MORE", "Stage {0}"),
     ("STAR_RING_REWARD_RETURNING", "Welcome back! Here are red star rings for you."),
     ("STATS_LIFETIME_HEADER", "All runs"),
@@ -209,3 +214,8 @@ if __name__ == "__main__":
     write(os.path.join(common, "Texture", "chao", "400000.png"), png(128, 96))
     write(os.path.join(common, "Texture", "character", "300000.png"), png(128, 128))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))
+    for name in ("ssh_skydome", "ssh_distant_scenics", "ssh_coral"):
+        for time in range(1, 5):
+            write(os.path.join(ROOT, "src", "Resources", "BGTex", "%s_%02d.png" % (name, time)), png(64, 64))
+    for name in ("ring_perl_animated_01", "ring_perl_animated_01_sd"):
+        write(os.path.join(ROOT, "src", "Resources", "Gameplay", name + ".png"), png(64, 64))

@@ -69,6 +69,13 @@ public abstract class UITweener : MonoBehaviour
 		enabled = true;
 	}
 
+	/// <summary>Plays back towards the start when it has left it, else towards the end.</summary>
+	public void Toggle()
+	{
+		m_forward = !( m_factor > 0f );
+		enabled = true;
+	}
+
 	/// <summary>Goes back to where the current direction starts: the start forward, the end back.</summary>
 	public void Reset()
 	{

@@ -3,13 +3,16 @@
 // of names separated by '/' makes children and '!' makes the object start inactive. Serialized
 // fields the arguments leave empty are filled as a scene would hold them: a reference field takes
 // the object named like the field (its child first), or else a new child of that name with the
-// field's type; strings, arrays and lists start empty, and each empty element of a reference array
-// or list takes the object named like the field and index (m_prizes[2]) the same way.
+// field's type (a material field, the scene's material of the field's name); strings, arrays and
+// lists start empty, and each empty element of a reference array or list takes the object named
+// like the field and index (m_prizes[2]) the same way.
 // An argument path:field=value sets that serialized field (or property) of the object's components
-// instead: a number, a word, an enum name, numbers x,y[,z] or r,g,b[,a] for a vector or colour, or
-// for a reference field the path of the object it takes (nothing after '=' leaves the reference
-// empty). For an array or list, path:field=A,B,C gives all its elements (a vector element takes
-// its numbers in turn) and path:field[2]=value sets one, growing it to hold that index.
+// (or the object's layer or tag) instead: a number, a word, an enum name, numbers x,y[,z] or
+// r,g,b[,a] for a vector or colour, a name for a material or a sound clip (one to a name), or for
+// a reference field the path of the object it takes
+// (nothing after '=' leaves the reference empty). For an array or list, path:field=A,B,C gives all
+// its elements (a vector element takes its numbers in turn) and path:field[2]=value sets one,
+// growing it to hold that index.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,10 +31,14 @@ namespace Player
 		// The fields that arguments set, which the filler leaves as they are.
 		private static readonly HashSet<KeyValuePair<Component, string>> s_setFields = new HashSet<KeyValuePair<Component, string>>();
 
+		// The scene's materials and sound clips by name: a name given twice is the one asset, shared.
+		private static readonly Dictionary<string, UnityEngine.Object> s_assets = new Dictionary<string, UnityEngine.Object>();
+
 		public static void Build( IEnumerable<string> objectArguments )
 		{
 			EngineLoop.BeginLoad();
 			s_setFields.Clear();
+			s_assets.Clear();
 			try
 			{
 				List<Component> loaded = new List<Component>();
@@ -110,6 +117,13 @@ namespace Player
 					}
 				}
 			}
+			// The object's own layer or tag.
+			FieldInfo own = obj != null ? typeof( GameObject ).GetField( name ) : null;
+			if ( own != null )
+			{
+				own.SetValue( obj, Parse( own.FieldType, text ) );
+				return;
+			}
 			throw new ArgumentException( "no object " + path + " with a field " + name );
 		}
 
@@ -147,6 +161,20 @@ namespace Player
 					throw new ArgumentException( "no object " + text );
 				}
 				return type == typeof( GameObject ) ? (object)obj : obj.GetComponent( type );
+			}
+			if ( type == typeof( Material ) || type == typeof( AudioClip ) )
+			{
+				return NamedAsset( type, text );
+			}
+			if ( type.IsClass && type != typeof( string ) )
+			{
+				// A new object of the class named: the parameter's own or one derived from it.
+				Type named = Assembly.Load( "Game" ).GetTypes().FirstOrDefault( t => t.Name == text && type.IsAssignableFrom( t ) );
+				if ( named == null )
+				{
+					throw new ArgumentException( "no class " + text );
+				}
+				return Activator.CreateInstance( named );
 			}
 			return type.IsEnum ? Enum.Parse( type, text ) : Convert.ChangeType( text, type, CultureInfo.InvariantCulture );
 		}
@@ -300,6 +328,10 @@ namespace Player
 					{
 						field.SetValue( component, "" );
 					}
+					else if ( fieldType == typeof( Material ) )
+					{
+						field.SetValue( component, NamedAsset( fieldType, field.Name ) );
+					}
 					else if ( fieldType == typeof( GameObject ) || typeof( Component ).IsAssignableFrom( fieldType ) )
 					{
 						object value = Reference( component, field.Name, fieldType, mayMake, made );
@@ -311,6 +343,18 @@ namespace Player
 				}
 			}
 			return made;
+		}
+
+		private static UnityEngine.Object NamedAsset( Type type, string name )
+		{
+			UnityEngine.Object asset;
+			if ( !s_assets.TryGetValue( type.Name + ":" + name, out asset ) )
+			{
+				asset = (UnityEngine.Object)Activator.CreateInstance( type );
+				asset.name = name;
+				s_assets[type.Name + ":" + name] = asset;
+			}
+			return asset;
 		}
 
 		private static bool IsSerialized( FieldInfo field )

@@ -1,5 +1,5 @@
 // Stand-in for the engine's AudioSource: holds the clip and how to play it; a clip plays for no
-// time, so the source is never found playing.
+// time, so the source is found playing only with a looping clip, from Play until Stop.
 namespace UnityEngine
 {
 	public class AudioSource : Behaviour
@@ -9,17 +9,21 @@ namespace UnityEngine
 		public float pitch = 1.0f;
 		public float volume = 1.0f;
 
+		private bool m_looping;
+
 		public bool isPlaying
 		{
-			get { return false; }
+			get { return m_looping; }
 		}
 
 		public void Play()
 		{
+			m_looping = loop;
 		}
 
 		public void Stop()
 		{
+			m_looping = false;
 		}
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for the engine's Material: the textures and colours it draws with, by property name;
 // nothing is drawn.
 using System.Collections.Generic;
+using System.Text;
 
 namespace UnityEngine
 {
@@ -32,6 +33,21 @@ namespace UnityEngine
 		public void SetColor( string propertyName, Color color )
 		{
 			m_colors[propertyName] = color;
+		}
+
+		/// <summary>The name and type, then each texture and colour by property name, for the host's screen.</summary>
+		public override string ToString()
+		{
+			StringBuilder text = new StringBuilder( base.ToString() );
+			foreach ( KeyValuePair<string, Texture> texture in m_textures )
+			{
+				text.Append( ' ' ).Append( texture.Key ).Append( '=' ).Append( texture.Value != null ? texture.Value.name : "none" );
+			}
+			foreach ( KeyValuePair<string, Color> color in m_colors )
+			{
+				text.Append( ' ' ).Append( color.Key ).Append( '=' ).Append( color.Value );
+			}
+			return text.ToString();
 		}
 	}
 }
