@@ -17,8 +17,8 @@ namespace Player
 	{
 		private const string Help =
 			"commands: frames N | press <button text> | type <field number> <text> | click <object path> |\n" +
-			"          send <object path> <method> [arguments] | call <class> <method> [arguments] | key <KeyCode> |\n" +
-			"          dump | quit";
+			"          send <object path> <method> [arguments] | call <class> <method> [arguments] |\n" +
+			"          event <name> [arguments] | key <KeyCode> | dump | quit";
 
 		private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		private const BindingFlags AnyStatic = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
@@ -86,6 +86,15 @@ namespace Player
 						Call( parts[0], parts[1], parts.Skip( 2 ).ToArray() );
 					}
 					break;
+				case "event":
+					string[] eventParts = Regex.Matches( rest, "\"([^\"]*)\"|\\S+" ).Cast<Match>().Select( m => m.Groups[1].Success ? m.Groups[1].Value : m.Value ).ToArray();
+					if ( eventParts.Length < 1 )
+					{
+						m_out.WriteLine( "event needs an event name" );
+						break;
+					}
+					RaiseEvent( eventParts[0], eventParts.Skip( 1 ).ToArray() );
+					break;
 				case "key":
 					KeyCode key;
 					if ( !Enum.TryParse( rest, out key ) )
@@ -111,11 +120,19 @@ namespace Player
 		/// <summary>
 		/// Calls the method on each of the object's scripts that has it, in any access, as the engine's
 		/// SendMessage does, with the arguments converted to its parameters' types as scene values are;
-		/// prints what a method that is not a coroutine returns.
+		/// prints what a method that is not a coroutine returns. SetActive sets the object's own active
+		/// flag, as the scene's wiring would, an inactive object's too.
 		/// </summary>
 		private void Send( string path, string method, string[] arguments )
 		{
 			GameObject obj = SceneBuilder.FindPath( path );
+			bool active;
+			if ( obj != null && method == "SetActive" && arguments.Length == 1 && bool.TryParse( arguments[0], out active ) )
+			{
+				obj.SetActive( active );
+				EngineLoop.RunFrames( 2 );
+				return;
+			}
 			if ( obj == null || !obj.activeInHierarchy )
 			{
 				m_out.WriteLine( "no active object " + path );
@@ -144,35 +161,70 @@ namespace Player
 
 		/// <summary>
 		/// Calls the static method of the project's class, in any access, as the project's code would,
-		/// with the arguments converted as send converts them; prints what it returns.
+		/// with the arguments converted as send converts them; prints what it returns. A class's static
+		/// member, Class.Member, has the method of its value called (RunModifierStorage.UseItemIDList Add).
 		/// </summary>
 		private void Call( string className, string method, string[] arguments )
 		{
 			Assembly game = Assembly.Load( "Game" );
 			Type type = game.GetType( className ) ?? game.GetTypes().FirstOrDefault( t => t.Name == className );
-			MethodInfo handler = type != null ? FindMethod( type, method, arguments.Length, AnyStatic ) : null;
+			object target = type == null ? StaticMember( className ) : null;
+			type = target != null ? target.GetType() : type;
+			MethodInfo handler = type != null ? FindMethod( type, method, arguments.Length, target != null ? AnyInstance : AnyStatic ) : null;
 			if ( handler == null )
 			{
 				m_out.WriteLine( "no static method " + method + " on " + className );
 				return;
 			}
-			if ( Invoke( null, handler, arguments ) )
+			if ( Invoke( target, handler, arguments ) )
 			{
 				EngineLoop.RunFrames( 2 );
 			}
 		}
 
 		/// <summary>
-		/// Invokes the method on the script (null for a static one) with the arguments converted to its
-		/// parameters' types; false when they do not fit, after printing why.
+		/// Raises the run's event through the program's EventDispatch, as the runner would, with the
+		/// arguments converted to the parameter types of a handler of it (Event_name) in the program.
 		/// </summary>
-		private bool Invoke( MonoBehaviour behaviour, MethodInfo handler, string[] arguments )
+		private void RaiseEvent( string name, string[] arguments )
+		{
+			object[] values = new object[0];
+			if ( arguments.Length > 0 )
+			{
+				MethodInfo handler = Assembly.Load( "Game" ).GetTypes().SelectMany( t => t.GetMethods( AnyInstance | BindingFlags.Static ) )
+					.FirstOrDefault( m => m.Name == "Event_" + name && m.GetParameters().Length == arguments.Length );
+				values = handler != null ? Values( handler, arguments ) : null;
+				if ( handler == null )
+				{
+					m_out.WriteLine( "no handler Event_" + name + " takes " + arguments.Length + " arguments" );
+				}
+				if ( values == null )
+				{
+					return;
+				}
+			}
+			try
+			{
+				EventDispatch.GenerateEvent( name, values );
+			}
+			catch ( Exception e )
+			{
+				Debug.LogException( e is TargetInvocationException ? e.InnerException : e );
+			}
+			EngineLoop.RunFrames( 2 );
+		}
+
+		/// <summary>
+		/// The arguments converted to the method's parameter types; null when they do not fit, after
+		/// printing why.
+		/// </summary>
+		private object[] Values( MethodInfo handler, string[] arguments )
 		{
 			ParameterInfo[] parameters = handler.GetParameters();
 			if ( parameters.Length != arguments.Length )
 			{
 				m_out.WriteLine( handler.Name + " takes " + parameters.Length + " arguments: " + string.Join( ", ", parameters.Select( p => p.ParameterType.Name + " " + p.Name ) ) );
-				return false;
+				return null;
 			}
 			object[] values = new object[parameters.Length];
 			for ( int i = 0; i < values.Length; ++i )
@@ -184,12 +236,27 @@ namespace Player
 				catch ( Exception )
 				{
 					m_out.WriteLine( "bad argument \"" + arguments[i] + "\" for " + parameters[i].ParameterType.Name + " " + parameters[i].Name );
-					return false;
+					return null;
 				}
 			}
+			return values;
+		}
+
+		/// <summary>
+		/// Invokes the method on the script (null for a static one) with the arguments converted to its
+		/// parameters' types; false when they do not fit, after printing why.
+		/// </summary>
+		private bool Invoke( object target, MethodInfo handler, string[] arguments )
+		{
+			object[] values = Values( handler, arguments );
+			if ( values == null )
+			{
+				return false;
+			}
+			MonoBehaviour behaviour = target as MonoBehaviour;
 			try
 			{
-				object result = handler.Invoke( behaviour, values );
+				object result = handler.Invoke( target, values );
 				IEnumerator routine = result as IEnumerator;
 				if ( routine != null && behaviour != null )
 				{
@@ -214,8 +281,18 @@ namespace Player
 		/// </summary>
 		private static object StaticValue( Type type, string text )
 		{
+			if ( !type.IsClass || type == typeof( string ) || typeof( Component ).IsAssignableFrom( type ) )
+			{
+				return null;
+			}
+			return StaticMember( text );
+		}
+
+		/// <summary>The value of the static property or field Class.Member of the project's class; else null.</summary>
+		private static object StaticMember( string text )
+		{
 			int dot = text.LastIndexOf( '.' );
-			if ( !type.IsClass || type == typeof( string ) || typeof( Component ).IsAssignableFrom( type ) || dot < 0 )
+			if ( dot < 0 )
 			{
 				return null;
 			}
@@ -245,10 +322,11 @@ namespace Player
 
 		/// <summary>
 		/// What a component shows, where it has them: text, sprite, texture, colour when not white, a
-		/// panel's alpha (a widget's shows in its colour), a scroll bar's value, and whether an effect or
-		/// animation plays.
+		/// panel's alpha (a widget's shows in its colour), a scroll bar's value, whether an effect, sound or
+		/// animation plays, a sound's clip and volume, what a camera clears, and a renderer's materials
+		/// with their textures and colours.
 		/// </summary>
-		private static readonly string[] Shown = { "text", "spriteName", "mainTexture", "color", "alpha", "scrollValue", "isPlaying" };
+		private static readonly string[] Shown = { "text", "spriteName", "mainTexture", "color", "alpha", "scrollValue", "isPlaying", "clip", "volume", "clearFlags", "sharedMaterials" };
 
 		/// <summary>The object tree with active flags and components, then the last OnGUI controls.</summary>
 		public static string Dump()
@@ -317,10 +395,12 @@ namespace Player
 				{
 					continue;
 				}
-				object value = property != null ? property.GetValue( component, null ) : null;
+				FieldInfo field = property == null ? component.GetType().GetField( name, BindingFlags.Public | BindingFlags.Instance ) : null;
+				object value = property != null ? property.GetValue( component, null ) : ( field != null ? field.GetValue( component ) : null );
 				if ( value != null && !value.Equals( Color.white ) )
 				{
-					text.Append( ' ' ).Append( name ).Append( '=' ).Append( value is string ? "\"" + value + "\"" : value );
+					object shown = value is Array ? "[" + string.Join( ", ", ( (Array)value ).Cast<object>() ) + "]" : value;
+					text.Append( ' ' ).Append( name ).Append( '=' ).Append( value is string ? "\"" + value + "\"" : shown );
 				}
 			}
 			return text.ToString();
