@@ -76,6 +76,7 @@ public class GuiTrigger : MonoBehaviour
 	public bool RequiresBackground
 	{
 		get { return m_requiresBackground; }
+		set { m_requiresBackground = value; }
 	}
 
 	/// <summary>
@@ -154,6 +155,11 @@ public class GuiTrigger : MonoBehaviour
 		}
 		m_state = state;
 		m_transitionElapsed = 0.0f;
+		// The page's own tweens move with it: in (forward) as it shows, out (back) as it hides
+		foreach (UITweener tween in GetComponents<UITweener>())
+		{
+			tween.Play(state == State.Showing);
+		}
 	}
 
 	private void EndTransition()

@@ -45,6 +45,7 @@ public class ServerInterface : MonoBehaviour
 	public static List<ServerChaoPowerUpState>	ChaoPowerUpList			{ get; } = new List<ServerChaoPowerUpState>();
 	public static List<ServerRingItemState>		RingItemList			{ get; } = new List<ServerRingItemState>();
 	public static ServerEnergyBoostState		EnergyBoostState		{ get; } = new ServerEnergyBoostState();
+	public static ServerContinueCostState		ContinueCostState		{ get; } = new ServerContinueCostState();
 	public static ServerMileageState			MileageState			{ get; } = new ServerMileageState();
 	public static ServerSpecialSaleItem			SpecialSaleItem			{ get; } = new ServerSpecialSaleItem();
 	public static List<ServerItemState>			DailyMissionBonusList	{ get; } = new List<ServerItemState>();
@@ -59,6 +60,14 @@ public class ServerInterface : MonoBehaviour
 	public static List<ServerGameFriendEntry>	BeforeLeaderboardFriendEntries	{ get; } = new List<ServerGameFriendEntry>();
 	public static ServerNoticeInfo				NoticeInfo				{ get; } = new ServerNoticeInfo();
 	public static ServerNoticeMessage			NoticeMessage			{ get; } = new ServerNoticeMessage();
+
+	/// <summary>
+	/// The friend of FriendsList with that platform id, or null.
+	/// </summary>
+	public static ServerFriendEntry FindFriendByID( string id )
+	{
+		return FriendsList.Find( friend => friend.m_hspId == id );
+	}
 
 	private const BindingFlags Handlers = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -260,5 +269,10 @@ public class ServerInterface : MonoBehaviour
 	private void Event_ServerSendMessage( string friendId, ServerMessageEntry.MessageType messageType, bool evocationPlayer, bool talkSend )
 	{
 		StartCoroutine( ServerSendMessage.Process( friendId, messageType, evocationPlayer, talkSend ) );
+	}
+
+	private void Event_ServerUpdateMessage( int messageId, int operatorMessageId, long serverTime, ServerMessageEntry.MessageState messageState )
+	{
+		StartCoroutine( ServerUpdateMessage.Process( messageId, operatorMessageId, serverTime, messageState ) );
 	}
 }

@@ -8,10 +8,12 @@ data/file/Common/Message/english/message_common_00000001.bytes beside this scrip
 server's files), data/file/Common/Texture/chao/400000.png and
 data/file/Common/Texture/character/300000.png (the art of chao 400000 and the menu picture of
 character 300000; the pictures of items 120000 to 120002 in Texture/item and of red star rings
-910000 and of ten of them, 910001, in Texture/other: blank images, as no art comes with this
-project), src/Resources/Message/english/message_inApk.bytes (the table shipped in the
-application), and the blank background textures of the four times of day (src/Resources/BGTex)
-and ring textures (src/Resources/Gameplay) that the run loads. The
+910000 and of ten of them, 910001, in Texture/other; of rings 900000, energy 920000, chao 400001,
+notice 500001, the results' thumbnail of chao 400000 (Texture/chao_thumb/410000.png) and of four
+friends in Texture/avatar: blank images, as no art comes with this project),
+src/Resources/Message/english/message_inApk.bytes (the table shipped in the application), and the
+blank background textures of the four times of day (src/Resources/BGTex) and ring textures
+(src/Resources/Gameplay) that the run loads. The
 tables are little-endian (the PNG big-endian, as its format says); texts are UTF-16, their
 lengths counted in bytes.
 """
@@ -104,37 +106,118 @@ IN_APK = [
     ("ERROR_ACCOUNT_CHANGE", "The account has changed."),
     ("ERROR_RELOAD", "Please try again."),
     ("ERROR_RESET", "The game will restart."),
+    ("ERROR_NETWORK", "Could not connect. Check the network and try again."),
+    ("HINT_400000", "Chao follow you on every run and lend you their abilities."),
+    ("HINT_400001", "A hero chao raises your score as you run."),
+    ("HINT_400002", "Spin the chao wheel to find new chao."),
+    ("HINT_400003", "Power up a chao to make its ability stronger."),
+    ("LOADING_1", "Loading the data..."),
+    ("LOADING_2", "Loading the art..."),
+    ("LOADING_3", "Loading the sounds..."),
+    ("LOADING_4", "Almost ready..."),
 ]
 
 COMMON = [
     ("ABILITY_800001", "Rings +{0}"),
     ("ABILITY_800002", "Score +{0}"),
+    ("ATTENTION_TALK_OFF", "Turn on messages in the settings to invite friends."),
     ("BOOST_COUNT", "{0} x{1}"),
     ("CHAO_INFO_INVITE", "Invite {0} friends to get this chao."),
     ("DAILYCHALLENGE_BONUS_CONTINUE", " left"),
+    ("DAILYCHALLENGE_BONUS_GET", "Daily challenge bonus"),
     ("DAILYCHALLENGE_BONUS_LEFT_DAY", "{0} days {1} hours left"),
     ("DAILYCHALLENGE_BONUS_LEFT_HOUR", "{0} hours {1} minutes left"),
     ("DAILYCHALLENGE_BONUS_LEFT_MINUTE", "{0} minutes {1} seconds left"),
+    ("DAILYCHALLENGE_DIST_1", "Run {0} m in one run"),
+    ("DAILYCHALLENGE_DIST_T", "Run {0} m today"),
+    ("DAILYCHALLENGE_ENEMY_1", "Beat {0} enemies in one run"),
+    ("DAILYCHALLENGE_ENEMY_T", "Beat {0} enemies today"),
+    ("DAILYCHALLENGE_NOW", "{0} / {1}"),
+    ("DAILYCHALLENGE_PEARL_1", "Pick up {0} pearls in one run"),
+    ("DAILYCHALLENGE_PEARL_T", "Pick up {0} pearls today"),
+    ("DAILYCHALLENGE_RING_1", "Get {0} rings in one run"),
+    ("DAILYCHALLENGE_RING_T", "Get {0} rings today"),
+    ("DAILYCHALLENGE_SCORE_1", "Score {0} in one run"),
+    ("DAILYCHALLENGE_SCORE_T", "Score {0} today"),
+    ("DAILYCHALLENGE_STAR_1", "Earn {0} gold stars in one run"),
+    ("DAILYCHALLENGE_STAR_T", "Earn {0} gold stars today"),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_ACCEPT_BODY", "Send energy back to this friend."),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_REQUEST_BODY", "Ask this friend for energy?"),
     ("DIALOG_FRIEND_MESSAGE_CONFIRM_SEND_BODY", "Send energy to this friend?"),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_SHARE_RANK_BODY", "Tell this friend about your new rank?"),
+    ("DIALOG_FRIEND_MESSAGE_CONFIRM_SHARE_SCORE_BODY", "Share this with your friends?"),
     ("DIALOG_GET_REWARD", "You got {0} x{1}."),
+    ("DIALOG_GET_REWARD_ALL", "You got all your presents."),
+    ("DIALOG_GET_REWARD_NOTALL", "Some presents could not be received."),
+    ("DIALOG_GET_REWARD_NOTHING", "No present could be received."),
+    ("DIALOG_GET_REWARD_RENTAL", "You got a lent chao for {0} hours. x{1}"),
+    ("DIALOG_GIVE_ENERGY", "You sent energy to your friend."),
+    ("DIALOG_LINE_INVITE_FRIEND_BODY", "Invite this friend? A message will be sent."),
     ("DIALOG_NICKNAME", "Choose a nickname."),
     ("DIALOG_REQUEST_ENERGY", "Energy requested."),
+    ("DIALOG_SUCCESS_MESSAGE_BODY", "Message sent."),
+    ("DIALOG_SUCCESS_TIMELINE_BODY", "Shared on your timeline."),
     ("FRIEND_ADD_REWARD", "Reward: {0} x{1}"),
+    ("FRIEND_MESSAGE_ITEM_RECEIVED", "{0} sent you energy."),
+    ("FRIEND_MESSAGE_ITEM_RECEIVED_ANDSEND", "{0} sent you energy and rings."),
+    ("GAMEOVER_HINT_FALL", "[hint_fall]Jump before the edge to clear a gap."),
+    ("GAMEOVER_HINT_NOJUMP", "[hint_jump]Tap to jump over what is in your way."),
+    ("GAMEOVER_HINT_NORING", "[hint_ring]Hold on to a ring: a hit with none ends the run."),
+    ("GAMEOVER_HINT_NOSPIN", "[hint_spin]Swipe down to roll under what hangs low."),
+    ("GAMEOVER_HINT_NOTAP", "[hint_tap]Tap as you land on a spring to go higher."),
+    ("GAMEOVER_HINT_NOTURN", "[hint_turn]Swipe to change lanes before a wall."),
+    ("GAMEOVER_HINT_POT", "[hint_pot]Watch the course ahead and keep your rings."),
+    ("INVITE_RINGGET", "Invite to get {0} red star rings!"),
     ("ITEM_120000", "Magnet"),
     ("ITEM_120001", "Shield"),
     ("ITEM_120002", "Speed Up"),
     ("ITEM_400000", "Chao"),
     ("ITEM_400001", "Hero Chao"),
+    ("ITEM_900000", "Rings"),
     ("ITEM_910000", "Red Star Rings"),
     ("ITEM_920000", "Energy"),
+    ("ITEM_EXP_900000", "Rings buy items and level up characters."),
+    ("ITEM_EXP_910000", "Red star rings buy special items."),
     ("LEGAL_MESSAGE_1", "Terms of use"),
     ("LEGAL_MESSAGE_2", "Privacy"),
     ("LETS_BOOST", "Boost your {0} x{1}!"),
+    ("LINE_MESSAGE_REQUEST_ENERGY", "Please send me some energy!"),
+    ("LINE_MESSAGE_REQUEST_ENERGY_SUB", "Energy request"),
+    ("LINE_MESSAGE_SHARE_RANK", "I passed {0} with {1} points!"),
+    ("LINE_MESSAGE_SHARE_RANK_BEAT_YOU", "I beat your score with {0} points!"),
+    ("LINE_MESSAGE_SHARE_RANK_SUB", "New rank"),
+    ("LINE_MESSAGE_SHARE_SCORE", "My new high score is {0}!"),
+    ("LINE_MESSAGE_SHARE_SCORE_SUB", "New high score"),
     ("LINK_EBIZ_RULES", "http://127.0.0.1:8780/file/rules"),
     ("LINK_LEGAL1", "http://127.0.0.1:8780/file/legal"),
     ("LINK_NEWS", "http://127.0.0.1:8780/file/news"),
     ("LINK_TOP", "http://127.0.0.1:8780/file/top"),
     ("MESSAGE_ENERGY_BOOST", "Spend more energy for a boost."),
+    ("MESSAGE_LOST", "This message has already been removed."),
+    ("MESSAGE_TITLE_GET", "{0} sent you {1}."),
+    ("MESSAGE_TITLE_RENTAL", "{0} lent you a chao."),
+    ("MESSAGE_TITLE_SEND", "{0} asks you for {1}."),
+    ("MILEAGE_BONUS", "{0} x{1}"),
+    ("MISSION_11", "Run 500 m in one run"),
+    ("MISSION_12", "Score 10,000 in one run"),
+    ("MISSION_13", "Bank 100 rings in one run"),
+    ("MISSION_21", "Run 1,000 m in one run"),
+    ("MISSION_22", "Beat 10 enemies in one run"),
+    ("MISSION_23", "Score 30,000 in one run"),
+    ("MISSION_31", "Bank 300 rings in one run"),
+    ("MISSION_32", "Run 2,000 m in one run"),
+    ("MISSION_33", "Beat 30 enemies in one run"),
+    ("MISSION_41", "Score 100,000 in one run"),
+    ("MISSION_42", "Bank 500 rings in one run"),
+    ("MISSION_43", "Run 3,000 m in one run"),
+    ("MISSION_51", "Beat 60 enemies in one run"),
+    ("MISSION_52", "Score 200,000 in one run"),
+    ("MISSION_53", "Run 5,000 m in one run"),
+    ("MISSION_TITLE_DISTANCE", "Distance"),
+    ("MISSION_TITLE_ENEMIES", "Enemies"),
+    ("MISSION_TITLE_RINGS", "Rings"),
+    ("MISSION_TITLE_SCORE", "Score"),
+    ("NEWS_DONTSHOW", "Don't show this again"),
     ("NO_SELECT_BADGE", "No badge"),
     ("OPTIONS_OFF", "Off"),
     ("OPTIONS_ON", "On"),
@@ -145,9 +228,11 @@ COMMON = [
     ("RANKING_WEEKLY_RANKING_BEFORE", "Last week"),
     ("RESULTS_RINGS", "Rings"),
     ("RESULTS_SCORE", "Score"),
+    ("RESULT_CHAO", "Chao ring bonus {0}"),
     ("REVIEW_POPUP", "Enjoying the game? Please write a review."),
     ("REVIEW_URL_ANDROID", "http://127.0.0.1:8780/file/review"),
     ("SHOP_BONUS", "+{0}% bonus"),
+    ("SONICHINT_JACKPOT", "Hit the jackpot on the item roulette to win a pile of rings!"),
     ("STAGE_1", "Stage 1"),
     ("STAGE_2", "Stage 2"),
     ("STAGE_3", "Stage 3"),
@@ -188,8 +273,10 @@ COMMON = [
     ("TUTORIAL_MENU17", "Level up a character with rings."),
     ("TUTORIAL_MENU18", "Power up a chao with rings."),
     ("TUTORIAL_MENU19", "The item roulette gives items for your runs."),
+    ("UNDER_DAIRYCHALLENGE_CAMPAIGN", "Campaign: a bigger bonus for now!"),
     ("WEEKLYRANK", "Rank {0} this week"),
     ("WEEKLYRANK_GET", "You got {0} x{1}."),
+    ("WEEKLYRANK_MORE_FRIENDS", "Play with more friends to get the weekly rewards."),
 ]
 
 
@@ -212,10 +299,15 @@ if __name__ == "__main__":
     common = os.path.join(HERE, "data", "file", "Common")
     write(os.path.join(common, "Database", "database_00000001.bytes"), pack(TABLES))
     write(os.path.join(common, "Message", "english", "message_common_00000001.bytes"), string_table(COMMON))
-    write(os.path.join(common, "Texture", "chao", "400000.png"), png(128, 96))
+    for chao in range(400000, 400004):
+        write(os.path.join(common, "Texture", "chao", "%d.png" % chao), png(128, 96))
     write(os.path.join(common, "Texture", "character", "300000.png"), png(128, 128))
     for folder, art in (("item", 120000), ("item", 120001), ("item", 120002), ("other", 910000), ("other", 910001)):
         write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
+    for folder, art in (("other", 900000), ("other", 920000), ("chao", 400001), ("notice", 500001), ("chao_thumb", 410000)):
+        write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
+    for member in (10000002, 10000003, 20000001, 20000002):
+        write(os.path.join(common, "Texture", "avatar", "%d.png" % member), png(32, 32))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))
     for name in ("ssh_skydome", "ssh_distant_scenics", "ssh_coral"):
         for time in range(1, 5):

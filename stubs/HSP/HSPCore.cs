@@ -1,6 +1,8 @@
 // Stand-in for the social-platform SDK's HSPCore: sign-in is not rebuilt. A login signs in the one
-// guest member of HSPGuest.txt (beside the program); mapping to an account and suspending answer
-// success. Nothing logs out or resets the account, so the listeners are never called.
+// member of HSPGuest.txt (in the player's data folder, else beside the program); mapping the member
+// to a messenger account succeeds and holds for the rest of the run (HSPLine then answers the friends
+// of HSPGuest.txt); suspending answers success. Nothing logs out or resets the account, so the
+// listeners are never called.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,6 +64,7 @@ public class HSPCore
 
 	private readonly int m_gameNo;
 	private HSPState m_state = HSPState.STATE_INIT;
+	private bool m_mapped;
 
 	private HSPCore( int gameNo )
 	{
@@ -84,11 +87,18 @@ public class HSPCore
 		get { return m_gameNo; }
 	}
 
-	/// <summary>The guest's member number and nickname, from HSPGuest.txt.</summary>
+	/// <summary>The member's member number and nickname, from HSPGuest.txt.</summary>
 	internal static HSPMyProfile Guest()
 	{
+		Dictionary<string, string> settings = Settings();
+		return new HSPMyProfile( long.Parse( settings["memberNo"] ), settings["nickname"] );
+	}
+
+	/// <summary>The settings of HSPGuest.txt, by name.</summary>
+	internal static Dictionary<string, string> Settings()
+	{
 		Dictionary<string, string> settings = new Dictionary<string, string>();
-		foreach ( string line in File.ReadAllLines( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "HSPGuest.txt" ) ) )
+		foreach ( string line in SettingLines() )
 		{
 			string[] pair = line.Split( new[] { '=' }, 2 );
 			if ( pair.Length == 2 && !line.StartsWith( "#" ) )
@@ -96,7 +106,50 @@ public class HSPCore
 				settings[pair[0].Trim()] = pair[1].Trim();
 			}
 		}
-		return new HSPMyProfile( long.Parse( settings["memberNo"] ), settings["nickname"] );
+		return settings;
+	}
+
+	/// <summary>
+	/// The messenger friends of HSPGuest.txt, in its order: each "friend=mid,memberNo,nickname" line,
+	/// memberNo -1 for a friend who does not play.
+	/// </summary>
+	internal static List<HSPLine.HSPLineProfile> Friends()
+	{
+		List<HSPLine.HSPLineProfile> friends = new List<HSPLine.HSPLineProfile>();
+		foreach ( string line in SettingLines() )
+		{
+			if ( line.StartsWith( "friend=" ) )
+			{
+				string[] values = line.Substring( "friend=".Length ).Split( new[] { ',' }, 3 );
+				friends.Add( new HSPLine.HSPLineProfile( values[0].Trim(), long.Parse( values[1] ), values[2].Trim() ) );
+			}
+		}
+		return friends;
+	}
+
+	/// <summary>The values of HSPGuest.txt's lines that start with the name and "=", in their order.</summary>
+	internal static List<string> SettingValues( string name )
+	{
+		List<string> values = new List<string>();
+		foreach ( string line in SettingLines() )
+		{
+			if ( line.StartsWith( name + "=" ) )
+			{
+				values.Add( line.Substring( name.Length + 1 ).Trim() );
+			}
+		}
+		return values;
+	}
+
+	/// <summary>The lines of HSPGuest.txt: the one in the player's data folder, else the one beside the program.</summary>
+	private static string[] SettingLines()
+	{
+		string file = Path.Combine( UnityEngine.Application.persistentDataPath, "HSPGuest.txt" );
+		if ( !File.Exists( file ) )
+		{
+			file = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "HSPGuest.txt" );
+		}
+		return File.ReadAllLines( file );
 	}
 
 	public void AddAfterLogoutListener( HSPAfterLogoutListener listener )
@@ -122,7 +175,17 @@ public class HSPCore
 
 	public void RequestMappingToAccount( HSPRequestMappingToAccountCB callback )
 	{
-		HSPCallbacks.Post( () => callback.OnIdpIDMap( HSPResult.Success ) );
+		HSPCallbacks.Post( () =>
+		{
+			m_mapped = true;
+			callback.OnIdpIDMap( HSPResult.Success );
+		} );
+	}
+
+	/// <summary>Whether the guest has been mapped to a messenger account in this run.</summary>
+	internal bool IsMapped
+	{
+		get { return m_mapped; }
 	}
 
 	public void Suspend( HSPSuspendCB callback )

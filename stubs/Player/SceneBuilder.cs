@@ -162,6 +162,12 @@ namespace Player
 				}
 				return type == typeof( GameObject ) ? (object)obj : obj.GetComponent( type );
 			}
+			if ( type.IsAssignableFrom( typeof( Texture2D ) ) && type != typeof( object ) )
+			{
+				// A picture the scene would hold: a blank placeholder of the size written WxH.
+				string[] size = text.Split( 'x' );
+				return text == "" ? null : new Texture2D( int.Parse( size[0] ), int.Parse( size[1] ) );
+			}
 			if ( type == typeof( Material ) || type == typeof( AudioClip ) )
 			{
 				return NamedAsset( type, text );
