@@ -21,6 +21,7 @@ public class ServerPlayerState
 	public int m_numBuyRedRings;					// red star rings bought
 	public int m_mainChaoId;						// the chao set as leader, 0 for none
 	public int m_subChaoId;							// the chao set as support, 0 for none
+	public int m_chaoRingBonus;						// percent more rings that the player's chao give
 	public int m_totalHighScore;					// best score of one run
 	public DateTime m_nextWeeklyLeaderboard;		// when the weekly ranking starts again
 	public long m_maxDistance;						// longest run
@@ -49,6 +50,7 @@ public class ServerPlayerState
 		to.m_numBuyRedRings		= m_numBuyRedRings;
 		to.m_mainChaoId			= m_mainChaoId;
 		to.m_subChaoId			= m_subChaoId;
+		to.m_chaoRingBonus		= m_chaoRingBonus;
 		to.m_numBuyEnergy		= m_numBuyEnergy;
 		to.m_totalHighScore		= m_totalHighScore;
 		to.m_nextWeeklyLeaderboard	= m_nextWeeklyLeaderboard;
@@ -117,26 +119,42 @@ public class ServerPlayerState
 		return m_chaoStates.Find( chao => chao.Id == id );
 	}
 
-	/// <summary>
-	/// The rate the chao the player holds add to a run's rings: 1% for each level of each chao
-	/// held, at most 60%.
-	/// </summary>
-	public float GetChaoRingBonus()
+	public int GetChaoStateArrayCount()
 	{
-		int levels = 0;
-		foreach ( ServerChaoState chao in m_chaoStates )
-		{
-			levels += ( chao.Status != ServerChaoData.ChaoStatus.NotOwned ) ? chao.Level : 0;
-		}
-		return Mathf.Min( levels * 0.01f, 0.6f );
+		return m_chaoStates.Count;
 	}
 
 	/// <summary>
-	/// The chao's ring bonus as a percentage, as the screens write it ("12%").
+	/// The player's chao at that place in the list, in the server's order.
+	/// </summary>
+	public ServerChaoState ChaoStateByArrayIndex( int index )
+	{
+		return m_chaoStates[ index ];
+	}
+
+	/// <summary>
+	/// The ring bonus of the player's chao as a fraction: 0.3 for 30 percent.
+	/// </summary>
+	public float GetChaoRingBonus()
+	{
+		return m_chaoRingBonus / 100.0f;
+	}
+
+	/// <summary>
+	/// The ring bonus as the screens write it in percent, without the sign.
 	/// </summary>
 	public string GetChaoRingBonusPercentText()
 	{
-		return (int)Math.Round( GetChaoRingBonus() * 100.0f ) + "%";
+		return m_chaoRingBonus.ToString();
+	}
+
+	/// <summary>
+	/// The player's character of the type; a state with id 0 for one the list lacks.
+	/// </summary>
+	public ServerCharacterState CharacterState( Characters.Type type )
+	{
+		ServerCharacterState state = m_characterStates.Find( character => Belletra.Constants.GetIdIndex( character.Id ) == (int)type );
+		return ( state != null ) ? state : new ServerCharacterState();
 	}
 
 	public void Dump()

@@ -48,6 +48,15 @@ namespace Belletra
 		}
 
 		/// <summary>
+		/// The kinds of ids and pictures, by the type part of an id (see MakeId).
+		/// </summary>
+		public enum Category
+		{
+			CHARACTER		= 30,	// a character, and its picture in the menus (Texture/character)
+			CHARACTER_IMAGE	= 31,	// a character's small picture (Texture/character_thumb)
+		}
+
+		/// <summary>
 		/// The campaigns the server runs, by the type number its replies give.
 		/// </summary>
 		public class Campaign
@@ -56,6 +65,7 @@ namespace Belletra
 			{
 				ChaoRouletteCost		= 1,	// the content is the chao wheel's spin cost
 				CharacterUpgradeCost	= 2,	// the content is the level-up cost of the target character
+				CharacterBadgeLevel		= 3,	// the content is the sale price of the target badge
 				DailyMissionBonus		= 5,	// the daily mission's reward is raised
 			}
 		}
@@ -86,6 +96,38 @@ namespace Belletra
 		public class ItemType
 		{
 			public const int characters	= 30;	// a character, from 300000
+		}
+
+		/// <summary>
+		/// The chao that go with the player in a run, in slot order.
+		/// </summary>
+		public enum ChaoOrder
+		{
+			Leader,
+			Sub,
+			Rental,
+		}
+
+		/// <summary>
+		/// The chao tokens a run can give: item ids of type 22, by the token's number, which the
+		/// tokens' effects and Eggman's models follow (platinum 0 to copper 3).
+		/// </summary>
+		public class ChaoToken
+		{
+			public class TYPE
+			{
+				public const int PLATINUM	= 0;
+				public const int GOLD		= 1;
+				public const int SILVER		= 2;
+				public const int COPPER		= 3;
+			}
+
+			public const int ItemType = 22;
+
+			public static int GetID(int type)
+			{
+				return MakeId(ItemType, type);
+			}
 		}
 
 		/// <summary>

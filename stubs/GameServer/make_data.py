@@ -1,24 +1,29 @@
 #!/usr/bin/env python3
-"""Makes the binary data files of this project: the packed database, the two string tables and
-the textures.
+"""Makes the binary data files of this project: the packed database, the two string tables, the
+textures and the asset bundles.
 
 Run from anywhere: python3 stubs/GameServer/make_data.py
 Writes data/file/Common/Database/database_00000001.bytes and
 data/file/Common/Message/english/message_common_00000001.bytes beside this script (the file
 server's files), data/file/Common/Texture/chao/400000.png and
 data/file/Common/Texture/character/300000.png (the art of chao 400000 and the menu picture of
-character 300000; the pictures of items 120000 to 120002 in Texture/item and of red star rings
-910000 and of ten of them, 910001, in Texture/other; of rings 900000, energy 920000, chao 400001,
-notice 500001, the results' thumbnail of chao 400000 (Texture/chao_thumb/410000.png) and of four
-friends in Texture/avatar: blank images, as no art comes with this project),
-src/Resources/Message/english/message_inApk.bytes (the table shipped in the application), and the
-blank background textures of the four times of day (src/Resources/BGTex) and ring textures
-(src/Resources/Gameplay) that the run loads. The
+character 300000, blank images: no art comes with this project), the menus' other blank pictures
+beside them (chao thumbnails, characters, character thumbnails, items, badges, rings and red star rings;
+the pictures of items 120000 to 120002 in Texture/item and of red star rings 910000 and of ten of
+them, 910001, in Texture/other; of rings 900000, energy 920000, chao 400001, notice 500001, the
+results' thumbnail of chao 400000 (Texture/chao_thumb/410000.png) and of four friends in
+Texture/avatar; the chao pages' thumbnails, rental chao and chao tokens), the asset bundles under
+data/file/Standalone/AssetBundle, src/Resources/Message/english/message_inApk.bytes (the table
+shipped in the application), and the blank background textures of the four times of day
+(src/Resources/BGTex) and ring textures (src/Resources/Gameplay) that the run loads. The
 tables are little-endian (the PNG big-endian, as its format says); texts are UTF-16, their
-lengths counted in bytes.
+lengths counted in bytes. An asset bundle, as the engine stand-in reads it, is a zip of named assets: a .png
+is a texture, a .prefab an object with its parts and components, one per line in the form of the
+Player's scene arguments (stubs/UnityEngine/Prefab.cs).
 """
 import os
 import struct
+import zipfile
 import zlib
 
 HERE = os.path.dirname(os.path.abspath(__file__))
@@ -44,24 +49,34 @@ TABLES = {
     "ability": [i32(800000 + n, n % 2, 0, 0, 0, 0, 0) for n in range(3)],
     # id, Int16 level, 19 contents
     "ability_level": [i32(800000 + n) + i16(level) + i32(*[level * 10] * 19)
-                      for n in range(3) for level in (1, 2)],
+                      for n in range(3) for level in (1, 2, 3)],
     # id, open and close dates, ability and power-up lists, 7 days, 4 background times, 7 reserved
-    "chao": [i32(400000 + n, 1704067200, 2000000000) + text16("800001_1") + text16("800002_1")
-             + i32(*[-1] * 7) + i32(*[-1] * 4) + i32(*[0] * 7) for n in range(2)],
-    # id, open and close dates, 10 reserved
-    "character": [i32(300000 + n, 1704067200, 2000000000, *[0] * 10) for n in range(2)],
-    # id, Int16 level, score and ring bonus, ability list, badge list
-    "character_level": [i32(300000 + n) + i16(level) + i32(level * 5, level * 2)
-                        + text16("800000_%d" % level) + text16("140000_1")
-                        for n, top in ((0, 5), (1, 3)) for level in range(1, top + 1)],
+    # (twelve chao: two pages of the chao list; the last closed in 2024, so the list leaves it out)
+    "chao": [i32(400000 + n, 1704067200, 2000000000 if n < 11 else 1706745600) + text16("800001_1")
+             + text16("800002_1") + i32(*[-1] * 7) + i32(*[-1] * 4) + i32(*[0] * 7) for n in range(12)],
+    # id, open and close dates, 10 reserved; the third closed in 2024, so the menus hide it
+    "character": [i32(300000 + n, 1704067200, close, *[0] * 10)
+                  for n, close in ((0, 2000000000), (1, 2000000000), (2, 1710000000))],
+    # id, Int16 level, score and ring bonus, ability list (ability_level pairs), badge list; each
+    # character gets an ability, or a higher ability level, at some levels
+    "character_level": [i32(300000 + n) + i16(level + 1) + i32((level + 1) * bonus[0], (level + 1) * bonus[1])
+                        + text16(abilities) + text16("%d_1" % (140000 + n))
+                        for n, bonus, levels in (
+                            (0, (5, 2), ("800000_1", "800000_1", "800000_2", "800000_2_800001_1", "800000_3_800001_1")),
+                            (1, (2, 5), ("800001_1", "800001_2", "800001_2_800002_1")),
+                            (2, (5, 2), ("800002_1",)))
+                        for level, abilities in enumerate(levels)],
     # id, Int16 period, Int16 type, needs, 5 reserved
     "daily_mission": [i32(1000 + n) + i16(1, n) + i32(100 * (n + 1), 0, 0, 0, 0, 0) for n in range(3)],
     # thirty tuning values, each times 1000
     "game": [i32(*[int(v * 1000) for v in (
         10, 10, 1, 0.5, 8, 10, 100, 150, 200, 1, 5, 60, 0.25, 2, 12, 24, 0.1, 500, 300, 100,
-        1.5, 1.5, 20, 30, 5, 100, 200, 300, 400, 0.2)])],
-    # id, ability id, ability level, 10 reserved
-    "item": [i32(120000 + n, 800000 + n, 1, *[0] * 10) for n in range(3)],
+        1.5, 1.5, 20, 30, 5, 100, 200, 300, 400, 2)])],
+    # id, ability id, ability level, 10 reserved: the items, the home page's boost items and the
+    # characters' badges (type 14, one a character)
+    "item": [i32(item, 800000 + n % 3, 1, *[0] * 10)
+             for n, item in enumerate([120000, 120001, 120002, 100000, 100001, 100002] + list(range(110000, 110006))
+                                      + list(range(140000, 140003)))],
     # Int16 size of the name and its two-byte end, name, 9 flags, 8 reserved
     "reduction_device": [text16(name, b"\0\0") + i32(*flags) + i32(*[0] * 8)
                          for name, flags in (("Score", [1] * 9), ("Rings", [1, 0] * 4 + [1]))],
@@ -118,11 +133,22 @@ IN_APK = [
 ]
 
 COMMON = [
+    ("ABILITY_800000", "Speed +{0}"),
     ("ABILITY_800001", "Rings +{0}"),
     ("ABILITY_800002", "Score +{0}"),
+    ("ABILITY_800010", "Rings +{0}%"),
     ("ATTENTION_TALK_OFF", "Turn on messages in the settings to invite friends."),
     ("BOOST_COUNT", "{0} x{1}"),
     ("CHAO_INFO_INVITE", "Invite {0} friends to get this chao."),
+    ("CHAO_SET_RESET", "Remove"),
+    ("CHARA_BADGE_GUIDE_TEXT", "Pick a character's badge to take on your run."),
+    ("CHARACTER_ABILITY_RING_BONUS", "Ring bonus"),
+    ("CHARACTER_ABILITY_SCORE_BONUS", "Score bonus"),
+    ("CHARACTER_INFO_300001", "Unlock this runner with tokens or red star rings."),
+    ("CHARACTER_INFO_300002", "Only for a limited time."),
+    ("CHARACTER_USE", "Use"),
+    ("COMEBACK_REWARD", "Welcome back! A present for you."),
+    ("CONFIRM_TOKEN_EXCHANGE", "Give {0}and get {1}?"),
     ("DAILYCHALLENGE_BONUS_CONTINUE", " left"),
     ("DAILYCHALLENGE_BONUS_GET", "Daily challenge bonus"),
     ("DAILYCHALLENGE_BONUS_LEFT_DAY", "{0} days {1} hours left"),
@@ -167,12 +193,42 @@ COMMON = [
     ("GAMEOVER_HINT_NOTAP", "[hint_tap]Tap as you land on a spring to go higher."),
     ("GAMEOVER_HINT_NOTURN", "[hint_turn]Swipe to change lanes before a wall."),
     ("GAMEOVER_HINT_POT", "[hint_pot]Watch the course ahead and keep your rings."),
+    ("GUIDE_TOKEN_EXCHANGE", "Exchange chao tokens for chao and items."),
     ("INVITE_RINGGET", "Invite to get {0} red star rings!"),
+    ("ITEM_100000", "Head Start"),
+    ("ITEM_100001", "Ring Boost"),
+    ("ITEM_100002", "Score Boost"),
+    ("ITEM_110000", "Spring"),
+    ("ITEM_110001", "Double Jump"),
+    ("ITEM_110002", "Slow Start"),
+    ("ITEM_110003", "Combo"),
+    ("ITEM_110004", "Ring Magnet"),
+    ("ITEM_110005", "Barrier"),
     ("ITEM_120000", "Magnet"),
     ("ITEM_120001", "Shield"),
     ("ITEM_120002", "Speed Up"),
+    ("ITEM_140000", "Runner Badge"),
+    ("ITEM_140001", "Flyer Badge"),
+    ("ITEM_140002", "Climber Badge"),
+    ("ITEM_300000", "Runner"),
+    ("ITEM_300001", "Flyer"),
+    ("ITEM_300002", "Climber"),
+    ("ITEM_220000", "Platinum Token"),
+    ("ITEM_220001", "Gold Token"),
+    ("ITEM_220002", "Silver Token"),
+    ("ITEM_220003", "Copper Token"),
     ("ITEM_400000", "Chao"),
     ("ITEM_400001", "Hero Chao"),
+    ("ITEM_400002", "Dark Chao"),
+    ("ITEM_400003", "Pink Chao"),
+    ("ITEM_400004", "Blue Chao"),
+    ("ITEM_400005", "Green Chao"),
+    ("ITEM_400006", "Gold Chao"),
+    ("ITEM_400007", "Silver Chao"),
+    ("ITEM_400008", "Ruby Chao"),
+    ("ITEM_400009", "Star Chao"),
+    ("ITEM_400010", "Moon Chao"),
+    ("ITEM_400011", "Old Chao"),
     ("ITEM_900000", "Rings"),
     ("ITEM_910000", "Red Star Rings"),
     ("ITEM_920000", "Energy"),
@@ -196,6 +252,7 @@ COMMON = [
     ("MESSAGE_LOST", "This message has already been removed."),
     ("MESSAGE_TITLE_GET", "{0} sent you {1}."),
     ("MESSAGE_TITLE_RENTAL", "{0} lent you a chao."),
+    ("MILEAGE_DISTANCE", "Total distance: "),
     ("MESSAGE_TITLE_SEND", "{0} asks you for {1}."),
     ("MILEAGE_BONUS", "{0} x{1}"),
     ("MISSION_11", "Run 500 m in one run"),
@@ -218,6 +275,7 @@ COMMON = [
     ("MISSION_TITLE_RINGS", "Rings"),
     ("MISSION_TITLE_SCORE", "Score"),
     ("NEWS_DONTSHOW", "Don't show this again"),
+    ("NO_RENTAL", "No chao of friends to rent. Invite a friend to get {1} x{0}!"),
     ("NO_SELECT_BADGE", "No badge"),
     ("OPTIONS_OFF", "Off"),
     ("OPTIONS_ON", "On"),
@@ -228,9 +286,10 @@ COMMON = [
     ("RANKING_WEEKLY_RANKING_BEFORE", "Last week"),
     ("RESULTS_RINGS", "Rings"),
     ("RESULTS_SCORE", "Score"),
-    ("RESULT_CHAO", "Chao ring bonus {0}"),
+    ("RESULT_CHAO", "Chao ring bonus {0}%"),
     ("REVIEW_POPUP", "Enjoying the game? Please write a review."),
     ("REVIEW_URL_ANDROID", "http://127.0.0.1:8780/file/review"),
+    ("SELECT", "Select"),
     ("SHOP_BONUS", "+{0}% bonus"),
     ("SONICHINT_JACKPOT", "Hit the jackpot on the item roulette to win a pile of rings!"),
     ("STAGE_1", "Stage 1"),
@@ -273,6 +332,7 @@ COMMON = [
     ("TUTORIAL_MENU17", "Level up a character with rings."),
     ("TUTORIAL_MENU18", "Power up a chao with rings."),
     ("TUTORIAL_MENU19", "The item roulette gives items for your runs."),
+    ("UNDER_CHAO_CAMPAIGN", "Chao roulette campaign: spins cost less now!"),
     ("UNDER_DAIRYCHALLENGE_CAMPAIGN", "Campaign: a bigger bonus for now!"),
     ("WEEKLYRANK", "Rank {0} this week"),
     ("WEEKLYRANK_GET", "You got {0} x{1}."),
@@ -287,6 +347,34 @@ def png(width, height):
     rows = b"".join(b"\0" + bytes(width * 4) for _ in range(height))
     return (b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", width, height, 8, 6, 0, 0, 0))
             + chunk(b"IDAT", zlib.compress(rows)) + chunk(b"IEND", b""))
+
+
+def bundle(assets):
+    """A zip of the named assets, dated alike so that the bytes do not change between runs."""
+    import io
+    data = io.BytesIO()
+    with zipfile.ZipFile(data, "w", zipfile.ZIP_DEFLATED) as z:
+        for name, content in assets:
+            z.writestr(zipfile.ZipInfo(name, (2025, 1, 1, 0, 0, 0)), content)
+    return data.getvalue()
+
+
+def prefab(name, parts, components="Animation"):
+    """A figure: the root with its components and each part, a renderer at a height."""
+    lines = ["%s=%s" % (name, components)]
+    for part, height in parts:
+        lines += ["%s/%s=Renderer" % (name, part), "%s/%s:localPosition=0,%g,0" % (name, part, height)]
+    return ("\n".join(lines) + "\n").encode("utf-8")
+
+
+# The bundles of the file server, by their path under AssetBundle/: the characters (Eggman 0 to 3,
+# a body and a head) and the 3D chao.
+BUNDLES = {}
+for n in range(4):
+    BUNDLES["Resource/Character/Eggman_%d" % n] = [
+        ("Eggman_%d.prefab" % n, prefab("Eggman_%d" % n, (("Body", 1), ("Head", 2 + n * 0.5))))]
+for chao in (420000, 420001):
+    BUNDLES["Chao3D/%d" % chao] = [("%d.prefab" % chao, prefab(str(chao), (("Body", 0.5), ("Ears", 1))))]
 
 
 def write(path, data):
@@ -304,11 +392,26 @@ if __name__ == "__main__":
     write(os.path.join(common, "Texture", "character", "300000.png"), png(128, 128))
     for folder, art in (("item", 120000), ("item", 120001), ("item", 120002), ("other", 910000), ("other", 910001)):
         write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
-    for folder, art in (("other", 900000), ("other", 920000), ("chao", 400001), ("notice", 500001), ("chao_thumb", 410000)):
+    # the menus' other pictures: chao thumbnails, characters, character thumbnails, items and badges,
+    # and the rings and red star rings of the presents
+    for folder, ids, size in (("chao_thumb", [410000], (64, 64)), ("character", [300001, 300002], (128, 128)),
+                              ("other", [900000, 910000], (64, 64)),
+                              ("character_thumb", [310000, 310001, 310002], (64, 64)),
+                              ("item", [100000, 100001, 100002] + list(range(110000, 110006))
+                               + list(range(140000, 140003)), (64, 64))):
+        for art in ids:
+            write(os.path.join(common, "Texture", folder, "%d.png" % art), png(*size))
+    for folder, art in (("other", 900000), ("other", 920000), ("chao", 400001), ("notice", 500001)):
         write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
     for member in (10000002, 10000003, 20000001, 20000002):
         write(os.path.join(common, "Texture", "avatar", "%d.png" % member), png(32, 32))
+    # the chao pages' pictures: the chao's thumbnails, the rental chao and the chao tokens
+    for folder, ids in (("chao_thumb", range(410001, 410012)), ("chao", [400002]), ("item", range(220000, 220004))):
+        for art in ids:
+            write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))
+    for path, assets in BUNDLES.items():
+        write(os.path.join(HERE, "data", "file", "Standalone", "AssetBundle", path + ".assetbundle"), bundle(assets))
     for name in ("ssh_skydome", "ssh_distant_scenics", "ssh_coral"):
         for time in range(1, 5):
             write(os.path.join(ROOT, "src", "Resources", "BGTex", "%s_%02d.png" % (name, time)), png(64, 64))

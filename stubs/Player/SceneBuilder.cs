@@ -2,10 +2,10 @@
 // engine loads a scene. Each argument is one object: [!]path[=Component,Component...], where a path
 // of names separated by '/' makes children and '!' makes the object start inactive. Serialized
 // fields the arguments leave empty are filled as a scene would hold them: a reference field takes
-// the object named like the field (its child first), or else a new child of that name with the
-// field's type (a material field, the scene's material of the field's name); strings, arrays and
-// lists start empty, and each empty element of a reference array or list takes the object named
-// like the field and index (m_prizes[2]) the same way.
+// the object named like the field (its child first, else one the arguments name), or else a new
+// child of that name with the field's type (a material field, the scene's material of the field's
+// name); strings, arrays and lists start empty, and each empty element of a reference array or list
+// takes the object named like the field and index (m_prizes[2]) the same way.
 // An argument path:field=value sets that serialized field (or property) of the object's components
 // (or the object's layer or tag) instead: a number, a word, an enum name, numbers x,y[,z] or
 // r,g,b[,a] for a vector or colour, a name for a material or a sound clip (one to a name), or for
@@ -17,6 +17,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -33,12 +34,16 @@ namespace Player
 
 		// The scene's materials and sound clips by name: a name given twice is the one asset, shared.
 		private static readonly Dictionary<string, UnityEngine.Object> s_assets = new Dictionary<string, UnityEngine.Object>();
+		// The children made for empty fields, which belong to their owner: another field of the
+		// same name elsewhere makes its own.
+		private static readonly HashSet<GameObject> s_madeChildren = new HashSet<GameObject>();
 
 		public static void Build( IEnumerable<string> objectArguments )
 		{
 			EngineLoop.BeginLoad();
 			s_setFields.Clear();
 			s_assets.Clear();
+			s_madeChildren.Clear();
 			try
 			{
 				List<Component> loaded = new List<Component>();
@@ -238,6 +243,15 @@ namespace Player
 			return MakeList( type, items );
 		}
 
+		/// <summary>
+		/// The arguments a scene file holds, one a line, as they would be written on the command line
+		/// without the shell's quotes; blank lines and lines starting with # are left out.
+		/// </summary>
+		public static IEnumerable<string> ReadSceneFile( string path )
+		{
+			return File.ReadAllLines( path ).Select( line => line.Trim() ).Where( line => line.Length > 0 && !line.StartsWith( "#" ) );
+		}
+
 		/// <summary>The object at a path of names from a root, inactive ones included, or null.</summary>
 		public static GameObject FindPath( string path )
 		{
@@ -380,6 +394,7 @@ namespace Player
 				}
 				obj = new GameObject( name );
 				obj.transform.parent = owner.transform;
+				s_madeChildren.Add( obj );
 			}
 			if ( fieldType == typeof( GameObject ) )
 			{
@@ -409,7 +424,7 @@ namespace Player
 
 		private static GameObject FindBelow( GameObject obj, string name )
 		{
-			if ( obj.name == name )
+			if ( obj.name == name && !s_madeChildren.Contains( obj ) )
 			{
 				return obj;
 			}
