@@ -46,7 +46,7 @@ namespace Game.Tests
 			}
 			foreach ( PowerUps.Type type in new[] { PowerUps.Type.ForwardEnemy, PowerUps.Type.ForwardMine } )
 			{
-				PowerUps.SetParameter( type, 0.0f, PowerUps.Source.None );
+				PowerUps.SetParameter( type, 0.0f, type == PowerUps.Type.ForwardEnemy ? PowerUps.Source.Chao0 : PowerUps.Source.Chao1 );
 			}
 			EngineLoop.Clear();
 		}
