@@ -5,7 +5,8 @@
 // the object named like the field (its child first, else one the arguments name), or else a new
 // child of that name with the field's type (a material field, the scene's material of the field's
 // name); strings, arrays and lists start empty, and each empty element of a reference array or list
-// takes the object named like the field and index (m_prizes[2]) the same way.
+// takes the object named like the field and index (m_prizes[2]) the same way; an element of a
+// serializable class of the scripts' own gets its references as children of such an object.
 // An argument path:field=value sets that serialized field (or property) of the object's components
 // (or the object's layer or tag) instead: a number, a word, an enum name, numbers x,y[,z] or
 // r,g,b[,a] for a vector or colour, a name for a material or a sound clip (one to a name), or for
@@ -338,6 +339,17 @@ namespace Player
 							{
 								list[i] = Reference( component, field.Name + "[" + i + "]", element, mayMake, made );
 							}
+							else if ( list[i] == null && IsPlainSerializable( element ) )
+							{
+								// A serializable element of the script's own: its references are children
+								// of an object named like the field and index.
+								Transform holder = (Transform)Reference( component, field.Name + "[" + i + "]", typeof( Transform ), mayMake, made );
+								if ( holder != null )
+								{
+									list[i] = Activator.CreateInstance( element, true );
+									FillPlain( list[i], holder, mayMake, made );
+								}
+							}
 						}
 					}
 					if ( element != null || !IsSerialized( field ) || field.GetValue( component ) != null || s_setFields.Contains( new KeyValuePair<Component, string>( component, field.Name ) ) )
@@ -375,6 +387,31 @@ namespace Player
 				s_assets[type.Name + ":" + name] = asset;
 			}
 			return asset;
+		}
+
+		private static bool IsPlainSerializable( Type type )
+		{
+			return type.IsClass && type.IsSerializable && type != typeof( string ) && !typeof( UnityEngine.Object ).IsAssignableFrom( type );
+		}
+
+		/// <summary>Fills the plain object's empty strings and references as a script's, under the holder.</summary>
+		private static void FillPlain( object value, Transform holder, bool mayMake, List<Component> made )
+		{
+			foreach ( FieldInfo field in value.GetType().GetFields( AnyInstance ) )
+			{
+				if ( !IsSerialized( field ) || field.GetValue( value ) != null )
+				{
+					continue;
+				}
+				if ( field.FieldType == typeof( string ) )
+				{
+					field.SetValue( value, "" );
+				}
+				else if ( field.FieldType == typeof( GameObject ) || typeof( Component ).IsAssignableFrom( field.FieldType ) )
+				{
+					field.SetValue( value, Reference( holder, field.Name, field.FieldType, mayMake, made ) );
+				}
+			}
 		}
 
 		private static bool IsSerialized( FieldInfo field )

@@ -20,7 +20,10 @@ namespace Game.Tests
 			"Sonic/Fever=FeverAttackCollision", "Sonic/Fever:Tracker=Sonic",
 			"Enemy=Enemy,BoxCollider", "Enemy:layer=14", "Enemy:m_track=Track", "Enemy:m_spline=Track/Middle",
 			"Mine=ObstacleMine,BoxCollider", "Mine:layer=14", "Mine:m_track=Track", "Mine:m_spline=Track/Left",
-			"Enemy2=Enemy,BoxCollider", "Enemy2:layer=14", "Enemy2:m_track=Track", "Enemy2:m_spline=Track/Middle"
+			"Enemy2=Enemy,BoxCollider", "Enemy2:layer=14", "Enemy2:m_track=Track", "Enemy2:m_spline=Track/Middle",
+			"Chao=ChaoManager", "Chao:m_parentTransform=Sonic", "Chao/m_chaoFrontTransform[0]=Animation", "Chao/m_chaoFrontTransform[1]=Animation",
+			"Chao/m_chaoFrontTransform[2]=Animation", "Chao/m_chaoTransform[0]=Animation", "Chao/m_chaoTransform[1]=Animation", "Chao/m_chaoTransform[2]=Animation",
+			"Chao:m_chaoFrontTransform[2]=", "Chao:m_chaoTransform[2]="
 		};
 
 		private readonly Commands m_commands = new Commands( TextWriter.Null );
@@ -85,7 +88,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheChaosForwardPowerUpKillsInTheRunnersLaneAndRevivesAfterItsRecoveryTime()
+		public void TheChaosForwardPowerUpKillsInTheRunnersLaneAndTheChaoRevivesAfterItsRecoveryTime()
 		{
 			SceneBuilder.Build( CollisionScene );
 			Run( "frames 1", "call DbManager Create", "call PowerUps SetParameter ForwardEnemy 1 Chao0", "call PowerUps SetParameter ForwardMine 1 Chao1",
@@ -103,6 +106,8 @@ namespace Game.Tests
 			Assert.Single( m_heard );
 			Run( "event OnSpringEnd", "frames 60" );
 			Assert.Equal( new[] { "OnChaoDamaged ForwardEnemy Chao0", "OnChaoRevival ForwardEnemy Chao0" }, m_heard );
+			Assert.True( Active( "Sonic/Chao/m_chaoFrontTransform[0]" ) );
+			Assert.False( Active( "Sonic/Chao/m_chaoFrontTransform[1]" ) );
 			Assert.Equal( 1f, PowerUps.GetParameter( PowerUps.Type.ForwardEnemy ) );
 		}
 

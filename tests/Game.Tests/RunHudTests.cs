@@ -54,6 +54,12 @@ namespace Game.Tests
 			EngineLoop.Clear();
 			// The error watcher stops time while a picture fails to come.
 			TimeScaler.SystemScale = 1.0f;
+			PlayRatingScore.AerialCount = 0;
+			PlayRatingScore.RingAccuracy = 0.0f;
+			PlayRatingScore.EnemyAccuracy = 0.0f;
+			MenuGameOverHint.InitCauseOfDeath();
+			PowerUps.SetParameter( PowerUps.Type.FallRevive, 0.0f );
+			PowerUps.SetParameter( PowerUps.Type.AntiMine, 0.0f );
 		}
 
 		private void Event_OnRingBankRequest()
@@ -209,6 +215,93 @@ namespace Game.Tests
 			Run( "frames 30", "event OnLoadFadeOutEnd" );
 			Assert.False( SceneBuilder.FindPath( "HUD/GetRing/m_rootObject" ).activeSelf );
 			Assert.Null( SceneBuilder.FindPath( "HUD/FlyingRing" ).GetComponent<UITexture>().mainTexture );
+		}
+
+		[Fact]
+		public void TheRatingShowsTheGoldStarsThenEndsAndTheBankEffectEndsToo()
+		{
+			List<string> scene = new List<string> { "HUD/Rating=PlayRatingHUD", "HUD/Rating:m_EndDelayTime=1", "!HUD/Rating/Bank=TweenScale", "HUD/Rating/Bank:enabled=False",
+				"HUD/Rating/Bank:eventReceiver=HUD/Rating", "HUD/Rating/Bank:callWhenFinished=EndBankEffect", "HUD/Rating:m_bank_effect=HUD/Rating/Bank",
+				"!HUD/Rating/GetStar=TweenScale", "HUD/Rating/GetStar:enabled=False", "HUD/Rating:m_get_star_effect=HUD/Rating/GetStar",
+				"HUD/Rating:m_children=HUD/Rating/Star0,HUD/Rating/Star1,HUD/Rating/Star2", "HUD/Rating:m_AlphaTweeners=HUD/Rating/Star0,HUD/Rating/Star1,HUD/Rating/Star2",
+				"HUD/Rating:m_ScaleTweeners=HUD/Rating/Star0,HUD/Rating/Star1,HUD/Rating/Star2" };
+			for ( int i = 0; i < 3; ++i )
+			{
+				scene.AddRange( new[] { "!HUD/Rating/Star" + i + "=TweenAlpha,TweenScale", "HUD/Rating/Star" + i + ":enabled=False",
+					"HUD/Rating/Star" + i + ":eventReceiver=HUD/Rating", "HUD/Rating/Star" + i + ":callWhenFinished=OnAnimationEnd" } );
+			}
+			SceneBuilder.Build( scene );
+			PlayRatingScore.ResetStarCount();
+			Run( "frames 1", "call PlayRatingScore set_AerialCount 3", "call PlayRatingScore set_RingAccuracy 85", "call PlayRatingScore set_EnemyAccuracy 60",
+				"event OnPlayRatingStart" );
+			Assert.True( SceneBuilder.FindPath( "HUD/Rating/Star1" ).GetComponent<TweenAlpha>().enabled );
+			Assert.False( SceneBuilder.FindPath( "HUD/Rating/Star2" ).GetComponent<TweenAlpha>().enabled );
+			Run( "frames 30" );
+			Assert.True( Active( "HUD/Rating/GetStar" ) );
+			Assert.Empty( m_heard );
+			Run( "frames 30" );
+			Assert.False( Active( "HUD/Rating/Star0" ) );
+			Assert.Equal( new[] { "OnPlayRatingEnd" }, m_heard );
+			Assert.Equal( 2, PlayRatingScore.GetStarCount( PlayRatingScore.enPlayRating.enGold ) );
+
+			Run( "event OnRingBankRequest" );
+			Assert.True( Active( "HUD/Rating/Bank" ) );
+			Run( "frames 30" );
+			Assert.False( Active( "HUD/Rating/Bank" ) );
+			Assert.Equal( new[] { "OnPlayRatingEnd", "OnRingBankRequest", "OnPlayRatingEnd" }, m_heard );
+		}
+
+		[Fact]
+		public void AGestureShowsTheEffectOfTheAerialCountAndAMissItsOwn()
+		{
+			List<string> scene = new List<string> { "HUD/Gesture=GestureEffectHUD", "HUD/Gesture:m_trickMissSE=trickMiss",
+				"HUD/Gesture:m_gesture_success_effect00=HUD/Gesture/One", "HUD/Gesture:m_gesture_success_effect01=HUD/Gesture/Two",
+				"HUD/Gesture:m_gesture_success_effect02=HUD/Gesture/Three", "HUD/Gesture:m_gesture_miss_effect=HUD/Gesture/Miss",
+				"HUD/Gesture/Two:callWhenFinished=EndGestureEffect01" };
+			foreach ( string name in new[] { "One", "Two", "Three", "Miss" } )
+			{
+				scene.AddRange( new[] { "!HUD/Gesture/" + name + "=TweenScale", "HUD/Gesture/" + name + ":enabled=False", "HUD/Gesture/" + name + ":eventReceiver=HUD/Gesture" } );
+			}
+			SceneBuilder.Build( scene );
+			Run( "frames 1", "call PlayRatingScore set_AerialCount 2", "event OnSingleSpringGestureSuccess Up" );
+			Assert.True( Active( "HUD/Gesture/Two" ) );
+			Assert.False( Active( "HUD/Gesture/One" ) || Active( "HUD/Gesture/Three" ) );
+			Run( "frames 30", "event SpringGestureFailure" );
+			Assert.False( Active( "HUD/Gesture/Two" ) );
+			Assert.True( Active( "HUD/Gesture/Miss" ) );
+			Assert.Equal( "trickMiss", SceneBuilder.FindPath( "Audio" ).GetComponent<AudioSource>().clip.name );
+		}
+
+		[Fact]
+		public void SafetyIconsCountWhatGuardsTheRunnerAndADeathKeepsOnlyItsCausesEffect()
+		{
+			List<string> scene = new List<string> { "State=GameState", "State:m_startMode=Game", "Run=ShieldMonitor", "HUD/Safety=TweenPosition,UIButtonTween,SafetyHUD",
+				"HUD/Safety:enabled=False", "HUD/Safety:playDirection=Toggle", "HUD/Safety:tweenTarget=HUD/Safety", "HUD/Safety:eventReceiver=HUD/Safety",
+				"HUD/Safety:callWhenFinished=OnTweenFinished", "HUD/Safety/m_parentObj/m_noRing" };
+			for ( int i = 0; i < 5; ++i )
+			{
+				scene.Add( "HUD/Safety/m_parentObj/m_icons[" + i + "]" );
+			}
+			SceneBuilder.Build( scene );
+			Run( "frames 1", "call RingStorage set_numRings 0", "call PowerUps SetParameter FallRevive 2", "call PowerUps SetParameter AntiMine 1", "send Run set_Count 1",
+				"event OnNewGameStarted", "event OnHudVisibility True ModeChange Game" );
+			string icons = "HUD/Safety/m_parentObj/m_icons";
+			Assert.Equal( "2", SceneBuilder.FindPath( icons + "[0]/m_countLabel" ).GetComponent<UILabel>().text );
+			Assert.False( Active( icons + "[1]/m_onObj" ) );
+			Assert.True( Active( icons + "[2]/m_infObj" ) );
+			Assert.Equal( "1", SceneBuilder.FindPath( icons + "[4]/m_countLabel" ).GetComponent<UILabel>().text );
+			Assert.True( Active( "HUD/Safety/m_parentObj/m_noRing" ) );
+
+			Run( "call RingStorage set_numRings 3", "call MenuGameOverHint set_CauseOfDeath NOJUMP", "event OnHudVisibility False SonicDeath Game" );
+			Assert.True( Active( icons + "[1]/m_ringObj" ) );
+			Assert.True( Active( icons + "[1]/m_effObj" ) );
+			Assert.False( Active( icons + "[0]/m_effObj" ) );
+			Assert.False( Active( "HUD/Safety/m_parentObj/m_noRing" ) );
+
+			Run( "event OnGameOverHintOut" );
+			Assert.True( Active( "HUD/Safety/m_parentObj" ) );
+			Run( "frames 40" );
+			Assert.False( Active( "HUD/Safety/m_parentObj" ) );
 		}
 
 		[Fact]
