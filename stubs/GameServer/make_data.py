@@ -8,9 +8,10 @@ data/file/Common/Message/english/message_common_00000001.bytes beside this scrip
 server's files), blank pictures under data/file/Common/Texture (the art of chao, characters, items
 and red star rings: no art comes with this project), the asset bundles under
 data/file/Standalone/AssetBundle (the mileage map's land art among them), src/Resources/Message/english/message_inApk.bytes (the table
-shipped in the application) and src/Resources/AtlasTexture/Title_HD.png (the texture of the atlas
-shipped in the application). The tables are little-endian (the PNG big-endian, as its format says);
-texts are UTF-16, their lengths counted in bytes. An asset bundle, as the engine stand-in reads it,
+shipped in the application), src/Resources/AtlasTexture/Title_HD.png (the texture of the atlas
+shipped in the application), and the blank background textures of the four times of day
+(src/Resources/BGTex) and ring textures (src/Resources/Gameplay) that the run loads. The tables
+are little-endian (the PNG big-endian, as its format says); texts are UTF-16, their lengths counted in bytes. An asset bundle, as the engine stand-in reads it,
 is a zip of named assets: a .png is a texture, a .prefab an object with its parts and components,
 one per line in the form of the Player's scene arguments (stubs/UnityEngine/Prefab.cs).
 """
@@ -295,6 +296,9 @@ COMMON = [
     ("SELECT", "Select"),
     ("SHOP_BONUS", "+{0}% bonus"),
     ("SONICHINT_JACKPOT", "Hit the jackpot on the item roulette to win a pile of rings!"),
+    ("STAGE_1", "Stage 1"),
+    ("STAGE_2", "Stage 2"),
+    ("STAGE_3", "Stage 3"),
     ("STAGE_MORE", "Stage {0}"),
     ("STAR_RING_REWARD_RETURNING", "Welcome back! Here are red star rings for you."),
     ("STATS_LIFETIME_HEADER", "All runs"),
@@ -427,3 +431,8 @@ if __name__ == "__main__":
     write(os.path.join(ROOT, "src", "Resources", "AtlasTexture", "Title_HD.png"), png(256, 256))
     for path, assets in BUNDLES.items():
         write(os.path.join(HERE, "data", "file", "Standalone", "AssetBundle", path + ".assetbundle"), bundle(assets))
+    for name in ("ssh_skydome", "ssh_distant_scenics", "ssh_coral"):
+        for time in range(1, 5):
+            write(os.path.join(ROOT, "src", "Resources", "BGTex", "%s_%02d.png" % (name, time)), png(64, 64))
+    for name in ("ring_perl_animated_01", "ring_perl_animated_01_sd"):
+        write(os.path.join(ROOT, "src", "Resources", "Gameplay", name + ".png"), png(64, 64))
