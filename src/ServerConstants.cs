@@ -28,4 +28,13 @@ public class ServerConstants
 		Special	= 1,
 		RSR		= 2,
 	}
+
+	/// <summary>
+	/// How a number the server gives reads: as it is, or as a coefficient in thousandths.
+	/// </summary>
+	public enum NumType
+	{
+		Number		= 0,
+		Coefficient	= 1,
+	}
 }

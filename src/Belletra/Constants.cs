@@ -66,9 +66,10 @@ namespace Belletra
 				ChaoRouletteCost		= 1,	// the content is the chao wheel's spin cost
 				CharacterUpgradeCost	= 2,	// the content is the level-up cost of the target character
 				CharacterBadgeLevel		= 3,	// the content is the sale price of the target badge
-				RSRChaoRouletteCost		= 4,	// the content is the red star ring chao wheel's spin cost
+				MileagePassingRingBonus	= 4,	// rings for passing the mileage map; its notice shows on the map
 				DailyMissionBonus		= 5,	// the daily mission's reward is raised
-				JackPotValueBonus		= 6,	// the item roulette's jackpot is raised (notice 110000 tells of it)
+				RSRChaoRouletteCost		= 6,	// the content is the red star ring chao wheel's spin cost
+				JackPotValueBonus		= 7,	// the item roulette's jackpot is raised (notice 110000 tells of it)
 			}
 		}
 

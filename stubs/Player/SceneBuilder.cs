@@ -3,13 +3,17 @@
 // of names separated by '/' makes children and '!' makes the object start inactive. Serialized
 // fields the arguments leave empty are filled as a scene would hold them: a reference field takes
 // the object named like the field (its child first, else one the arguments name), or else a new
-// child of that name with the field's type; strings, arrays and lists start empty, and each empty element of a reference array
-// or list takes the object named like the field and index (m_prizes[2]) the same way.
+// child of that name with the field's type (a material field, the scene's material of the field's
+// name); strings, arrays and lists start empty, and each empty element of a reference array or list
+// takes the object named like the field and index (m_prizes[2]) the same way; an element of a
+// serializable class of the scripts' own gets its references as children of such an object.
 // An argument path:field=value sets that serialized field (or property) of the object's components
-// instead: a number, a word, an enum name, numbers x,y[,z] or r,g,b[,a] for a vector or colour, or
-// for a reference field the path of the object it takes (nothing after '=' leaves the reference
-// empty). For an array or list, path:field=A,B,C gives all its elements (a vector element takes
-// its numbers in turn) and path:field[2]=value sets one, growing it to hold that index.
+// (or the object's layer or tag) instead: a number, a word, an enum name, numbers x,y[,z] or
+// r,g,b[,a] for a vector or colour, a name for a material or a sound clip (one to a name), or for
+// a reference field the path of the object it takes
+// (nothing after '=' leaves the reference empty). For an array or list, path:field=A,B,C gives all
+// its elements (a vector element takes its numbers in turn) and path:field[2]=value sets one,
+// growing it to hold that index.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,6 +33,8 @@ namespace Player
 		// The fields that arguments set, which the filler leaves as they are.
 		private static readonly HashSet<KeyValuePair<Component, string>> s_setFields = new HashSet<KeyValuePair<Component, string>>();
 
+		// The scene's materials and sound clips by name: a name given twice is the one asset, shared.
+		private static readonly Dictionary<string, UnityEngine.Object> s_assets = new Dictionary<string, UnityEngine.Object>();
 		// The children made for empty fields, which belong to their owner: another field of the
 		// same name elsewhere makes its own.
 		private static readonly HashSet<GameObject> s_madeChildren = new HashSet<GameObject>();
@@ -37,6 +43,7 @@ namespace Player
 		{
 			EngineLoop.BeginLoad();
 			s_setFields.Clear();
+			s_assets.Clear();
 			s_madeChildren.Clear();
 			try
 			{
@@ -116,6 +123,13 @@ namespace Player
 					}
 				}
 			}
+			// The object's own layer or tag.
+			FieldInfo own = obj != null ? typeof( GameObject ).GetField( name ) : null;
+			if ( own != null )
+			{
+				own.SetValue( obj, Parse( own.FieldType, text ) );
+				return;
+			}
 			throw new ArgumentException( "no object " + path + " with a field " + name );
 		}
 
@@ -159,6 +173,20 @@ namespace Player
 				// A picture the scene would hold: a blank placeholder of the size written WxH.
 				string[] size = text.Split( 'x' );
 				return text == "" ? null : new Texture2D( int.Parse( size[0] ), int.Parse( size[1] ) );
+			}
+			if ( type == typeof( Material ) || type == typeof( AudioClip ) )
+			{
+				return NamedAsset( type, text );
+			}
+			if ( type.IsClass && type != typeof( string ) )
+			{
+				// A new object of the class named: the parameter's own or one derived from it.
+				Type named = Assembly.Load( "Game" ).GetTypes().FirstOrDefault( t => t.Name == text && type.IsAssignableFrom( t ) );
+				if ( named == null )
+				{
+					throw new ArgumentException( "no class " + text );
+				}
+				return Activator.CreateInstance( named );
 			}
 			return type.IsEnum ? Enum.Parse( type, text ) : Convert.ChangeType( text, type, CultureInfo.InvariantCulture );
 		}
@@ -311,6 +339,17 @@ namespace Player
 							{
 								list[i] = Reference( component, field.Name + "[" + i + "]", element, mayMake, made );
 							}
+							else if ( list[i] == null && IsPlainSerializable( element ) )
+							{
+								// A serializable element of the script's own: its references are children
+								// of an object named like the field and index.
+								Transform holder = (Transform)Reference( component, field.Name + "[" + i + "]", typeof( Transform ), mayMake, made );
+								if ( holder != null )
+								{
+									list[i] = Activator.CreateInstance( element, true );
+									FillPlain( list[i], holder, mayMake, made );
+								}
+							}
 						}
 					}
 					if ( element != null || !IsSerialized( field ) || field.GetValue( component ) != null || s_setFields.Contains( new KeyValuePair<Component, string>( component, field.Name ) ) )
@@ -320,6 +359,10 @@ namespace Player
 					if ( fieldType == typeof( string ) )
 					{
 						field.SetValue( component, "" );
+					}
+					else if ( fieldType == typeof( Material ) )
+					{
+						field.SetValue( component, NamedAsset( fieldType, field.Name ) );
 					}
 					else if ( fieldType == typeof( GameObject ) || typeof( Component ).IsAssignableFrom( fieldType ) )
 					{
@@ -332,6 +375,43 @@ namespace Player
 				}
 			}
 			return made;
+		}
+
+		private static UnityEngine.Object NamedAsset( Type type, string name )
+		{
+			UnityEngine.Object asset;
+			if ( !s_assets.TryGetValue( type.Name + ":" + name, out asset ) )
+			{
+				asset = (UnityEngine.Object)Activator.CreateInstance( type );
+				asset.name = name;
+				s_assets[type.Name + ":" + name] = asset;
+			}
+			return asset;
+		}
+
+		private static bool IsPlainSerializable( Type type )
+		{
+			return type.IsClass && type.IsSerializable && type != typeof( string ) && !typeof( UnityEngine.Object ).IsAssignableFrom( type );
+		}
+
+		/// <summary>Fills the plain object's empty strings and references as a script's, under the holder.</summary>
+		private static void FillPlain( object value, Transform holder, bool mayMake, List<Component> made )
+		{
+			foreach ( FieldInfo field in value.GetType().GetFields( AnyInstance ) )
+			{
+				if ( !IsSerialized( field ) || field.GetValue( value ) != null )
+				{
+					continue;
+				}
+				if ( field.FieldType == typeof( string ) )
+				{
+					field.SetValue( value, "" );
+				}
+				else if ( field.FieldType == typeof( GameObject ) || typeof( Component ).IsAssignableFrom( field.FieldType ) )
+				{
+					field.SetValue( value, Reference( holder, field.Name, field.FieldType, mayMake, made ) );
+				}
+			}
 		}
 
 		private static bool IsSerialized( FieldInfo field )

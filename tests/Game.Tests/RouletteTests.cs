@@ -200,7 +200,7 @@ namespace Game.Tests
 				Replace( action, "Spin/getWheelOptions.json", "\"itemWon\": 2", "\"itemWon\": 7" );
 				Replace( action, "Spin/getWheelOptions.json", "\"rouletteRank\": 0", "\"rouletteRank\": 2" );
 				Replace( action, "Spin/commitWheelSpin.json", "\"items\": [210000", "\"items\": [120002" );
-				Replace( action, "Login/login.json", "\"campaignList\": [", "\"campaignList\": [{\"campaignType\": 6, \"content\": 2, \"targetId\": 0, \"beginDate\": 1704067200, \"endDate\": 4102444800}, " );
+				Replace( action, "Login/login.json", "\"campaignList\": [", "\"campaignList\": [{\"campaignType\": 7, \"content\": 2, \"targetId\": 0, \"beginDate\": 1704067200, \"endDate\": 4102444800}, " );
 			} );
 
 			Assert.Equal( "Jackpot bonus: the jackpot grows faster this week.", Text( "Menu/RoulettePage/m_guideText" ) );
