@@ -181,7 +181,8 @@ namespace Game.Tests
 			Shown( "Dialogs/HintPopup" );
 			ServerStandIn.RunUntil( () => Text( "Dialogs/HintPopup/m_messageLabel" ) != "" );
 			Assert.Equal( "Finish the daily mission to get more free spins.", Text( "Dialogs/HintPopup/m_messageLabel" ) );
-			Run( "send Dialogs/HintPopup Trigger_OkButton", "frames 60" );
+			Run( "send Dialogs/HintPopup Trigger_OkButton" );
+			ServerStandIn.RunUntil( () => Active( "Menu/RoulettePage/m_button/m_purchaseSpin" ) );
 			Assert.True( Active( "Menu/RoulettePage/m_button/m_purchaseSpin" ) );
 			Assert.Equal( "1", Text( "Menu/RoulettePage/m_button/m_purchaseSpin/m_spinCostLabel" ) );
 			Assert.False( Find( "Menu/RoulettePage/m_button" ).GetComponent<GuiButtonBlocker>().Blocked );
