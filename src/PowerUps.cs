@@ -122,7 +122,8 @@ public class PowerUps
 	}
 
 	/// <summary>
-	/// Sets the source's part of the parameter: the parameter is the sum of the sources' parts.
+	/// Sets the source's part of the parameter: the parameter is the sum of the sources' parts, and
+	/// a source whose part is zero no longer counts among those that gave it.
 	/// </summary>
 	public static void SetParameter(Type type, float parameter, Source source)
 	{
@@ -139,7 +140,7 @@ public class PowerUps
 			sum += part;
 		}
 		s_parameters[type] = sum;
-		s_sources[type] = GetSource(type) | source;
+		s_sources[type] = (parameter != 0.0f) ? (GetSource(type) | source) : (GetSource(type) & ~source);
 	}
 
 	/// <summary>

@@ -36,7 +36,7 @@ namespace Game.Tests
 			EventDispatch.UnregisterInterest( "OnEggmanGetEmerald", this );
 			EventDispatch.UnregisterInterest( "OnEggmanDisappeared", this );
 			EventDispatch.GenerateEvent( "OnGameReset" );
-			PowerUps.SetParameter( PowerUps.Type.ForwardEnemy, 0.0f, PowerUps.Source.None );
+			PowerUps.SetParameter( PowerUps.Type.ForwardEnemy, 0.0f, PowerUps.Source.Chao0 );
 			EngineLoop.Clear();
 			m_server.Dispose();
 			SocialPlatform.m_inst = null;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -35,6 +36,9 @@ namespace Game.Tests
 			Directory.CreateDirectory( Application.persistentDataPath );
 			File.Copy( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data/file/Common/Database/database_00000001.bytes" ),
 				Path.Combine( Application.persistentDataPath, "database.bytes" ), true );
+			// The manager reads the database when it is made: one that an earlier test made without it is made again.
+			typeof( Belletra.DbManager ).GetField( "s_instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
+			Belletra.DbManager.Create();
 			foreach ( string name in new[] { "OnChaoDamaged", "OnChaoRevival", "OnSonicDeath", "OnRingStreakCompleted" } )
 			{
 				EventDispatch.RegisterInterest( name, this );
