@@ -32,6 +32,9 @@ namespace UnityEngine
 		/// <summary>Seconds of game time one frame takes.</summary>
 		private const float FrameSeconds = 1f / 30f;
 
+		/// <summary>How long a frame waits at most for the requests in flight.</summary>
+		private const int RequestWaitMilliseconds = 1000;
+
 		public static IList<GameObject> Roots
 		{
 			get { return s_roots.AsReadOnly(); }
@@ -77,8 +80,9 @@ namespace UnityEngine
 
 		public static void RunFrame()
 		{
-			// Requests in flight get the frame's time for real, as they would on a device.
-			for ( int waited = 0; WWW.AnyInFlight && waited < FrameSeconds * 1000f; waited += 2 )
+			// Requests in flight get real time to finish before the frame, up to a second, so that a
+			// busy machine shows what a quiet one does: a request on this machine ends in its frame.
+			for ( int waited = 0; WWW.AnyInFlight && waited < RequestWaitMilliseconds; waited += 2 )
 			{
 				System.Threading.Thread.Sleep( 2 );
 			}
