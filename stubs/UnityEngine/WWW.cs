@@ -1,6 +1,7 @@
-// Stand-in for the engine's WWW: a real HTTP (or file://) request on a background thread. A coroutine
-// that yields it resumes when it is done; the frame loop gives requests in flight real time to
-// finish (see EngineLoop.RunFrame).
+// Stand-in for the engine's WWW: a real HTTP (or file://) request on a background thread of its own
+// (on the thread pool, a burst of blocking requests waited seconds for the pool threads their own
+// replies need). A coroutine that yields it resumes when it is done; the frame loop gives requests in
+// flight real time to finish (see EngineLoop.RunFrame).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,7 +27,7 @@ namespace UnityEngine
 		public WWW( string url, byte[] postData, Dictionary<string, string> headers )
 		{
 			Interlocked.Increment( ref s_inFlight );
-			ThreadPool.QueueUserWorkItem( _ => Fetch( url, postData, headers ) );
+			new Thread( () => Fetch( url, postData, headers ) ) { IsBackground = true }.Start();
 		}
 
 		/// <summary>Requests not yet done, for the frame loop.</summary>
