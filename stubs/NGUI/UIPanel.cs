@@ -10,7 +10,7 @@ public class UIPanel : MonoBehaviour
 	public float alpha
 	{
 		get { return m_alpha; }
-		set { m_alpha = System.Math.Max( 0f, System.Math.Min( 1f, value ) ); }
+		set { m_alpha = Mathf.Clamp01( value ); }
 	}
 
 	public Vector4 clipRange

@@ -19,6 +19,6 @@ public class UIScrollBar : MonoBehaviour
 	public float scrollValue
 	{
 		get { return m_value; }
-		set { m_value = System.Math.Max( 0f, System.Math.Min( 1f, value ) ); }
+		set { m_value = Mathf.Clamp01( value ); }
 	}
 }

@@ -8,6 +8,6 @@ public class UISlider : MonoBehaviour
 	public float sliderValue
 	{
 		get { return m_value; }
-		set { m_value = System.Math.Max( 0f, System.Math.Min( 1f, value ) ); }
+		set { m_value = Mathf.Clamp01( value ); }
 	}
 }

@@ -43,7 +43,7 @@ public abstract class UITweener : MonoBehaviour
 	/// <summary>Applies the value at factor (0 start, 1 end) through the method and the curve.</summary>
 	public void Sample( float factor, bool isFinished )
 	{
-		float value = Math.Max( 0f, Math.Min( 1f, factor ) );
+		float value = Mathf.Clamp01( factor );
 		const float halfPi = (float)Math.PI * 0.5f;
 		switch ( method )
 		{
