@@ -20,7 +20,7 @@ public class UIButtonScale : MonoBehaviour
 	{
 		if ( enabled && m_started )
 		{
-			Vector3 to = isPressed ? new Vector3( m_scale.x * pressed.x, m_scale.y * pressed.y, m_scale.z * pressed.z ) : m_scale;
+			Vector3 to = isPressed ? Vector3.Scale( m_scale, pressed ) : m_scale;
 			TweenScale.Begin( gameObject, duration, to );
 		}
 	}
