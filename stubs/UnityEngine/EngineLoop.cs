@@ -407,9 +407,10 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static Coroutine StartCoroutine( MonoBehaviour owner, IEnumerator routine )
+		internal static Coroutine StartCoroutine( MonoBehaviour owner, IEnumerator routine, string methodName = null )
 		{
 			Coroutine coroutine = new Coroutine( owner, routine );
+			coroutine.m_methodName = methodName;
 			Step( coroutine );
 			if ( !coroutine.m_done )
 			{
@@ -428,21 +429,14 @@ namespace UnityEngine
 				return null;
 			}
 			IEnumerator routine = (IEnumerator)method.Invoke( owner, method.GetParameters().Length == 0 ? null : args );
-			Coroutine coroutine = new Coroutine( owner, routine );
-			coroutine.m_methodName = methodName;
-			Step( coroutine );
-			if ( !coroutine.m_done )
-			{
-				s_coroutines.Add( coroutine );
-			}
-			return coroutine;
+			return StartCoroutine( owner, routine, methodName );
 		}
 
-		internal static void StopCoroutines( MonoBehaviour owner, object which )
+		internal static void StopCoroutines( MonoBehaviour owner, string methodName )
 		{
 			foreach ( Coroutine coroutine in s_coroutines.ToArray() )
 			{
-				if ( coroutine.m_owner == owner && ( which == null || which == coroutine || which == coroutine.m_routine || ( which is string && (string)which == coroutine.m_methodName ) ) )
+				if ( coroutine.m_owner == owner && ( methodName == null || methodName == coroutine.m_methodName ) )
 				{
 					coroutine.m_done = true;
 					s_coroutines.Remove( coroutine );
