@@ -138,8 +138,5 @@ namespace UnityEngine
 			return new Vector3( a.x / d, a.y / d, a.z / d );
 		}
 
-
-
-
 	}
 }
