@@ -70,8 +70,7 @@ namespace Player
 					break;
 				case "send":
 				case "call":
-					// Words, or "quoted words" for one string argument.
-					string[] parts = Regex.Matches( rest, "\"([^\"]*)\"|\\S+" ).Cast<Match>().Select( m => m.Groups[1].Success ? m.Groups[1].Value : m.Value ).ToArray();
+					string[] parts = Words( rest );
 					if ( parts.Length < 2 )
 					{
 						m_out.WriteLine( words[0] + " needs " + ( words[0] == "send" ? "an object path" : "a class" ) + " and a method" );
@@ -87,7 +86,7 @@ namespace Player
 					}
 					break;
 				case "event":
-					string[] eventParts = Regex.Matches( rest, "\"([^\"]*)\"|\\S+" ).Cast<Match>().Select( m => m.Groups[1].Success ? m.Groups[1].Value : m.Value ).ToArray();
+					string[] eventParts = Words( rest );
 					if ( eventParts.Length < 1 )
 					{
 						m_out.WriteLine( "event needs an event name" );
@@ -120,6 +119,12 @@ namespace Player
 					break;
 			}
 			return !EngineLoop.QuitRequested;
+		}
+
+		/// <summary>The words of the arguments, or "quoted words" for one string argument.</summary>
+		private static string[] Words( string text )
+		{
+			return Regex.Matches( text, "\"([^\"]*)\"|\\S+" ).Cast<Match>().Select( m => m.Groups[1].Success ? m.Groups[1].Value : m.Value ).ToArray();
 		}
 
 		/// <summary>
