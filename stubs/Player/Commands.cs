@@ -176,8 +176,7 @@ namespace Player
 		/// </summary>
 		private void Call( string className, string method, string[] arguments )
 		{
-			Assembly game = Assembly.Load( "Game" );
-			Type type = game.GetType( className ) ?? game.GetTypes().FirstOrDefault( t => t.Name == className );
+			Type type = GameType( className );
 			object target = type == null ? StaticMember( className ) : null;
 			type = target != null ? target.GetType() : type;
 			MethodInfo handler = type != null ? FindMethod( type, method, arguments.Length, target != null ? AnyInstance : AnyStatic ) : null;
@@ -306,11 +305,17 @@ namespace Player
 			{
 				return null;
 			}
-			Assembly game = Assembly.Load( "Game" );
-			Type owner = game.GetType( text.Substring( 0, dot ) ) ?? game.GetTypes().FirstOrDefault( t => t.Name == text.Substring( 0, dot ) );
+			Type owner = GameType( text.Substring( 0, dot ) );
 			PropertyInfo property = owner != null ? owner.GetProperty( text.Substring( dot + 1 ), AnyStatic ) : null;
 			FieldInfo field = owner != null ? owner.GetField( text.Substring( dot + 1 ), AnyStatic ) : null;
 			return property != null ? property.GetValue( null ) : ( field != null ? field.GetValue( null ) : null );
+		}
+
+		/// <summary>The project's class of that full or plain name, or null.</summary>
+		private static Type GameType( string name )
+		{
+			Assembly game = Assembly.Load( "Game" );
+			return game.GetType( name ) ?? game.GetTypes().FirstOrDefault( t => t.Name == name );
 		}
 
 		/// <summary>The method of that name from the script's own class up, with count parameters where it has such a one.</summary>
