@@ -116,13 +116,10 @@ public class HSPCore
 	internal static List<HSPLine.HSPLineProfile> Friends()
 	{
 		List<HSPLine.HSPLineProfile> friends = new List<HSPLine.HSPLineProfile>();
-		foreach ( string line in SettingLines() )
+		foreach ( string friend in SettingValues( "friend" ) )
 		{
-			if ( line.StartsWith( "friend=" ) )
-			{
-				string[] values = line.Substring( "friend=".Length ).Split( new[] { ',' }, 3 );
-				friends.Add( new HSPLine.HSPLineProfile( values[0].Trim(), long.Parse( values[1] ), values[2].Trim() ) );
-			}
+			string[] values = friend.Split( new[] { ',' }, 3 );
+			friends.Add( new HSPLine.HSPLineProfile( values[0].Trim(), long.Parse( values[1] ), values[2].Trim() ) );
 		}
 		return friends;
 	}
