@@ -374,7 +374,6 @@ def png(width, height):
 
 def bundle(assets):
     """A zip of the named assets, dated alike so that the bytes do not change between runs."""
-    import io
     data = io.BytesIO()
     with zipfile.ZipFile(data, "w", zipfile.ZIP_DEFLATED) as z:
         for name, content in assets:
