@@ -408,6 +408,25 @@ for area in ("Grass", "Temple", "Beach"):
 for chao in (420000, 420001):
     BUNDLES["Chao3D/%d" % chao] = [("%d.prefab" % chao, prefab(str(chao), (("Body", 0.5), ("Ears", 1))))]
 BUNDLES["Resource/Atlas/Menu_HD"] = [("Menu_HD.png", png(512, 512))]
+# the mileage map's land art
+for land in (510101, 510102):
+    BUNDLES["mileage_map/%d" % land] = [("%d.png" % land, png(384, 384))]
+
+# The blank pictures of the file server, by their folder under Texture/, with their size: the chao,
+# the characters and their thumbnails, the chao's thumbnails, the items, boost items, badges, the
+# item roulette's tokens (big, super, jackpot) and the chao tokens, the rings, red star rings and
+# energy of the presents, a notice's picture and the friends' avatars.
+PICTURES = [
+    ("chao", range(400000, 400004), (128, 96)),
+    ("character", range(300000, 300003), (128, 128)),
+    ("character_thumb", range(310000, 310003), (64, 64)),
+    ("chao_thumb", range(410000, 410012), (64, 64)),
+    ("item", [100000, 100001, 100002] + list(range(110000, 110006)) + [120000, 120001, 120002]
+     + list(range(140000, 140003)) + list(range(210000, 210003)) + list(range(220000, 220004)), (64, 64)),
+    ("other", [900000, 910000, 910001, 920000], (64, 64)),
+    ("notice", [500001], (64, 64)),
+    ("avatar", [10000002, 10000003, 20000001, 20000002], (32, 32)),
+]
 
 
 def write(path, data):
@@ -420,33 +439,9 @@ if __name__ == "__main__":
     common = os.path.join(HERE, "data", "file", "Common")
     write(os.path.join(common, "Database", "database_00000001.bytes"), pack(TABLES))
     write(os.path.join(common, "Message", "english", "message_common_00000001.bytes"), string_table(COMMON))
-    for chao in range(400000, 400004):
-        write(os.path.join(common, "Texture", "chao", "%d.png" % chao), png(128, 96))
-    for land in (510101, 510102):
-        write(os.path.join(HERE, "data", "file", "Standalone", "AssetBundle", "mileage_map", "%d.assetbundle" % land),
-              bundle([("%d.png" % land, png(384, 384))]))
-    write(os.path.join(common, "Texture", "character", "300000.png"), png(128, 128))
-    for folder, art in (("item", 120000), ("item", 120001), ("item", 120002), ("other", 910000), ("other", 910001)):
-        write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
-    # the menus' other pictures: chao thumbnails, characters, character thumbnails, the rings of the
-    # presents, items and badges
-    for folder, ids, size in (("chao_thumb", [410000], (64, 64)), ("character", [300001, 300002], (128, 128)),
-                              ("other", [900000], (64, 64)),
-                              ("character_thumb", [310000, 310001, 310002], (64, 64)),
-                              ("item", [100000, 100001, 100002] + list(range(110000, 110006))
-                               + list(range(140000, 140003)), (64, 64))):
+    for folder, ids, size in PICTURES:
         for art in ids:
             write(os.path.join(common, "Texture", folder, "%d.png" % art), png(*size))
-    for folder, art in (("other", 920000), ("notice", 500001)):
-        write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
-    for member in (10000002, 10000003, 20000001, 20000002):
-        write(os.path.join(common, "Texture", "avatar", "%d.png" % member), png(32, 32))
-    # the chao pages' pictures: the chao's thumbnails and the chao tokens; the item roulette's
-    # tokens (big, super, jackpot)
-    for folder, ids in (("chao_thumb", range(410001, 410012)), ("item", range(220000, 220004)),
-                        ("item", range(210000, 210003))):
-        for art in ids:
-            write(os.path.join(common, "Texture", folder, "%d.png" % art), png(64, 64))
     write(os.path.join(ROOT, "src", "Resources", "Message", "english", "message_inApk.bytes"), string_table(IN_APK))
     write(os.path.join(ROOT, "src", "Resources", "AtlasTexture", "Title_HD.png"), png(256, 256))
     for path, assets in BUNDLES.items():
