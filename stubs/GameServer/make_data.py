@@ -268,7 +268,6 @@ COMMON = [
     ("MESSAGE_LOST", "This message has already been removed."),
     ("MESSAGE_TITLE_GET", "{0} sent you {1}."),
     ("MESSAGE_TITLE_RENTAL", "{0} lent you a chao."),
-    ("MILEAGE_DISTANCE", "Total distance: "),
     ("MESSAGE_TITLE_SEND", "{0} asks you for {1}."),
     ("MILEAGE_BONUS", "{0} x{1}"),
     ("MILEAGE_HINT_1", "A bonus stretch lies ahead."),
