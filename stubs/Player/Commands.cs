@@ -3,7 +3,6 @@
 // its result.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -70,8 +69,7 @@ namespace Player
 					break;
 				case "send":
 				case "call":
-					// Words, or "quoted words" for one string argument.
-					string[] parts = Regex.Matches( rest, "\"([^\"]*)\"|\\S+" ).Cast<Match>().Select( m => m.Groups[1].Success ? m.Groups[1].Value : m.Value ).ToArray();
+					string[] parts = Words( rest );
 					if ( parts.Length < 2 )
 					{
 						m_out.WriteLine( words[0] + " needs " + ( words[0] == "send" ? "an object path" : "a class" ) + " and a method" );
@@ -87,7 +85,7 @@ namespace Player
 					}
 					break;
 				case "event":
-					string[] eventParts = Regex.Matches( rest, "\"([^\"]*)\"|\\S+" ).Cast<Match>().Select( m => m.Groups[1].Success ? m.Groups[1].Value : m.Value ).ToArray();
+					string[] eventParts = Words( rest );
 					if ( eventParts.Length < 1 )
 					{
 						m_out.WriteLine( "event needs an event name" );
@@ -120,6 +118,12 @@ namespace Player
 					break;
 			}
 			return !EngineLoop.QuitRequested;
+		}
+
+		/// <summary>The words of the arguments, or "quoted words" for one string argument.</summary>
+		private static string[] Words( string text )
+		{
+			return Regex.Matches( text, "\"([^\"]*)\"|\\S+" ).Cast<Match>().Select( m => m.Groups[1].Success ? m.Groups[1].Value : m.Value ).ToArray();
 		}
 
 		/// <summary>
@@ -171,8 +175,7 @@ namespace Player
 		/// </summary>
 		private void Call( string className, string method, string[] arguments )
 		{
-			Assembly game = Assembly.Load( "Game" );
-			Type type = game.GetType( className ) ?? game.GetTypes().FirstOrDefault( t => t.Name == className );
+			Type type = GameType( className );
 			object target = type == null ? StaticMember( className ) : null;
 			type = target != null ? target.GetType() : type;
 			MethodInfo handler = type != null ? FindMethod( type, method, arguments.Length, target != null ? AnyInstance : AnyStatic ) : null;
@@ -301,11 +304,17 @@ namespace Player
 			{
 				return null;
 			}
-			Assembly game = Assembly.Load( "Game" );
-			Type owner = game.GetType( text.Substring( 0, dot ) ) ?? game.GetTypes().FirstOrDefault( t => t.Name == text.Substring( 0, dot ) );
+			Type owner = GameType( text.Substring( 0, dot ) );
 			PropertyInfo property = owner != null ? owner.GetProperty( text.Substring( dot + 1 ), AnyStatic ) : null;
 			FieldInfo field = owner != null ? owner.GetField( text.Substring( dot + 1 ), AnyStatic ) : null;
 			return property != null ? property.GetValue( null ) : ( field != null ? field.GetValue( null ) : null );
+		}
+
+		/// <summary>The project's class of that full or plain name, or null.</summary>
+		private static Type GameType( string name )
+		{
+			Assembly game = Assembly.Load( "Game" );
+			return game.GetType( name ) ?? game.GetTypes().FirstOrDefault( t => t.Name == name );
 		}
 
 		/// <summary>The method of that name from the script's own class up, with count parameters where it has such a one.</summary>
