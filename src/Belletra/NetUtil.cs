@@ -113,11 +113,7 @@ namespace Belletra
 			for ( int i = 0; i < chao.Count; ++i )
 			{
 				ServerChaoState chaoState = new ServerChaoState();
-				chaoState.Id			= GetJsonInt( chao[i], "chaoId" );
-				chaoState.Level			= GetJsonInt( chao[i], "level" );
-				chaoState.Status		= (ServerChaoData.ChaoStatus)GetJsonInt( chao[i], "status" );
-				chaoState.Rarity		= GetJsonInt( chao[i], "rarity" );
-				chaoState.PowerUpLevel	= GetJsonInt( chao[i], "powerUpLevel" );
+				AnalyzeChaoDataJson( chao[i], string.Empty, chaoState );
 				chaoState.NumInvite		= GetJsonInt( chao[i], "numInvite" );
 				chaoState.Dealing		= ( chaoState.Id == state.m_mainChaoId ) ? ServerChaoState.ChaoDealing.Leader
 										: ( chaoState.Id == state.m_subChaoId ) ? ServerChaoState.ChaoDealing.Sub : ServerChaoState.ChaoDealing.None;
@@ -224,12 +220,7 @@ namespace Belletra
 			state.Name			= GetJsonString( obj, "name" );
 			state.Url			= GetJsonString( obj, "url" );
 			state.NextRentalAt	= GetJsonLong( obj, "nextRentalAt" );
-			JsonData chao = GetObject( obj, "chaoData" );
-			state.ChaoData.Id			= GetJsonInt( chao, "chaoId" );
-			state.ChaoData.Level		= GetJsonInt( chao, "level" );
-			state.ChaoData.Status		= (ServerChaoData.ChaoStatus)GetJsonInt( chao, "status" );
-			state.ChaoData.Rarity		= GetJsonInt( chao, "rarity" );
-			state.ChaoData.PowerUpLevel	= GetJsonInt( chao, "powerUpLevel" );
+			AnalyzeChaoDataJson( obj, "chaoData", state.ChaoData );
 			return state;
 		}
 
@@ -394,11 +385,7 @@ namespace Belletra
 			for ( int i = 0; i < chao.Count; ++i )
 			{
 				ServerChaoData data = new ServerChaoData();
-				data.Id				= GetJsonInt( chao[i], "chaoId" );
-				data.Level			= GetJsonInt( chao[i], "level" );
-				data.Status			= (ServerChaoData.ChaoStatus)GetJsonInt( chao[i], "status" );
-				data.Rarity			= GetJsonInt( chao[i], "rarity" );
-				data.PowerUpLevel	= GetJsonInt( chao[i], "powerUpLevel" );
+				AnalyzeChaoDataJson( chao[i], string.Empty, data );
 				result.AcquiredChaoList.Add( data );
 			}
 			JsonData items = GetJsonArray( obj, "throwInList" );
@@ -473,6 +460,20 @@ namespace Belletra
 			JsonData empty = new JsonData();
 			empty.SetJsonType( JsonType.Object );
 			return empty;
+		}
+
+		/// <summary>
+		/// Reads a chao's id, level, status, rarity and power-up level into data: a chao of the
+		/// player's state, of a friend's rental or of a spin's result.
+		/// </summary>
+		private static void AnalyzeChaoDataJson( JsonData jdata, string key, ServerChaoData data )
+		{
+			JsonData obj = GetObject( jdata, key );
+			data.Id				= GetJsonInt( obj, "chaoId" );
+			data.Level			= GetJsonInt( obj, "level" );
+			data.Status			= (ServerChaoData.ChaoStatus)GetJsonInt( obj, "status" );
+			data.Rarity			= GetJsonInt( obj, "rarity" );
+			data.PowerUpLevel	= GetJsonInt( obj, "powerUpLevel" );
 		}
 
 		private static int[] GetJsonIntArray( JsonData jdata, string key )
