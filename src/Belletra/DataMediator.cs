@@ -198,9 +198,7 @@ namespace Belletra
 		/// </summary>
 		public static int GetOwnCharacterLevelByIndex(int index)
 		{
-			ServerCharacterState state = ServerInterface.PlayerState.m_characterStates.Find(
-				character => Constants.GetIdIndex(character.Id) == index);
-			return (state != null) ? state.Level : 0;
+			return ServerInterface.PlayerState.CharacterState((Characters.Type)index).Level;
 		}
 
 		public static bool GetOwnCharacterIsUnlockedByIndex(int index)
