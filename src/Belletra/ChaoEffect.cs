@@ -8,6 +8,8 @@ namespace Belletra
 	/// </summary>
 	public class ChaoEffect : MonoBehaviour
 	{
+		private static readonly PowerUps.Type[] s_types = (PowerUps.Type[])System.Enum.GetValues(typeof(PowerUps.Type));
+
 		private PowerUps.Source m_source = PowerUps.Source.None;
 		private ParticleSystem m_effect = null;
 
@@ -48,7 +50,7 @@ namespace Belletra
 		/// </summary>
 		public bool IsBusy()
 		{
-			foreach (PowerUps.Type type in System.Enum.GetValues(typeof(PowerUps.Type)))
+			foreach (PowerUps.Type type in s_types)
 			{
 				if (PowerUps.IsActive(type) && PowerUps.IsSource(type, m_source))
 				{
