@@ -12,11 +12,6 @@ public class CameraTypeMain : CameraType
 	private float m_transitionTime;
 	private float m_transitionTimer;
 
-	public CameraType CurrentCamera
-	{
-		get { return m_currentCamera; }
-	}
-
 	public void SetCamera(CameraType newCamera, float transitionTime)
 	{
 		m_currentCamera = newCamera;
