@@ -35,6 +35,6 @@ public class Characters
 	/// </summary>
 	public static bool IsCharacterUnlocked(Type character)
 	{
-		return CharacterManager.GetCharacterState(character).Status == CharacterPossessionStatus.Owned;
+		return Belletra.DataMediator.GetOwnCharacterIsUnlockedByIndex((int)character);
 	}
 }
