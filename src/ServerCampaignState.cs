@@ -72,7 +72,7 @@ public class ServerCampaignState
 	/// </summary>
 	public bool InSession( Constants.Campaign.emType type )
 	{
-		return m_list.Exists( held => held.campaignType == (int)type && held.InSession() );
+		return GetCampaignInSession( type ) != null;
 	}
 
 	/// <summary>
@@ -80,6 +80,6 @@ public class ServerCampaignState
 	/// </summary>
 	public bool InSession( Constants.Campaign.emType type, int id )
 	{
-		return m_list.Exists( held => held.campaignType == (int)type && held.iTargetId == id && held.InSession() );
+		return GetCampaignInSession( type, id ) != null;
 	}
 }
