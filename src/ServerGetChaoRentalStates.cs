@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using Belletra;
 
 public class ServerGetChaoRentalStates

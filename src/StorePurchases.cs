@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// Buys the store's entries, each as its payment method asks. A free entry is bought at once. An
