@@ -11,11 +11,6 @@ public class MotionRewindState : MotionState
 		m_destination = destination;
 	}
 
-	public float Destination
-	{
-		get { return m_destination; }
-	}
-
 	public override LightweightTransform CalculateNewTransform(MotionState.TransformParameters tParams)
 	{
 		tParams.Tracker.CumulativeDistanceTravelled = m_destination;

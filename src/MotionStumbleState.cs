@@ -8,19 +8,12 @@ public class MotionStumbleState : MotionState
 {
 	private const float STUMBLE_TIME = 0.5f;
 
-	private GameObject m_runner;
 	private SonicController m_handling;
 	private float m_time;
 
 	public MotionStumbleState(GameObject runner, SonicController handling)
 	{
-		m_runner = runner;
 		m_handling = handling;
-	}
-
-	public GameObject Runner
-	{
-		get { return m_runner; }
 	}
 
 	public override void Enter()
