@@ -27,10 +27,7 @@ namespace Game.Tests
 
 		public GameTutorialPopupTests()
 		{
-			Application.persistentDataPath = Path.Combine( Path.GetTempPath(), "GameTests-popup" );
-			Directory.CreateDirectory( Application.persistentDataPath );
-			File.Copy( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data/file/Common/Message/english/message_common_00000001.bytes" ),
-				Path.Combine( Application.persistentDataPath, "message_common.bytes" ), true );
+			ServerStandIn.DataFolderWithStrings( "GameTests-popup" );
 			SceneBuilder.Build( PopupScene );
 			EngineLoop.RunFrame();
 		}
