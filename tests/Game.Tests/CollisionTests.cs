@@ -51,10 +51,8 @@ namespace Game.Tests
 			{
 				EventDispatch.UnregisterInterest( name, this );
 			}
-			foreach ( PowerUps.Type type in new[] { PowerUps.Type.ForwardEnemy, PowerUps.Type.ForwardMine } )
-			{
-				PowerUps.SetParameter( type, 0.0f, type == PowerUps.Type.ForwardEnemy ? PowerUps.Source.Chao0 : PowerUps.Source.Chao1 );
-			}
+			PowerUps.SetParameter( PowerUps.Type.ForwardEnemy, 0.0f, PowerUps.Source.Chao0 );
+			PowerUps.SetParameter( PowerUps.Type.ForwardMine, 0.0f, PowerUps.Source.Chao1 );
 			EngineLoop.Clear();
 		}
 
