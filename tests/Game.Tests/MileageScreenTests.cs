@@ -33,8 +33,6 @@ namespace Game.Tests
 			Window + ":m_buttonObject=" + Window + "/Close"
 		};
 
-		private static readonly string ServedData = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data" );
-
 		private readonly Commands m_commands = new Commands( TextWriter.Null );
 		private readonly List<GameState.Mode> m_started = new List<GameState.Mode>();
 		private int m_mileageRequests;
@@ -111,13 +109,7 @@ namespace Game.Tests
 		/// <summary>A copy of the stand-in's data whose results reply gives no sale item.</summary>
 		private static string DataWithoutASale()
 		{
-			string copy = Path.Combine( Path.GetTempPath(), "GameMileageNoSale" );
-			foreach ( string file in Directory.GetFiles( ServedData, "*", SearchOption.AllDirectories ) )
-			{
-				string target = copy + file.Substring( ServedData.Length );
-				Directory.CreateDirectory( Path.GetDirectoryName( target ) );
-				File.Copy( file, target, true );
-			}
+			string copy = ServerStandIn.CopyData( "GameMileageNoSale" );
 			string results = Path.Combine( copy, "action/Game/postGameResults.json" );
 			File.WriteAllLines( results, Array.FindAll( File.ReadAllLines( results ), line => !line.Contains( "specialSaleItem" ) ) );
 			return copy;
