@@ -36,10 +36,7 @@ namespace Game.Tests
 
 		public MenuTutorialTests()
 		{
-			Application.persistentDataPath = Path.Combine( Path.GetTempPath(), "GameTests-tutorial" );
-			Directory.CreateDirectory( Application.persistentDataPath );
-			File.Copy( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data/file/Common/Message/english/message_common_00000001.bytes" ),
-				Path.Combine( Application.persistentDataPath, "message_common.bytes" ), true );
+			ServerStandIn.DataFolderWithStrings( "GameTests-tutorial" );
 			EventDispatch.RegisterInterest( "ServerSetTutorialComplete", this );
 			MenuTutorialControler.Reset();
 		}

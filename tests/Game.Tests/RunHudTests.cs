@@ -35,10 +35,7 @@ namespace Game.Tests
 
 		public RunHudTests()
 		{
-			Application.persistentDataPath = Path.Combine( Path.GetTempPath(), "GameTests-hud" );
-			Directory.CreateDirectory( Application.persistentDataPath );
-			File.Copy( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data/file/Common/Message/english/message_common_00000001.bytes" ),
-				Path.Combine( Application.persistentDataPath, "message_common.bytes" ), true );
+			ServerStandIn.DataFolderWithStrings( "GameTests-hud" );
 			foreach ( string name in new[] { "OnRingBankRequest", "OnPlayRatingEnd", "OnSpeedDisplayEnd" } )
 			{
 				EventDispatch.RegisterInterest( name, this );
