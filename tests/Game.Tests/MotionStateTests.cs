@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -30,10 +31,7 @@ namespace Game.Tests
 
 		private void Start( params string[] more )
 		{
-			string[] scene = new string[MotionScene.Length + more.Length];
-			MotionScene.CopyTo( scene, 0 );
-			more.CopyTo( scene, MotionScene.Length );
-			SceneBuilder.Build( scene );
+			SceneBuilder.Build( MotionScene.Concat( more ) );
 			m_commands.Run( "frames 1" );
 		}
 
