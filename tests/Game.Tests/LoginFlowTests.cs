@@ -64,17 +64,7 @@ namespace Game.Tests
 			string data = ServedData;
 			if ( changeData != null )
 			{
-				data = Path.Combine( Path.GetTempPath(), "GameLoginTestsServer" );
-				if ( Directory.Exists( data ) )
-				{
-					Directory.Delete( data, true );
-				}
-				foreach ( string file in Directory.GetFiles( ServedData, "*", SearchOption.AllDirectories ) )
-				{
-					string copy = Path.Combine( data, file.Substring( ServedData.Length + 1 ) );
-					Directory.CreateDirectory( Path.GetDirectoryName( copy ) );
-					File.Copy( file, copy );
-				}
+				data = ServerStandIn.CopyData( "GameLoginTestsServer" );
 				changeData( data );
 			}
 			m_server = new ServerStandIn( data );
