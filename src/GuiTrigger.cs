@@ -8,7 +8,9 @@ using System.Collections.Generic;
 /// transition raises "OnGuiTransition" with true when it starts and false when it ends.
 /// The page's buttons (the UIButtonMessage components below it that no nearer page holds) are
 /// blocked during a transition, while SetActivePanelButtons(false) holds, and while any
-/// ButtonBlockOn mode is on, unless the page was shown over that block with Show(true).
+/// ButtonBlockOn mode is on, unless the page was shown over that block with Show(true). A button
+/// that hides the page stays usable during a transition, so a close that comes while the page
+/// still moves turns it back.
 /// </summary>
 public class GuiTrigger : MonoBehaviour
 {
@@ -113,6 +115,8 @@ public class GuiTrigger : MonoBehaviour
 		m_overButtonBlock = overButtonBlock;
 		if (!Visible)
 		{
+			// A page still hiding goes off first, so that it comes on again as a page shown anew.
+			gameObject.SetActive(false);
 			BeginTransition(State.Showing);
 			gameObject.SetActive(true);
 		}
@@ -227,12 +231,13 @@ public class GuiTrigger : MonoBehaviour
 
 	private void UpdateButtons()
 	{
-		bool blocked = Transition || !m_panelButtonsActive || (s_buttonBlockModes != 0 && !m_overButtonBlock);
-		if (blocked)
+		bool held = !m_panelButtonsActive || (s_buttonBlockModes != 0 && !m_overButtonBlock);
+		if (held || Transition)
 		{
 			foreach (UIButtonMessage button in GetComponentsInChildren<UIButtonMessage>(true))
 			{
-				if (button.enabled && IsOwnButton(button))
+				bool hidesPage = button.target == gameObject && button.functionName == "Hide";
+				if (button.enabled && (held || !hidesPage) && IsOwnButton(button))
 				{
 					button.enabled = false;
 					m_blockedButtons.Add(button);

@@ -454,6 +454,11 @@ public class MenuServerLogin : MonoBehaviour
 				// account mapping or the first-start sequence.
 				Debug.Log("MenuServerLogin.Event_ServerGetChaoWheelOptions_Succeeded:MoveToLandingPage");
 				MenuStack.MoveToLandingPage();
+				// The menu is usable from here: the back key may open the quit dialog.
+				if (MenuQuitGameManager.Instance != null)
+				{
+					MenuQuitGameManager.Instance.IsReady = true;
+				}
 			}
 			else
 			{

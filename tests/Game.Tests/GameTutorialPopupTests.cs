@@ -78,6 +78,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void APopupTriggeredWhileThePreviousOneStillHidesClosesByItsTimer()
+		{
+			// The up arrow comes while the jump popup still slides in; the next trigger comes while it slides out.
+			m_commands.Run( "send Jump Trigger" );
+			m_commands.Run( "key UpArrow" );
+			m_commands.Run( "send Rings Trigger" );
+			Assert.Equal( "Collect rings as you run.", SceneBuilder.FindPath( "Popup/Label" ).GetComponent<UILabel>().text );
+			m_commands.Run( "frames 60" );
+			Assert.False( Shown() );
+			Assert.Equal( 1f, Time.timeScale );
+		}
+
+		[Fact]
 		public void ASuspendedGameClosesThePopupAndRunsTimeAgain()
 		{
 			m_commands.Run( "send Jump Trigger" );

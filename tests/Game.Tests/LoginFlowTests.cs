@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Belletra;
 using Player;
 using UnityEngine;
@@ -22,6 +23,15 @@ namespace Game.Tests
 			"!Login=GuiTrigger,MenuServerLoginEnable", "Loading=GuiTrigger,MenuLoadRequiredData",
 			"!Leaderboards=GuiTrigger,MenuLeaderboard", "Leaderboards/m_entryTemplate=UIDragPanelContents,UIDragCamera",
 			"Platform:m_loginPage=Login", "Platform:m_menuLeaderboard=Leaderboards"
+		};
+
+		// The quit dialog over the landing page, which holds a button.
+		private static readonly string[] QuitDialog =
+		{
+			"Menu/m_firstStartPage/Play=UIButtonMessage", "Menu/m_firstStartPage/Play:target=Menu/m_firstStartPage", "Menu/m_firstStartPage/Play:functionName=Show",
+			"Quit=MenuQuitGameManager", "!Quit/Dialog=GuiTrigger,MenuQuitGame", "Quit:m_dialog=Quit/Dialog",
+			"Quit/Dialog/Ok=UIButtonMessage", "Quit/Dialog/Ok:target=Quit/Dialog", "Quit/Dialog/Ok:functionName=Trigger_OkButton",
+			"Quit/Dialog/Close=UIButtonMessage", "Quit/Dialog/Close:target=Quit/Dialog", "Quit/Dialog/Close:functionName=Trigger_CloseButton"
 		};
 
 		private static readonly string ServedData = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data" );
@@ -59,7 +69,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Starts the scene against the stand-in's data, or a copy of it that the change makes.</summary>
-		private void Start( Action<string> changeData = null )
+		private void Start( Action<string> changeData = null, string[] more = null )
 		{
 			string data = ServedData;
 			if ( changeData != null )
@@ -68,7 +78,7 @@ namespace Game.Tests
 				changeData( data );
 			}
 			m_server = new ServerStandIn( data );
-			SceneBuilder.Build( LoginScene );
+			SceneBuilder.Build( LoginScene.Concat( more ?? new string[0] ).ToArray() );
 			EngineLoop.RunFrame();
 		}
 
@@ -102,6 +112,32 @@ namespace Game.Tests
 			Assert.True( IsActive( "Menu/m_firstStartPage" ) );
 			Assert.False( IsActive( "Login" ) );
 			Assert.Equal( 1.0f, Time.timeScale );
+		}
+
+		[Fact]
+		public void TheBackKeyOpensTheQuitDialogOnceTheLoginReachesTheLandingPageAndItBlocksThePageAndStopsTimeUntilClosed()
+		{
+			Start( null, QuitDialog );
+			m_commands.Run( "key Escape" );
+			m_commands.Run( "frames 10" );
+			Assert.False( IsActive( "Quit/Dialog" ) );
+			RunUntilEnds( 1 );
+
+			m_commands.Run( "key Escape" );
+			m_commands.Run( "frames 10" );
+			Assert.True( IsActive( "Quit/Dialog" ) );
+			Assert.Equal( 0f, Time.timeScale );
+			Assert.False( SceneBuilder.FindPath( "Menu/m_firstStartPage/Play" ).GetComponent<UIButtonMessage>().enabled );
+
+			m_commands.Run( "click Quit/Dialog/Close" );
+			m_commands.Run( "frames 10" );
+			Assert.False( IsActive( "Quit/Dialog" ) );
+			Assert.Equal( 1f, Time.timeScale );
+			Assert.True( SceneBuilder.FindPath( "Menu/m_firstStartPage/Play" ).GetComponent<UIButtonMessage>().enabled );
+
+			m_commands.Run( "key Escape" );
+			m_commands.Run( "frames 10" );
+			Assert.False( m_commands.Run( "click Quit/Dialog/Ok" ) );
 		}
 
 		[Fact]
