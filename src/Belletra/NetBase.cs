@@ -165,6 +165,11 @@ namespace Belletra
 			{
 				ServerParam.updateListVersion = NetUtil.GetJsonInt( jdata, "updateListVersion" );
 			}
+			// Any reply may tell the server's time, from which the screens' countdowns run.
+			if ( NetUtil.IsExist( jdata, "serverTime" ) && BelletraComponents.Instance != null )
+			{
+				BelletraComponents.Instance.LastNetServerTime = NetUtil.GetJsonLong( jdata, "serverTime" );
+			}
 			int status = NetUtil.GetJsonInt( jdata, "statusCode" );
 			resultStCd = Enum.IsDefined( typeof( ServerInterface.StatusCode ), status ) ? (ServerInterface.StatusCode)status : ServerInterface.StatusCode.OtherError;
 			if ( resultStCd == ServerInterface.StatusCode.Ok )

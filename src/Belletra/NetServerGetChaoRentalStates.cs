@@ -44,8 +44,6 @@ namespace Belletra
 				this.resultChaoRentalStateList.Add( NetUtil.AnalyzeChaoRentalStateJson( list[ i ], string.Empty ) );
 			}
 
-			// The locked chao count down from the server's time of this reply.
-			BelletraComponents.Instance.LastNetServerTime = NetUtil.GetJsonLong( jdata, "serverTime" );
 			// -1 when the list ends with this page.
 			this.resultLastOffset = NetUtil.GetJsonInt( jdata, "lastOffset" );
 		}

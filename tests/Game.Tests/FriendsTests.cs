@@ -60,6 +60,19 @@ namespace Game.Tests
 			"Menu/Weekly/List=MenuWeeklyLeaderboard,UIGrid,UIDraggablePanel", "Menu/Weekly/List:m_entryTemplate=Templates/RankRow"
 		};
 
+		private const string GameFriendRow = "Templates/GameFriendRow";
+
+		private static readonly string[] GameFriendsPage =
+		{
+			"!Templates", GameFriendRow + "=UIDragPanelContents,UIDragCamera,LeaderboardListItemProperties", GameFriendRow + "/m_nameLabel/m_sysLabel=UISysFontLabel",
+			GameFriendRow + "/m_nameLabel/m_label=UILabel", GameFriendRow + "/m_infoObj/m_requestEnergyBtn=UIButtonMessage",
+			GameFriendRow + "/m_infoObj/m_requestEnergyBtn:target=" + GameFriendRow, GameFriendRow + "/m_infoObj/m_requestEnergyBtn:functionName=Trigger_RequestEnergy",
+			GameFriendRow + ":m_requestEnergyBtn=" + GameFriendRow + "/m_infoObj/m_requestEnergyBtn", GameFriendRow + "/m_infoObj/m_energySentIcon",
+			GameFriendRow + ":m_energySentIcon=" + GameFriendRow + "/m_infoObj/m_energySentIcon", "!Menu/GameFriends=GuiTrigger",
+			"Menu/GameFriends/List=MenuGameFriends,UIGrid", "Menu/GameFriends/List:m_entryTemplate=" + GameFriendRow,
+			"Menu/GameFriends/List/m_draggableCamera=UIDraggableCamera,UIDraggableCameraHit,UIViewport", "Menu/GameFriends/List/m_noFriendLabel=UILabel"
+		};
+
 		private readonly List<string> m_heard = new List<string>();
 		private FriendsScene m_scene;
 
@@ -182,6 +195,21 @@ namespace Game.Tests
 			Assert.Contains( "HSPLine message to 20000001: Please send me some energy! (Energy request)", sent );
 			Assert.Equal( new[] { "RequestEnergy 20000001", "messenger" }, m_heard );
 			Assert.Empty( FriendsScene.Rows( "Menu/RequestEnergy/List", "ListItem_Label" ) );
+		}
+
+		[Fact]
+		public void GameFriendsCountAnEnergyRequestDownFromTheServersTimeOfTheReply()
+		{
+			Start( GameFriendsPage );
+			Open( "Menu/GameFriends" );
+			m_scene.RunUntil( () => FriendsScene.Text( "Menu/GameFriends/List/item_000001/m_scoreLabel" ) != "" );
+			Assert.Equal( "2 h 30 min", FriendsScene.Text( "Menu/GameFriends/List/item_000001/m_scoreLabel" ) );
+			Assert.True( FriendsScene.IsActive( "Menu/GameFriends/List/item_000001/m_infoObj/m_energySentIcon" ) );
+
+			Run( "click Menu/GameFriends/List/item_000000/m_infoObj/m_requestEnergyBtn" );
+			Run( "send Dialogs/MessagePopup Trigger_OkButton" );
+			Assert.True( FriendsScene.IsActive( "Menu/GameFriends/List/item_000000/m_infoObj/m_energySentIcon" ) );
+			Assert.Equal( "23 h 59 min", FriendsScene.Text( "Menu/GameFriends/List/item_000000/m_scoreLabel" ) );
 		}
 
 		[Fact]
