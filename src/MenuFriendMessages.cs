@@ -190,7 +190,7 @@ public class MenuFriendMessages : MonoBehaviour
 			string displayName = entry.m_friendMessage.m_name;
 
 			// フレンドメッセージ
-			if ( entry.m_friendMessage.m_messageType == ServerMessageEntry.MessageType.Default )
+			if ( entry.m_friendMessage.m_messageType == ServerMessageEntry.MessageType.SendMessage )
 			{
 				// 文字列検索
 				string MESSAGE_TITLE_SEND = LanguageStrings.First.GetString("MESSAGE_TITLE_SEND");
@@ -414,7 +414,7 @@ public class MenuFriendMessages : MonoBehaviour
 						RemoveMessage(m_stagedEntry);
 					});
 				}
-				else if (m_stagedEntry.m_friendMessage.m_messageType == ServerMessageEntry.MessageType.Default)
+				else if (m_stagedEntry.m_friendMessage.m_messageType == ServerMessageEntry.MessageType.SendMessage)
 				{
 					// フレンドからのエナジー返信要求
 					string message = LanguageStrings.First.GetString("DIALOG_FRIEND_MESSAGE_CONFIRM_ACCEPT_BODY");

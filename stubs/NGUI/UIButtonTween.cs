@@ -1,6 +1,6 @@
 // Replacement of the UI library's UIButtonTween: plays the tweens of tweenTarget (the button itself
-// when empty) and of its children, in playDirection (Toggle turns each tween back from where it
-// went); a tap (OnClick) plays them.
+// when empty) and of its children, in playDirection (Toggle reverses the direction each tween
+// plays in); a tap (OnClick) plays them.
 using UnityEngine;
 
 public class UIButtonTween : MonoBehaviour

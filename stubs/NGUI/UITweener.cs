@@ -69,10 +69,10 @@ public abstract class UITweener : MonoBehaviour
 		enabled = true;
 	}
 
-	/// <summary>Plays back towards the start when it has left it, else towards the end.</summary>
+	/// <summary>Reverses the direction it plays in; from its start it plays towards the end.</summary>
 	public void Toggle()
 	{
-		m_forward = !( m_factor > 0f );
+		m_forward = !( m_factor > 0f ) || !m_forward;
 		enabled = true;
 	}
 

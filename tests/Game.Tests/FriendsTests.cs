@@ -280,6 +280,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheOlderInboxListsAFriendsEnergyRequestAndItsClaimSaysTheEnergyGoesBack()
+		{
+			Start( MessagesPage.Select( argument => argument.Replace( "=MenuMessages,UIGrid", "=MenuFriendMessages,UIGrid,UIDraggablePanel" ) ).ToArray() );
+			Open( "Menu/Messages" );
+			m_scene.RunUntil( () => FriendsScene.Rows( "Menu/Messages/List", "m_messageLabel" ).Length == 4 );
+			Assert.Equal( "Mika asks you for Energy.", FriendsScene.Text( "Menu/Messages/List/item_0002/m_messageLabel" ) );
+
+			Run( "click Menu/Messages/List/item_0002/m_receiveBtn" );
+			m_scene.RunUntil( () => FriendsScene.PopupText() != null );
+			Assert.Equal( "Send energy back to this friend.", FriendsScene.PopupText() );
+			Assert.Equal( new[] { "claim 12 " + int.MinValue }, m_heard );
+		}
+
+		[Fact]
 		public void AnEnergyRequestClaimedGivesEnergyAndAMessageGoneMeanwhileSaysSo()
 		{
 			Start( MessagesPage, data => File.WriteAllText( Path.Combine( data, "action", "Message", "updateMessage.json" ), "{ \"statusCode\": 13 }" ) );
