@@ -94,6 +94,7 @@ public class GameState : MonoBehaviour
 
 	private static void FinishGame()
 	{
+		PlayerStats.RecordRun();
 		EventDispatch.GenerateEvent("OnGameFinished");
 		RequestReset(Mode.ResultsMenu);
 	}

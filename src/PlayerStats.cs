@@ -1,6 +1,7 @@
 using System;
 
 /// <summary>
+/// Stand-in for the runner's stats tracker (the runner is not in this repository).
 /// The player's tracked values: counts of the last run and totals of all runs, each at a fixed
 /// index, and the play time up to when they were last saved.
 /// </summary>
@@ -35,6 +36,20 @@ public class PlayerStats
 	public static Stats GetCurrentStats()
 	{
 		return s_currentStats;
+	}
+
+	/// <summary>
+	/// Records the run's values from its figures as it ends, and adds the run to those of all runs.
+	/// </summary>
+	public static void RecordRun()
+	{
+		int[] stats = s_currentStats.m_trackedStats;
+		stats[(int)TrackedStats.KillEnemy] = PlayRatingScore.DestroyEnemy;
+		stats[(int)TrackedStats.BankedRings] = RingStorage.FinalBankedRings;
+		stats[(int)TrackedStats.Pearls] = RingStorage.GetGoldPerlCount + RingStorage.GetSilverPerlCount + RingStorage.GetCopperPerlCount;
+		stats[(int)TrackedStats.TotalRings] += RingStorage.FinalBankedRings;
+		stats[(int)TrackedStats.CompletedRuns]++;
+		s_currentStats.m_trackedLongStats[0] = ScoreTracker.FinalScore;
 	}
 
 	/// <summary>

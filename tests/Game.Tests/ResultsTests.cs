@@ -320,6 +320,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARunEndingInAGameOverCompletesTheDailyRingMissionWithItsBankedRings()
+		{
+			// The player's daily mission is 100 rings in a day, at 40; the run banks 120, 150 with the chao's 25%.
+			Start( Services.Concat( new[] { "State=GameState", "State:m_startMode=Game", "Server=ServerInterface", "Daily=DailyMission" } ).ToArray(),
+				"RingStorage AddBankedRings Field 120", "GameState RequestGameOver false false" );
+			Assert.Equal( 190, DailyMission.instance.currentData.numCurrent );
+			Assert.True( DailyMission.instance.IsJustCompleted() );
+		}
+
+		[Fact]
 		public void DailyMissionWidgetsShowTheDaysChallengeItsRewardAndTheStartBanner()
 		{
 			Start( Services.Concat( new[]
