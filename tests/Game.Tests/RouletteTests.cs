@@ -166,7 +166,7 @@ namespace Game.Tests
 			// One roulette token: the free face with its count.
 			Assert.True( Active( "Menu/RoulettePage/m_button/m_freeSpin" ) );
 			Assert.False( Active( "Menu/RoulettePage/m_button/m_purchaseSpin" ) );
-			Assert.Equal( "1 left", Text( "Menu/RoulettePage/m_button/m_freeSpin/m_freeNumLabel" ) );
+			Assert.Equal( "Spins left: 1", Text( "Menu/RoulettePage/m_button/m_freeSpin/m_freeNumLabel" ) );
 
 			int redStarRings = RingStorage.TotalStarRings;
 			Run( "click Menu/RoulettePage/m_button" );
