@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
+/// Stand-in for the runner's power-ups (the runner is not in this repository).
 /// The power-ups of the run in play: each type holds a parameter (a count, a time, a rate; infinity
 /// for one that never runs out), set when the run gives it and active while it is not zero, and
 /// the sources that gave it (the character, an item, the chao).

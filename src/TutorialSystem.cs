@@ -1,6 +1,7 @@
 using UnityEngine;
 
 /// <summary>
+/// Stand-in for the runner's tutorial system (the runner is not in this repository).
 /// The tutorials of a run: a scene that holds an enabled TutorialSystem plays the tutorial run.
 /// It hands each trigger's popup its settings and the runner's controller.
 /// </summary>
