@@ -77,6 +77,7 @@ namespace Game.Tests
 			m_server.Dispose();
 			SocialPlatform.m_inst = null;
 			MenuFlow.ResetFlow();
+			PowerUps.BonusCoefScore = 1.0f;
 		}
 
 		private static IEnumerable<string> MissionItem( string item )
@@ -237,6 +238,42 @@ namespace Game.Tests
 			Assert.Equal( "Guest", Text( "Menu/RankUp/m_rankUp/Name/Sys" ) );
 			Assert.False( Shown( "Menu/RankUp/m_rankDown" ) );
 			Assert.False( Shown( "Menu/RankUp/m_socialisePanel" ) );
+		}
+
+		[Fact]
+		public void BreakdownScreenShowsEachRowOfTheRunThenHandsOnThroughTheScreenAfterIt()
+		{
+			string[] pages = { "background", "firstStart", "noticeInfo", "dailyReward", "leaderboards", "landing", "pause", "home", "ringPurchase",
+				"redStarRingPurchase", "energyPurchase", "chaoTokenExchange", "dailyMission" };
+			Start( new[]
+			{
+				"Menu=GameState,MenuStack", "Menu:m_startMode=Game", "Global State=LanguageStrings", "Server=ServerInterface",
+				"!Menu/m_resultsPage=GuiTrigger,ResultsFlowScreen", "Menu/m_resultsPage:m_nextScreen=Menu/Breakdown",
+				"!Menu/Breakdown=GuiTrigger,ScoreBreakDownScreen", "Menu/Breakdown:m_nextScreen=Menu/After", "Menu/Breakdown/Panel=AfterScoreBreakDownPanel",
+				"Menu/Breakdown/Panel:m_finalScore[5]=", "Menu/Breakdown/Panel:m_finalRing[3]=", "!Menu/After=GuiTrigger,AfterHighScoreScreen",
+				"Menu/After:m_nextScreen=Menu/Last", "!Menu/Last=GuiTrigger,ResultsFlowScreen", "Menu/Last:m_nextScreen="
+			}.Concat( pages.Select( page => "!Menu/m_" + page + "Page" ) ).ToArray(), Run4000.Concat( new[] { "PowerUps set_BonusCoefScore 1.5" } ).ToArray() );
+			foreach ( string command in new[] { "call GameState RequestReset ResultsMenu", "frames 20", "send Menu/m_resultsPage ShowScreen", "frames 20",
+				"send Menu/m_resultsPage Trigger_ShowNextResultsScreen", "frames 30" } )
+			{
+				m_commands.Run( command );
+			}
+			Assert.True( Shown( "Menu/Breakdown" ) );
+			Assert.Equal( "1,500", Text( "Menu/Breakdown/Panel/m_distScore" ) );
+			Assert.Equal( "2,000", Text( "Menu/Breakdown/Panel/m_enemyScore" ) );
+			// The mileage rate of 1.5 adds half of the 4,000 points.
+			Assert.Equal( "2,000", Text( "Menu/Breakdown/Panel/m_milageScore" ) );
+			Assert.Equal( " x1.5", Text( "Menu/Breakdown/Panel/m_campaignScore" ) );
+			Assert.Equal( "120", Text( "Menu/Breakdown/Panel/m_fieldRingCount" ) );
+			Assert.Equal( "6000", Digits( "Menu/Breakdown/Panel", "m_finalScore" ) );
+			Assert.Equal( "150", Digits( "Menu/Breakdown/Panel", "m_finalRing" ) );
+
+			m_commands.Run( "send Menu/Breakdown Trigger_ShowNextResultsScreen" );
+			m_commands.Run( "frames 30" );
+			Assert.True( Shown( "Menu/After" ) );
+			m_commands.Run( "send Menu/After Trigger_ShowNextResultsScreen" );
+			m_commands.Run( "frames 30" );
+			Assert.True( Shown( "Menu/Last" ) );
 		}
 
 		private void ShowContinue()
