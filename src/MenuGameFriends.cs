@@ -451,7 +451,7 @@ public class MenuGameFriends : MonoBehaviour
 		// has replaced it while waiting.
 		m_stagedEntry.m_serverEntry.m_stateFlags = ServerFriendEntry.FriendStateFlags.RequestedEnergy;
 		m_stagedEntry.m_serverEntry.m_expireTime = expireTime;
-		m_stagedEntry.m_serverEntry.m_timeSinceStartup = Time.realtimeSinceStartup;
+		m_stagedEntry.m_timeSinceStartup = Time.realtimeSinceStartup;
 	}
 
 	private void Event_OnGuiTransition(bool started)

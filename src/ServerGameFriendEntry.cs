@@ -8,7 +8,6 @@ public class ServerGameFriendEntry
 	public string m_url;								// the friend's picture
 	public ServerFriendEntry.FriendStateFlags m_stateFlags;
 	public long m_expireTime;							// server time when a request for energy lapses
-	public float m_timeSinceStartup;					// when the entry came, in realtime since startup
 	public bool m_comebackFlg;							// back after a long absence
 
 	public bool IsRequestedEnergy()

@@ -206,6 +206,8 @@ namespace Game.Tests
 			Assert.Equal( "2 h 30 min", FriendsScene.Text( "Menu/GameFriends/List/item_000001/m_scoreLabel" ) );
 			Assert.True( FriendsScene.IsActive( "Menu/GameFriends/List/item_000001/m_infoObj/m_energySentIcon" ) );
 
+			// A minute on the page: the new request counts from its reply, not from the list's.
+			m_scene.Run( "frames 1800" );
 			Run( "click Menu/GameFriends/List/item_000000/m_infoObj/m_requestEnergyBtn" );
 			Run( "send Dialogs/MessagePopup Trigger_OkButton" );
 			Assert.True( FriendsScene.IsActive( "Menu/GameFriends/List/item_000000/m_infoObj/m_energySentIcon" ) );
