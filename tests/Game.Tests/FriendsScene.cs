@@ -71,6 +71,7 @@ namespace Game.Tests
 			SocialPlatform.m_inst = null;
 			MenuFlow.ResetFlow();
 			GuiTrigger.ButtonBlockOff( GuiTrigger.eButtonBlockMode.Login );
+			GuiTrigger.ButtonBlockOff( GuiTrigger.eButtonBlockMode.Error );
 			TimeScaler.SystemScale = 1.0f;
 		}
 

@@ -10,7 +10,8 @@ namespace Game.Tests
 {
 	/// <summary>
 	/// The friends pages of the README in the friends scene, logged in against the stand-in: invites,
-	/// energy requests through a row's relay, the messages, the weekly leaderboard and sharing.
+	/// energy requests through a row's relay, the game friends, the messages, the weekly leaderboard,
+	/// last week's ranking and sharing.
 	/// </summary>
 	public class FriendsTests : IDisposable
 	{
@@ -71,6 +72,16 @@ namespace Game.Tests
 			GameFriendRow + ":m_energySentIcon=" + GameFriendRow + "/m_infoObj/m_energySentIcon", "!Menu/GameFriends=GuiTrigger",
 			"Menu/GameFriends/List=MenuGameFriends,UIGrid", "Menu/GameFriends/List:m_entryTemplate=" + GameFriendRow,
 			"Menu/GameFriends/List/m_draggableCamera=UIDraggableCamera,UIDraggableCameraHit,UIViewport", "Menu/GameFriends/List/m_noFriendLabel=UILabel"
+		};
+
+		// The leaderboard page's rows and badge, and last week's ranking popups.
+		private static readonly string[] RankingPopups =
+		{
+			"Leaderboards=UIGrid", "Leaderboards/m_entryTemplate=LeaderboardListItemProperties", "Leaderboards/m_entryTemplate/m_nameLabel/m_sysLabel=UISysFontLabel",
+			"Leaderboards/m_entryTemplate/m_nameLabel/m_label=UILabel", "Leaderboards/m_draggableCamera=UIDraggableCamera,UIDraggableCameraHit,UIViewport",
+			"Leaderboards/m_messageBadge/Count=UILabel", "!Dialogs/TapNext=GuiTrigger,PopupTapNext", "!Dialogs/RankingPopup=GuiTrigger,PopupRanking",
+			"Dialogs/RankingPopup/m_name/m_sysLabel=UISysFontLabel", "Dialogs/RankingPopup/m_name/m_label=UILabel", "Dialogs/RankingPopup/m_scoreImage=NumImage",
+			"Dialogs/RankingPopup/m_scoreImage:m_spriteImage[4]=", "Dialogs/RankingPopup/m_scoreImage:m_spriteNameFormat=num_{0}"
 		};
 
 		private readonly List<string> m_heard = new List<string>();
@@ -212,6 +223,53 @@ namespace Game.Tests
 			Run( "send Dialogs/MessagePopup Trigger_OkButton" );
 			Assert.True( FriendsScene.IsActive( "Menu/GameFriends/List/item_000000/m_infoObj/m_energySentIcon" ) );
 			Assert.Equal( "23 h 59 min", FriendsScene.Text( "Menu/GameFriends/List/item_000000/m_scoreLabel" ) );
+		}
+
+		/// <summary>Opens the leaderboard after a login that says last week's rank is to be shown, the player's grade as given, and waits for the tap popup.</summary>
+		private void OpenLastWeeksRanking( string grade )
+		{
+			Start( RankingPopups, data =>
+			{
+				string login = Path.Combine( data, "action", "Login", "login.json" );
+				File.WriteAllText( login, File.ReadAllText( login ).Replace( "\"isBeforeRank\": false", "\"isBeforeRank\": true" ) );
+				string board = Path.Combine( data, "action", "Leaderboard", "getWeeklyLeaderboardEntries.json" );
+				File.WriteAllText( board, File.ReadAllText( board ).Replace( "\"grade\": 3, \"gradeChanged\"", "\"grade\": " + grade + ", \"gradeChanged\"" ) );
+			} );
+			Open( "Leaderboards" );
+			m_scene.RunUntil( () => FriendsScene.IsActive( "Dialogs/TapNext" ) );
+			Assert.Equal( "Last week", FriendsScene.Text( "Leaderboards/m_titleLabel" ) );
+			m_scene.Run( "send Dialogs/TapNext Trigger_OkButton" );
+		}
+
+		[Fact]
+		public void LastWeeksRankingCountsTheScoreUpThenShowsThePrizeAndTheResetBringsThisWeek()
+		{
+			OpenLastWeeksRanking( "3" );
+			m_scene.RunUntil( () => FriendsScene.IsActive( "Dialogs/RankingPopup" ) );
+			Assert.Equal( "Guest", FriendsScene.Text( "Dialogs/RankingPopup/m_name" ) );
+			Assert.Equal( "icon_rank_3", FriendsScene.Find( "Dialogs/RankingPopup/m_rankSprite" ).GetComponent<UISprite>().spriteName );
+			Assert.False( FriendsScene.IsActive( "Dialogs/RankingPopup/m_message" ) );
+			m_scene.RunUntil( () => FriendsScene.IsActive( "Dialogs/RankingPopup/m_message" ) );
+			Assert.Equal( "You got Rings x1000.", FriendsScene.Text( "Dialogs/RankingPopup/m_message" ) );
+			string score = string.Concat( Enumerable.Range( 0, 5 ).Reverse()
+				.Select( i => FriendsScene.Find( "Dialogs/RankingPopup/m_scoreImage/m_spriteImage[" + i + "]" ).GetComponent<UISprite>().spriteName.Substring( 4 ) ) );
+			Assert.Equal( "48200", score );
+
+			Run( "send Dialogs/RankingPopup Trigger_OkButton" );
+			Assert.Equal( "The ranking has been reset.", FriendsScene.PopupText() );
+			Run( "send Dialogs/MessagePopup Trigger_OkButton" );
+			m_scene.RunUntil( () => FriendsScene.Text( "Leaderboards/m_titleLabel" ) == "This week" );
+			Assert.Equal( "This week", FriendsScene.Text( "Leaderboards/m_titleLabel" ) );
+			Assert.False( ServerInterface.SettingState.CheckBeforeRank() );
+		}
+
+		[Fact]
+		public void LastWeeksRankWithNoPrizeGoesFromTheTapToTheResetMessageAtOnce()
+		{
+			OpenLastWeeksRanking( "4" );
+			m_scene.RunUntil( () => FriendsScene.PopupText() != null );
+			Assert.Equal( "The ranking has been reset.", FriendsScene.PopupText() );
+			Assert.False( FriendsScene.IsActive( "Dialogs/RankingPopup" ) );
 		}
 
 		[Fact]

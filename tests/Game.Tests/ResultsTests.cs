@@ -11,8 +11,9 @@ namespace Game.Tests
 	/// <summary>
 	/// The results after a run, as the README builds their scenes against the stand-in: the count-up
 	/// and its post, the results chain (high score, rank up, missions, game-over hint and its dialog),
-	/// the continue screen, the pause's quit, the missions page and the daily mission widgets. The
-	/// run's figures are set through the figures' own classes, as the runner would.
+	/// the continue screen, the pause's quit, the missions page, the daily mission widgets and the
+	/// daily mission page (in the friends scene's login). The run's figures are set through the
+	/// figures' own classes, as the runner would.
 	/// </summary>
 	public class ResultsTests : IDisposable
 	{
@@ -56,6 +57,23 @@ namespace Game.Tests
 			"Pause/Continue:m_FloatRing[1]=", "Pause/Menu=MenuPause", "Open=UIButtonMessage", "Open:target=Pause", "Open:functionName=Show"
 		} ).ToArray();
 
+		private const string DailyWindow = "Menu/m_dailyMissionPage/Window";
+
+		// The daily mission page with its three bonus rows, the pages the flow goes through after the login and the error watcher's dialog.
+		private static readonly string[] DailyMissionPage = new[]
+		{
+			"Menu/m_firstStartPage=MenuFirstStart", "Menu/m_firstStartPage:m_parentGuiTrigger=Menu/m_firstStartPage", "Daily=DailyMission",
+			"!Menu/m_leaderboardsPage", "!Menu/m_homePage", "!Menu/m_noticeInfoPage", "!Menu/m_backgroundPage", "!Menu/m_dailyRewardPage",
+			"!Menu/m_landingPage", "!Menu/m_dailyMissionPage=GuiTrigger", DailyWindow + "=MenuDailyMission", "!ErrorDialog=ErrorDialogProperties,GuiTrigger",
+			"ErrorDialog:m_guiTrigger=ErrorDialog", "ErrorDialog/m_messageLabel=UILabel", "Platform:m_dialogProperties=ErrorDialog",
+			"Menu/m_dailyMissionPage/Next=MoveToPageProperties,MoveToPagePropertiesChanger", "Menu/m_dailyMissionPage/Next:m_destinationPage=",
+			DailyWindow + ":m_bonusListItems=" + DailyWindow + "/Row0," + DailyWindow + "/Row1," + DailyWindow + "/Row2"
+		}.Concat( Enumerable.Range( 0, 3 ).SelectMany( n => new[]
+		{
+			DailyWindow + "/Row" + n + "=DailyMissionBonusListItem", DailyWindow + "/Row" + n + "/m_numImage=NumImageWithCross",
+			DailyWindow + "/Row" + n + "/m_numImage:m_spriteImage[3]=", DailyWindow + "/Row" + n + "/m_numImage:m_spriteNameFormat=num_{0}"
+		} ) ).ToArray();
+
 		private readonly Commands m_commands = new Commands( TextWriter.Null );
 		private ServerStandIn m_server;
 
@@ -74,7 +92,7 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			EngineLoop.Clear();
-			m_server.Dispose();
+			m_server?.Dispose();
 			SocialPlatform.m_inst = null;
 			MenuFlow.ResetFlow();
 			PowerUps.BonusCoefScore = 1.0f;
@@ -392,6 +410,54 @@ namespace Game.Tests
 
 			m_commands.Run( "call EventDispatch GenerateEvent OnEggmanDisappeared \"\"" );
 			Assert.True( Shown( "Start/m_dailyMissionStart" ) );
+		}
+
+		/// <summary>The friends scene with the daily mission page, on a data copy with no notices, the daily mission data as given; the flow stops on the leaderboards page.</summary>
+		private static FriendsScene DailyMissionScene( string dailyMissionData = null )
+		{
+			FriendsScene scene = new FriendsScene( DailyMissionPage, data =>
+			{
+				File.WriteAllText( Path.Combine( data, "action", "Message", "getNoticeInfo.json" ), "{ \"statusCode\": 0, \"noticeList\": [] }" );
+				if ( dailyMissionData != null )
+				{
+					File.WriteAllText( Path.Combine( data, "action", "Game", "getDailyMissionData.json" ), dailyMissionData );
+				}
+			} );
+			scene.RunUntil( () => Shown( "Menu/m_leaderboardsPage" ) );
+			return scene;
+		}
+
+		[Fact]
+		public void ANewDailyMissionTakesTheLandingToItsPageWithTheBonusesAndTheDaysReceivedAndNextGoesHome()
+		{
+			using ( FriendsScene scene = DailyMissionScene() )
+			{
+				// The next landing; the page shows a mission once, and no other test lands on it.
+				MenuStack.MoveToLandingPage();
+				scene.RunUntil( () => Text( DailyWindow + "/Row2/m_targetLabel" ) != "" );
+				Assert.Equal( "3", Text( DailyWindow + "/Row2/m_targetLabel" ) );
+				// Played two days in a row: the bonuses of one and two days are received; the third, 1000 rings, not yet.
+				Assert.True( SceneBuilder.FindPath( DailyWindow + "/Row1/m_completeSprite" ).GetComponent<UISprite>().enabled );
+				Assert.False( SceneBuilder.FindPath( DailyWindow + "/Row2/m_completeSprite" ).GetComponent<UISprite>().enabled );
+				Assert.Equal( "num_1", SceneBuilder.FindPath( DailyWindow + "/Row2/m_numImage/m_spriteImage[3]" ).GetComponent<UISprite>().spriteName );
+				Assert.EndsWith( "hours left", Text( DailyWindow + "/m_timeRemainingLabel" ) );
+
+				scene.Run( "click Menu/m_dailyMissionPage/Next" );
+				scene.Run( "frames 30" );
+				Assert.True( Shown( "Menu/m_homePage" ) );
+			}
+		}
+
+		[Fact]
+		public void ADailyMissionPageWhoseRequestIsRefusedShowsTheErrorDialog()
+		{
+			using ( FriendsScene scene = DailyMissionScene( "{ \"statusCode\": 2 }" ) )
+			{
+				MenuStack.MoveToPage( SceneBuilder.FindPath( "Menu/m_dailyMissionPage" ).GetComponent<GuiTrigger>(), false );
+				scene.RunUntil( () => Shown( "ErrorDialog" ) );
+				Assert.Equal( "The game will restart.", Text( "ErrorDialog/m_messageLabel" ) );
+				Assert.Equal( "", Text( DailyWindow + "/Row0/m_targetLabel" ) );
+			}
 		}
 	}
 }
