@@ -194,7 +194,7 @@ COMMON = [
     ("DIALOG_GIVE_ENERGY", "You sent energy to your friend."),
     ("DIALOG_LINE_INVITE_FRIEND_BODY", "Invite this friend? A message will be sent."),
     ("DIALOG_NICKNAME", "Choose a nickname."),
-    ("DIALOG_REQUEST_ENERGY", "Energy requested."),
+    ("DIALOG_REQUEST_ENERGY", "Ask this friend for energy?"),
     ("DIALOG_SUCCESS_MESSAGE_BODY", "Message sent."),
     ("DIALOG_SUCCESS_TIMELINE_BODY", "Shared on your timeline."),
     ("ENERGY_GET", "Energy got"),
@@ -374,7 +374,7 @@ COMMON = [
     ("TUTORIAL_MENU19", "The item roulette gives items for your runs."),
     ("UNDER_CHAO_CAMPAIGN", "Chao roulette campaign: spins cost less now!"),
     ("UNDER_DAIRYCHALLENGE_CAMPAIGN", "Campaign: a bigger bonus for now!"),
-    ("WEEKLYRANK", "Rank {0} this week"),
+    ("WEEKLYRANK", "Rank {0}"),
     ("WEEKLYRANK_GET", "You got {0} x{1}."),
     ("WEEKLYRANK_MORE_FRIENDS", "Play with more friends to get the weekly rewards."),
 ]
