@@ -91,6 +91,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AResetFromTheResultsLandsOnTheLoginPageAndFromAPageOnTheFirstPage()
+		{
+			Start( "Menu:m_startMode=ResultsMenu", "Menu/m_resultsPage:m_requiresBackground=False", "Menu/m_resultsPage/Reset=GameResetButton",
+				"Menu/m_firstStartPage/Shop=MoveToPageProperties", "Menu/m_firstStartPage/Shop:m_destinationPage=Menu/m_ringPurchasePage",
+				"Menu/m_ringPurchasePage/Reset=GameResetButton" );
+			m_commands.Run( "send Menu/m_resultsPage/Reset Trigger_ResetTheGame" );
+			m_commands.Run( "frames 30" );
+			Assert.Equal( new[] { "m_loginPage" }, Shown() );
+			Assert.Equal( GameState.Mode.Menu, GameState.GetMode() );
+
+			SocialPlatform.Login();
+			m_commands.Run( "frames 2" );
+			MenuStack.MoveToLandingPage();
+			m_commands.Run( "frames 20" );
+			Run( "click Menu/m_firstStartPage/Shop" );
+			Assert.Equal( new[] { "m_loginPage", "m_backgroundPage", "m_ringPurchasePage" }, Shown() );
+			m_commands.Run( "send Menu/m_ringPurchasePage/Reset Trigger_ResetTheGame" );
+			m_commands.Run( "frames 30" );
+			Assert.Equal( new[] { "m_loginPage", "m_backgroundPage", "m_firstStartPage" }, Shown() );
+		}
+
+		[Fact]
 		public void StartingTheGameClosesTheMenuAndItsBackground()
 		{
 			Start( "Menu:m_startMode=ResultsMenu" );

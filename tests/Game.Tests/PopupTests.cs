@@ -9,8 +9,8 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// The popups of the dialog stack, the review, the star ring rewards and the item slot, each in a
-	/// scene of its own as the README builds it, against the stand-in.
+	/// The popups of the dialog stack, the review, the star ring rewards, the item slot and the settings
+	/// page, each in a scene of its own as the README builds it, against the stand-in.
 	/// </summary>
 	public class PopupTests : IDisposable
 	{
@@ -53,6 +53,7 @@ namespace Game.Tests
 			ServerInterface.TutorialState.Clear();
 			GuiTrigger.ButtonBlockOff( GuiTrigger.eButtonBlockMode.Error );
 			TimeScaler.SystemScale = 1.0f;
+			Audio.SFXEnabled = Audio.MusicEnabled = true;
 		}
 
 		private void Event_OnStorePurchaseCompleted( StoreContent.StoreEntry entry, StorePurchases.Result result )
@@ -186,6 +187,33 @@ namespace Game.Tests
 			Assert.False( Shown( "Dialogs/MessagePopup" ) );
 			m_commands.Run( "send Rewards Trigger_ShowNextDialog" );
 			Assert.True( Shown( "Dialogs/MessagePopup" ) );
+		}
+
+		[Fact]
+		public void SettingsSwitchesTurnTheirValuesOffAndTheRecordShowsTheLastRun()
+		{
+			Start( null, "State=GameState", "State:m_startMode=Game", "Param=SettingParam", "!Dialogs/RecordPopup=GuiTrigger,PopupRecord", "!Settings=MenuSettingWindow" );
+			PropertyStore.Load();
+			m_commands.Run( "send Server Event_ServerRetrievePlayerState" );
+			m_commands.Run( "frames 30" );
+			m_commands.Run( "send Settings SetActive True" );
+			Assert.Equal( "On", Text( "Settings/m_buttonTalk/m_buttonText" ) );
+			foreach ( string button in new[] { "m_buttonSe", "m_buttonBgm", "m_buttonTalk" } )
+			{
+				m_commands.Run( "send Settings/" + button + " Trigger_TouchAction" );
+			}
+			Assert.Equal( "Off", Text( "Settings/m_buttonTalk/m_buttonText" ) );
+			Assert.False( Audio.SFXEnabled || Audio.MusicEnabled || SettingParam.Instance.talkFlag );
+
+			// The run, with no energy boost, banks 120 rings, 150 with the chao's 25%, and beats 12 enemies.
+			m_commands.Run( "call RingStorage set_EnergyBoost 1000" );
+			m_commands.Run( "call RingStorage AddBankedRings Field 120" );
+			m_commands.Run( "call PlayRatingScore set_DestroyEnemy 12" );
+			m_commands.Run( "call GameState RequestGameOver false false" );
+			m_commands.Run( "send Settings Trigger_RecordButton" );
+			m_commands.Run( "frames 20" );
+			Assert.Equal( "150", Text( "Dialogs/RecordPopup/m_OnePlayValue[2]" ) );
+			Assert.Equal( "12", Text( "Dialogs/RecordPopup/m_OnePlayValue[4]" ) );
 		}
 
 		[Fact]
