@@ -11,13 +11,17 @@ namespace Game.Tests
 	/// </summary>
 	public class MenuPagesTests : System.IDisposable
 	{
+		/// <summary>The menu's pages that a scene holds only because MenuStack names them: inactive, with nothing on them.</summary>
+		internal static readonly string[] IdlePages = new[] { "firstStart", "noticeInfo", "dailyReward", "leaderboards", "landing", "pause", "home", "redStarRingPurchase", "energyPurchase", "chaoTokenExchange", "dailyMission" }
+			.Select( p => "!Menu/m_" + p + "Page" ).ToArray();
+
 		private static readonly string[] MenuScene = new[]
 		{
 			"Menu=GameState,PlugInController,MenuLoginManager,MenuStack", "!Menu/m_loginPage", "!Menu/m_backgroundPage",
 			"!Menu/m_resultsPage=GuiTrigger", "Menu/m_resultsPage/Shop=MoveToPageProperties", "Menu/m_resultsPage/Shop:m_destinationPage=Menu/m_ringPurchasePage",
 			"Menu/m_resultsPage/Back=MoveToPageProperties", "Menu/m_resultsPage/Back:m_destinationPage=",
 			"!Menu/m_ringPurchasePage=GuiTrigger", "Menu/m_ringPurchasePage/Back=MoveToPageProperties", "Menu/m_ringPurchasePage/Back:m_destinationPage="
-		}.Concat( new[] { "firstStart", "noticeInfo", "dailyReward", "leaderboards", "landing", "pause", "home", "redStarRingPurchase", "energyPurchase", "chaoTokenExchange", "dailyMission" }.Select( p => "!Menu/m_" + p + "Page" ) ).ToArray();
+		}.Concat( IdlePages ).ToArray();
 
 		private readonly Commands m_commands = new Commands( TextWriter.Null );
 

@@ -261,16 +261,15 @@ namespace Game.Tests
 		[Fact]
 		public void BreakdownScreenShowsEachRowOfTheRunThenHandsOnThroughTheScreenAfterIt()
 		{
-			string[] pages = { "background", "firstStart", "noticeInfo", "dailyReward", "leaderboards", "landing", "pause", "home", "ringPurchase",
-				"redStarRingPurchase", "energyPurchase", "chaoTokenExchange", "dailyMission" };
 			Start( new[]
 			{
 				"Menu=GameState,MenuStack", "Menu:m_startMode=Game", "Global State=LanguageStrings", "Server=ServerInterface",
 				"!Menu/m_resultsPage=GuiTrigger,ResultsFlowScreen", "Menu/m_resultsPage:m_nextScreen=Menu/Breakdown",
 				"!Menu/Breakdown=GuiTrigger,ScoreBreakDownScreen", "Menu/Breakdown:m_nextScreen=Menu/After", "Menu/Breakdown/Panel=AfterScoreBreakDownPanel",
 				"Menu/Breakdown/Panel:m_finalScore[5]=", "Menu/Breakdown/Panel:m_finalRing[3]=", "!Menu/After=GuiTrigger,AfterHighScoreScreen",
-				"Menu/After:m_nextScreen=Menu/Last", "!Menu/Last=GuiTrigger,ResultsFlowScreen", "Menu/Last:m_nextScreen="
-			}.Concat( pages.Select( page => "!Menu/m_" + page + "Page" ) ).ToArray(), Run4000.Concat( new[] { "PowerUps set_BonusCoefScore 1.5" } ).ToArray() );
+				"Menu/After:m_nextScreen=Menu/Last", "!Menu/Last=GuiTrigger,ResultsFlowScreen", "Menu/Last:m_nextScreen=",
+				"!Menu/m_backgroundPage", "!Menu/m_ringPurchasePage"
+			}.Concat( MenuPagesTests.IdlePages ).ToArray(), Run4000.Concat( new[] { "PowerUps set_BonusCoefScore 1.5" } ).ToArray() );
 			foreach ( string command in new[] { "call GameState RequestReset ResultsMenu", "frames 20", "send Menu/m_resultsPage ShowScreen", "frames 20",
 				"send Menu/m_resultsPage Trigger_ShowNextResultsScreen", "frames 30" } )
 			{
