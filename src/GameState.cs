@@ -146,6 +146,10 @@ public class GameState : MonoBehaviour
 				IsLastSpurt = false;
 				ScoreTracker.Reset();
 				RingStorage.Reset();
+				PlayRatingScore.ResetRingCount();
+				PlayRatingScore.ResetEnemyCount();
+				PlayRatingScore.ResetAerialCount();
+				PlayRatingScore.ResetStarCount();
 			}
 			m_mode = nextMode;
 			EventDispatch.GenerateEvent("StartGameState", nextMode);

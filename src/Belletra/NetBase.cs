@@ -11,7 +11,9 @@ namespace Belletra
 	/// parameters (DoRequest), then posts them as one JSON object to the action server with WWW, and
 	/// hands the request to the CommunicationErrorWatcher, when one runs, to retry it after a failure.
 	/// The first query (IsExecuting, or the status) after the reply is in reads it: its "statusCode"
-	/// becomes resultStCd, and a reply of Ok goes to DoDidSuccess. GenerateRequest raises the event that sends the request again.
+	/// becomes resultStCd, and a reply of Ok goes to DoDidSuccess. "OnServerCommunication" is raised
+	/// with true as the request is sent and with false once its reply is read.
+	/// GenerateRequest raises the event that sends the request again.
 	/// </summary>
 	public abstract class NetBase
 	{
@@ -48,6 +50,7 @@ namespace Belletra
 			headers.Add( "Content-Type", "application/json" );
 			m_www = new WWW( Env.actionServerURL + m_action, Encoding.UTF8.GetBytes( m_param.ToJson() ), headers );
 			m_executing = true;
+			EventDispatch.GenerateEvent( "OnServerCommunication", true );
 			if ( CommunicationErrorWatcher.Instance != null )
 			{
 				CommunicationErrorWatcher.Instance.AddWatchList( this );
@@ -60,6 +63,7 @@ namespace Belletra
 			{
 				m_executing = false;
 				Receive();
+				EventDispatch.GenerateEvent( "OnServerCommunication", false );
 			}
 			return m_executing;
 		}

@@ -1,5 +1,8 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -114,6 +117,35 @@ namespace Game.Tests
 			m_commands.Run( "send Menu/m_ringPurchasePage/Reset Trigger_ResetTheGame" );
 			m_commands.Run( "frames 30" );
 			Assert.Equal( new[] { "m_loginPage", "m_backgroundPage", "m_firstStartPage" }, Shown() );
+		}
+
+		[Fact]
+		public void AResetAskedWhileARequestIsOpenRunsOnlyAfterItsReply()
+		{
+			// A server on the stand-in's address that answers only when the test lets it.
+			HttpListener server = new HttpListener();
+			server.Prefixes.Add( "http://127.0.0.1:8780/" );
+			server.Start();
+			try
+			{
+				Start( "Menu:m_startMode=ResultsMenu", "Menu/m_resultsPage:m_requiresBackground=False", "Menu/m_resultsPage/Reset=GameResetButton", "Server=ServerInterface" );
+				m_commands.Run( "send Menu/m_resultsPage/Reset Trigger_ResetTheGame" );
+				m_commands.Run( "frames 10" );
+				Task<HttpListenerContext> request = server.GetContextAsync();
+				m_commands.Run( "event ServerRetrievePlayerState" );
+				m_commands.Run( "frames 3" );
+				Assert.Equal( GameState.Mode.ResultsMenu, GameState.GetMode() );
+
+				byte[] reply = File.ReadAllBytes( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data/action/Player/getPlayerState.json" ) );
+				request.Result.Response.OutputStream.Write( reply, 0, reply.Length );
+				request.Result.Response.Close();
+				m_commands.Run( "frames 4" );
+				Assert.Equal( GameState.Mode.Menu, GameState.GetMode() );
+			}
+			finally
+			{
+				server.Close();
+			}
 		}
 
 		[Fact]

@@ -249,6 +249,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ARunAfterAGameOverStartsWithNoneOfTheLastRunsRatingsOrEnemies()
+		{
+			SceneBuilder.Build( new[] { "State=GameState", "State:m_startMode=Game" } );
+			Run( "frames 1", "call PlayRatingScore set_AerialCount 3", "call PlayRatingScore set_RingAccuracy 85", "call PlayRatingScore set_DestroyEnemy 9",
+				"call PlayRatingScore UpdateStarCount", "call GameState RequestGameOver false false", "call GameState RequestReset Game", "frames 3" );
+			Assert.Equal( 0, PlayRatingScore.GetStarCount( PlayRatingScore.enPlayRating.enGold ) );
+			Assert.Equal( 0, PlayRatingScore.AerialCount );
+
+			Run( "call GameState RequestGameOver false false" );
+			Assert.Equal( 0, PlayerStats.GetCurrentStats().m_trackedStats[(int)PlayerStats.TrackedStats.KillEnemy] );
+		}
+
+		[Fact]
 		public void AGestureShowsTheEffectOfTheAerialCountAndAMissItsOwn()
 		{
 			List<string> scene = new List<string> { "HUD/Gesture=GestureEffectHUD", "HUD/Gesture:m_trickMissSE=trickMiss",
