@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Threading.Tasks;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -131,14 +130,15 @@ namespace Game.Tests
 				Start( "Menu:m_startMode=ResultsMenu", "Menu/m_resultsPage:m_requiresBackground=False", "Menu/m_resultsPage/Reset=GameResetButton", "Server=ServerInterface" );
 				m_commands.Run( "send Menu/m_resultsPage/Reset Trigger_ResetTheGame" );
 				m_commands.Run( "frames 10" );
-				Task<HttpListenerContext> request = server.GetContextAsync();
+				IAsyncResult request = server.BeginGetContext( null, null );
 				m_commands.Run( "event ServerRetrievePlayerState" );
 				m_commands.Run( "frames 3" );
 				Assert.Equal( GameState.Mode.ResultsMenu, GameState.GetMode() );
 
 				byte[] reply = File.ReadAllBytes( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "data/action/Player/getPlayerState.json" ) );
-				request.Result.Response.OutputStream.Write( reply, 0, reply.Length );
-				request.Result.Response.Close();
+				HttpListenerResponse response = server.EndGetContext( request ).Response;
+				response.OutputStream.Write( reply, 0, reply.Length );
+				response.Close();
 				m_commands.Run( "frames 4" );
 				Assert.Equal( GameState.Mode.Menu, GameState.GetMode() );
 			}
