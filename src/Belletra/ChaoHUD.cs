@@ -68,7 +68,7 @@ namespace Belletra
 					m_id[i] = id;
 					m_key[i] = DLCManager.Instance.Load(id, DidDownloadSuccess, DidDownloadFailure);
 					// Counts requests only; IsLoading stays true until every one has called back
-					// through the success callback.
+					// through the success or failure callback.
 					m_loadCount++;
 				}
 			}
@@ -129,7 +129,7 @@ namespace Belletra
 				}
 			}
 						
-			// Lowered once per successful callback, never on failure.
+			// Lowered once per successful callback, and once per failure.
 			m_loadCount--;
 		}
 
@@ -138,6 +138,7 @@ namespace Belletra
 		/// </summary>
 		private void DidDownloadFailure(AssetBundleResult result)
 		{
+			m_loadCount--;
 		}
 
 
