@@ -129,8 +129,9 @@ namespace Belletra
 		{
 			if (!result.isValid)
 			{	// ダウンロードサイズが0だった。
-				// Empty download: marked failed but IsLoaded stays false.
+				// Empty download: marked loaded and failed, like a download failure.
 				Belletra.AssetBundleManager.Instance.Unload(mLoadUrl, true);
+				mIsLoaded = true;
 				mIsFailed = true;
 				return;
 			}
