@@ -40,6 +40,20 @@ namespace Belletra
             set { mEncodeType = value; }
         }
 
+        /// <summary>
+        /// 文字コードタイプに対応するエンコーディングを返す.
+        /// </summary>
+        private static Encoding GetEncoding()
+        {
+            switch (mEncodeType)
+            {
+                case EncodeType.EUC: return Encoding.GetEncoding("euc-jp");
+                case EncodeType.UNICODE: return Encoding.Unicode;
+                case EncodeType.UTF8: return Encoding.UTF8;
+                default: return Encoding.GetEncoding("shift_jis");
+            }
+        }
+
 
         /// <summary>
         /// CSVデータを読み込む.
@@ -60,7 +74,7 @@ namespace Belletra
                 return null;
             }
             // Byte[]を文字列に変換.
-            string textString = System.Text.Encoding.ASCII.GetString(bytes);
+            string textString = GetEncoding().GetString(bytes);
 
             // 型変換
             ArrayList ret = CsvToArrayList(textString);
@@ -107,6 +121,10 @@ namespace Belletra
                         if (end < 0){
                         	// エラー
                         	UnityEngine.Debug.Break();
+                        	// 終端の " を補い、残りを文字列とみなす
+                        	csvText += "\"";
+                        	length = csvText.Length;
+                        	end = length - 1;
                         }
                         // 終端の文字 or 次の文字が " でなければ、
                         // 文字列を抜け出す。そうでなければ、上の処理を再開。
