@@ -1158,12 +1158,13 @@ namespace Belletra
 
 		public static void AllUnloadIgnoreRefCnt()
 		{
-			int count	= mDlcInfoList.Count;
+			DlcInfo[] infos	= mDlcInfoList.ToArray();
+			int count	= infos.Length;
 			for( int i = 0; i < count; ++i ) {
-				DlcInfo info	= mDlcInfoList[i];
+				DlcInfo info	= infos[i];
 				if( null != info ) {
 					// UnloadIgnoreRefCnt can remove entries from mDlcInfoList through
-					// ResetIgnoreRefCnt while this loop runs over a fixed count.
+					// ResetIgnoreRefCnt, so this loop runs over a copy of the list.
 					info.UnloadIgnoreRefCnt();
 				}
 			}
