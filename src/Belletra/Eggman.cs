@@ -244,8 +244,11 @@ namespace Belletra
 		/// </summary>
 		public void Invisible()
 		{				
-			// Called from the game finished and suspended events too, so it needs a loaded model.
-			m_model.SetActive (false);
+			// Called from the game finished and suspended events too, which may arrive before a model exists.
+			if (m_model != null)
+			{
+				m_model.SetActive (false);
+			}
 		}
 		
 		/// <summary>
