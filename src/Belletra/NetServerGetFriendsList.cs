@@ -63,7 +63,7 @@ namespace Belletra
 		{
 			// ダミーのリストを作成する
 
-			this.resultFriendEntriesList = new List<ServerFriendEntry>( this.paramCount );
+			this.resultFriendEntriesList = new List<ServerFriendEntry>( Mathf.Max( 0, this.paramCount ) );
 
 			int last = this.paramFirst + this.paramCount;
 			// The dummy list runs from paramFirst up to first+count, and never reaches index 125.
