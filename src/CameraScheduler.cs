@@ -17,6 +17,7 @@ public class CameraScheduler : MonoBehaviour
     private CameraType m_initialCamera; // Camera to start the scene with
 
     private static CameraScheduler s_scheduler = null;
+    private static CameraType s_pendingCamera = null; // Request made before any scheduler started
 
     /// <summary>
     /// Sets the main camera's current camera
@@ -27,6 +28,11 @@ public class CameraScheduler : MonoBehaviour
     {
         // Until Start has stored the main camera, m_gameCamera is null and the request is cached;
         // a later request overwrites an earlier one, and Start applies it with no transition.
+        if (s_scheduler == null)
+        {
+            s_pendingCamera = newCamera;
+            return;
+        }
         CameraPair camera = s_scheduler.m_mainCamera;
 
         // Are we set up yet?
@@ -59,6 +65,11 @@ public class CameraScheduler : MonoBehaviour
         // Set before SetActiveCamera below, which reads the cached request through this static.
         s_scheduler = this;
 		StoreGameCameras();
+        if (s_pendingCamera != null)
+        {
+            m_initialCamera = s_pendingCamera;
+            s_pendingCamera = null;
+        }
         if (m_initialCamera != null)
         {
             SetActiveCamera(m_initialCamera, 0.0f);
