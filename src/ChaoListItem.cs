@@ -245,6 +245,8 @@ public class ChaoListItem : MonoBehaviour
 
 	private void Event_ServerChaoPowerUp_Succeeded( ServerChaoPowerUpState chaoPowerUpState, int numFreeRedRings, int numBuyRedRings )
 	{
+		if ( m_chaoState == null )
+			return;
 		m_chaoPowerRank.SetRank( m_chaoState.PowerUpLevel, ChaoPowerRank.emFormat.NumCount );
 	}
 
