@@ -238,7 +238,7 @@ public class DailyMission : MonoBehaviour
 	private void SetCurrentDailyMission(ServerDailyChallengeData data)
 	{
 		// A new mission id records the change time, saves right away and clears the completion
-		// flags; the same id keeps them as they were.
+		// and posting flags; the same id keeps them as they were.
 		if (currentData.id != data.m_missionId)
 		{
 			m_lastUpdateTime = Belletra.Utility.GetCurrentUnixTime();
@@ -248,6 +248,7 @@ public class DailyMission : MonoBehaviour
 
 			currentData.isJustComplete = false;
 			currentData.isComplete = false;
+			currentData.isResultPosting = false;
 		}
 
         currentData.id       = data.m_missionId;
