@@ -28,9 +28,9 @@ public class DailyMissionBonusListItem : MonoBehaviour
     // クリア
     public void Clear()
     {
-        // Releases the reference only when no load is underway or finished; in the other states
-        // the texture reference is kept.
-        if (!m_loaded && !m_loading)
+        // Releases the reference that SetupBonusContent's load took, whether that load is still
+        // underway, done or failed.
+        if (0 < m_content)
         {
             DLCManager.UnloadWithRefCnt(m_content);
         }
