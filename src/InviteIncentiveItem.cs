@@ -101,11 +101,13 @@ public class InviteIncentiveItem : MonoBehaviour
 
 	public void Clear()
 	{
-		if (!mLoaded && !mLoading)
+		if (0 < incentiveId)
 		{
-			// Releases the reference taken by LoadWithRefCnt before incentiveId is zeroed below.
+			// Releases the reference taken by LoadWithRefCnt before incentiveId is zeroed below,
+			// whether that load is still underway, done or failed.
 			Belletra.DLCManager.UnloadWithRefCnt(incentiveId);
 		}
+		mLoaded = false;
 
 		mDigit_1.SetActive(false);
 		mDigit_2.SetActive(false);
