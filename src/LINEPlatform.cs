@@ -485,6 +485,8 @@ public class LINEPlatform
 			// 既に自動ログインで登録済みなので、取得ができなかったのは
 			// 致命的ではないが、念の為ログイン失敗とみなすが。
 			Debug.Log("[Login P] Profile : error");
+			m_loggedIn = false;
+			m_state = SPSessionState.Idle;
 			object[] args = new object[] { SocialPlatform.SPError.MyProfileFailed };
 			EventDispatch.GenerateEvent("SPLogin_Fail", args);
 		}
@@ -665,6 +667,9 @@ public class LINEPlatform
 					friend.m_displayName = lineFriend.GetDisplayName();
 					friend.m_pictureUrl = lineFriend.GetPhotoUrl(false);
 					friend.m_thumbnailPictureUrl = lineFriend.GetPhotoUrl(true);
+					
+					// A member number of -1 means the friend does not play this game.
+					friend.m_isPlayingThisGame = (lineFriend.GetMemberNo() != -1);
 					
 					m_friends.Add(friend);
 				}
