@@ -172,11 +172,12 @@ public class MenuChaoRental : MonoBehaviour
 		string raritySpriteName = GetRaritySpriteName(entry.m_serverEntry.ChaoData.Rarity);
 		if (string.Empty != raritySpriteName)
 		{
+			props.RaritySprite.enabled = true;
 			props.RaritySprite.spriteName = raritySpriteName;
 		}
 		else
 		{
-			GameObject.Destroy(props.RaritySprite);
+			props.RaritySprite.enabled = false;
 		}
 		
 		if (entry.m_serverEntry.ChaoData.Status == ServerChaoData.ChaoStatus.MaxLevel)
@@ -253,9 +254,10 @@ public class MenuChaoRental : MonoBehaviour
 			if (null == tex) return;
 			if (null == properties) return;
 			if (null == properties.AvatarTexture) return;
-			// List items are reused for other entries, so an image that arrives for a different
-			// url than the entry's current one is dropped.
-			if (url != entry.m_serverEntry.Url) return;
+			// List items are reused for other entries, so an image that arrives after the item
+			// has moved on to a different entry is dropped.
+			DisplayRentalEntry slotEntry;
+			if (!FindEntryFromDisplayList(properties.gameObject, out slotEntry) || slotEntry.m_entry != entry) return;
 			properties.AvatarTexture.mainTexture = tex;
 		});
 	}
@@ -396,7 +398,7 @@ public class MenuChaoRental : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Indexed by rarity. Index 0 is empty, which makes SetupDisplayEntry destroy the rarity
+	/// Indexed by rarity. Index 0 is empty, which makes SetupDisplayEntry hide the rarity
 	/// sprite.
 	/// </summary>
 	private readonly string[] s_RaritySpriteNameTable = new string[]
