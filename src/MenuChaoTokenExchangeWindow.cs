@@ -94,9 +94,11 @@ public class MenuChaoTokenExchangeWindow : MonoBehaviour
 			if ( state.m_itemId <= 0 )
 				continue;
 
-			// Indexes slots by list position, so skipped entries leave their slot unset. More
-			// offers than slots would index past the list before the bound check below.
-			ChaoTokenListItem iconItem = m_chaoTokenIcon[i];
+			// Fills slots in order of the offers shown, so skipped entries take no slot. Offers
+			// beyond the last slot are not shown.
+			if ( setupPass >= m_chaoTokenIconPos.Length )
+				break;
+			ChaoTokenListItem iconItem = m_chaoTokenIcon[setupPass];
 			iconItem.Init( eventData.m_exchangeItemId, state.m_itemId, state.m_num );
 
 			for ( int max = eventData.m_costItemList.Count, index = 0; index < max; ++index )
@@ -105,15 +107,12 @@ public class MenuChaoTokenExchangeWindow : MonoBehaviour
 				iconItem.SetCost( index, max, costState.m_itemId, costState.m_num );
 			}
 			iconItem.gameObject.SetActive( true );
-
-			if ( i >= m_chaoTokenIconPos.Length )
-				break;
 			
 			setupPass++;
 		}
 
-		// Slots from setupPass onward are hidden. With skipped entries this count can be lower
-		// than the highest slot that was filled.
+		// Slots from setupPass onward are hidden. This count equals the number of slots that
+		// were filled.
 		for ( int i = setupPass; i < m_chaoTokenIconPos.Length; ++i )
 		{
 			m_chaoTokenIcon[i].gameObject.SetActive( false );
