@@ -311,7 +311,7 @@ public class MenuCharacterWindow : MonoBehaviour
             ++afterLev;
         }
         // 能力が解除されたら、チュートリアルを発動
-        if (before != after)
+        if (beforeLev != afterLev)
         {
             // アップグレードポップアップが閉じるまで
             StartCoroutine(AnlockMessageCoroutine(1.0f));
