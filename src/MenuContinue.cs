@@ -56,8 +56,8 @@ public class MenuContinue : MonoBehaviour
         }
         else
         {
-            // Both buttons stay blocked until the screen is shown again, which stops a second
-            // continue or a quit while the request is pending.
+            // Both buttons stay blocked until the screen is shown again or the server refuses the
+            // continue, which stops a second continue or a quit while the request is pending.
             EventDispatch.GenerateEvent("ServerContinue", GameOverState.Instance.NumContinuesUsed());
             m_ContinueButtonBlocker.Blocked = true;
             m_QuitButtonBlocker.Blocked = true;
@@ -185,8 +185,9 @@ public class MenuContinue : MonoBehaviour
     }
 
     /// <summary>
-    /// The game goes on only after the server confirms the continue; a failure does nothing, so the
-    /// buttons stay blocked.
+    /// The game goes on only after the server confirms the continue; a refusal the screen answers
+    /// unblocks both buttons so the player can retry or quit. For the other failures the error
+    /// watcher sends the request again or resets the game.
     /// </summary>
     private void Event_ServerContinue_Succeeded(ServerPlayerState playerState)
     {
@@ -195,5 +196,10 @@ public class MenuContinue : MonoBehaviour
 
     private void Event_ServerContinue_Failed(ServerInterface.StatusCode statusCode)
     {
+        if (!Belletra.NetBase.IsUnavailableFailed(statusCode))
+        {
+            m_ContinueButtonBlocker.Blocked = false;
+            m_QuitButtonBlocker.Blocked = false;
+        }
     }
 }
