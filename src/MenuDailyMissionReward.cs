@@ -67,9 +67,9 @@ public class MenuDailyMissionReward : MonoBehaviour
 	//--------------------------------------------------------------
 	void Clear()
 	{
-		// Unloads only when neither loaded nor loading, which matches the condition under which
-		// SetupContent calls LoadWithRefCnt.
-		if (!m_loaded && !m_loading)
+		// Releases the reference that SetupContent's LoadWithRefCnt took, whether that load is
+		// still underway, done or failed.
+		if (0 < m_content)
 		{
 			Belletra.DLCManager.UnloadWithRefCnt(m_content);
 		}
