@@ -71,10 +71,10 @@ public class MenuFlow
     {
         retMode = Mode.Home;
 
+        s_checkFlow = new CheckFlow(IsAllCheckedNoticeInfo);
         if (!MenuFirstStart.IsStarted())
         {
             retMode = Mode.FirstStart;
-            s_checkFlow = new CheckFlow(IsAllCheckedNoticeInfo);
             return true;
         }
 
@@ -113,6 +113,11 @@ public class MenuFlow
             {
                 s_checkFlow = new CheckFlow(IsFreeSpinWheelOptions);
             }
+        }
+        else
+        {
+            retMode = Mode.FirstStart;
+            return true;
         }
 
         return false;
