@@ -648,6 +648,15 @@ public class MenuFriendMessages : MonoBehaviour
 			string message = LanguageStrings.First.GetString("MESSAGE_LOST");
 			ShowMessageDialog(message, null);
 		}
+
+		// ステージしていたエントリをGUI状に復元する
+		if(m_isExistStagedEntry)
+		{
+			MessageListItemProperties properties = m_stagedEntry.m_listItem.GetComponent<MessageListItemProperties>();
+			properties.receiveBtn.SetActiveRecursively(true); // 受取ボタンを表示
+		}
+		m_numPlannedReceiveMessage = 0;
+		m_isExistStagedEntry = false;
 	}
 
 	void Event_OnFriendMessageListItemAction(GameObject listItemGameObject)
