@@ -189,7 +189,8 @@ public class MenuGameFriends : MonoBehaviour
 				if (null == tex) { return; }
 				if (null == properties) { return; }
 				if (null == properties.AvatarTexture) { return; }
-				if (url != entry.m_serverEntry.m_url) { return; }
+				DisplayGameFriendEntry current;
+				if (!FindEntryFromDisplayList(properties.gameObject, out current) || null == current.m_entry || url != current.m_entry.m_serverEntry.m_url) { return; }
 				
 				properties.AvatarTexture.mainTexture = tex;
 			}));
@@ -543,7 +544,7 @@ public class MenuGameFriends : MonoBehaviour
 			listCount2 = listIndex - m_displayStartIndex + NumDisplayFriend;
 			if (NumDisplayFriend > listCount - listIndex)
 			{
-				listIndex -= (NumDisplayFriend - listCount - listIndex);
+				listIndex -= (NumDisplayFriend - (listCount - listIndex));
 				listCount2 = NumDisplayFriend;
 			}
 		}
