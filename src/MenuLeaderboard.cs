@@ -48,6 +48,7 @@ public class MenuLeaderboard : MonoBehaviour
         "ServerSendMessage_Failed",
         "OnGuiTransition",
         "ServerRetrievePlayerState_Succeeded",
+        "ServerRetrievePlayerState_Failed",
     };
 
     private UIDraggablePanel m_draggablePanel = null;
@@ -400,7 +401,10 @@ public class MenuLeaderboard : MonoBehaviour
                                              // The callback can fire after the item has been given
                                              // to another entry; a URL mismatch drops that stale
                                              // result.
-                                             if (url != serverEntry.m_imageUrl)
+                                             DisplayRankEntry currentEntry;
+                                             if (!FindEntryFromDisplayList(properties.gameObject, out currentEntry)
+                                                 || null == currentEntry.m_serverEntry
+                                                 || url != currentEntry.m_serverEntry.m_imageUrl)
                                              {
                                                  return;
                                              }
@@ -814,7 +818,7 @@ public class MenuLeaderboard : MonoBehaviour
             {
                 // Clamps the window near the end of the data so the last page still holds
                 // NumDisplayEntry rows; any result outside 0..max-1 is rejected below.
-                startIndex -= (NumDisplayEntry - max) - startIndex;
+                startIndex -= NumDisplayEntry - (max - startIndex);
                 displayCount = NumDisplayEntry;
             }
         }
@@ -1105,8 +1109,8 @@ public class MenuLeaderboard : MonoBehaviour
         if (isRankIn)
         {
             // The player state is requested along with the prize popup; the flow waits for both
-            // the popup to close and that reply before going on. A failed reply is not handled, so
-            // the wait would not end.
+            // the popup to close and that reply before going on. A refusal the screen answers also
+            // ends the wait; for the other failures the error watcher sends the request again.
             m_isSendServer = true;
             EventDispatch.GenerateEvent("ServerRetrievePlayerState");
 
@@ -1166,6 +1170,14 @@ public class MenuLeaderboard : MonoBehaviour
     private void Event_ServerRetrievePlayerState_Succeeded(ServerPlayerState playerState)
     {
         m_isSendServer = false;
+    }
+
+    private void Event_ServerRetrievePlayerState_Failed(ServerInterface.StatusCode statusCode)
+    {
+        if (!NetBase.IsUnavailableFailed(statusCode))
+        {
+            m_isSendServer = false;
+        }
     }
 
 
