@@ -87,6 +87,11 @@ public class MenuLoadRequiredData : MonoBehaviour
         RegisterInterestEvent();
     }
 
+    void OnDestroy()
+    {
+        UnregisterInterestEvent();
+    }
+
     void Update()
     {
         switch (mStep)
