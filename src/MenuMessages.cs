@@ -325,8 +325,15 @@ public class MenuMessages : MonoBehaviour
       {
         return;
       }
-      // List items are pooled and reassigned. A result for a URL other than the entry's current
-      // one is dropped so that a late load cannot overwrite another message's avatar.
+      // List items are pooled and reassigned. A result for an item no longer showing this entry,
+      // or for a URL other than the entry's current one, is dropped so that a late load cannot
+      // overwrite another message's avatar.
+      DisplayMessageEntry currentDisplayEntry;
+      if (!FindEntryFromDisplayList(properties.gameObject, out currentDisplayEntry)
+        || currentDisplayEntry.m_entry != entry)
+      {
+        return;
+      }
       if (url != entry.m_friendMessage.m_url)
       {
         return;
@@ -850,10 +857,20 @@ public class MenuMessages : MonoBehaviour
     // ダイアログメッセージを表示
     if (ServerInterface.StatusCode.ReceiveFailureMessage == statusCode)
     {
-      // Only this status gets a message. Any other failure only releases the lock.
+      // Only this status gets a message.
       string message = LanguageStrings.First.GetString ("MESSAGE_LOST");
       this.ShowMessageDialog(message, null);
     }
+
+    // リストから受け取りボタンを再び表示
+    if (this.m_isExistStagedEntry)
+    {
+      MessageListItemProperties properties =
+        this.m_stagedDisplayEntry.m_listItem.GetComponent<MessageListItemProperties>();
+      properties.receiveBtn.SetActiveRecursively(true);
+    }
+    this.m_numPlannedReceiveMessage = 0;
+    this.m_isExistStagedEntry = false;
     this.m_isServerWait = false;
   }
 
