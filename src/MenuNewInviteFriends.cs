@@ -227,9 +227,12 @@ public class MenuNewInviteFriends : MonoBehaviour
 				{
 					return;
 				}
-				// The texture is applied only if the callback's url still matches this entry's
-				// url, and only while the texture component exists.
-				if (url != serverEntry.m_url)
+				// The texture is applied only if the callback's url still matches the url of the
+				// entry this row currently shows, and only while the texture component exists.
+				DisplayFriendEntry currentEntry;
+				if (!FindEntry(properties.gameObject, out currentEntry) ||
+					currentEntry.m_serverEntry == null ||
+					url != currentEntry.m_serverEntry.m_url)
 				{
 					return;
 				}
