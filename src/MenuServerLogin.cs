@@ -36,7 +36,7 @@ public class MenuServerLogin : MonoBehaviour
 	static MenuServerLogin s_instance = null;
 
 	// ビジー状態か
-	public static bool IsBusy { get { return s_instance.m_isBusy; } }
+	public static bool IsBusy { get { if (s_instance) { return s_instance.m_isBusy; } return false; } }
 
 	// 初回でもビジーでもない再開呼び出しか
 	public static bool IsResumeCall
