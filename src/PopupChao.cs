@@ -809,7 +809,7 @@ public class PopupChao : PopupBase
 		string time_sprite_name = string.Empty;
         // The week check stops at the first day that matches. Index 0 of s_timeIconWeek is an
         // empty entry and is never reached here.
-        for(int i=1; i<7; i++)
+        for(int i=1; i<s_timeIconWeek.Length; i++)
         {
 			if(DataMediator.IsDisplayChaoPowerUpForDayById(state.Id, state.Level, i))
 			{
