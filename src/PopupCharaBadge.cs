@@ -342,8 +342,8 @@ public class PopupCharaBadge : PopupBase {
 	private void UpdateMainSkillInfoFromContent(Content content)
 	{
 		ServerCharacterState		state	= content.m_state;
-		// Reads state.Id before the null check below, so a null state fails here.
-		int							id		= state.Id;
+		// A null state gives id 0 and is skipped by the check below.
+		int							id		= state != null ? state.Id : 0;
 		
 		if(state != null) {
 			// ここで情報を取得して、表示にはそれを使う
