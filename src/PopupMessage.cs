@@ -87,7 +87,9 @@ public class PopupMessage : PopupBase {
 				}
 			}
 			
-			m_messageLabelSys.active = false;
+			if( m_messageLabelSys != null ){
+				m_messageLabelSys.active = false;
+			}
 		}
 	}
 	
