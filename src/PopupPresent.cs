@@ -196,11 +196,14 @@ public class PopupPresent : PopupBase
             m_dlcId = content.m_id;
             m_dlcLoading = true;
             m_dlcLoaded = false;
-            // Both callbacks capture this entry, so a load that finishes late still shows the text
-            // and count it was started for.
+            // Both callbacks capture this entry, so a load that finishes after a newer entry was
+            // pushed leaves the display alone.
             DLCManager.LoadWithRefCnt(m_dlcId,
                 delegate(AssetBundleResult result)
                 {
+                    if (m_stackedContent.Peek() != content) {
+                        return;
+                    }
                     // 取得したFileIDがゼロ以上なら読込館序成功しているので
                     // テクスチャが存在するので、見えるようにする
                     Texture tex = result.Texture;
@@ -213,6 +216,9 @@ public class PopupPresent : PopupBase
                 },
                 delegate(AssetBundleResult result)
                 {
+                    if (m_stackedContent.Peek() != content) {
+                        return;
+                    }
                     // When the load fails, the image is left as it was and only the text and count
                     // are set.
                     SetMessage(content.m_message);
