@@ -195,10 +195,12 @@ public class RunModifierHUD : MonoBehaviour
 			}
 		}
 		
+		m_loadCount--;
 	}
 	
 	void DidDownloadFailure(Belletra.AssetBundleResult result)
 	{
+		m_loadCount--;
 	}
 
 	void UnloadTexture()
