@@ -60,6 +60,13 @@ namespace Game.Tests
 			appParam.Load();
 			RunUntil( () => appParam.IsLoaded );
 			Assert.True( appParam.isFailed );
+
+			// An empty file is loaded and failed too.
+			File.WriteAllBytes( Path.Combine( ServedFolder, "AppParam", "appparam_empty.bytes" ), new byte[0] );
+			SetServerFile( Constants.FILE_APP_PARAM, "appparam_empty.bytes" );
+			appParam.Load();
+			RunUntil( () => appParam.IsLoaded );
+			Assert.True( appParam.isFailed );
 		}
 
 		[Fact]

@@ -76,6 +76,7 @@ namespace Game.Tests
 
 		private readonly Commands m_commands = new Commands( TextWriter.Null );
 		private ServerStandIn m_server;
+		private string m_serverData;
 
 		public ResultsTests()
 		{
@@ -122,7 +123,7 @@ namespace Game.Tests
 		/// <summary>Builds the scene with the stand-in and the player's state, then the run's figures as the commands give them.</summary>
 		private void Start( string[] scene, params string[] figures )
 		{
-			m_server = new ServerStandIn();
+			m_server = new ServerStandIn( m_serverData );
 			SceneBuilder.Build( scene );
 			m_commands.Run( "frames 5" );
 			m_commands.Run( "send Server Event_ServerRetrievePlayerState" );
@@ -316,6 +317,21 @@ namespace Game.Tests
 			ServerStandIn.RunUntil( () => GameState.ResurrectCount == 1 );
 			Assert.Equal( 1, GameState.ResurrectCount );
 			Assert.False( GameState.IsContinueScreen );
+		}
+
+		[Fact]
+		public void AContinueTheServerRefusesGivesBackBothButtons()
+		{
+			m_serverData = ServerStandIn.CopyData( "GameTests-refusedContinue" );
+			File.WriteAllText( Path.Combine( m_serverData, "action/Game/continue.json" ), "{ \"statusCode\": 12 }" );
+			Start( ContinueScene );
+			ShowContinue();
+			m_commands.Run( "send Pause/Continue Trigger_Continue null" );
+			GuiButtonBlocker quit = SceneBuilder.FindPath( "Pause/Continue/m_QuitButtonBlocker" ).GetComponent<GuiButtonBlocker>();
+			ServerStandIn.RunUntil( () => !quit.Blocked );
+			Assert.False( quit.Blocked );
+			Assert.False( SceneBuilder.FindPath( "Pause/Continue/m_ContinueButtonBlocker" ).GetComponent<GuiButtonBlocker>().Blocked );
+			Assert.True( GameState.IsContinueScreen );
 		}
 
 		[Fact]

@@ -330,8 +330,9 @@ namespace Game.Tests
 				RunModifierStorage.UseItemIDList.Clear();
 				// No picture of 120005 comes, so the picture of 120002 takes the first icon.
 				Run( "frames 1", "call RunModifierStorage.UseItemIDList Add 120005", "call RunModifierStorage.UseItemIDList Add 120002", "call RunModifierHUD LoadTexture" );
-				ServerStandIn.RunUntil( () => RunModifierHUD.GetTexture( ServerConstants.RunModifierType.RingStreak ) != null );
+				ServerStandIn.RunUntil( () => !RunModifierHUD.IsLoading() );
 			}
+			Assert.False( RunModifierHUD.IsLoading() );
 			Run( "event OnNewGameStarted" );
 			Assert.True( Active( "HUD/Modifiers/m_runModifierIcons[0]" ) );
 			Assert.False( Active( "HUD/Modifiers/m_runModifierIcons[1]" ) );
