@@ -236,15 +236,15 @@ public class AfterScoreBreakDownPanel : MonoBehaviour
     /// </summary>
     private void SetFinalRingSprite(int count)
     {
-        string scoreString = count.ToString();
-        int length = scoreString.Length;
+        string countString = count.ToString();
+        int length = countString.Length;
 
         for (int i = 0; i < m_finalRing.Length; i++)
         {
             if (length > i)
             {
                 m_finalRing[i].enabled = true;
-                m_finalRing[i].spriteName = FINAL_SCORE_SPRITE_NAME + scoreString[length - 1 - i];
+                m_finalRing[i].spriteName = FINAL_SCORE_SPRITE_NAME + countString[length - 1 - i];
             }
             else
             {

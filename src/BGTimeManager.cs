@@ -9,7 +9,7 @@ public class BGTimeManager : MonoBehaviour
 {
 	/// <summary>
 	/// Colour arrays set in the inspector need at least this many entries, since they are indexed
-	/// by m_timeIntent from 0 to 3.
+	/// by m_timeIndex from 0 to 3.
 	/// </summary>
 	const int PATTERN_COUNT = 4;		//< 時間帯のパターン数
 	//------------------------------------------------
@@ -55,7 +55,7 @@ public class BGTimeManager : MonoBehaviour
 	/// <summary>
 	/// Current pattern index, 0 to PATTERN_COUNT-1.
 	/// </summary>
-	private int m_timeIntent;								// 時間帯のインデント
+	private int m_timeIndex;								// 時間帯のインデント
 
 	// 次のスカイドームのテクスチャ
 	private Texture m_nextSkydomeTex;
@@ -74,7 +74,7 @@ public class BGTimeManager : MonoBehaviour
 	public static int CurrentTime
 	{
 		// Throws before any instance has run Start, since m_instance is still null.
-		get { return m_instance.m_timeIntent; }
+		get { return m_instance.m_timeIndex; }
 	}
 
 	/// <summary>
@@ -97,7 +97,7 @@ public class BGTimeManager : MonoBehaviour
 		EventDispatch.RegisterInterest( "OnLoadFadeOutEnd", this );
 
 		// 時間帯インデントをセットし、待ちカウントをリセット
-		m_instance.m_timeIntent = 0;
+		m_instance.m_timeIndex = 0;
 		// The next textures start as pattern 01 but are not applied here; UpdateTex runs only on
 		// Reset or after a pattern change.
 		m_waitCount = 0;
@@ -110,7 +110,7 @@ public class BGTimeManager : MonoBehaviour
 	public void Reset()
 	{
 		// 時間帯インデントをセットし、待ちカウントをリセット
-		m_timeIntent = 0;
+		m_timeIndex = 0;
 		m_waitCount = 0;
 		
 		// 最初に時間帯のテクスチャをロードしておく
@@ -146,13 +146,13 @@ public class BGTimeManager : MonoBehaviour
 			m_waitCount = 0;
 
 			// 時間帯インデントをインクリメント
-			m_timeIntent = ++m_timeIntent % PATTERN_COUNT;
+			m_timeIndex = ++m_timeIndex % PATTERN_COUNT;
 
 			// スカイドームのテクスチャをセットし直す
 			UpdateTex();
 
 			// Told the new pattern index after the textures are swapped.
-			PowerUps.Update( m_timeIntent );
+			PowerUps.Update( m_timeIndex );
 
 			// Golden状態を解除する 
 			RunModifierStorage.ResetGoldenEnemies();
@@ -186,14 +186,14 @@ public class BGTimeManager : MonoBehaviour
 				if( mats[ j ].name.Contains( "water_underside" ) == true )
 				{
 					// 波打ち際の波下のメインカラーをセット
-					mats[j].SetColor( "_MainColor", m_surfaceCols[ m_timeIntent ] );
+					mats[j].SetColor( "_MainColor", m_surfaceCols[ m_timeIndex ] );
 				}
 
 				// 波入り口付近のビーチのマテリアルを管理する
 				if( mats[ j ].name.Contains( "ssh_beach_combined_01_d_ref" ) == true )
 				{
 					// 波入り口付近のビーチの色をセット
-					mats[j].SetColor( "_Color1", m_surfaceCols[ m_timeIntent ] );
+					mats[j].SetColor( "_Color1", m_surfaceCols[ m_timeIndex ] );
 				}
 				
 			}
@@ -223,7 +223,7 @@ public class BGTimeManager : MonoBehaviour
 			m_scenicsMat.SetTexture( "_MainTex", m_nextScenicsTex );
 
 			// 遠景の色をセットする
-			m_scenicsMat.SetColor( "_Color", m_scenicsCols[ m_timeIntent ] );
+			m_scenicsMat.SetColor( "_Color", m_scenicsCols[ m_timeIndex ] );
 		}
 
 		// サンゴのテクスチャが存在していたら
@@ -235,7 +235,7 @@ public class BGTimeManager : MonoBehaviour
 			m_coralMat.SetTexture( "_MainTex", m_nextCoralTex );
 
 			// サンゴの色をセットする
-			m_coralMat.SetColor( "_Color", m_coralCols[ m_timeIntent ] );
+			m_coralMat.SetColor( "_Color", m_coralCols[ m_timeIndex ] );
 		}
 
 		// reefが存在していたら
@@ -249,14 +249,14 @@ public class BGTimeManager : MonoBehaviour
 		if( m_horizonMat != null )
 		{
 			// 水平線の色をセットする
-			m_horizonMat.SetColor( "_Color", m_horizonCols[ m_timeIntent ] );
+			m_horizonMat.SetColor( "_Color", m_horizonCols[ m_timeIndex ] );
 		}
 
 		// 太陽のライトが存在していたら
 		if( m_sunLight != null )
 		{
 			// 太陽光の色をセットする
-			m_sunLight.color = m_sunCols[ m_timeIntent ];
+			m_sunLight.color = m_sunCols[ m_timeIndex ];
 		}
 
 		// 他の時間帯のテクスチャをロードしておく
@@ -284,13 +284,13 @@ public class BGTimeManager : MonoBehaviour
 	IEnumerator LoadNextTexture()
 	{
 		// スカイドームの空のテクスチャをロード
-		m_nextSkydomeTex = Resources.Load( "BGTex/ssh_skydome_" + (((m_timeIntent + 1) % PATTERN_COUNT ) + 1).ToString( "d2" ), typeof( Texture ) ) as Texture;
+		m_nextSkydomeTex = Resources.Load( "BGTex/ssh_skydome_" + (((m_timeIndex + 1) % PATTERN_COUNT ) + 1).ToString( "d2" ), typeof( Texture ) ) as Texture;
 
 		// 遠景のテクスチャをロード
-		m_nextScenicsTex = Resources.Load( "BGTex/ssh_distant_scenics_" + (((m_timeIntent + 1) % PATTERN_COUNT ) + 1).ToString( "d2" ), typeof( Texture ) ) as Texture;
+		m_nextScenicsTex = Resources.Load( "BGTex/ssh_distant_scenics_" + (((m_timeIndex + 1) % PATTERN_COUNT ) + 1).ToString( "d2" ), typeof( Texture ) ) as Texture;
 
 		// サンゴのテクスチャをロード
-		m_nextCoralTex = Resources.Load( "BGTex/ssh_coral_" + (((m_timeIntent + 1) % PATTERN_COUNT ) + 1).ToString( "d2" ), typeof( Texture ) ) as Texture;
+		m_nextCoralTex = Resources.Load( "BGTex/ssh_coral_" + (((m_timeIndex + 1) % PATTERN_COUNT ) + 1).ToString( "d2" ), typeof( Texture ) ) as Texture;
 
 		// All three loads run synchronously before this yield, so the next textures are ready as
 		// soon as UpdateTex returns. For index 3 the next file is (3+1)%4+1 = 1, so "_01".

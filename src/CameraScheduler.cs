@@ -42,8 +42,8 @@ public class CameraScheduler : MonoBehaviour
             s_scheduler.m_initialCamera = newCamera;
             return;
         }
-        CameraTypeMain m_mainCamera = (CameraTypeMain)camera.m_gameCamera;
-        m_mainCamera.SetCamera(newCamera, transitionTime);   
+        CameraTypeMain mainCamera = (CameraTypeMain)camera.m_gameCamera;
+        mainCamera.SetCamera(newCamera, transitionTime);   
     }
 
     /// <summary>

@@ -374,9 +374,9 @@ public class RankUpScreen : ResultsFlowScreen
         }
         else
         {
-            string format = LanguageStrings.First.GetString("ATTENTION_TALK_OFF");
+            string message = LanguageStrings.First.GetString("ATTENTION_TALK_OFF");
             PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
-            dialog.SetMessageContent(format);
+            dialog.SetMessageContent(message);
         }
     }
 

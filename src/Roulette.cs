@@ -457,8 +457,8 @@ public class Roulette : MonoBehaviour
 	// ------------------------------------------------------------------------
 	public void SaveSpinDate ()
 	{
-		long prevTime = Utility.GetCurrentUnixTime();
-		PlayerPrefs.SetString(MakeKey("Date"), prevTime.ToString());
+		long currentTime = Utility.GetCurrentUnixTime();
+		PlayerPrefs.SetString(MakeKey("Date"), currentTime.ToString());
 		PlayerPrefs.Save();
 	}
 	

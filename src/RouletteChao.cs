@@ -112,13 +112,13 @@ public class RouletteChao : MonoBehaviour
 				if( null != m_prizes[ i ] ){
 					// Icons are added in the order of m_prizes, and SetPrizeIcon looks them up by
 					// slot number. The slot numbers only match if no m_prizes entry is null.
-					var obj = NGUITools.AddChild( m_prizes[ i ], m_iconTemplate.gameObject );
-					obj.name = m_iconTemplate.gameObject.name + i.ToString();
+					var iconObject = NGUITools.AddChild( m_prizes[ i ], m_iconTemplate.gameObject );
+					iconObject.name = m_iconTemplate.gameObject.name + i.ToString();
 					
-					var item = obj.GetComponent< MenuChaoEggIcon >();
-					item.SetIndex( i );
+					var icon = iconObject.GetComponent< MenuChaoEggIcon >();
+					icon.SetIndex( i );
 					
-					m_iconList.Add( item );
+					m_iconList.Add( icon );
 				}
 			}
 		}
@@ -128,7 +128,7 @@ public class RouletteChao : MonoBehaviour
 	{
 		if(m_isSpinning)
 		{
-			int oldAngle = AngleToPrize(m_spinAngleDegrees);
+			int previousPrizeSlot = AngleToPrize(m_spinAngleDegrees);
 	
 			
 			// Until the server answers, the angle keeps wrapping, so it stays below a target of
@@ -155,13 +155,13 @@ public class RouletteChao : MonoBehaviour
 			
 			m_buttonObject[(int)m_chaoSpinType].decoration.transform.eulerAngles = m_spinnerOrientation;
 			
-			int newAngle = AngleToPrize(m_spinAngleDegrees);
-			if(oldAngle != newAngle)
+			int prizeSlot = AngleToPrize(m_spinAngleDegrees);
+			if(previousPrizeSlot != prizeSlot)
 			{
 				Audio.PlayClip(m_spinAudio, false);
 			}
 			
-			m_prizeFade[newAngle] = 1.0f; // bright highlight when over a prize
+			m_prizeFade[prizeSlot] = 1.0f; // bright highlight when over a prize
 			UpdatePrizeLights();
 			
 			// The target was padded by m_angleTolerance when it was set, so stopping this early

@@ -33,8 +33,8 @@ public class RunModifierStorage : MonoBehaviour
             // Only items the player owns none of count towards the total cost.
             for (int idx=0;idx<m_slotItem.Count;idx++)
             {
-                int itemIdNum = ServerInterface.PlayerState.GetNumItemById(m_slotItem[idx].ItemId);
-                if (itemIdNum <=0)
+                int ownedCount = ServerInterface.PlayerState.GetNumItemById(m_slotItem[idx].ItemId);
+                if (ownedCount <=0)
                 {
                     total += m_slotItem[idx].Cost;
                 }
@@ -123,14 +123,14 @@ public class RunModifierStorage : MonoBehaviour
 
         // Slots start at 3 and jump 29, giving 3, 32, 61, 90, 19. A taken slot is skipped by steps
         // of 3, which reaches every index since 3 and 100 share no factor.
-        int spacing = 3;
+        int slot = 3;
         for (int idx = 0; idx < goldenEnemyLevel; idx++)
         {
-            m_goldenEnemies[spacing] = true;
-            spacing = (spacing + 29) % GoldenEnemyArraySize;
-            while (m_goldenEnemies[spacing])
+            m_goldenEnemies[slot] = true;
+            slot = (slot + 29) % GoldenEnemyArraySize;
+            while (m_goldenEnemies[slot])
             {
-                spacing = (spacing + 3) % GoldenEnemyArraySize;
+                slot = (slot + 3) % GoldenEnemyArraySize;
             }
         }
     }

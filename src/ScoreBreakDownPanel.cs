@@ -308,17 +308,17 @@ public class ScoreBreakDownPanel : ScorePanelBase {
 
 	float SetAdditionRingData()
 	{
-		float scoreCoef = 1.0f;
+		float ringCoef = 1.0f;
 		
 		if (this.m_campaignRingObject != null) {
 			// The ring coefficient is the mileage coefficient multiplied by the campaign
 			// coefficient, e.g. 1.5 * 2 = 3.
-			scoreCoef = PowerUps.BonusCoefRing * PowerUps.CampaignCoefRing;
+			ringCoef = PowerUps.BonusCoefRing * PowerUps.CampaignCoefRing;
 			
-			if (1.0f < scoreCoef) {
+			if (1.0f < ringCoef) {
 				if (this.m_campaignRing != null) {
 					string text = LanguageStrings.First.GetString ("MILEAGE_BONUS");
-					text = string.Format (text, string.Empty, scoreCoef);
+					text = string.Format (text, string.Empty, ringCoef);
 					this.m_campaignRing.text = text;
 				}
 				this.m_campaignRingObject.SetActive(true);
@@ -327,6 +327,6 @@ public class ScoreBreakDownPanel : ScorePanelBase {
 			}
 		}
 		
-		return scoreCoef;
+		return ringCoef;
 	}
 }

@@ -81,7 +81,7 @@ public class ScoreBreakDownPanel2 : ScorePanelBase {
 		float[] scoreBreakDown	= ScoreTracker.ScoreBreakDown;
 
 		//ボーナスなしの走行距離
-		int scoreDistance = (int)ScoreTracker.CurrentScoreView;
+		int baseScore = (int)ScoreTracker.CurrentScoreView;
 
 		//キャラクターボーナス
 		m_charaBonusScoreCount = (int)(scoreBreakDown[(int)ScoreTracker.ScoreType.CHARACTER_BONUS] + ScoreTracker.CurrentScoreView * PowerUps.GetParameter(PowerUps.Type.ScoreBonus, PowerUps.Source.Chara));
@@ -92,7 +92,7 @@ public class ScoreBreakDownPanel2 : ScorePanelBase {
 		ownChaoNum += Belletra.DataMediator.GetOwnChaoSubId () > 0 ? 1 : 0;
 		ownChaoNum += Belletra.DataMediator.GetOwnChaoRentalId () > 0 ? 1 : 0;
 		float addBonusScoreCount = scoreBreakDown [(int)ScoreTracker.ScoreType.CHAO_BONUS];
-		int bonusScoreCount = (int)((float)scoreDistance * PowerUps.GetParameter (PowerUps.Type.ScoreBonus, PowerUps.Source.Chao) + addBonusScoreCount);
+		int bonusScoreCount = (int)((float)baseScore * PowerUps.GetParameter (PowerUps.Type.ScoreBonus, PowerUps.Source.Chao) + addBonusScoreCount);
 		// The companion bonus is divided evenly between the equipped companions, e.g. 900 over 3
 		// gives 300 each, with the integer remainder lost. With none equipped it is 0, which
 		// avoids dividing by zero.
@@ -538,13 +538,13 @@ public class ScoreBreakDownPanel2 : ScorePanelBase {
 	
 	private void SetFinalRingSprite(int count)
 	{
-		string sScore = count.ToString();
-		int digitNum = sScore.Length;
+		string sCount = count.ToString();
+		int digitNum = sCount.Length;
 		
 		for (int i = 0; i < m_finalRing.Length; i++) {
 			if (digitNum > i) {
 				m_finalRing[i].enabled = true;
-				m_finalRing[i].spriteName = FINAL_SCORE_SPRITE_NAME + sScore[digitNum - 1 - i];
+				m_finalRing[i].spriteName = FINAL_SCORE_SPRITE_NAME + sCount[digitNum - 1 - i];
 			} else {
 				m_finalRing[i].enabled = false;
 			}
@@ -584,15 +584,15 @@ public class ScoreBreakDownPanel2 : ScorePanelBase {
 	
 	float SetAdditionRingData()
 	{
-		float scoreCoef = 1.0f;
+		float ringCoef = 1.0f;
 		
 		if (this.m_campaignRingObject != null) {
-			scoreCoef = PowerUps.BonusCoefRing * PowerUps.CampaignCoefRing;
+			ringCoef = PowerUps.BonusCoefRing * PowerUps.CampaignCoefRing;
 			
-			if (1.0f < scoreCoef) {
+			if (1.0f < ringCoef) {
 				if (this.m_campaignRing != null) {
 					string text = LanguageStrings.First.GetString ("MILEAGE_BONUS");
-					text = string.Format (text, string.Empty, scoreCoef);
+					text = string.Format (text, string.Empty, ringCoef);
 					this.m_campaignRing.text = text;
 				}
 				this.m_campaignRingObject.SetActive(true);
@@ -601,7 +601,7 @@ public class ScoreBreakDownPanel2 : ScorePanelBase {
 			}
 		}
 		
-		return scoreCoef;
+		return ringCoef;
 	}
 
 	/// <summary>

@@ -10,8 +10,8 @@ public class ServerContinue
 	public static IEnumerator Process( int ContinueCount )
 	{
 		// WORKAROUND: 동일한 diffie-hellman 값으로 복호화키를 만들어버림으로써 발생하는 문제이니 1초만 지연
-		float dummyTime = Time.realtimeSinceStartup;
-		while ( Time.realtimeSinceStartup - dummyTime < 1.0f ) yield return null;
+		float waitStartTime = Time.realtimeSinceStartup;
+		while ( Time.realtimeSinceStartup - waitStartTime < 1.0f ) yield return null;
 
 		// The one-second wait above uses realtimeSinceStartup, which Time.timeScale does not
 		// affect, so it still elapses while the game runs at scale 0.

@@ -98,15 +98,15 @@ public class ServerNoticeInfo
 			}
 			else
 			{
-				DateTime dt = Utility.GetLocalDateTime((long)Int64.Parse(checkedDateStr));
+				DateTime checkedDate = Utility.GetLocalDateTime((long)Int64.Parse(checkedDateStr));
 
 				DateTime serverTime = Utility.GetLocalDateTime(Utility.GetCurrentUnixTime());
 
 				// Compares the local calendar date. An item checked at 23:59 counts as unchecked
 				// again at 00:01 the next day.
-				if (dt.Day  != serverTime.Day)		isChcked = false;
-				if (dt.Month != serverTime.Month)	isChcked = false;
-				if (dt.Year != serverTime.Year)		isChcked = false;
+				if (checkedDate.Day  != serverTime.Day)		isChcked = false;
+				if (checkedDate.Month != serverTime.Month)	isChcked = false;
+				if (checkedDate.Year != serverTime.Year)		isChcked = false;
 			}
 		}
 		else if(item.IsOnce())
@@ -133,9 +133,9 @@ public class ServerNoticeInfo
 		if (item != null)
 		{
 			// Stored as a decimal Unix time string, which IsChecked parses back with Int64.Parse.
-			long ticks = Utility.GetCurrentUnixTime();
+			long unixTime = Utility.GetCurrentUnixTime();
 
-			PlayerPrefs.SetString(MakeKey(item, "Date"), ticks.ToString());
+			PlayerPrefs.SetString(MakeKey(item, "Date"), unixTime.ToString());
 
 			PlayerPrefs.Save();
 

@@ -335,10 +335,10 @@ public class StorePopulator : MonoBehaviour
 		if(null == unavailableState){ return;}
 		unavailableState.SetActiveRecursively(true);
 
-		GameObject campaign = m_contentObject[(int)Content.NotificationGroup];
-		if( (bool)campaign )
+		GameObject notificationGroup = m_contentObject[(int)Content.NotificationGroup];
+		if( (bool)notificationGroup )
 		{
-			campaign.SetActiveRecursively(false);
+			notificationGroup.SetActiveRecursively(false);
 		}
 	}
 
@@ -414,11 +414,11 @@ public class StorePopulator : MonoBehaviour
 	private void LoadIcon( StoreContent.StoreEntry entryToUse, GameObject textureNode )
 	{
 		//	DLCManagerにリソースを問い合わせる
-		int itemMasterId = Constants.GetIdType(entryToUse.storeItemId);
+		int itemType = Constants.GetIdType(entryToUse.storeItemId);
 		int itemValue = entryToUse.numAward;
 		// The icon id depends on both the item type and the award quantity, so one item at
 		// different quantities can load different icons.
-		m_loadIconId = Constants.MakeIdByQuantity(itemMasterId, itemValue);
+		m_loadIconId = Constants.MakeIdByQuantity(itemType, itemValue);
 
 		Belletra.DLCManager.Instance.Load
 		(

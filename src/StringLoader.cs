@@ -116,7 +116,7 @@ public class StringLoader
         {
             string labelName;
             string flags;
-            string label = GetStringEntry(bytes, ref offset, out labelName, out flags);
+            string text = GetStringEntry(bytes, ref offset, out labelName, out flags);
 
             // Entries with an empty label are skipped; if two labels share a key, the later text
             // wins.
@@ -126,14 +126,14 @@ public class StringLoader
             }
 
             uint labelCRC = CRC32.Generate(GetStringID(labelName), CRC32.Case.AsIs);
-            strings[labelCRC] = label;
+            strings[labelCRC] = text;
         }
     }
 
     /// <summary>
     /// Every entry is kept, unlabelled ones included, so the array index equals the record number.
     /// </summary>
-    private void PopulateStringContainer(StringEntry[] m_strings, byte[] bytes, string fileName)
+    private void PopulateStringContainer(StringEntry[] entries, byte[] bytes, string fileName)
     {
         int stringCount = GetStringCount(bytes, fileName);
         int offset = 16;
@@ -142,11 +142,11 @@ public class StringLoader
         {
             string labelName;
             string flags;
-            string label = GetStringEntry(bytes, ref offset, out labelName, out flags);
+            string text = GetStringEntry(bytes, ref offset, out labelName, out flags);
 
-            StringEntry entry = new StringEntry(labelName, label, flags);
+            StringEntry entry = new StringEntry(labelName, text, flags);
 
-            m_strings[stringNo] = entry;
+            entries[stringNo] = entry;
         }
     }
 

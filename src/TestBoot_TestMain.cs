@@ -44,49 +44,48 @@ public class TestBoot_TestMain : TestBoot_TestBase
 			return;
 		}
 
-		// count is the button row; it starts at 1 and is bumped to 2 before the first row, leaving
-		// row 1 empty.
-		int count = 1;
+		// The button row starts at 1 and is bumped to 2 before the first row, leaving row 1 empty.
+		int row = 1;
 
-		++count;
+		++row;
 
-		if ( CustomGUI.Button( ButtonRect( 0, count ), "Go Game" ) )
+		if ( CustomGUI.Button( ButtonRect( 0, row ), "Go Game" ) )
 		{
 			EventDispatch.GenerateEvent( TestBootState.TransitionFlowEventName, TestBootState.emFlow.Main, TestBootState.emFlow.GoGame );
 		}
-		if ( CustomGUI.Button( ButtonRect( 1, count ), "Test Server" ) )
+		if ( CustomGUI.Button( ButtonRect( 1, row ), "Test Server" ) )
 		{
 			EventDispatch.GenerateEvent( TestBootState.TransitionFlowEventName, TestBootState.emFlow.Main, TestBootState.emFlow.Server );
 		}
-		if ( CustomGUI.Button( ButtonRect( 2, count ), "Test Texture" ) )
+		if ( CustomGUI.Button( ButtonRect( 2, row ), "Test Texture" ) )
 		{
 			EventDispatch.GenerateEvent( TestBootState.TransitionFlowEventName, TestBootState.emFlow.Main, TestBootState.emFlow.Texture );
 		}
-		++count;
+		++row;
 
-		if ( CustomGUI.Button( ButtonRect( 0, count ), "Test AssetBundle" ) )
+		if ( CustomGUI.Button( ButtonRect( 0, row ), "Test AssetBundle" ) )
 		{
 			EventDispatch.GenerateEvent( TestBootState.TransitionFlowEventName, TestBootState.emFlow.Main, TestBootState.emFlow.AssetBundle );
 		}
-		if ( CustomGUI.Button( ButtonRect( 1, count ), "Test Rsa" ) )
+		if ( CustomGUI.Button( ButtonRect( 1, row ), "Test Rsa" ) )
 		{
 			EventDispatch.GenerateEvent( TestBootState.TransitionFlowEventName, TestBootState.emFlow.Main, TestBootState.emFlow.Rsa );
 		}
-		++count;
+		++row;
 
 		// Clears stored player data in place; no screen change follows.
-		if ( CustomGUI.Button( ButtonRect( 0, count ), "Reset Player Data" ) )
+		if ( CustomGUI.Button( ButtonRect( 0, row ), "Reset Player Data" ) )
 		{
 			PropertyStore.Clear();
 		}
 
-		if ( CustomGUI.Button( ButtonRect( 2, count ), "Test Purchase" ) )
+		if ( CustomGUI.Button( ButtonRect( 2, row ), "Test Purchase" ) )
 		{
 			EventDispatch.GenerateEvent( TestBootState.TransitionFlowEventName, TestBootState.emFlow.Main, TestBootState.emFlow.Purchase );
 		}
-		++count;
+		++row;
 
 		// Row after the last button shows the device model, 800 wide so long names fit.
-		CustomGUI.Label( new Rect( ButtonX(0), ButtonY(count), 800, 50 ), "deviceModel:[" + SystemInfo.deviceModel + "]" );
+		CustomGUI.Label( new Rect( ButtonX(0), ButtonY(row), 800, 50 ), "deviceModel:[" + SystemInfo.deviceModel + "]" );
 	}
 }

@@ -44,32 +44,32 @@ public class TrickCountHUD : MonoBehaviour
 		// Every tweener collected here is reset and replayed on each spring start.
 		m_tweenerList.Add(m_move_object.GetComponent<TweenScale>());
 
-		UITweener[] temp = m_trick_object.GetComponents<UITweener>();
-		for (int i = 0; i < temp.Length; ++i)
+		UITweener[] tweeners = m_trick_object.GetComponents<UITweener>();
+		for (int i = 0; i < tweeners.Length; ++i)
 		{
-			m_tweenerList.Add(temp[i]);
+			m_tweenerList.Add(tweeners[i]);
 		}
-		temp = m_font_object.GetComponents<UITweener>();
-		for (int i = 0; i < temp.Length; ++i)
+		tweeners = m_font_object.GetComponents<UITweener>();
+		for (int i = 0; i < tweeners.Length; ++i)
 		{
-			m_tweenerList.Add(temp[i]);
+			m_tweenerList.Add(tweeners[i]);
 		}
-		temp = m_notCenterObject.GetComponents<UITweener>();
-		for (int i = 0; i < temp.Length; ++i)
+		tweeners = m_notCenterObject.GetComponents<UITweener>();
+		for (int i = 0; i < tweeners.Length; ++i)
 		{
-			m_tweenerList.Add(temp[i]);
+			m_tweenerList.Add(tweeners[i]);
 		}
-		temp = m_clear_object.GetComponents<UITweener>();
-		for (int i = 0; i < temp.Length; ++i)
+		tweeners = m_clear_object.GetComponents<UITweener>();
+		for (int i = 0; i < tweeners.Length; ++i)
 		{
-			m_tweenerList.Add(temp[i]);
+			m_tweenerList.Add(tweeners[i]);
 		}
 		for (int k = 0; k < m_num_object.Length; ++k)
 		{
-			temp = m_num_object[k].GetComponents<UITweener>();
-			for (int i = 0; i < temp.Length; ++i)
+			tweeners = m_num_object[k].GetComponents<UITweener>();
+			for (int i = 0; i < tweeners.Length; ++i)
 			{
-				m_tweenerList.Add(temp[i]);
+				m_tweenerList.Add(tweeners[i]);
 			}
 		}
 

@@ -167,12 +167,12 @@ namespace Belletra
 				// world come out positive here, so subtracting it below keeps the companions from
 				// being dragged along with the world.
 				Vector3 difference = m_preWorldPos - m_worldPos;
-				Matrix4x4 mtrix = new Matrix4x4();
+				Matrix4x4 matrix = new Matrix4x4();
 				// Rotate the world delta by the inverse of the parent's local rotation so it is
 				// expressed in the parent's axes, which are the axes this object's localPosition
 				// uses.
-				mtrix.SetTRS(Vector3.zero, Quaternion.Inverse(m_parentTransform.localRotation), new Vector3(1.0f, 1.0f, 1.0f));
-				difference = mtrix.MultiplyPoint3x4(difference);
+				matrix.SetTRS(Vector3.zero, Quaternion.Inverse(m_parentTransform.localRotation), new Vector3(1.0f, 1.0f, 1.0f));
+				difference = matrix.MultiplyPoint3x4(difference);
 
 				// Depth is dropped so only the sideways and vertical world motion is cancelled;
 				// the companions never chase the world along z.

@@ -59,8 +59,8 @@ namespace Belletra
 				string v = (string)list[1];
 
 				// The group is the id divided by 1000; example: 110004 / 1000 = 110.
-				int n = id / 1000;
-				switch (n)
+				int group = id / 1000;
+				switch (group)
 				{
 					case 100:
 						Analyze100(id, v);

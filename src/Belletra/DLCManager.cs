@@ -236,9 +236,9 @@ namespace Belletra
 						}
 					}
 					else {
-						string[] paths2 = Env.GetURLSeparator();
-						string[] paths3 = mLoadURL.Split(paths2,System.StringSplitOptions.None);
-						string fileName = paths3[paths3.Length-1];
+						string[] separators = Env.GetURLSeparator();
+						string[] urlParts = mLoadURL.Split(separators,System.StringSplitOptions.None);
+						string fileName = urlParts[urlParts.Length-1];
 						path = Env.GetStorageRootPath() + fileName;
 					}
 
@@ -737,8 +737,8 @@ namespace Belletra
 
 			info.AddCallback( success, failure );
 
-			AssetBundleRequest request2	= AssetBundleManager.Instance.Request( info.loadUrl, info.trueUrl, version, dlcData.mType, info.Success, info.Failure, useCache, info.IsStorage, info.IsOverwrite );
-			CommunicationErrorWatcher.Instance.AddWatchList( request2 );
+			AssetBundleRequest newRequest	= AssetBundleManager.Instance.Request( info.loadUrl, info.trueUrl, version, dlcData.mType, info.Success, info.Failure, useCache, info.IsStorage, info.IsOverwrite );
+			CommunicationErrorWatcher.Instance.AddWatchList( newRequest );
 
 			return key;
 		}
@@ -976,12 +976,12 @@ namespace Belletra
 
 		private Type GetDlcType( int id )
 		{
-			int modelNum = Constants.GetIdType( id );
+			int idType = Constants.GetIdType( id );
 			// Unknown id categories stay COUNT, which is past the end of mDlcDataTable, so the
 			// lookups that follow would fail.
 			Type type = DLCManager.Type.COUNT;
 
-			switch( modelNum )
+			switch( idType )
 			{
 			case 30:
 				type =  DLCManager.Type.TEX_CHARACTER_D6;

@@ -131,19 +131,19 @@ namespace Belletra
 				DbStageChange info = mList[index];
 
 				// テーブルをコピーする
-				int alsoUsedTblNum = 0;
+				int nonZeroRateCount = 0;
 				mRateTotal = 0;
 				for (int i = 0; i < 6; i++) {
 					int rate = info.GetTable(i);
 					mRateTotal += rate;
 					if (rate > 0) {
-						alsoUsedTblNum++;
+						nonZeroRateCount++;
 					}
 					mTable.Add(rate);
 				}
 				
 				// 出現したら消すかどうか
-				mIsReduce = alsoUsedTblNum >= 3;
+				mIsReduce = nonZeroRateCount >= 3;
 
 				mCurrentStage = stage;
 			}

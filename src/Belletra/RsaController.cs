@@ -46,12 +46,12 @@ namespace Belletra
 			return str;
 		}
 
-		public string DecryptFromBase64( string plainText )
+		public string DecryptFromBase64( string cipherBase64Text )
 		{
 			// Reverses the URL-safe alphabet before standard Base64 decoding.
-			plainText = plainText.Replace( '-', '+' );
-			plainText = plainText.Replace( '_', '/' );
-            string str = CipherRsa.DecryptFromBase64( plainText );
+			cipherBase64Text = cipherBase64Text.Replace( '-', '+' );
+			cipherBase64Text = cipherBase64Text.Replace( '_', '/' );
+            string str = CipherRsa.DecryptFromBase64( cipherBase64Text );
 
 			return str;
 		}

@@ -51,13 +51,13 @@ namespace Belletra
 			// with text can be chosen.
 			for (int i = 0; i < 64; i++)
 			{
-				int tmpID = Constants.MakeId(40, i);
-				string key = string.Format("HINT_{0:D2}", tmpID);
+				int chaoId = Constants.MakeId(40, i);
+				string key = string.Format("HINT_{0:D2}", chaoId);
 				
 				// かぶってても無視
 				if (LanguageStrings.First.IsExistString(key))
 				{
-					hintList.Add(tmpID);
+					hintList.Add(chaoId);
 				}
 			}
 
