@@ -77,7 +77,7 @@ public class MenuGameFriends : MonoBehaviour
 	void RelocationListItem()
 	{
 		m_displayMoreIndex = -1;
-		int displayMore = 0;
+		int shownCount = 0;
 		bool canMoreDisplay = false;
 		for (int displayIndex = 0; displayIndex < NumListItem; displayIndex++)
 		{
@@ -89,7 +89,7 @@ public class MenuGameFriends : MonoBehaviour
 				int listIndex = displayIndex + m_displayStartIndex;
 				if (listIndex < m_serverEntries.Count)
 				{
-					displayMore++;
+					shownCount++;
 					// Stays true only when the row just filled is the last loaded entry, so "More"
 					// cannot follow a window that ends in the middle of the list.
 					canMoreDisplay = listIndex == m_serverEntries.Count - 1;
@@ -101,7 +101,7 @@ public class MenuGameFriends : MonoBehaviour
 					canMoreDisplay = false;
 					m_displayMoreIndex = displayIndex;
 					SetupMore(displayEntry.m_listItem);
-					displayMore++;
+					shownCount++;
 				}
 			}
 			else if (m_stillRead && canMoreDisplay)
@@ -109,7 +109,7 @@ public class MenuGameFriends : MonoBehaviour
 				canMoreDisplay = false;
 				m_displayMoreIndex = displayIndex;
 				SetupMore(displayEntry.m_listItem);
-				displayMore++;
+				shownCount++;
 			}
 			
 			m_displayEntries[displayIndex] = displayEntry;
@@ -119,19 +119,19 @@ public class MenuGameFriends : MonoBehaviour
 		m_displayGrid.Reposition();
 		m_draggableCamera.UpdateWidgetBounds();
 
-		bool useCameraDrag = false;
+		bool disableCameraDrag = false;
 		// With five or fewer rows everything fits on screen, so the camera is reset and row
 		// dragging is switched off.
-		if (displayMore <= NumDisplayFriend)
+		if (shownCount <= NumDisplayFriend)
 		{
 			ResetDragCamera();
-			useCameraDrag = true;
+			disableCameraDrag = true;
 		}
 
 		UIDragCamera[] uiDragCameras = gameObject.GetComponentsInChildren<UIDragCamera>();
 		for (int i = 0; i < uiDragCameras.Length; i++)
 		{
-			uiDragCameras[i].enabled = !useCameraDrag;
+			uiDragCameras[i].enabled = !disableCameraDrag;
 		}
 
 		EventDispatch.GenerateEvent("OnUpdateContent");
@@ -139,7 +139,7 @@ public class MenuGameFriends : MonoBehaviour
 		if (null != m_noFriendLabel)
 		{
 			// The empty label shows only when no friend and no "More" row is shown.
-			m_noFriendLabel.enabled = 0 >= displayMore;
+			m_noFriendLabel.enabled = 0 >= shownCount;
 		}
 	}
 	
@@ -411,8 +411,8 @@ public class MenuGameFriends : MonoBehaviour
 			ServerGameFriendEntry serverEntry = serverEntries[index];
 			// Friends are matched by m_hspId, so overlapping pages never add the same friend
 			// twice.
-			GameFriendEntry findEntry = m_serverEntries.Find((obj) => { return obj.m_serverEntry.m_hspId == serverEntry.m_hspId; });
-			if (null != findEntry) { continue; }
+			GameFriendEntry existingEntry = m_serverEntries.Find((entry) => { return entry.m_serverEntry.m_hspId == serverEntry.m_hspId; });
+			if (null != existingEntry) { continue; }
 
 			GameFriendEntry newEntry = new GameFriendEntry();
 			newEntry.m_serverEntry = serverEntry;
@@ -524,28 +524,28 @@ public class MenuGameFriends : MonoBehaviour
 		int moreCount = (0 <= m_displayMoreIndex) ? 1 : 0;
 		
 		int listIndex = 0;
-		int listCount2 = 0;
+		int newDisplayCount = 0;
 		
 		if (reachType == UIDraggableCamera.emReachType.Top)
 		{
 			// Goes back 25 rows; if that runs past the start it is clamped to 0 and the count
 			// shrinks to match.
 			listIndex = m_displayStartIndex - (NumDisplayListFriend - NumDisplayFriend);
-			listCount2 = m_displayStartIndex - listIndex + NumDisplayFriend;
+			newDisplayCount = m_displayStartIndex - listIndex + NumDisplayFriend;
 			if (0 > listIndex)
 			{
-				listCount2 = NumDisplayListFriend + listIndex; // SetCount
+				newDisplayCount = NumDisplayListFriend + listIndex; // SetCount
 				listIndex = 0;
 			}
 		}
 		else if (reachType == UIDraggableCamera.emReachType.Bottom)
 		{
 			listIndex = (m_displayStartIndex + NumDisplayListFriend) - NumDisplayFriend + moreCount;
-			listCount2 = listIndex - m_displayStartIndex + NumDisplayFriend;
+			newDisplayCount = listIndex - m_displayStartIndex + NumDisplayFriend;
 			if (NumDisplayFriend > listCount - listIndex)
 			{
 				listIndex -= (NumDisplayFriend - (listCount - listIndex));
-				listCount2 = NumDisplayFriend;
+				newDisplayCount = NumDisplayFriend;
 			}
 		}
 		
@@ -555,7 +555,7 @@ public class MenuGameFriends : MonoBehaviour
 			0 <= listIndex && listCount > listIndex)
 		{
 			m_displayStartIndex = listIndex;
-			m_displayCount = listCount2;
+			m_displayCount = newDisplayCount;
 			
 			RelocationListItem();
 			

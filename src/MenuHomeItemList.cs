@@ -23,10 +23,10 @@ public class MenuHomeItemList : MonoBehaviour
 	public void AddItem(MenuItemInfo.OnSelect onSelect, int id, int num, int cost)
 	{
 		// An existing item id is updated in place, so each id gets only one row.
-		MenuItemInfo itemInfo1 = m_itemList.Find( (info) => { return info.ItemId == id; } );
-		if(itemInfo1 != null)
+		MenuItemInfo existingInfo = m_itemList.Find( (info) => { return info.ItemId == id; } );
+		if(existingInfo != null)
 		{
-			itemInfo1.Init(onSelect, id, num, cost);
+			existingInfo.Init(onSelect, id, num, cost);
 			return;
 		}
 

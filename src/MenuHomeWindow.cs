@@ -209,18 +209,18 @@ public class MenuHomeWindow : MonoBehaviour
         }		
 
         GuiTrigger destination = null;
-        bool currentPage = false;
+        bool replaceCurrentPage = false;
         if (m_itemList != null)
 		{
 			MoveToPageProperties move = m_itemList.GetComponent<MoveToPageProperties>();
 			if (move != null)
 			{
 				destination = move.DestinationPage;
-				currentPage = move.ReplaceCurrentPage;
+				replaceCurrentPage = move.ReplaceCurrentPage;
 			}
 		}
 
-		MenuStack.MoveToPage(destination, currentPage);
+		MenuStack.MoveToPage(destination, replaceCurrentPage);
 		info.SetSelect(false);
 		info.SetButtonEnable(false);
     }
@@ -322,7 +322,7 @@ public class MenuHomeWindow : MonoBehaviour
 	{
 		yield return null;
 
-		bool m_isWaiting = true;
+		bool isWaiting = true;
 
 		// サーバーから通知された「プレゼントBOX」を表示
 		List<ServerPresentState> presentList = ServerInterface.PresentList;
@@ -332,16 +332,16 @@ public class MenuHomeWindow : MonoBehaviour
 		{
 			ServerPresentState present = presentList[i];
 
-			m_isWaiting = true;
+			isWaiting = true;
 			string message = LanguageStrings.First.GetString("COMEBACK_REWARD");
 			PopupHint dialog = PopupBase.Create<PopupHint>(DialogStack.Type.HintPopup, true) as PopupHint;
 			dialog.SetContent(message, present.m_itemId, present.m_num);
-			dialog.TriggerOkButton = dialog.TriggerCloseButton = () => { m_isWaiting = false; };
+			dialog.TriggerOkButton = dialog.TriggerCloseButton = () => { isWaiting = false; };
 
 			do
 			{
 				yield return null;
-			} while (m_isWaiting);
+			} while (isWaiting);
 
 			yield return new WaitForSeconds(0.5f);
 		}
@@ -487,8 +487,8 @@ public class MenuHomeWindow : MonoBehaviour
 			if (chaoId > 0)
 			{
 				// Asset id is built from type 41 and the chao id's index.
-				int unloadId = Belletra.Constants.MakeId(41, Belletra.Constants.GetIdIndex(chaoId));
-				DLCManager.Instance.Load(unloadId,
+				int chaoImageId = Belletra.Constants.MakeId(41, Belletra.Constants.GetIdIndex(chaoId));
+				DLCManager.Instance.Load(chaoImageId,
 				delegate(AssetBundleResult result)
 				{
 					Texture tex = result.Texture;

@@ -138,10 +138,10 @@ public class MenuLeaderboard : MonoBehaviour
 
         m_draggableCamera.reachEdgeEvent = Trigger_ReachListEdge;   
 
-        int num = 1000;
-        m_serverEntries = new List<RankItem>(num);
-        m_serverOutsideEntries = new List<RankItem>(num);
-        m_registDic = new Dictionary<string, RankItem>(num);
+        int initialCapacity = 1000;
+        m_serverEntries = new List<RankItem>(initialCapacity);
+        m_serverOutsideEntries = new List<RankItem>(initialCapacity);
+        m_registDic = new Dictionary<string, RankItem>(initialCapacity);
 
         m_displayEntries = new List<DisplayRankEntry>(NumListItem);
         for (int i = 0; i < NumListItem; ++i)
@@ -256,9 +256,9 @@ public class MenuLeaderboard : MonoBehaviour
 
         // ドラッグを切るかどうか確認.
 
-        foreach (var cmp in gameObject.GetComponentsInChildren<UIDragCamera>())
+        foreach (var dragCamera in gameObject.GetComponentsInChildren<UIDragCamera>())
         {
-            cmp.enabled = (!stopDrag);
+            dragCamera.enabled = (!stopDrag);
         }
 
         EventDispatch.GenerateEvent("OnUpdateContent");
@@ -658,8 +658,8 @@ public class MenuLeaderboard : MonoBehaviour
         else
         {
             m_messageBadge.SetActiveRecursively(true);
-            UILabel cmp = m_messageBadge.GetComponentInChildren<UILabel>();
-            cmp.text = numUnreadMessages.ToString();
+            UILabel countLabel = m_messageBadge.GetComponentInChildren<UILabel>();
+            countLabel.text = numUnreadMessages.ToString();
         }
     }
 
@@ -687,9 +687,9 @@ public class MenuLeaderboard : MonoBehaviour
         {
             m_inviteTexture.enabled = false;
             DLCManager.LoadWithRefCnt(itemId, 
-                _ =>
+                result =>
                 {
-                    m_inviteTexture.mainTexture = _.Texture;
+                    m_inviteTexture.mainTexture = result.Texture;
                     m_inviteTexture.enabled = true;
                 }, 
                 _ => { });

@@ -111,7 +111,7 @@ public class MenuMessages : MonoBehaviour
   /// <summary>ドラッグ可能なビューを再配置する。</summary>
   private void RelocationListItem()
   {
-    int retListCount = 0;
+    int shownCount = 0;
     // 1. 表示している部分のインデックス番号からデータを取ってきて
     //    リストの先頭からその内容を代入
     for (int index=0; index<NumListItem; ++index)
@@ -125,7 +125,7 @@ public class MenuMessages : MonoBehaviour
         int entryIndex = index + this.m_displayStartIndex;
         if (entryIndex < this.m_entries.Count)
         {
-          retListCount++;
+          shownCount++;
           displayEntry.m_entry = this.m_entries[entryIndex];
           this.SetupDisplayEntry(displayEntry.m_listItem, displayEntry.m_entry);
         }
@@ -145,7 +145,7 @@ public class MenuMessages : MonoBehaviour
     bool isResetDragCamera = false;
     // When everything fits on screen, dragging is turned off and the camera goes back to its
     // start, so the list cannot scroll into empty space.
-    if (retListCount <= NumDisplayMessage)
+    if (shownCount <= NumDisplayMessage)
     {
       this.ResetDragCamera();
       isResetDragCamera = true;
@@ -165,7 +165,7 @@ public class MenuMessages : MonoBehaviour
     {
       // The empty label shows only when no item was filled, including when the page start lies
       // past the end of the list.
-      this.m_noMessageLabel.enabled = (0 >= retListCount);
+      this.m_noMessageLabel.enabled = (0 >= shownCount);
     }
   }
   /// <summary>
@@ -487,23 +487,23 @@ public class MenuMessages : MonoBehaviour
   {
     // 登録されていない場合に追加
     MenuMessages.MessageEntry result = this.m_entries.Find
-      (delegate(MenuMessages.MessageEntry obj){
+      (delegate(MenuMessages.MessageEntry entry){
 
         if (serverEntry is ServerOperatorMessageEntry)
         {
-          if (null != obj.m_operatorMessage)
+          if (null != entry.m_operatorMessage)
           {
-            ServerOperatorMessageEntry com = serverEntry as ServerOperatorMessageEntry;
-            return (obj.m_operatorMessage.m_messageId == com.m_messageId);
+            ServerOperatorMessageEntry operatorEntry = serverEntry as ServerOperatorMessageEntry;
+            return (entry.m_operatorMessage.m_messageId == operatorEntry.m_messageId);
           }
         }
         else
         if (serverEntry is ServerMessageEntry)
         {
-          if (null != obj.m_friendMessage)
+          if (null != entry.m_friendMessage)
           {
-            ServerMessageEntry com = serverEntry as ServerMessageEntry;
-            return (obj.m_friendMessage.m_messageId == com.m_messageId);
+            ServerMessageEntry friendEntry = serverEntry as ServerMessageEntry;
+            return (entry.m_friendMessage.m_messageId == friendEntry.m_messageId);
           }
         }
 

@@ -304,11 +304,11 @@ public class MenuMileageMap : MonoBehaviour
 		float lastDist = float.PositiveInfinity;
 		for (int i = 0; i < m_objectList.Count; i++)
 		{
-			MenuMileageMapObject obj = m_objectList[i];
+			MenuMileageMapObject mapObject = m_objectList[i];
 
-			if (obj.eventType == MenuMileageMapObject.EventType.Incentive)
+			if (mapObject.eventType == MenuMileageMapObject.EventType.Incentive)
 			{
-				float restDist = obj.distance - m_player.distance; // プレイヤーからの残り距離
+				float restDist = mapObject.distance - m_player.distance; // プレイヤーからの残り距離
 
 				// Incentives already passed are skipped, so null is returned once the player is
 				// beyond all of them.
@@ -316,7 +316,7 @@ public class MenuMileageMap : MonoBehaviour
 
 				if (restDist < lastDist)
 				{
-					nextObject = obj;
+					nextObject = mapObject;
 					lastDist = restDist;
 				}
 			}
@@ -523,7 +523,7 @@ public class MenuMileageMap : MonoBehaviour
 			float distance = nodes[i];
 			Node node = GetNearNodeForDistance(distance);
 
-			MenuMileageMapObject obj = MakeMapObject("bonus", distance);
+			MenuMileageMapObject marker = MakeMapObject("bonus", distance);
 			bool upWall = false;
 			bool downWall = false;
 			bool leftWall = false;
@@ -540,28 +540,28 @@ public class MenuMileageMap : MonoBehaviour
 				rightWall = (type & 8) == 0;
 			}
 
-			obj.SetBonusEvent((ServerMileageBonus.emBonusType)start.Content, upWall, downWall, leftWall, rightWall);
+			marker.SetBonusEvent((ServerMileageBonus.emBonusType)start.Content, upWall, downWall, leftWall, rightWall);
 
-			m_objectList.Add(obj);
+			m_objectList.Add(marker);
 		}
 
 		{
 			// Stays 1 when NumType is neither Number nor Coefficient.
-			float num = 1.0f;
+			float coef = 1.0f;
 
 			ServerMileageBonus.emBonusType contentType = (ServerMileageBonus.emBonusType)start.Content;
 			switch (start.NumType)
 			{
 			case ServerConstants.NumType.Number:
-				num = Belletra.DataMediator.ConvertNumber(start.Num);
+				coef = Belletra.DataMediator.ConvertNumber(start.Num);
 				break;
 			case ServerConstants.NumType.Coefficient:
-				num = Belletra.DataMediator.ConvertCoefficient(start.Num);
+				coef = Belletra.DataMediator.ConvertCoefficient(start.Num);
 				break;
 			default:
 				break;
 			}
-			AddBonus(contentType, num, start.Distance, end.Distance);
+			AddBonus(contentType, coef, start.Distance, end.Distance);
 		}
 	}
 
@@ -623,9 +623,9 @@ public class MenuMileageMap : MonoBehaviour
 				i--;
 			}
 
-			float one = GetDistanceBetweenOneNodes(mapDistance);
+			float stepDistance = GetDistanceBetweenOneNodes(mapDistance);
 			// Truncated to an int, e.g. 3 steps of 12.5 give 37.
-			distance = (int)(i * one);
+			distance = (int)(i * stepDistance);
 		}
 
 		return distance;
@@ -644,24 +644,24 @@ public class MenuMileageMap : MonoBehaviour
 			Node n = m_mapData.goalNode;
 			Node p = null;
 
-			float one = GetDistanceBetweenOneNodes(mapDistance);
+			float stepDistance = GetDistanceBetweenOneNodes(mapDistance);
 			// Distance is measured back from the goal, so the search walks parent links from the
 			// goal toward the start.
 			float gdis = mapDistance - distance;
 
 			while ((p = n.GetParentNode()) != null)
 			{
-				if (one < gdis)
+				if (stepDistance < gdis)
 				{
 					// 次を進める
-					gdis -= one;
+					gdis -= stepDistance;
 					n = p;
 				}
 				else
 				{
 					// Rounds to the nearer of the two neighbouring nodes: under half a step picks
 					// the current node, otherwise its parent.
-					if (one / 2 > gdis)
+					if (stepDistance / 2 > gdis)
 					{
 						return n;
 					}
@@ -711,15 +711,15 @@ public class MenuMileageMap : MonoBehaviour
 			Node n = m_mapData.goalNode;
 			Node p = null;
 
-			float one = (float)mapDistance / m_mapData.routeCount;
+			float stepDistance = (float)mapDistance / m_mapData.routeCount;
 			float gdis = mapDistance - distance;
 
 			while ((p = n.GetParentNode()) != null)
 			{
-				if (one < gdis)
+				if (stepDistance < gdis)
 				{
 					// 次を進める
-					gdis -= one;
+					gdis -= stepDistance;
 					n = p;
 				}
 				else
@@ -735,7 +735,7 @@ public class MenuMileageMap : MonoBehaviour
 			Vector2 p2 = GetPosForNode(next);
 			// gdis is the remainder measured from the goal-side node, so par 0 gives prev and par
 			// 1 gives next.
-			float par = (float)gdis / one;
+			float par = (float)gdis / stepDistance;
 			pos = p1 + (p2 - p1) * par;
 		}
 

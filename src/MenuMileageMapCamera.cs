@@ -144,12 +144,12 @@ public class MenuMileageMapCamera : MonoBehaviour
 	private void Update()
 	{
 		//実際に動かした量(相対値)を取る
-		Vector3 force = NowCameraPos - m_cameraBasePos;
+		Vector3 dragOffset = NowCameraPos - m_cameraBasePos;
 		//カメラは基底位置に戻す
 		NowCameraPos = m_cameraBasePos;
 
 		// 動かした量をスクロール量に加える
-		m_scrollPos.x += force.x;
+		m_scrollPos.x += dragOffset.x;
 
 
 		// スクロール量に合わせて各マップを動かす
@@ -172,16 +172,16 @@ public class MenuMileageMapCamera : MonoBehaviour
 			return false;
 		}
 
-		Vector3 cameraPos = m_camera.WorldToViewportPoint(target.transform.position);
+		Vector3 viewportPos = m_camera.WorldToViewportPoint(target.transform.position);
 		
 		// Viewport coordinates 0 to 1 cover the screen, so anything outside that range is off
 		// screen.
-		if (cameraPos.x < 0 || cameraPos.x > 1)
+		if (viewportPos.x < 0 || viewportPos.x > 1)
 		{
 			return false;
 		}
 
-		if (cameraPos.y < 0 || cameraPos.y > 1)
+		if (viewportPos.y < 0 || viewportPos.y > 1)
 		{
 			return false;
 		}

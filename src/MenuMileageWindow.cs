@@ -275,28 +275,28 @@ public class MenuMileageWindow : MonoBehaviour
 
 	//	アイコンオブジェクトとプレイヤーオブジェクトから
 	//	アイコンの情報とプレイヤーから次のアイコンの距離を計算して描画する
-	public void SetIncentiveInfo( MenuMileageMapObject obj )
+	public void SetIncentiveInfo( MenuMileageMapObject incentive )
 	{
 		string text = string.Empty;
 
-		if ( obj != null )
+		if ( incentive != null )
 		{
-			if ( m_incentiveObject != obj )
+			if ( m_incentiveObject != incentive )
 			{	//	アイコンが変わったらテクスチャを変更する
-				Texture texture = obj.iconTexture;
+				Texture texture = incentive.iconTexture;
 				SetIncentiveImage( texture );
 
 				// The icon may still be loading: it is set again on the next update until it has come.
-				m_incentiveObject = ( texture != null ) ? obj : null;
+				m_incentiveObject = ( texture != null ) ? incentive : null;
 			}
 
 			if ( m_player != null )
 			{
 				// Distance left to the next icon, truncated toward zero.
-				int dis = (int)(obj.distance - m_player.distance);
+				int distanceLeft = (int)(incentive.distance - m_player.distance);
 
 				text = LanguageStrings.First.GetString("MILEAGE_MAP_LEFT");
-				text = string.Format( text, dis );
+				text = string.Format( text, distanceLeft );
 			}
 		}
 		else
@@ -309,8 +309,8 @@ public class MenuMileageWindow : MonoBehaviour
 		{
 			// During the ring bonus campaign the notice message replaces the remaining-distance
 			// text.
-			bool enable = ServerInterface.CampaignState.InSession( Belletra.Constants.Campaign.emType.MileagePassingRingBonus );
-			if ( enable )
+			bool isRingBonusCampaign = ServerInterface.CampaignState.InSession( Belletra.Constants.Campaign.emType.MileagePassingRingBonus );
+			if ( isRingBonusCampaign )
 			{
 				text = ServerInterface.NoticeMessage.GetMessage( 130000 );
 			}

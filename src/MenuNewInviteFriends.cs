@@ -176,9 +176,9 @@ public class MenuNewInviteFriends : MonoBehaviour
 		// 招待でもらえる報酬
 		int		incentiveId	= ServerInterface.SettingState.m_invitBaseIncentive.m_itemId;
 		int		numIncentive= ServerInterface.SettingState.m_invitBaseIncentive.m_num;
-		string	str			= LanguageStrings.First.GetString("INVITE_RINGGET");
-		str = string.Format(str, numIncentive, incentiveId);
-		properties.guidLabel.text	= str;
+		string	guideText			= LanguageStrings.First.GetString("INVITE_RINGGET");
+		guideText = string.Format(guideText, numIncentive, incentiveId);
+		properties.guidLabel.text	= guideText;
 		properties.guidLabel.enabled	= true;
 
 		// ボタン状態を初期化
@@ -413,7 +413,7 @@ public class MenuNewInviteFriends : MonoBehaviour
 			var localEntry	= friendsList[i];
 			// Entries already held, matched by m_hspId, are dropped, as are invited ones, so
 			// overlapping pages add no duplicates.
-			if (m_serverEntries.Find((obj) => { return obj.m_hspId == localEntry.m_hspId; }) != null)
+			if (m_serverEntries.Find((entry) => { return entry.m_hspId == localEntry.m_hspId; }) != null)
 			{
 				// すでにリストにある
 				continue;
@@ -478,11 +478,11 @@ public class MenuNewInviteFriends : MonoBehaviour
 			{
 				// Entry i-1 is taken as the previous milestone, so incentives are read in
 				// ascending m_inviteNum order.
-				int nextIndex	= i - 1;
+				int prevIndex	= i - 1;
 
-				if (0 <= nextIndex)
+				if (0 <= prevIndex)
 				{
-					minPoint= mIncentives[nextIndex].m_state.m_inviteNum;
+					minPoint= mIncentives[prevIndex].m_state.m_inviteNum;
 				}
 				maxPoint	= mIncentives[i].m_state.m_inviteNum;
 				break;

@@ -94,25 +94,25 @@ public class MenuNoticeWindow : MonoBehaviour
 
 	private void Trigger_OkButton()
 	{
-		bool flag = false;
+		bool dontShowAgain = false;
 		if ( m_checkBox != null )
 		{
-			flag = m_checkBox.isChecked;
+			dontShowAgain = m_checkBox.isChecked;
 		}
 
 		// Assumes at least one queued item; an empty list throws here.
 		Belletra.NetNoticeItem item = m_itemList[ 0 ];
-		ServerInterface.NoticeInfo.SaveChecked( item, flag );
+		ServerInterface.NoticeInfo.SaveChecked( item, dontShowAgain );
 		m_itemList.Remove( item );
 		if ( m_itemList.Count > 0 )
 		{
 			GameObject pageRoot = this.gameObject.transform.parent.gameObject;
 			GuiTrigger pageTrigger = pageRoot.GetComponent< GuiTrigger >();
 
-			bool addToStack = false;
+			bool replaceCurrent = false;
 			// Reopens this page without pushing it onto the stack, so the next notice replaces the
 			// current one.
-			MenuStack.MoveToPage( pageTrigger, addToStack );
+			MenuStack.MoveToPage( pageTrigger, replaceCurrent );
 		}
 		else
 		{

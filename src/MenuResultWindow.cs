@@ -394,10 +394,10 @@ public class MenuResultWindow : MonoBehaviour
 		{
 			for ( int i = 0; i < m_buttonObject.Length; ++i )
 			{
-				GameObject obj = m_buttonObject[i];
-				if ( obj != null )
+				GameObject button = m_buttonObject[i];
+				if ( button != null )
 				{
-					obj.SetActive( visible );
+					button.SetActive( visible );
 				}
 			}
 		}

@@ -207,18 +207,18 @@ public class MenuSettingInfo : MonoBehaviour {
 	private SwitchEvent	m_switchEvent;
 	private bool			m_switchFlag;
 	
-	public void Init(SwitchEvent switchEvent, bool flag)
+	public void Init(SwitchEvent switchEvent, bool isOn)
 	{
 		m_switchEvent = switchEvent;
-		m_switchFlag = flag;
+		m_switchFlag = isOn;
 		SetSwitch(m_switchFlag);
 	}
 	
-	private void SetSwitch(bool flag)
+	private void SetSwitch(bool isOn)
 	{
 		// Both the text and the sprite must be assigned, or the switch shows nothing.
 		if(m_buttonImage != null && m_buttonText != null) {
-			if(flag == true) {
+			if(isOn == true) {
 				string text = LanguageStrings.First.GetString("OPTIONS_ON");
 				m_buttonText.text = text;
                 m_buttonImage.spriteName = "bt_setting_on_00";

@@ -62,8 +62,8 @@ public class MenuSpinItemIcon : MonoBehaviour
 			for(int i = 0; i < m_itemNumImage.Length; i++) {
 				if(m_itemNumImage[i] != null) {
 					// Image i shows numbers with i+1 digits; a count of 1 or less shows no number.
-					int n = (num > 1 ? i+1 : -1);
-					if(n == digit) {
+					int imageDigits = (num > 1 ? i+1 : -1);
+					if(imageDigits == digit) {
 						m_itemNumImage[i].Num = num;
 						m_itemNumImage[i].enabled = true;
 					} else {

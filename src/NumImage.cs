@@ -78,8 +78,8 @@ public class NumImage : MonoBehaviour
 				if (image != null)
 				{
 					// スプライトの画像変更の指定をしておく
-					int n = num % 10;
-					if (0 <= n && n < 10)
+					int digit = num % 10;
+					if (0 <= digit && digit < 10)
 					{
 						// Leading zeros stay hidden unless m_zeroVisible is set, but the ones
 						// digit always shows: 42 across four sprites shows "42", and 0 shows "0".
@@ -87,7 +87,7 @@ public class NumImage : MonoBehaviour
 
 						image.gameObject.SetActive(m_enable && visible);
 						image.enabled		= (m_enable && visible);
-						string spriteName	= string.Format(m_spriteNameFormat, n);
+						string spriteName	= string.Format(m_spriteNameFormat, digit);
 
 						image.spriteName = spriteName;
 

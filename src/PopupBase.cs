@@ -152,10 +152,10 @@ public class PopupBase : MonoBehaviour
 		DialogStack.HideDialog();
 	}
 
-	public void SetButtonBlock( bool flag )
+	public void SetButtonBlock( bool blocked )
 	{
 		// The flag is kept even when no blockers were collected yet, as before Start runs.
-		m_blockFlag = flag;
+		m_blockFlag = blocked;
 		if( m_blockList != null ) {
 			for( int i = 0; i < m_blockList.Length; ++i ) {
 				m_blockList[i].Blocked = m_blockFlag;

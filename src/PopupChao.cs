@@ -611,9 +611,9 @@ public class PopupChao : PopupBase
     {
         // Tabs are offered only for owned chao and only when the caller asked for tabs. The main
         // skill tab is always the one opened.
-        bool f2 = content.m_state.Status !=  ServerChaoData.ChaoStatus.NotOwned && content.m_tab;
-        SetButtonActive(emButtonPos.Tab_MainSkill, f2);
-        SetButtonActive(emButtonPos.Tab_PowerUp, f2);
+        bool showTabs = content.m_state.Status !=  ServerChaoData.ChaoStatus.NotOwned && content.m_tab;
+        SetButtonActive(emButtonPos.Tab_MainSkill, showTabs);
+        SetButtonActive(emButtonPos.Tab_PowerUp, showTabs);
 
         Trigger_MainSkillTab();
     }
@@ -683,9 +683,9 @@ public class PopupChao : PopupBase
                 // localized format string.
                 if (state.NumInvite > 0)
                 {
-                    string str = LanguageStrings.First.GetString("CHAO_INFO_INVITE");
-                    str = string.Format(str, state.NumInvite);
-                    SetInviteText(str);
+                    string inviteText = LanguageStrings.First.GetString("CHAO_INFO_INVITE");
+                    inviteText = string.Format(inviteText, state.NumInvite);
+                    SetInviteText(inviteText);
                 }
                 else
                 {
@@ -877,15 +877,15 @@ public class PopupChao : PopupBase
             // slots past the list length keep their previous state.
             int count = 0;
             int max = m_requiredTokenInfo.Length;
-            var itemNum = ownChaoPowerUpState.costTokenData;
-            int length = itemNum.Length;
+            var costTokens = ownChaoPowerUpState.costTokenData;
+            int length = costTokens.Length;
             for (int i = 0; i < length; i++)
             {
                 if (count < max)
                 {
-                    int itemId = itemNum[i].m_itemId;
+                    int itemId = costTokens[i].m_itemId;
                     int ownNum = ServerInterface.PlayerState.GetNumItemById(itemId);
-                    int needNum = itemNum[i].m_num;
+                    int needNum = costTokens[i].m_num;
                     if (itemId > 0 && needNum > 0)
                     {
                         m_requiredTokenInfo[count].Init(itemId, ownNum, needNum);
