@@ -54,9 +54,9 @@ public class ChaoTokenListItem : MonoBehaviour
 		}
 
 		// 選択できるアイテムのセットにおいて、必要なものだけ表示し、必要のないものは非表示にする.
-		for ( int i = m_requiredTokenList.Length, max = 0; max < i; ++max )
+		for ( int count = m_requiredTokenList.Length, listIndex = 0; listIndex < count; ++listIndex )
 		{
-			List<RequiredChaoTokenInfo> info = m_requiredTokenList[max];
+			List<RequiredChaoTokenInfo> info = m_requiredTokenList[listIndex];
 
 			for ( int index = 0; index < info.Count; ++index )
 			{

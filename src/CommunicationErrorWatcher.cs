@@ -83,9 +83,9 @@ public class CommunicationErrorWatcher : MonoBehaviour
         {
             if( m_watchList[i] is NetBase )
             {
-                NetBase net_BASE = (NetBase)m_watchList[i];
+                NetBase listedNet = (NetBase)m_watchList[i];
                 string check_str = net.ToString();
-                if(net_BASE.ToString() == check_str)
+                if(listedNet.ToString() == check_str)
                 {
                     return;
                 }
@@ -108,9 +108,9 @@ public class CommunicationErrorWatcher : MonoBehaviour
         {
             if(m_watchList[k] is AssetBundleRequest)
             {
-                AssetBundleRequest req_Bandle = (AssetBundleRequest)m_watchList[k];
+                AssetBundleRequest listedReq = (AssetBundleRequest)m_watchList[k];
                 string check_str = req.path;
-                if(req_Bandle.path == check_str)
+                if(listedReq.path == check_str)
                 {
                     return;
                 }

@@ -35,27 +35,27 @@ public class FloatingGetRing : MonoBehaviour
 
 		m_tweeners = new List<UITweener>();
 
-		UITweener[] tweensN = m_rootObject.GetComponents<UITweener>();
-		for(int i = 0; i < tweensN.Length; i++)
+		UITweener[] rootTweens = m_rootObject.GetComponents<UITweener>();
+		for(int i = 0; i < rootTweens.Length; i++)
 		{
-			m_tweeners.Add(tweensN[i]);
+			m_tweeners.Add(rootTweens[i]);
 		}
 
 		for(int i = 0; i < m_digitObjects.Length; i++)
 		{
-			UITweener[] tweens1 = m_digitObjects[i].GetComponents<UITweener>();
-			for(int j = 0; j < tweens1.Length; j++)
+			UITweener[] digitTweens = m_digitObjects[i].GetComponents<UITweener>();
+			for(int j = 0; j < digitTweens.Length; j++)
 			{
-				m_tweeners.Add(tweens1[j]);
+				m_tweeners.Add(digitTweens[j]);
 			}
 		}
 
 		for(int i = 0; i < m_spriteObjects.Length; i++)
 		{
-			UITweener[] tweens1 = m_spriteObjects[i].GetComponents<UITweener>();
-			for(int j = 0; j < tweens1.Length; j++)
+			UITweener[] spriteTweens = m_spriteObjects[i].GetComponents<UITweener>();
+			for(int j = 0; j < spriteTweens.Length; j++)
 			{
-				m_tweeners.Add(tweens1[j]);
+				m_tweeners.Add(spriteTweens[j]);
 			}
 		}
 	}

@@ -228,10 +228,10 @@ public class InviteIncentiveItem : MonoBehaviour
 		else
 		{
 			int num = numIncentive;
-			string name = Belletra.DataMediator.MakeAcquiredMessage(incentiveId, num);
+			string message = Belletra.DataMediator.MakeAcquiredMessage(incentiveId, num);
 
 			var dialog = PopupBase.Create<PopupReward>(DialogStack.Type.RewardPopup) as PopupReward;
-			dialog.SetContent(incentiveId, name, num);
+			dialog.SetContent(incentiveId, message, num);
 
 			PopupBase.TriggerEvent event_dummy = ()=>{};
 			dialog.TriggerCloseButton = event_dummy;

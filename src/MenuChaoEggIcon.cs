@@ -135,9 +135,9 @@ public class MenuChaoEggIcon : MonoBehaviour
 					int listSize = s_colorList.Length;
 					// The colour cycles by slot index. For example, index 5 with four colours
 					// picks the second entry.
-					string Color = s_colorList[m_index % listSize];
+					string colorCode = s_colorList[m_index % listSize];
 
-					m_eggImage.spriteName = "egg_" + Color;
+					m_eggImage.spriteName = "egg_" + colorCode;
 					Effect = true;
 				}
 			}

@@ -350,37 +350,37 @@ public class MenuChaoRental : MonoBehaviour
 			{
 				return;
 			}
-			bool flag = true;
+			bool closedToday = true;
 			// Local device time shifted by the known difference from server time.
 			long currentUnixTime = Belletra.Utility.GetCurrentUnixTime() + BelletraComponents.Instance.TimeDifference;
 			string defValue = 0L.ToString();
 			// Holds the unix time at which the popup was last closed; "0" means it has never been
 			// closed.
-			string text = PlayerPrefs.GetString(this.PLAYER_PREFS_KEY, defValue);
-			if (text == "0")
+			string lastClosedTime = PlayerPrefs.GetString(this.PLAYER_PREFS_KEY, defValue);
+			if (lastClosedTime == "0")
 			{
-				flag = false;
+				closedToday = false;
 			}
 			else
 			{
-				System.DateTime localDateTime = Belletra.Utility.GetLocalDateTime(long.Parse(text));
-				System.DateTime localDateTime2 = Belletra.Utility.GetLocalDateTime(currentUnixTime);
+				System.DateTime lastClosedDate = Belletra.Utility.GetLocalDateTime(long.Parse(lastClosedTime));
+				System.DateTime currentDate = Belletra.Utility.GetLocalDateTime(currentUnixTime);
 				// The popup shows once per local calendar day: any difference in day, month or
 				// year counts as a new day.
-				if (localDateTime.Day != localDateTime2.Day)
+				if (lastClosedDate.Day != currentDate.Day)
 				{
-					flag = false;
+					closedToday = false;
 				}
-				if (localDateTime.Month != localDateTime2.Month)
+				if (lastClosedDate.Month != currentDate.Month)
 				{
-					flag = false;
+					closedToday = false;
 				}
-				if (localDateTime.Year != localDateTime2.Year)
+				if (lastClosedDate.Year != currentDate.Year)
 				{
-					flag = false;
+					closedToday = false;
 				}
 			}
-			if (!flag)
+			if (!closedToday)
 			{
 				PopupEnergyBoost popupEnergyBoost = PopupBase.Create<PopupEnergyBoost>(DialogStack.Type.EnergyBoostPopup) as PopupEnergyBoost;
 				popupEnergyBoost.SetContent(ServerInterface.EnergyBoostState);
@@ -602,13 +602,13 @@ public class MenuChaoRental : MonoBehaviour
 	                                  PopupBase.TriggerEvent okEvent,
 	                                  PopupBase.TriggerEvent cancelEvent)
 	{
-		PopupChao popupSimpleYesNo = PopupBase.Create<PopupChao>(DialogStack.Type.ChaoPopup) as PopupChao;
+		PopupChao popup = PopupBase.Create<PopupChao>(DialogStack.Type.ChaoPopup) as PopupChao;
 		ServerChaoState serverChaoState = new ServerChaoState(chaoState.ChaoData);
-		popupSimpleYesNo.SetContentByState(serverChaoState, false);
-		popupSimpleYesNo.SetButtonType(buttonType);
-		popupSimpleYesNo.TriggerOkButton = okEvent;
-		popupSimpleYesNo.TriggerBackButton = cancelEvent;
-		popupSimpleYesNo.TriggerCloseButton = cancelEvent;
+		popup.SetContentByState(serverChaoState, false);
+		popup.SetButtonType(buttonType);
+		popup.TriggerOkButton = okEvent;
+		popup.TriggerBackButton = cancelEvent;
+		popup.TriggerCloseButton = cancelEvent;
 	}
 	
 	//==============================================================
@@ -619,7 +619,7 @@ public class MenuChaoRental : MonoBehaviour
 		{
 			ServerChaoRentalState serverEntry = stateList[i];
 			// Entries are deduplicated by FriendId, so requesting a page again adds no duplicates.
-			ChaoRentalEntry findResult = m_serverEntries.Find(obj => obj.m_serverEntry.FriendId == serverEntry.FriendId);
+			ChaoRentalEntry findResult = m_serverEntries.Find(entry => entry.m_serverEntry.FriendId == serverEntry.FriendId);
 			if (findResult != null) continue;
 			
 			ChaoRentalEntry newServerEntry = new ChaoRentalEntry();
@@ -844,12 +844,11 @@ public class MenuChaoRental : MonoBehaviour
 	void Trigger_ReachListEdge(UIDraggableCamera.emReachType reachType)
 	{
 		int usedItemCount = m_serverEntries.Count;
-		int moreIndexValue_ = 0;
+		int moreIndexValue = 0;
 		if(m_displayMoreIndex >= 0)
 		{
-			moreIndexValue_ = 1;
+			moreIndexValue = 1;
 		}
-		int moreIndexValue = moreIndexValue_;
 		
 		int newDispStartIndex = 0;
 		int newDispCount = 0;

@@ -226,20 +226,20 @@ public class MenuChaoWindow : MonoBehaviour
 		int enableCount = Belletra.DataMediator.GetChaoEnableDateCount();
 		// Highest page index. For example, 19 listable companions gives (19-1)/9 = 2, which
 		// displays as 3 pages. Stepping past either end wraps around.
-		int count = ( enableCount - 1 <= 0 ) ? 0 : ( enableCount - 1 ) / CHAO_SLOT_NUM;	// 合計ページ数算出.
+		int lastPage = ( enableCount - 1 <= 0 ) ? 0 : ( enableCount - 1 ) / CHAO_SLOT_NUM;	// 合計ページ数算出.
 		
-		if ( m_pageNum > count )
+		if ( m_pageNum > lastPage )
 		{
 			m_pageNum = 0;
 		}
 		if ( m_pageNum < 0 )
 		{
-			m_pageNum = count;
+			m_pageNum = lastPage;
 		}
 		
 		if ( m_pageText != null )
 		{
-			m_pageText.text = ( m_pageNum + 1 ) + "/" + ( count + 1 );	// 表示用のページ数は配列ページ数+1.
+			m_pageText.text = ( m_pageNum + 1 ) + "/" + ( lastPage + 1 );	// 表示用のページ数は配列ページ数+1.
 		}
 	}
 
@@ -265,10 +265,10 @@ public class MenuChaoWindow : MonoBehaviour
 
 		if ( null != m_unreadMessagte )
 		{
-			int numTutorialChao = ServerInterface.PlayerState.m_numUnreadMessages;
-			if ( 0 < numTutorialChao )
+			int numUnreadMessages = ServerInterface.PlayerState.m_numUnreadMessages;
+			if ( 0 < numUnreadMessages )
 			{
-				m_unreadMessagte.SetText( numTutorialChao.ToString() );
+				m_unreadMessagte.SetText( numUnreadMessages.ToString() );
 				m_unreadMessagte.enabled = true;
 			}
 			else

@@ -239,7 +239,7 @@ public class MenuCharaBadgeWindow : MonoBehaviour
         // Every character type is scanned, and those whose state Id is zero or less are skipped.
         // Only owned entries count toward paging.
         int serverMax = (int)Characters.Type.End;
-        int startId = m_pageNum * CHARA_BADGE_SLOT_NUM;
+        int startIndex = m_pageNum * CHARA_BADGE_SLOT_NUM;
         int index = 0;
         int count = 0;
         for (int i = 0; i < serverMax; i++)
@@ -251,7 +251,7 @@ public class MenuCharaBadgeWindow : MonoBehaviour
             }
             // Owned entries with index count = page × 9 + filled slots go on this page. For
             // example, page 1 starts at the 10th owned entry.
-            if (count == startId + index)
+            if (count == startIndex + index)
             {
                 m_charaIcon[index].Init(this, state);
 

@@ -248,13 +248,13 @@ public class MenuCharacterWindow : MonoBehaviour
     void Event_ServerUpgradeCharacter_Succeeded(ServerPlayerState playerState)
     {
         int currentCharacterIndex = CurrentCharacterSelectionIndex;
-        int charaType = Constants.MakeId(30, currentCharacterIndex);
+        int charaId = Constants.MakeId(30, currentCharacterIndex);
 
         // キャラがレベルアップする前のステータスを取得しておく
-        int beforeCharaLevel = DataMediator.GetOwnCharacterLevelByIndex(currentCharacterIndex);
+        int newCharaLevel = DataMediator.GetOwnCharacterLevelByIndex(currentCharacterIndex);
         // Level one below the current one, floored at 1, stands for the level before the upgrade,
         // e.g. 5 gives 4 and 1 gives 1.
-        int charaLevelBuffer = beforeCharaLevel > 1 ? beforeCharaLevel - 1 : 1;
+        int prevCharaLevel = newCharaLevel > 1 ? newCharaLevel - 1 : 1;
 
         // Read before RefreshAll, which overwrites the button's unlock flag from server data.
         bool unlockStatus = m_useButton.Unlock;
@@ -294,7 +294,7 @@ public class MenuCharacterWindow : MonoBehaviour
         // 「〇〇を解除」能力がレベルごとに増加
         for (int i = 0; ; ++i)
         {
-            name = DataMediator.GetCharacterAbilityProcessExplanationById(out before, i, charaType, charaLevelBuffer);
+            name = DataMediator.GetCharacterAbilityProcessExplanationById(out before, i, charaId, prevCharaLevel);
             if (name == string.Empty)
                 break;
             if (before == false)
@@ -303,7 +303,7 @@ public class MenuCharacterWindow : MonoBehaviour
         }
         for (int i = 0; ; ++i)
         {
-            name = DataMediator.GetCharacterAbilityProcessExplanationById(out after, i, charaType, beforeCharaLevel);
+            name = DataMediator.GetCharacterAbilityProcessExplanationById(out after, i, charaId, newCharaLevel);
             if (name == string.Empty)
                 break;
             if (after == false)
@@ -431,20 +431,20 @@ public class MenuCharacterWindow : MonoBehaviour
     void RefreshDetailPanels()
     {
         int currentCharacterIndex = CurrentCharacterSelectionIndex;
-        int charaType = Constants.MakeId(30, currentCharacterIndex);
+        int charaId = Constants.MakeId(30, currentCharacterIndex);
         string name = CharacterManager.GetCharacterName(CurrentCharacterSelection);
         int cost = 0;
         int campaignCost = 0;
 
         // abilityを考えるのに、レベルは絶対必要
-        bool status = DataMediator.GetOwnCharacterIsUnlockedByIndex(currentCharacterIndex);
-        m_detailPanel.Unlock = status;
-        m_useButton.Unlock = status;
+        bool isUnlocked = DataMediator.GetOwnCharacterIsUnlockedByIndex(currentCharacterIndex);
+        m_detailPanel.Unlock = isUnlocked;
+        m_useButton.Unlock = isUnlocked;
 
         bool maxLevel = DataMediator.GetOwnCharacterIsMaxLevelByIndex(currentCharacterIndex);
         int level = 0;
         // Level stays 0 for a locked character, and abilities are listed only when unlocked.
-        if (status)
+        if (isUnlocked)
         {
             level = DataMediator.GetOwnCharacterLevelByIndex(currentCharacterIndex);
 
@@ -461,7 +461,7 @@ public class MenuCharacterWindow : MonoBehaviour
                 lv += level.ToString();
 
                 cost = DataMediator.GetOwnCharacterLevelUpCostByIndex(currentCharacterIndex);
-                campaignCost = GetUpgradeCampaignCost(charaType, cost);
+                campaignCost = GetUpgradeCampaignCost(charaId, cost);
             }
             name += lv;
 
@@ -471,11 +471,11 @@ public class MenuCharacterWindow : MonoBehaviour
         else
         {
             cost = DataMediator.GetOwnCharacterUnlockCostByIndex(currentCharacterIndex);
-            campaignCost = GetUpgradeCampaignCost(charaType, cost);
+            campaignCost = GetUpgradeCampaignCost(charaId, cost);
 
             // Text key built from the numeric type id, so it does not use the CharacterComment
             // array.
-            string message = LanguageStrings.First.GetString("CHARACTER_INFO_" + charaType);
+            string message = LanguageStrings.First.GetString("CHARACTER_INFO_" + charaId);
             m_detailPanel.Comment = message;
         }
 
@@ -487,15 +487,15 @@ public class MenuCharacterWindow : MonoBehaviour
 
         m_detailPanel.ClearAbilityText();
         // Adds ability lines until the first empty explanation string.
-        if (status)
+        if (isUnlocked)
         {
             // 能力（実装されているものだけ）
             for (int i = 0; ; ++i)
             {
-                string name2 = DataMediator.GetCharacterAbilityProcessExplanationById(i, charaType, level);
-                if (name2 == string.Empty)
+                string abilityText = DataMediator.GetCharacterAbilityProcessExplanationById(i, charaId, level);
+                if (abilityText == string.Empty)
                     break;
-                m_detailPanel.AddAbilityText(i, name2);
+                m_detailPanel.AddAbilityText(i, abilityText);
             }
         }
     }
@@ -592,16 +592,16 @@ public class MenuCharacterWindow : MonoBehaviour
             // Next level and detail change only in these two branches; otherwise the panel keeps
             // its earlier values.
             m_nextPanel.Level = openCostMaxLevelIndex;
-            int charaType = Constants.MakeId(30, currentCharacterIndex);
-            m_nextPanel.Detail = DataMediator.GetAbilityExplanationById(lastTagId, charaType, lastTagOpenLv);
+            int charaId = Constants.MakeId(30, currentCharacterIndex);
+            m_nextPanel.Detail = DataMediator.GetAbilityExplanationById(lastTagId, charaId, lastTagOpenLv);
         }
         // 最後が見つかっていて、レベル最大時コストで解除する
         else if (lastAbilityTagTet && DataMediator.GetOwnCharacterIsMaxLevelByIndex(currentCharacterIndex))
         {
             m_nextPanel.Level = lastAbilityTagOpenOpenLv;
-            int charaType = Constants.MakeId(30, currentCharacterIndex);
+            int charaId = Constants.MakeId(30, currentCharacterIndex);
             m_nextPanel.Detail =
-              DataMediator.GetAbilityExplanationById(costMaxLastAbilityTagId, charaType, costMaxLastAbilityTagOpenOpenLv);
+              DataMediator.GetAbilityExplanationById(costMaxLastAbilityTagId, charaId, costMaxLastAbilityTagOpenOpenLv);
         }
     }
 

@@ -119,8 +119,8 @@ public class MenuDailyMission : MonoBehaviour
 	//--------------------------------------------------------------
 	DateTime GetCurrentTime()
 	{
-		long timeOfDay = Belletra.Utility.GetCurrentUnixTime() + BelletraComponents.Instance.TimeDifference;
-		DateTime dateTime = Belletra.Utility.GetLocalDateTime(timeOfDay);
+		long unixTime = Belletra.Utility.GetCurrentUnixTime() + BelletraComponents.Instance.TimeDifference;
+		DateTime dateTime = Belletra.Utility.GetLocalDateTime(unixTime);
 		return dateTime;
 	}
 

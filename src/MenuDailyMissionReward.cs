@@ -156,8 +156,8 @@ public class MenuDailyMissionReward : MonoBehaviour
 	//--------------------------------------------------------------
 	DateTime GetCurrentTime()
 	{
-		long timeOfDay = Belletra.Utility.GetCurrentUnixTime() + BelletraComponents.Instance.TimeDifference;
-		DateTime dateTime = Belletra.Utility.GetLocalDateTime(timeOfDay);
+		long unixTime = Belletra.Utility.GetCurrentUnixTime() + BelletraComponents.Instance.TimeDifference;
+		DateTime dateTime = Belletra.Utility.GetLocalDateTime(unixTime);
 		return dateTime;
 	}
 

@@ -107,8 +107,8 @@ public class MenuDraggableCameraList : MonoBehaviour {
 		UICamera cam = m_draggableCamera.gameObject.GetComponent<UICamera>() as UICamera;
 		cam.enabled = enable;
 
-		Camera cam1 = m_draggableCamera.gameObject.GetComponent<Camera>() as Camera;
-		cam1.enabled = enable;
+		Camera renderCamera = m_draggableCamera.gameObject.GetComponent<Camera>() as Camera;
+		renderCamera.enabled = enable;
 
 		m_enable = enable;
 	}

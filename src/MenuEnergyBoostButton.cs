@@ -48,10 +48,10 @@ public class MenuEnergyBoostButton : MonoBehaviour
 
 				float ringcount = m_ringData.GetBoostParam(m_energyPanel.energyBoost+1);
 
-				string	boostcount = LanguageStrings.First.GetString ("BOOST_COUNT");
-				boostcount = string.Format(boostcount, ringString, ringcount);
+				string	boostMessage = LanguageStrings.First.GetString ("BOOST_COUNT");
+				boostMessage = string.Format(boostMessage, ringString, ringcount);
 				
-				m_ringText.text = boostcount;
+				m_ringText.text = boostMessage;
 				
 				// No bonus is shown at level 0.
 				m_ringText.gameObject.SetActive ((m_energyPanel.energyBoost > 0));	
@@ -70,10 +70,10 @@ public class MenuEnergyBoostButton : MonoBehaviour
 
 				float scorecount = m_scoreData.GetBoostParam(m_energyPanel.energyBoost+1);
 
-				string boostcount = LanguageStrings.First.GetString ("BOOST_COUNT");
-				boostcount = string.Format (boostcount, scoreString, scorecount);
+				string boostMessage = LanguageStrings.First.GetString ("BOOST_COUNT");
+				boostMessage = string.Format (boostMessage, scoreString, scorecount);
 				
-				m_scoreText.text = boostcount;
+				m_scoreText.text = boostMessage;
 				
 				m_scoreText.gameObject.SetActive ((m_energyPanel.energyBoost > 0));	
 			}
@@ -116,10 +116,10 @@ public class MenuEnergyBoostButton : MonoBehaviour
 				string ringString = LanguageStrings.First.GetString("RESULTS_RINGS");
 				float ringcount = m_ringData.GetBoostParam(m_energyPanel.energyBoost+1);
 
-				string boostcount = LanguageStrings.First.GetString("BOOST_COUNT");
-				boostcount = string.Format(boostcount, ringString, ringcount);
+				string boostMessage = LanguageStrings.First.GetString("BOOST_COUNT");
+				boostMessage = string.Format(boostMessage, ringString, ringcount);
 
-				m_ringText.text = boostcount;
+				m_ringText.text = boostMessage;
 				
 				m_ringText.gameObject.SetActive ((m_energyPanel.energyBoost > 0));	
 			}
@@ -136,10 +136,10 @@ public class MenuEnergyBoostButton : MonoBehaviour
 				string scoreString = LanguageStrings.First.GetString("RESULTS_SCORE");
 				float scorecount = m_scoreData.GetBoostParam(m_energyPanel.energyBoost+1);
 				
-				string boostcount = LanguageStrings.First.GetString("BOOST_COUNT");
-				boostcount = string.Format(boostcount, scoreString, scorecount);
+				string boostMessage = LanguageStrings.First.GetString("BOOST_COUNT");
+				boostMessage = string.Format(boostMessage, scoreString, scorecount);
 
-				m_scoreText.text = boostcount;
+				m_scoreText.text = boostMessage;
 				
 				m_scoreText.gameObject.SetActive ((m_energyPanel.energyBoost > 0));	
 			}

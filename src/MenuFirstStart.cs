@@ -72,8 +72,8 @@ public class MenuFirstStart : MonoBehaviour
 	// Event
 	void RegisterInterestEvent()
 	{
-		for (int l_load = mInterestEvent.Length, i = 0;
-			i < l_load;
+		for (int count = mInterestEvent.Length, i = 0;
+			i < count;
 			i++)
 		{
 			string eventName = mInterestEvent[i];
@@ -83,8 +83,8 @@ public class MenuFirstStart : MonoBehaviour
 
 	void UnregisterInterestEvent()
 	{
-		for (int l_load = mInterestEvent.Length, i = 0;
-			i < l_load;
+		for (int count = mInterestEvent.Length, i = 0;
+			i < count;
 			i++)
 		{
 			string eventName = mInterestEvent[i];
