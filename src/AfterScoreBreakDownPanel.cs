@@ -85,38 +85,38 @@ public class AfterScoreBreakDownPanel : MonoBehaviour
         SetAdditionRingData();
 
         int distance = (int)(ScoreTracker.SonicDistanceTravelled);
-        m_distance.text = LanguageUtils.FormatNumber((int)distance);
+        m_distance.text = LanguageUtils.FormatNumber(distance);
 
         float[] scoreBreakdown = ScoreTracker.ScoreBreakDown;
         long distScore = (long)scoreBreakdown[(int)ScoreTracker.Score.Distance];
-        m_distScore.text = LanguageUtils.FormatNumber((long)distScore);
+        m_distScore.text = LanguageUtils.FormatNumber(distScore);
 
         long goldPerlCount = RingStorage.GetGoldPerlCount;
-        m_goldPerlCount.text = LanguageUtils.FormatNumber((long)goldPerlCount);
+        m_goldPerlCount.text = LanguageUtils.FormatNumber(goldPerlCount);
         long silverPerlCount = RingStorage.GetSilverPerlCount;
-        m_silverPerlCount.text = LanguageUtils.FormatNumber((long)silverPerlCount);
+        m_silverPerlCount.text = LanguageUtils.FormatNumber(silverPerlCount);
         long copperPerlCount = RingStorage.GetCopperPerlCount;
-        m_copperPerlCount.text = LanguageUtils.FormatNumber((long)copperPerlCount);
+        m_copperPerlCount.text = LanguageUtils.FormatNumber(copperPerlCount);
         long perlScore = (long)scoreBreakdown[(int)ScoreTracker.Score.Material];
-        m_perlScore.text = LanguageUtils.FormatNumber((long)perlScore);
+        m_perlScore.text = LanguageUtils.FormatNumber(perlScore);
 
         long enemyCount = PlayRatingScore.DestroyEnemy;
-        m_enemyCount.text = LanguageUtils.FormatNumber((long)enemyCount);
+        m_enemyCount.text = LanguageUtils.FormatNumber(enemyCount);
         long enemyScore = (long)scoreBreakdown[(int)ScoreTracker.Score.Enemy];
-        m_enemyScore.text = LanguageUtils.FormatNumber((long)enemyScore);
+        m_enemyScore.text = LanguageUtils.FormatNumber(enemyScore);
 
         long itemScore = (long)scoreBreakdown[(int)ScoreTracker.Score.Item];
-        m_itemScore.text = LanguageUtils.FormatNumber((long)itemScore);
+        m_itemScore.text = LanguageUtils.FormatNumber(itemScore);
         
         long ringBonusScore = (long)scoreBreakdown[(int)ScoreTracker.Score.Ring];
-        m_ringBonusScore.text = LanguageUtils.FormatNumber((long)ringBonusScore);
+        m_ringBonusScore.text = LanguageUtils.FormatNumber(ringBonusScore);
 
         // The character bonus shown is its tracked breakdown share plus the current score view
         // times the character score-bonus parameter, e.g. 200 + 10000 * 0.05 = 700.
-        long charaBonusScore = (long)((float)scoreBreakdown[(int)ScoreTracker.Score.Chara] + ScoreTracker.CurrentScoreView * PowerUps.GetParameter(PowerUps.Type.ScoreBonus, PowerUps.Source.Chara));
+        long charaBonusScore = (long)(scoreBreakdown[(int)ScoreTracker.Score.Chara] + ScoreTracker.CurrentScoreView * PowerUps.GetParameter(PowerUps.Type.ScoreBonus, PowerUps.Source.Chara));
         m_charaBonusScore.text = LanguageUtils.FormatNumber(charaBonusScore);
 
-        long chaoBonusScore = (long)((float)(scoreBreakdown[(int)ScoreTracker.Score.Chao] + ScoreTracker.CurrentScoreView * PowerUps.GetParameter(PowerUps.Type.ScoreBonus, PowerUps.Source.Chao)));
+        long chaoBonusScore = (long)(scoreBreakdown[(int)ScoreTracker.Score.Chao] + ScoreTracker.CurrentScoreView * PowerUps.GetParameter(PowerUps.Type.ScoreBonus, PowerUps.Source.Chao));
         m_chaoBonusScore.text = LanguageUtils.FormatNumber(chaoBonusScore);
 
         // Mileage score is the flat bonus plus the extra part of the multiplier on the non-bonus

@@ -439,7 +439,7 @@ public class CharaBadgeListItem : MonoBehaviour
             // The popup is given the badge-level campaign for this badge, which may be null when
             // none is running.
             ServerCampaignData camp = ServerInterface.CampaignState.GetCampaignInSession(Constants.Campaign.emType.CharacterBadgeLevel, m_charaState.BadgeId);
-            PopupCharaBadge popup = PopupBase.Create<PopupCharaBadge>(DialogStack.Type.CharaBadgePopup) as PopupCharaBadge;
+            PopupCharaBadge popup = PopupBase.Create<PopupCharaBadge>(DialogStack.Type.CharaBadgePopup);
             popup.SetContent(m_charaState, camp);
 
             // OK and Close share one handler that only turns the list buttons back on.

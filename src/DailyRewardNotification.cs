@@ -36,7 +36,7 @@ public class DailyRewardNotification : MonoBehaviour
 		if (m_rouletteCost != null)
 		{
 			// Owning any roulette token makes the shown cost 0.
-			int cost = (int)((ServerInterface.WheelOptions.m_numRouletteToken > 0) ? 0 : ServerInterface.WheelOptions.m_spinCost);
+			int cost = (ServerInterface.WheelOptions.m_numRouletteToken > 0) ? 0 : ServerInterface.WheelOptions.m_spinCost;
 			// With the campaign data left null, the campaign branch below never runs.
 			ServerCampaignData campaignData = null;
 			if ((campaignData != null) && campaignData.InSession())

@@ -6,7 +6,7 @@ public class Dialog_StarRingReward
 {
 	public static void Display(StarRingsRewards.Reason reason)
 	{
-		PopupMessage popup = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+		PopupMessage popup = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
 		popup.SetMessageContent(LanguageStrings.First.GetString("STAR_RING_REWARD_" + reason.ToString().ToUpperInvariant()));
 	}
 }

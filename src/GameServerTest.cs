@@ -63,7 +63,7 @@ public class GameServerTest : MonoBehaviour
 		if (GUI.Button(rect, "Spend Energy"))
 		{
 			print("Spending energy...");
-			EventDispatch.GenerateEvent("ServerStartAct", new System.Collections.Generic.List<int> { 1 }, "", (int)1, true);
+			EventDispatch.GenerateEvent("ServerStartAct", new System.Collections.Generic.List<int> { 1 }, "", 1, true);
 		}
 		
 		rect.y += 40;

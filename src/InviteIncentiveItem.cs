@@ -214,7 +214,7 @@ public class InviteIncentiveItem : MonoBehaviour
 		if(Belletra.Constants.GetIdType(incentiveId) == 40)
 		{
 			int level = additionalValue_2;
-			var dialog = PopupBase.Create<PopupChao>(DialogStack.Type.ChaoPopup) as PopupChao;
+			var dialog = PopupBase.Create<PopupChao>(DialogStack.Type.ChaoPopup);
 			dialog.SetContentByLevel(incentiveId, level, false);
 			dialog.SetButtonType(PopupChao.emOkButtonType.LeaderOrSub);
 
@@ -230,7 +230,7 @@ public class InviteIncentiveItem : MonoBehaviour
 			int num = numIncentive;
 			string message = Belletra.DataMediator.MakeAcquiredMessage(incentiveId, num);
 
-			var dialog = PopupBase.Create<PopupReward>(DialogStack.Type.RewardPopup) as PopupReward;
+			var dialog = PopupBase.Create<PopupReward>(DialogStack.Type.RewardPopup);
 			dialog.SetContent(incentiveId, message, num);
 
 			PopupBase.TriggerEvent event_dummy = ()=>{};

@@ -382,7 +382,7 @@ public class MenuChaoRental : MonoBehaviour
 			}
 			if (!closedToday)
 			{
-				PopupEnergyBoost popupEnergyBoost = PopupBase.Create<PopupEnergyBoost>(DialogStack.Type.EnergyBoostPopup) as PopupEnergyBoost;
+				PopupEnergyBoost popupEnergyBoost = PopupBase.Create<PopupEnergyBoost>(DialogStack.Type.EnergyBoostPopup);
 				popupEnergyBoost.SetContent(ServerInterface.EnergyBoostState);
 				popupEnergyBoost.VisibleBackButton = false;
 				// The timestamp is saved only when OK or close is pressed. If neither is pressed,
@@ -602,7 +602,7 @@ public class MenuChaoRental : MonoBehaviour
 	                                  PopupBase.TriggerEvent okEvent,
 	                                  PopupBase.TriggerEvent cancelEvent)
 	{
-		PopupChao popup = PopupBase.Create<PopupChao>(DialogStack.Type.ChaoPopup) as PopupChao;
+		PopupChao popup = PopupBase.Create<PopupChao>(DialogStack.Type.ChaoPopup);
 		ServerChaoState serverChaoState = new ServerChaoState(chaoState.ChaoData);
 		popup.SetContentByState(serverChaoState, false);
 		popup.SetButtonType(buttonType);

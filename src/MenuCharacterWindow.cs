@@ -324,7 +324,7 @@ public class MenuCharacterWindow : MonoBehaviour
         yield return new WaitForSeconds(seconds);
 
         string message = LanguageStrings.First.GetString("TUTORIAL_MENU06");
-        PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+        PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
         dialog.SetMessageContent(message);
         // No-op OK handler; with close and back hidden, OK is the only way out.
         dialog.TriggerOkButton = () => { return; };

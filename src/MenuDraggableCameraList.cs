@@ -104,10 +104,10 @@ public class MenuDraggableCameraList : MonoBehaviour {
 	{
 		// Both the NGUI event camera and the render camera are toggled so a disabled list neither
 		// draws nor takes input.
-		UICamera cam = m_draggableCamera.gameObject.GetComponent<UICamera>() as UICamera;
+		UICamera cam = m_draggableCamera.gameObject.GetComponent<UICamera>();
 		cam.enabled = enable;
 
-		Camera renderCamera = m_draggableCamera.gameObject.GetComponent<Camera>() as Camera;
+		Camera renderCamera = m_draggableCamera.gameObject.GetComponent<Camera>();
 		renderCamera.enabled = enable;
 
 		m_enable = enable;

@@ -195,7 +195,7 @@ public class MenuFriendsRequestEnergy : MonoBehaviour
 			
 			string bodyText = LanguageStrings.First.GetString("DIALOG_FRIEND_MESSAGE_CONFIRM_REQUEST_BODY");
 			
-			PopupMessage popup = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+			PopupMessage popup = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
 
 			popup.SetAcceptCancelContent(bodyText);
 

@@ -481,7 +481,7 @@ public class MenuGameFriends : MonoBehaviour
 			
 			string bodyText =  LanguageStrings.First.GetString("DIALOG_REQUEST_ENERGY");
 			
-			PopupMessage popup = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+			PopupMessage popup = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
 			
 			popup.SetAcceptCancelContent(bodyText);
 			// The row is switched to "sent" right away, before the server confirms.

@@ -44,7 +44,7 @@ public class MenuGameOverHintDialog : ResultsFlowScreen
 
 			string message = LanguageStrings.First.GetString("SONICHINT_JACKPOT");
 
-			PopupHint dialog = PopupBase.Create<PopupHint>(DialogStack.Type.HintPopup, false) as PopupHint;
+			PopupHint dialog = PopupBase.Create<PopupHint>(DialogStack.Type.HintPopup, false);
 			dialog.SetMessageContent(message);
 			dialog.TriggerOnHidden = () => {
 				isHintDialog = false;

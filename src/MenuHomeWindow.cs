@@ -173,7 +173,7 @@ public class MenuHomeWindow : MonoBehaviour
 		string message = string.Empty;
 		message = ServerInterface.NoticeMessage.GetMessage(100000);
 		
-		PopupScrollMessage dialog = PopupBase.Create<PopupScrollMessage>(DialogStack.Type.ScrollMessagePopup) as PopupScrollMessage;
+		PopupScrollMessage dialog = PopupBase.Create<PopupScrollMessage>(DialogStack.Type.ScrollMessagePopup);
 		dialog.SetMessageContent(message);
 		dialog.TriggerOkButton = dialog.TriggerCloseButton = () => {};
 		dialog.VisibleBackButton = false;
@@ -334,7 +334,7 @@ public class MenuHomeWindow : MonoBehaviour
 
 			isWaiting = true;
 			string message = LanguageStrings.First.GetString("COMEBACK_REWARD");
-			PopupHint dialog = PopupBase.Create<PopupHint>(DialogStack.Type.HintPopup, true) as PopupHint;
+			PopupHint dialog = PopupBase.Create<PopupHint>(DialogStack.Type.HintPopup, true);
 			dialog.SetContent(message, present.m_itemId, present.m_num);
 			dialog.TriggerOkButton = dialog.TriggerCloseButton = () => { isWaiting = false; };
 

@@ -172,7 +172,7 @@ public class MenuInviteFriends : MonoBehaviour
 			
 			string bodyText = LanguageStrings.First.GetString("DIALOG_LINE_INVITE_FRIEND_BODY");
 			
-			PopupMessage popup = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+			PopupMessage popup = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
 
 			popup.SetAcceptCancelContent(bodyText);
 			popup.TriggerOkButton = Event_FriendInviteConfimationOK;

@@ -759,7 +759,7 @@ public class MenuLeaderboard : MonoBehaviour
 
             // メッセージ確認ダイアログを表示.
             string message = LanguageStrings.First.GetString("DIALOG_FRIEND_MESSAGE_CONFIRM_SEND_BODY");
-            PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+            PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
             dialog.SetAcceptCancelContent(message);
             dialog.TriggerOkButton = Event_FriendsMessageConfirmSendEnergyOK;
             dialog.TriggerBackButton = dialog.TriggerCloseButton = Event_FriendsMessageConfirmSendEnergyCancel;
@@ -965,7 +965,7 @@ public class MenuLeaderboard : MonoBehaviour
         if (false == SocialPlatform.IsGuest)
         {
             string message = LanguageStrings.First.GetString("DIALOG_NICKNAME");
-            PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+            PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
             dialog.SetContent(message, true, false, false, false, false);
             var nodeGuiTrigger = DialogStack.GetDialogTrigger(DialogStack.Type.MessagePopup);
             // Waits until the nickname popup closes.
@@ -1053,7 +1053,7 @@ public class MenuLeaderboard : MonoBehaviour
             if (40 == Constants.GetIdType(itemId))
             {
                 int level = presentList[i].m_additionalInfo2;
-                PopupChao dialog = PopupBase.Create<PopupChao>(DialogStack.Type.ChaoPopup) as PopupChao;
+                PopupChao dialog = PopupBase.Create<PopupChao>(DialogStack.Type.ChaoPopup);
                 dialog.SetContentByLevel(itemId, level, false);
                 dialog.SetButtonType(PopupChao.emOkButtonType.LeaderOrSub);
                 dialog.TriggerBackButton = dialog.TriggerCloseButton = dialog.TriggerSubButton = dialog.TriggerLeaderButton = () => { doneChecked = true; };
@@ -1063,7 +1063,7 @@ public class MenuLeaderboard : MonoBehaviour
             {
                 int num = presentList[i].m_num;
                 string message = DataMediator.MakeAcquiredMessage(itemId, num);
-                PopupReward dialog = PopupBase.Create<PopupReward>(DialogStack.Type.RewardPopup) as PopupReward;
+                PopupReward dialog = PopupBase.Create<PopupReward>(DialogStack.Type.RewardPopup);
                 dialog.SetContent(itemId, message, num);
                 dialog.TriggerBackButton = dialog.TriggerCloseButton = dialog.TriggerOkButton = () => { doneChecked = true; };
                 transGuiTrigger = DialogStack.GetDialogTrigger(DialogStack.Type.RewardPopup);
@@ -1114,7 +1114,7 @@ public class MenuLeaderboard : MonoBehaviour
             m_isSendServer = true;
             EventDispatch.GenerateEvent("ServerRetrievePlayerState");
 
-            PopupRanking dialog = PopupBase.Create<PopupRanking>(DialogStack.Type.RankingPopup) as PopupRanking;
+            PopupRanking dialog = PopupBase.Create<PopupRanking>(DialogStack.Type.RankingPopup);
             dialog.SetContent(leaderboardEntry);
 
             transGuiTrigger = DialogStack.GetDialogTrigger(DialogStack.Type.RankingPopup);
@@ -1140,7 +1140,7 @@ public class MenuLeaderboard : MonoBehaviour
 
         {
             string message = LanguageStrings.First.GetString("RANKING_RESET");
-            PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+            PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
             dialog.SetContent(message, true, false, false, false, false);
             transGuiTrigger = DialogStack.GetDialogTrigger(DialogStack.Type.MessagePopup);
             do

@@ -592,7 +592,7 @@ public class MenuMileageMap : MonoBehaviour
 	{
 		// Length of one route step. routeCount must be above zero; callers outside this method
 		// check that first.
-		float nodeDistance = (float)mapDistance / m_mapData.routeCount;
+		float nodeDistance = mapDistance / m_mapData.routeCount;
 
 		return nodeDistance;
 	}
@@ -711,7 +711,7 @@ public class MenuMileageMap : MonoBehaviour
 			Node n = m_mapData.goalNode;
 			Node p = null;
 
-			float stepDistance = (float)mapDistance / m_mapData.routeCount;
+			float stepDistance = mapDistance / m_mapData.routeCount;
 			float gdis = mapDistance - distance;
 
 			while ((p = n.GetParentNode()) != null)
@@ -735,7 +735,7 @@ public class MenuMileageMap : MonoBehaviour
 			Vector2 p2 = GetPosForNode(next);
 			// gdis is the remainder measured from the goal-side node, so par 0 gives prev and par
 			// 1 gives next.
-			float par = (float)gdis / stepDistance;
+			float par = gdis / stepDistance;
 			pos = p1 + (p2 - p1) * par;
 		}
 

@@ -262,7 +262,7 @@ public class MenuMissions : MonoBehaviour
 
 			// Set progress bar.
 			float progress = MissionUtils.GetMissionSetProgress();
-			m_missionLevelProgress.text = string.Format("{0}%", Mathf.FloorToInt((float)(progress * 100.0f)).ToString());
+			m_missionLevelProgress.text = string.Format("{0}%", Mathf.FloorToInt(progress * 100.0f).ToString());
 			m_missionLevelProgressBar.sliderValue = progress;
 		}
 	}

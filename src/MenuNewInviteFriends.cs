@@ -355,7 +355,7 @@ public class MenuNewInviteFriends : MonoBehaviour
 	{
 		string message = LanguageStrings.First.GetString("DIALOG_NICKNAME");
 
-		PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+		PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
         dialog.SetContent(message, true, false, false, false, false);
 
 		GuiTrigger dialogGuiTrigger = DialogStack.GetDialogTrigger(DialogStack.Type.MessagePopup);
@@ -756,7 +756,7 @@ public class MenuNewInviteFriends : MonoBehaviour
 			{
 	            body			= LanguageStrings.First.GetString("DIALOG_LINE_INVITE_FRIEND_BODY");
 
-				PopupMessage dialog		= PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+				PopupMessage dialog		= PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
 				dialog.SetAcceptCancelContent(body);
 				dialog.TriggerOkButton		= Trigger_FriendInviteConfimationOK;
 				dialog.TriggerCloseButton	= dialog.TriggerBackButton	= Trigger_FriendInviteConfimationCancel;
@@ -765,7 +765,7 @@ public class MenuNewInviteFriends : MonoBehaviour
 			{
 				body = LanguageStrings.First.GetString("ATTENTION_TALK_OFF");
 				
-				PopupMessage dialog		= PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+				PopupMessage dialog		= PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
 				dialog.SetMessageContent(body);
 				// With talkFlag off, OK also routes to cancel, so no invite is sent.
 				dialog.TriggerOkButton		= Trigger_FriendInviteConfimationCancel;
@@ -947,7 +947,7 @@ public class MenuNewInviteFriends : MonoBehaviour
 				// チャオ用ウィンドウ引渡し情報
 				int chaoLevel		= incentiveList[i].m_additionalInfo2;
 
-				PopupChao dialog = PopupBase.Create<PopupChao>(DialogStack.Type.ChaoPopup) as PopupChao;
+				PopupChao dialog = PopupBase.Create<PopupChao>(DialogStack.Type.ChaoPopup);
 				dialog.SetContentByLevel(incentiveId, chaoLevel, false);
 				dialog.SetButtonType(PopupChao.emOkButtonType.LeaderOrSub);
 				// Any button on the popup ends the wait for that reward.
@@ -964,7 +964,7 @@ public class MenuNewInviteFriends : MonoBehaviour
 				itemNum					= incentiveList[i].m_num;
 				message					= DataMediator.MakeAcquiredMessage(incentiveId, itemNum);
 
-				PopupReward dialog = PopupBase.Create<PopupReward>(DialogStack.Type.RewardPopup) as PopupReward;
+				PopupReward dialog = PopupBase.Create<PopupReward>(DialogStack.Type.RewardPopup);
 				dialog.SetContent(incentiveId, message, itemNum);
 				dialog.TriggerBackButton	= dialog.TriggerCloseButton	= dialog.TriggerOkButton	= () => {
 					doneChecked				= true;
@@ -1006,7 +1006,7 @@ public class MenuNewInviteFriends : MonoBehaviour
 		// メッセージ生成
 		if (Constants.GetIdType(itemId) == Constants.Type.ChaoIDStart)
 		{
-			PopupChao dialog = PopupBase.Create<PopupChao>(DialogStack.Type.ChaoPopup) as PopupChao;
+			PopupChao dialog = PopupBase.Create<PopupChao>(DialogStack.Type.ChaoPopup);
 			dialog.SetContentByLevel(itemId, chaoLevel, true);
 			dialog.SetButtonType(PopupChao.emOkButtonType.Ok);
 			dialog.SetButtonActive(PopupChao.emButtonPos.Close, false);
@@ -1015,7 +1015,7 @@ public class MenuNewInviteFriends : MonoBehaviour
 		}
 		else
 		{
-			PopupPresent dialog = PopupBase.Create<PopupPresent>(DialogStack.Type.PresentPopup) as PopupPresent;
+			PopupPresent dialog = PopupBase.Create<PopupPresent>(DialogStack.Type.PresentPopup);
 			dialog.SetContent(DataMediator.GetItemExpById(itemId), itemId, numItem);
 			// Callbacks are cleared; the wait below ends when the popup reports idle.
 			dialog.TriggerBackButton	= dialog.TriggerCloseButton	= dialog.TriggerOkButton	= null;

@@ -214,7 +214,7 @@ public class MenuShareWithFriends : MonoBehaviour
 			// message.
 			m_stagedEntry = entry;	
 						
-			PopupMessage popup = PopupBase.Create<PopupMessage>( DialogStack.Type.MessagePopup ) as PopupMessage;
+			PopupMessage popup = PopupBase.Create<PopupMessage>( DialogStack.Type.MessagePopup );
 	
 			if (s_shareType == ShareType.NewScore)
 			{

@@ -35,7 +35,7 @@ public class MenuTutorialSystem : MonoBehaviour
 		if( 0 > id || Constants.Tutorial.MaxCount <= id ){ return; }
 
 		// Dialog.
-		MenuTutorialWindow window = PopupBase.Create<MenuTutorialWindow>( DialogStack.Type.MenuTutorial ) as MenuTutorialWindow;
+		MenuTutorialWindow window = PopupBase.Create<MenuTutorialWindow>( DialogStack.Type.MenuTutorial );
 		window.SetContent( id );
 		window.TriggerOkButton =
 			() => {

@@ -170,7 +170,7 @@ public static class PlayRatingScore
         if (m_ingetsRings != 0 && m_totalRings != 0) {
             // Gives a percentage, matching the 80 and 50 thresholds. For example, 40 of 50 rings
             // gives 80, which rates gold.
-            m_ringAccuracy = (float)(m_ingetsRings * 100f / m_totalRings);
+            m_ringAccuracy = m_ingetsRings * 100f / m_totalRings;
         }
     }
 
@@ -189,7 +189,7 @@ public static class PlayRatingScore
     {
         m_enemyAccuracy = 0f;
         if (m_destroyEnemy != 0 && m_totalEnemy != 0) {
-            m_enemyAccuracy = (float)(m_destroyEnemy * 100f / m_totalEnemy);
+            m_enemyAccuracy = m_destroyEnemy * 100f / m_totalEnemy;
         }
     }
 

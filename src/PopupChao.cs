@@ -647,7 +647,7 @@ public class PopupChao : PopupBase
                     SetLevel(state.Level);
                 }
 
-                m_powerRank.SetRank((int)state.PowerUpLevel, ChaoPowerRank.emFormat.NumCount);
+                m_powerRank.SetRank(state.PowerUpLevel, ChaoPowerRank.emFormat.NumCount);
 
                 // Status icons take precedence in this order: New, then MaxLevel, then LvUp. The
                 // effect plays only when isGet is set.
@@ -800,7 +800,7 @@ public class PopupChao : PopupBase
     }
     void UpdatePowerUpInfoFromState(ServerChaoState state)
     {
-        m_powerRank.SetRank((int)state.PowerUpLevel, ChaoPowerRank.emFormat.NumCount);
+        m_powerRank.SetRank(state.PowerUpLevel, ChaoPowerRank.emFormat.NumCount);
         // On the power-up tab the level label shows the power-up level, not the chao level. A
         // power-up level of 0 hides it.
         SetLevel(state.PowerUpLevel);

@@ -38,7 +38,7 @@ public class PopupReview : MonoBehaviour
     /// <summary>レビュー促進ポップアップ作成</summary>
     public void CreatePopup()
     {
-        PopupMessage popup = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+        PopupMessage popup = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
 
         string text = LanguageStrings.First.GetString("REVIEW_POPUP");
         popup.SetMessageContent(text);
@@ -150,7 +150,7 @@ public class PopupReview : MonoBehaviour
             
             m_presentCount++;
 
-            PopupReward popup = PopupBase.Create<PopupReward>(DialogStack.Type.RewardPopup) as PopupReward;
+            PopupReward popup = PopupBase.Create<PopupReward>(DialogStack.Type.RewardPopup);
 
             string text = DataMediator.MakeAcquiredMessage(itemId, num);
             popup.SetContent(itemId, text, num);

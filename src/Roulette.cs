@@ -550,7 +550,7 @@ public class Roulette : MonoBehaviour
 		yield return null;
 		
 		string message = LanguageStrings.First.GetString("SONICHINT_ROULETTEMORE");
-		PopupHint dialog = PopupBase.Create<PopupHint>(DialogStack.Type.HintPopup, true) as PopupHint;
+		PopupHint dialog = PopupBase.Create<PopupHint>(DialogStack.Type.HintPopup, true);
 		dialog.SetMessageContent(message);
 	}
 	
@@ -585,7 +585,7 @@ public class Roulette : MonoBehaviour
 			message = DataMediator.MakeAcquiredMessage(itemId, itemNum);
 		}
 		
-		PopupReward dialog = PopupBase.Create<PopupReward>(DialogStack.Type.RewardPopup) as PopupReward;
+		PopupReward dialog = PopupBase.Create<PopupReward>(DialogStack.Type.RewardPopup);
 		dialog.SetContent(itemId, message, itemNum);
 		
 		dialog.TriggerOkButton = () =>
@@ -642,7 +642,7 @@ public class Roulette : MonoBehaviour
 		else
 		{
 			string message = LanguageStrings.First.GetString("ALERT_00");
-			PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+			PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
 			dialog.SetMessageContent(message);
 		}
 		

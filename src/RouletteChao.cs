@@ -646,7 +646,7 @@ public class RouletteChao : MonoBehaviour
 			m_pendingPurchase = StoreContent.GetStoreEntry( storeGroup );
 			
 			// キャンペーンガード.
-			m_pendingPurchase.numCost = (int)options.Cost;
+			m_pendingPurchase.numCost = options.Cost;
 			// A campaign price replaces only a non-zero cost, so a free spin stays free.
 			if( 0 != m_pendingPurchase.numCost ){
 				ServerCampaignData campaign = ServerInterface.CampaignState.GetCampaignInSession( ( chaoSpinType == ServerConstants.ChaoSpinType.RSR )? Constants.Campaign.emType.RSRChaoRouletteCost : Constants.Campaign.emType.ChaoRouletteCost );
@@ -662,7 +662,7 @@ public class RouletteChao : MonoBehaviour
 		// Invalid options show a message. It says whether every creature usable now is already at
 		// max level. Ids of 0 or less and creatures outside their usable dates are skipped.
 		bool isAllMax = true;
-		int stateCount = (int)ServerInterface.PlayerState.GetChaoStateArrayCount();
+		int stateCount = ServerInterface.PlayerState.GetChaoStateArrayCount();
 		for(int i = 0; i < stateCount; ++i)
 		{
 			ServerChaoState state = ServerInterface.PlayerState.ChaoStateByArrayIndex( i );

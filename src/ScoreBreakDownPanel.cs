@@ -172,10 +172,10 @@ public class ScoreBreakDownPanel : ScorePanelBase {
 	
 		// The fraction scales the total, so 0.5 of 12345 shows 6172; values past int range would
 		// wrap.
-		int score = (int)((float)currentScoreFraction * ScoreTracker.FinalScore);
+		int score = (int)(currentScoreFraction * ScoreTracker.FinalScore);
 		SetFinalScoreSprite(score);
 
-		int ring = (int)((float)currentScoreFraction * RingStorage.FinalBankedRings);
+		int ring = (int)(currentScoreFraction * RingStorage.FinalBankedRings);
 		SetFinalRingSprite(ring);
 
 		// The high score label climbs with the count but never drops below the previous best.

@@ -207,10 +207,10 @@ public class ScoreBreakDownPanel2 : ScorePanelBase {
 		bool isFinish = false;
 
 		// Counts up only the base portion; the bonus stages add the rest on top.
-		int score = (int)((float)currentScoreFraction * m_currentBonusScoreCount);
+		int score = (int)(currentScoreFraction * m_currentBonusScoreCount);
 		SetFinalScoreSprite(score);
 
-		int ring = (int)((float)currentScoreFraction * m_currentBonusRingCount);
+		int ring = (int)(currentScoreFraction * m_currentBonusRingCount);
 		SetFinalRingSprite(ring);
 
 		long highScore	= System.Math.Max(score, ScoreTracker.PreviousHighScore);
@@ -262,10 +262,10 @@ public class ScoreBreakDownPanel2 : ScorePanelBase {
 		bool isFinish = false;
 
 		int score = m_currentBonusScoreCount;
-		score += (int)((float)currentScoreFraction * m_charaBonusScoreCount);
+		score += (int)(currentScoreFraction * m_charaBonusScoreCount);
 		SetFinalScoreSprite(score);
 		int ring = m_currentBonusRingCount;
-		ring += (int)((float)currentScoreFraction * m_charaBonusRingCount);
+		ring += (int)(currentScoreFraction * m_charaBonusRingCount);
 		SetFinalRingSprite(ring);
 
 		long highScore	= System.Math.Max(score, ScoreTracker.PreviousHighScore);
@@ -323,10 +323,10 @@ public class ScoreBreakDownPanel2 : ScorePanelBase {
 		bool isFinish = false;
 		
 		int score = m_currentBonusScoreCount;
-		score += (int)((float)currentScoreFraction * m_chaoBonusScoreCount[Belletra.DataMediator.BANK_CHAO_INDEX.CHAO_01]);
+		score += (int)(currentScoreFraction * m_chaoBonusScoreCount[Belletra.DataMediator.BANK_CHAO_INDEX.CHAO_01]);
 		SetFinalScoreSprite(score);
 		int ring = m_currentBonusRingCount;
-		ring += (int)((float)currentScoreFraction * m_chaoBonusRingCount[Belletra.DataMediator.BANK_CHAO_INDEX.CHAO_01]);
+		ring += (int)(currentScoreFraction * m_chaoBonusRingCount[Belletra.DataMediator.BANK_CHAO_INDEX.CHAO_01]);
 		SetFinalRingSprite(ring);
 
 		long highScore	= System.Math.Max(score, ScoreTracker.PreviousHighScore);
@@ -376,10 +376,10 @@ public class ScoreBreakDownPanel2 : ScorePanelBase {
 		bool isFinish = false;
 		
 		int score = m_currentBonusScoreCount;
-		score += (int)((float)currentScoreFraction * m_chaoBonusScoreCount[Belletra.DataMediator.BANK_CHAO_INDEX.CHAO_02]);
+		score += (int)(currentScoreFraction * m_chaoBonusScoreCount[Belletra.DataMediator.BANK_CHAO_INDEX.CHAO_02]);
 		SetFinalScoreSprite(score);
 		int ring = m_currentBonusRingCount;
-		ring += (int)((float)currentScoreFraction * m_chaoBonusRingCount[Belletra.DataMediator.BANK_CHAO_INDEX.CHAO_02]);
+		ring += (int)(currentScoreFraction * m_chaoBonusRingCount[Belletra.DataMediator.BANK_CHAO_INDEX.CHAO_02]);
 		SetFinalRingSprite(ring);
 		
 		long highScore	= System.Math.Max(score, ScoreTracker.PreviousHighScore);
@@ -429,10 +429,10 @@ public class ScoreBreakDownPanel2 : ScorePanelBase {
 		bool isFinish = false;
 		
 		int score = m_currentBonusScoreCount;
-		score += (int)((float)currentScoreFraction * m_chaoBonusScoreCount[Belletra.DataMediator.BANK_CHAO_INDEX.CHAO_03]);
+		score += (int)(currentScoreFraction * m_chaoBonusScoreCount[Belletra.DataMediator.BANK_CHAO_INDEX.CHAO_03]);
 		SetFinalScoreSprite(score);
 		int ring = m_currentBonusRingCount;
-		ring += (int)((float)currentScoreFraction * m_chaoBonusRingCount[Belletra.DataMediator.BANK_CHAO_INDEX.CHAO_03]);
+		ring += (int)(currentScoreFraction * m_chaoBonusRingCount[Belletra.DataMediator.BANK_CHAO_INDEX.CHAO_03]);
 		SetFinalRingSprite(ring);
 		
 		long highScore	= System.Math.Max(score, ScoreTracker.PreviousHighScore);
@@ -489,10 +489,10 @@ public class ScoreBreakDownPanel2 : ScorePanelBase {
 		bool isFinish = false;
 		
 		int score = m_currentBonusScoreCount;
-		score += (int)((float)currentScoreFraction * m_energyBoostBonusScoreCount[m_energyBoostcurrentNum]);
+		score += (int)(currentScoreFraction * m_energyBoostBonusScoreCount[m_energyBoostcurrentNum]);
 		SetFinalScoreSprite(score);
 		int ring = m_currentBonusRingCount;
-		ring += (int)((float)currentScoreFraction * m_energyBoostBonusRingCount[m_energyBoostcurrentNum]);
+		ring += (int)(currentScoreFraction * m_energyBoostBonusRingCount[m_energyBoostcurrentNum]);
 		SetFinalRingSprite(ring);
 		
 		long highScore	= System.Math.Max(score, ScoreTracker.PreviousHighScore);

@@ -98,7 +98,7 @@ public class ServerNoticeInfo
 			}
 			else
 			{
-				DateTime checkedDate = Utility.GetLocalDateTime((long)Int64.Parse(checkedDateStr));
+				DateTime checkedDate = Utility.GetLocalDateTime(Int64.Parse(checkedDateStr));
 
 				DateTime serverTime = Utility.GetLocalDateTime(Utility.GetCurrentUnixTime());
 

@@ -126,7 +126,7 @@ public class StorePurchases
 	private static PopupMessage ShowNotEnoughDialog(StoreContent.StoreEntry entry)
 	{
 		bool rings = (entry.paymentMethod == StoreContent.emPaymentMethod.Ring);
-		PopupMessage popup = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+		PopupMessage popup = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
 		popup.SetAcceptCancelContent(LanguageStrings.First.GetString(rings ? "STORE_NOT_ENOUGH_RINGS" : "STORE_NOT_ENOUGH_RSR"));
 		popup.TriggerOkButton = () => MoveToCurrencyPage(entry);
 		return popup;

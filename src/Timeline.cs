@@ -54,7 +54,7 @@ public class Timeline : MonoBehaviour
 		RegisterInterest();
 		
 		string message = LanguageStrings.First.GetString(label);
-		PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+		PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
 		dialog.SetMessageContent(message);
 		dialog.PreTriggerOkButton = Trigger_OkButton;
 		dialog.TriggerOnHidden = Trigger_OnHidden;
@@ -148,7 +148,7 @@ public class Timeline : MonoBehaviour
 			message = LanguageStrings.First.GetString("ERROR_NETWORK");
 		}
 		
-		PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup) as PopupMessage;
+		PopupMessage dialog = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
 		dialog.SetMessageContent(message);
 		dialog.TriggerOnHidden = Trigger_OnHiddenFinish;
 	}
