@@ -130,12 +130,10 @@ public class CommunicationErrorWatcher : MonoBehaviour
     /// <param name="triggerEvent">ボタンを押した時の各イベント</param>
     public void DisplayNoticeDialog(string message, bool enableOk, bool enableHome, bool enableReload, Action triggerEvent)
     {
-        string outMessage = message;
-
         m_dialogProperties.noticeObject.SetActive(true);
         m_dialogProperties.waitingObject.SetActive(false);
 
-        m_dialogProperties.messageLabel.text = outMessage;
+        m_dialogProperties.messageLabel.text = message;
         m_dialogProperties.okButton.SetActive(enableOk);
         m_dialogProperties.homeButton.SetActive(enableHome);
         m_dialogProperties.reloadButton.SetActive(enableReload);

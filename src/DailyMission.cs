@@ -186,8 +186,7 @@ public class DailyMission : MonoBehaviour
 	{
 		// True only for times before the last mission change; a load with no saved time leaves it
 		// at 0, so the result is false for non-negative times.
-		bool bRet = (time < m_lastUpdateTime);
-		return bRet;
+		return (time < m_lastUpdateTime);
 	}
 
 	/// <summary>

@@ -138,8 +138,7 @@ public class LINEPlatform
 	{
 		HSPUiUri uri = HSPUiFactory.GetUiUri("webview");
 		uri.SetParameter("weburl", url);
-		var result = HSPUiLauncher.GetInstance().Launch(uri);
-		return result;
+		return HSPUiLauncher.GetInstance().Launch(uri);
 	}
 		
 	/// <summary>
@@ -148,8 +147,7 @@ public class LINEPlatform
 	/// <returns>表示中であれば true </returns>
 	protected override bool IsShowWebViewImpl()
 	{
-		bool ret = HSPUiLauncher.GetInstance().IsShow();
-		return ret;
+		return HSPUiLauncher.GetInstance().IsShow();
 	}
 
 	/// <summary>

@@ -33,9 +33,7 @@ public class MenuCharacterList : MonoBehaviour
         long currentDate = Utility.GetCurrentUnixTime() + BelletraComponents.Instance.TimeDifference;
         long openDate = DataMediator.GetCharacterOpenDateByIndex(characterIndex);
         long closeDate = DataMediator.GetCharacterCloseDateByIndex(characterIndex);
-        bool result = Utility.IsWithinPeriod(currentDate, openDate, closeDate);
-
-        return result;
+        return Utility.IsWithinPeriod(currentDate, openDate, closeDate);
     }
 
     /// <summary>

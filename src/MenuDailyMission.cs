@@ -120,8 +120,7 @@ public class MenuDailyMission : MonoBehaviour
 	DateTime GetCurrentTime()
 	{
 		long unixTime = Belletra.Utility.GetCurrentUnixTime() + BelletraComponents.Instance.TimeDifference;
-		DateTime dateTime = Belletra.Utility.GetLocalDateTime(unixTime);
-		return dateTime;
+		return Belletra.Utility.GetLocalDateTime(unixTime);
 	}
 
 	//--------------------------------------------------------------

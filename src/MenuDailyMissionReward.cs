@@ -157,8 +157,7 @@ public class MenuDailyMissionReward : MonoBehaviour
 	DateTime GetCurrentTime()
 	{
 		long unixTime = Belletra.Utility.GetCurrentUnixTime() + BelletraComponents.Instance.TimeDifference;
-		DateTime dateTime = Belletra.Utility.GetLocalDateTime(unixTime);
-		return dateTime;
+		return Belletra.Utility.GetLocalDateTime(unixTime);
 	}
 
 	//--------------------------------------------------------------

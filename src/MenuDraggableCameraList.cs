@@ -339,7 +339,6 @@ public class MenuDraggableCameraList : MonoBehaviour {
 		Vector2 tempMax = new Vector2(m_bounds.max.x, m_bounds.max.y);
 		
 		// 制限オフセット
-		Vector3 constraintOffset = NGUIMath.ConstrainRect(tempMin, tempMax, panelSP1, panelSP2);
-		return constraintOffset;
+		return NGUIMath.ConstrainRect(tempMin, tempMax, panelSP1, panelSP2);
 	}
 }

@@ -170,8 +170,7 @@ public class MenuHomeWindow : MonoBehaviour
 
 	void Trigger_CampaignInfo()
 	{
-		string message = string.Empty;
-		message = ServerInterface.NoticeMessage.GetMessage(100000);
+		string message = ServerInterface.NoticeMessage.GetMessage(ServerNoticeMessage.CAMPAIGN_MESSAGE_ID);
 		
 		PopupScrollMessage dialog = PopupBase.Create<PopupScrollMessage>(DialogStack.Type.ScrollMessagePopup);
 		dialog.SetMessageContent(message);
@@ -596,8 +595,7 @@ public class MenuHomeWindow : MonoBehaviour
     /// </summary>
 	private int GetModifierNum(int itemId)
 	{
-		int num = ServerInterface.PlayerState.GetNumItemById(itemId);
-		return num;
+		return ServerInterface.PlayerState.GetNumItemById(itemId);
 	}
 
     /// <summary>

@@ -16,10 +16,7 @@ public class MenuMeshMover : MonoBehaviour
 
         // The offset is added to the base, and OnDisable restores the base, so repeated enable and
         // disable never accumulates it.
-        Vector3 v = m_basePosition;
-        v = v + m_activePosition;
-
-        transform.localPosition = v;
+        transform.localPosition = m_basePosition + m_activePosition;
     }
 
     private void OnDisable()

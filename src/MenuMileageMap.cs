@@ -592,9 +592,7 @@ public class MenuMileageMap : MonoBehaviour
 	{
 		// Length of one route step. routeCount must be above zero; callers outside this method
 		// check that first.
-		float nodeDistance = mapDistance / m_mapData.routeCount;
-
-		return nodeDistance;
+		return mapDistance / m_mapData.routeCount;
 	}
 
 	public float GetDistanceForNode(Node node)

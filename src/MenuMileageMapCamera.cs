@@ -62,11 +62,7 @@ public class MenuMileageMapCamera : MonoBehaviour
 	{
 		get
 		{
-			MenuMileageMap map = null;
-
-			map = m_mapObject[m_currentIndex];
-
-			return map;
+			return m_mapObject[m_currentIndex];
 		}
 	}
 
@@ -119,8 +115,7 @@ public class MenuMileageMapCamera : MonoBehaviour
 		// マップ間の距離を求める
 		{
 			// This requires at least two maps in m_mapObject.
-			float mapDist = Mathf.Abs(m_mapObject[1].gameObject.transform.localPosition.x - m_mapObject[0].gameObject.transform.localPosition.x);
-			m_mapDistance = mapDist;
+			m_mapDistance = Mathf.Abs(m_mapObject[1].gameObject.transform.localPosition.x - m_mapObject[0].gameObject.transform.localPosition.x);
 		}
 
 		// Cameraのベースを設定する

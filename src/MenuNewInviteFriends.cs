@@ -519,8 +519,7 @@ public class MenuNewInviteFriends : MonoBehaviour
 			m_incentiveGauge.Play(0, 1.0f);
 
 			// フレンドの人数
-			string numFriendText	= "-- / --";
-			m_friendNumLabel.text	= numFriendText;
+			m_friendNumLabel.text	= "-- / --";
 		}
 	}
 

@@ -125,13 +125,12 @@ public class MenuNoticeWindow : MonoBehaviour
 	/// </summary>
 	private void Trigger_TweenFinished()
 	{
-		bool flag = true;
 		if ( m_tweenFinished )
 		{
 			SetupInfo();
 		}
 		// XOR with true simply flips the flag.
-		m_tweenFinished ^= flag;
+		m_tweenFinished ^= true;
 	}
 
 	void Event_OnListTransitionFinished()

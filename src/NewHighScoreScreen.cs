@@ -41,8 +41,7 @@ public class NewHighScoreScreen : ResultsFlowScreen
         yield return new WaitForSeconds(1.0f);
         m_newScoreBadge.ShowBadge();
 
-        const MenuShareWithFriends.ShareType shareType = MenuShareWithFriends.ShareType.NewScore;
-        MenuShareWithFriends.s_shareType = shareType;
+        MenuShareWithFriends.s_shareType = MenuShareWithFriends.ShareType.NewScore;
     }
 
 	// Called when the upgrade guest card is pressed on the screen

@@ -226,12 +226,10 @@ public class PopupEnergyBoost : PopupBase {
 
 	private IEnumerator SwitchCoroutine()
 	{
-		bool val = true;
-
 		yield return new WaitForSeconds(m_changeTime);
 
 		// Flips m_switch each round; true shows score, false shows ring.
-		m_switch ^= val;
+		m_switch ^= true;
 
 		if (m_switch == true) {
 			UpdateScoreData (m_scoreData);

@@ -485,8 +485,7 @@ public class Roulette : MonoBehaviour
 	// ------------------------------------------------------------------------
 	string MakeKey (string key)
 	{
-		string prefsKey = "Spin_" + key;
-		return prefsKey;
+		return "Spin_" + key;
 	}
 	
 	// ------------------------------------------------------------------------

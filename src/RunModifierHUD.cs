@@ -157,9 +157,7 @@ public class RunModifierHUD : MonoBehaviour
 
 	public static bool IsLoading()
 	{
-		bool ret = m_singleton.m_loadCount > 0;
-
-		return ret;
+		return m_singleton.m_loadCount > 0;
 	}
 
 	void LoadTextureInner()

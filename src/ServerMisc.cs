@@ -63,10 +63,8 @@ public class ServerGetMileageData
 	static private ServerMileageState MakeResultMileageState( NetServerGetMileageData net )
 	{
 		ServerPlayerState playerState = ServerInterface.PlayerState;
-		NetServerGetMileageData netmileage = net;
-
 		ServerMileageState resultMileageState = new ServerMileageState();
-		netmileage.resultMileageState.CopyTo( resultMileageState );
+		net.resultMileageState.CopyTo( resultMileageState );
 		// Total distance comes from the locally cached player state, not from this reply.
 		resultMileageState.totalDistance = playerState.m_totalDistance;
 		
@@ -155,16 +153,14 @@ public class ServerPostGameResults
 
 	static private ServerMileageState MakeResultMileageState( NetServerPostGameResults net, ServerPlayerState playerState )
 	{
-		NetServerPostGameResults netpost = net;
-
 		ServerMileageState resultMileageState = new ServerMileageState();
-		netpost.resultMileageState.CopyTo( resultMileageState );
+		net.resultMileageState.CopyTo( resultMileageState );
 		resultMileageState.totalDistance = playerState.m_totalDistance;
 
 		// Example: prevDistance 300 plus run mileage 500 gives 800. Starting at prevMapIndex, a
 		// map whose goal is at 600 is passed and 200 carries over. If the next goal is at 1000,
 		// that map becomes current at distance 200.
-		int distance = resultMileageState.prevDistance + (int)netpost.paramMileage;
+		int distance = resultMileageState.prevDistance + (int)net.paramMileage;
 		// With a non-negative distance, a map without a Goal event counts as 0, so it is passed
 		// over with nothing subtracted. If the distance passes every goal, currentMapIndex and
 		// currentDistance keep the values copied from the reply. prevDistance and prevMapIndex are
@@ -201,15 +197,13 @@ public class ServerPostGameResults
 
 	static private ServerSpecialSaleItem MakeResultSpecialSaleItem( NetServerPostGameResults net )
 	{
-		NetServerPostGameResults netpost = net;
-
 		// 활성 중인 특별할인 아이템 리턴(C#에서 new는 0값 초기화라 괜찮음)
 		ServerSpecialSaleItem saleitem	= new ServerSpecialSaleItem();
 		// When the reply has no sale item, a new default-constructed one is returned instead of
 		// null.
-		if( netpost.resultSpecialSaleItem != null )
+		if( net.resultSpecialSaleItem != null )
 		{
-			netpost.resultSpecialSaleItem.CopyTo( saleitem );
+			net.resultSpecialSaleItem.CopyTo( saleitem );
 		}
 
 		return saleitem;

@@ -196,9 +196,7 @@ public class ServerNoticeInfo
 	private string MakeKey(NetNoticeItem item, string key)
 	{
 		// Pads the Id to 8 digits. For example, Id 42 with "Date" gives "Notice_Date_00000042".
-		string str = "Notice_" + key + "_" + item.Id.ToString("d8");
-
-		return str;
+		return "Notice_" + key + "_" + item.Id.ToString("d8");
 	}
 
 	/// <summary>

@@ -49,9 +49,7 @@ public class StringLoader
         }
         catch (Exception)
         {
-            string debugStr = string.Format("Unknown string ID: {0} (CRC {1})", id, textId);
-
-            return debugStr;
+            return string.Format("Unknown string ID: {0} (CRC {1})", id, textId);
         }
     }
 
@@ -63,9 +61,7 @@ public class StringLoader
         }
 
         uint textId      = CRC32.Generate(GetStringID(id), CRC32.Case.AsIs);
-        bool stringFound = m_strings.ContainsKey(textId);
-
-        return(stringFound);
+        return m_strings.ContainsKey(textId);
     }
 
     public bool ParseBytesStrings(byte[] bytes, string fileName)

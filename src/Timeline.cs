@@ -74,8 +74,7 @@ public class Timeline : MonoBehaviour
 	{
 		get
 		{
-			bool isFinish = Utils.IsBitOn((int)m_state, (int)State.Finish);
-			return isFinish;
+			return Utils.IsBitOn((int)m_state, (int)State.Finish);
 		}
 	}
 	
@@ -83,8 +82,7 @@ public class Timeline : MonoBehaviour
 	{
 		get
 		{
-			bool isSuccess = Utils.IsBitOn((int)m_state, (int)State.Success);
-			return isSuccess;
+			return Utils.IsBitOn((int)m_state, (int)State.Success);
 		}
 	}
 	

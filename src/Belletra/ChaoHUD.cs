@@ -101,8 +101,7 @@ namespace Belletra
 		/// </summary>
 		public bool IsLoading()
 		{
-			bool ret = m_loadCount > 0;
-			return ret;
+			return m_loadCount > 0;
 		}
 		
 		/// <summary>

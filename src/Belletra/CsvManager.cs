@@ -70,8 +70,7 @@ namespace Belletra
 		public CsvFileUpdate GetFileUpdate()
 		{
 			// Throws if the key is missing; both keys are added in the constructor.
-			CsvFileUpdate controller = (CsvFileUpdate)mDicCsvController[Constants.FILE_UPDATE_LIST];
-			return controller;
+			return (CsvFileUpdate)mDicCsvController[Constants.FILE_UPDATE_LIST];
 		}
 			
         /// <summary>
@@ -79,8 +78,7 @@ namespace Belletra
         /// </summary>
         public CsvAppParam GetAppParam()
         {
-            CsvAppParam controller = (CsvAppParam)mDicCsvController[Constants.FILE_APP_PARAM];
-            return controller;
+            return (CsvAppParam)mDicCsvController[Constants.FILE_APP_PARAM];
         }
 
 		/// <summary>
@@ -89,8 +87,7 @@ namespace Belletra
 		public CsvFileUpdateInfo GetFileUpdateInfo(string keyFileName)
 		{
 			// Returns null until the update list has loaded or when the key is absent.
-			CsvFileUpdateInfo ret = GetFileUpdate().GetInfo(keyFileName);
-			return ret;
+			return GetFileUpdate().GetInfo(keyFileName);
 		}
 		
 		/// <summary>

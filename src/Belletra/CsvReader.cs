@@ -77,9 +77,7 @@ namespace Belletra
             string textString = GetEncoding().GetString(bytes);
 
             // 型変換
-            ArrayList ret = CsvToArrayList(textString);
-
-            return ret;
+            return CsvToArrayList(textString);
         }
 
 

@@ -20,9 +20,7 @@ namespace Belletra
             float scaleY = Screen.height / Env.height;
             // Position and size are scaled alike, so a rect at (320, 0, 320, 100) on a 640-wide
             // layout fills the right half of a 1280 screen.
-            Rect newRect = new Rect( srcRect.x * scaleX, srcRect.y * scaleY, srcRect.width * scaleX, srcRect.height * scaleY );
-
-            return newRect;
+            return new Rect( srcRect.x * scaleX, srcRect.y * scaleY, srcRect.width * scaleX, srcRect.height * scaleY );
         }
 
 

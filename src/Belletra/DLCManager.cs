@@ -880,8 +880,7 @@ namespace Belletra
 				return null;
 			}
 
-			AssetBundleRequest	request = AssetBundleManager.Instance.GetResource( info.trueUrl );
-			return request;
+			return AssetBundleManager.Instance.GetResource( info.trueUrl );
 		}
 
 		private AssetBundleRequest Get( Type type, int id )
@@ -918,8 +917,7 @@ namespace Belletra
 			AssetBundleRequest	request		= Get( type, id );
 			string objectName = GetAssetBundleObjectName( type, id );
 			// Get returns null for an unknown key, and that is dereferenced here.
-			GameObject	obj		= request.assetbundleResult.LoadObject( objectName ) as GameObject;
-			return obj;
+			return request.assetbundleResult.LoadObject( objectName ) as GameObject;
 		}
 
 		public GameObject LoadGameObject( string key )
@@ -931,15 +929,13 @@ namespace Belletra
 			string[] strs = key.Split( '/' );
 			string name = strs[ strs.Length - 1 ];
 
-			GameObject	obj		= request.assetbundleResult.LoadObject( name ) as GameObject;
-			return obj;
+			return request.assetbundleResult.LoadObject( name ) as GameObject;
 		}
 
 		public GameObject LoadPackedGameObject( string key, string name )
 		{
 			AssetBundleRequest	request		= Get( key );
-			GameObject	obj		= request.assetbundleResult.LoadPackedObject( name ) as GameObject;
-			return obj;
+			return request.assetbundleResult.LoadPackedObject( name ) as GameObject;
 		}
 
 		public void LoadPackedGameObjectAsync( string key, string name, AsyncLoadedObjectCallback callback )
@@ -959,9 +955,7 @@ namespace Belletra
 				return dlcData.mPath;
 			}
 
-			string hashKey	= dlcData.mPath + "/" + dlcData.mFilePrefix + id.ToString( dlcData.mFormat );
-
-			return hashKey;
+			return dlcData.mPath + "/" + dlcData.mFilePrefix + id.ToString( dlcData.mFormat );
 		}
 
 		private string GetHashKey( Type type, string filename )
@@ -970,8 +964,7 @@ namespace Belletra
 
 			// No prefix or extension is added here. This key differs from the id form unless the
 			// filename matches the formatted id.
-			string hashKey = dlcData.mPath + "/" + filename;
-			return hashKey;
+			return dlcData.mPath + "/" + filename;
 		}
 
 		private Type GetDlcType( int id )

@@ -75,8 +75,7 @@ namespace Belletra
 		/// </summary>
 		public bool IsValidDayAndBgTime()
 		{
-			bool isValid = (m_days[0] >= 0);
-			return isValid;
+			return (m_days[0] >= 0);
 		}
 
 		public bool IsValidForDay(int level, int day)
@@ -90,8 +89,7 @@ namespace Belletra
 			// For example, an entry of 3 passes for level 3 and above and fails for level 2. An
 			// entry of 0 fails at any level.
 			int offset = Constants.Day.GetOffset(day);
-			bool valid = (m_days[offset] <= level) & (m_days[offset] > 0);
-			return valid;
+			return (m_days[offset] <= level) & (m_days[offset] > 0);
 		}
 
 		/// <summary>
@@ -104,8 +102,7 @@ namespace Belletra
 				// 指定無しの場合は無条件
 				return true;
 			}
-			bool valid = (m_bgTime[bgTime] <= level) & (m_bgTime[bgTime] > 0);
-			return valid;
+			return (m_bgTime[bgTime] <= level) & (m_bgTime[bgTime] > 0);
 		}
 	}
 
@@ -239,8 +236,7 @@ namespace Belletra
 		{
 			DbChaoInfo info = GetDbChaoInfoById(id);
 			long nowTime = Utility.GetCurrentUnixTime() + BelletraComponents.Instance.TimeDifference;
-			bool flag = Utility.IsWithinPeriod(nowTime, info.openDate, info.closeDate);
-			return flag;
+			return Utility.IsWithinPeriod(nowTime, info.openDate, info.closeDate);
 		}
 	}
 

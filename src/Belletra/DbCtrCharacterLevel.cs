@@ -69,14 +69,12 @@ namespace Belletra
 		/// </summary>
 		public bool EqualsAbility(DbCharacterLevelInfo info)
         {
-			bool flag = m_abilityList.Equals(info.m_abilityList);
-			return flag;
+			return m_abilityList.Equals(info.m_abilityList);
         }
 
 		public bool EqualsBadge(DbCharacterLevelInfo info)
 		{
-			bool flag = m_badgeList.Equals(info.m_badgeList);
-			return flag;
+			return m_badgeList.Equals(info.m_badgeList);
 		}
 	}
 

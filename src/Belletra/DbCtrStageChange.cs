@@ -101,8 +101,7 @@ namespace Belletra
 		public SpringTV.Type GetNextStage(int stage, bool isNeedBank, System.Random rnd)
 		{
 			UpdateTable(stage);
-			SpringTV.Type ret = GetNextStageInner(isNeedBank, rnd);
-			return ret;
+			return GetNextStageInner(isNeedBank, rnd);
 		}
 
 		//---------------------------------------------------------------------

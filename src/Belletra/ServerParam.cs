@@ -30,8 +30,7 @@ namespace Belletra
 		{
 			get
 			{
-				string name = mDatabasePrefixDevelop;
-				return name; 
+				return mDatabasePrefixDevelop;
 			}
 		}
 

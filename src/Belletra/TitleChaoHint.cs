@@ -124,8 +124,7 @@ namespace Belletra
 		{
 			get
 			{
-				bool ret = m_loadCount > 0;
-				return ret;
+				return m_loadCount > 0;
 			}
 		}
 

@@ -38,9 +38,7 @@ namespace Belletra
 			float bottom	= m_cameraTrans.position.y - m_range.y;
 			
 			// Bounds are inclusive at both ends.
-			bool hit = (bottom <= posY && posY <= top);
-			
-			return hit;
+			return (bottom <= posY && posY <= top);
 		}
 	}
 }
