@@ -133,17 +133,17 @@ public class ChaoToken : SpawnableObject
 
 public class ChaoTokenBronze : ChaoToken
 {
-	protected override int GetTypeIndex(){return 3;}
+	protected override int GetTypeIndex(){return Belletra.Constants.ChaoToken.TYPE.COPPER;}
 }
 public class ChaoTokenGold : ChaoToken
 {
-	protected override int GetTypeIndex(){return 1;}
+	protected override int GetTypeIndex(){return Belletra.Constants.ChaoToken.TYPE.GOLD;}
 }
 public class ChaoTokenPlatinum : ChaoToken
 {
-	protected override int GetTypeIndex(){return 0;}
+	protected override int GetTypeIndex(){return Belletra.Constants.ChaoToken.TYPE.PLATINUM;}
 }
 public class ChaoTokenSilver : ChaoToken
 {
-	protected override int GetTypeIndex(){return 2;}
+	protected override int GetTypeIndex(){return Belletra.Constants.ChaoToken.TYPE.SILVER;}
 }

@@ -38,7 +38,7 @@ public class CharacterManager
 	/// </summary>
 	public static string GetCharacterName(Characters.Type character)
 	{
-		return DataMediator.GetNameById(Constants.MakeId(30, (int)character));
+		return DataMediator.GetNameById(Constants.MakeId(Constants.ItemType.characters, (int)character));
 	}
 
 	/// <summary>

@@ -221,11 +221,11 @@ public class DailyMission : MonoBehaviour
 		{
 		// The fixed stat indices have to match where PlayerStats records each value.
 		case emType.Score:		num = PlayerStats.GetCurrentStats().m_trackedLongStats[0];	break;	// スコア
-		case emType.Ring:		num = PlayerStats.GetCurrentStats().m_trackedStats[16];		break;	// リング
-		case emType.Pearl:		num = PlayerStats.GetCurrentStats().m_trackedStats[60];		break;	// パール
-		case emType.Star:		num = PlayerStats.GetCurrentStats().m_trackedStats[61];		break;	// レッドスター
+		case emType.Ring:		num = PlayerStats.GetCurrentStats().m_trackedStats[(int)PlayerStats.TrackedStats.BankedRings];		break;	// リング
+		case emType.Pearl:		num = PlayerStats.GetCurrentStats().m_trackedStats[(int)PlayerStats.TrackedStats.Pearls];		break;	// パール
+		case emType.Star:		num = PlayerStats.GetCurrentStats().m_trackedStats[(int)PlayerStats.TrackedStats.RedStarRings];		break;	// レッドスター
 		case emType.Distance:	num = (long)ScoreTracker.SonicDistanceTravelled; 			break;	// 距離
-		case emType.Enemy:		num = PlayerStats.GetCurrentStats().m_trackedStats[4];		break;	// ロボット
+		case emType.Enemy:		num = PlayerStats.GetCurrentStats().m_trackedStats[(int)PlayerStats.TrackedStats.KillEnemy];		break;	// ロボット
 		}
 
 		return num;

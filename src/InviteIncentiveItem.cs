@@ -211,7 +211,7 @@ public class InviteIncentiveItem : MonoBehaviour
 
 		// Type 40 rewards open the chao popup at the level in additionalValue_2; others open a
 		// reward popup with the amount.
-		if(Belletra.Constants.GetIdType(incentiveId) == 40)
+		if(Belletra.Constants.GetIdType(incentiveId) == Belletra.Constants.Type.ChaoIDStart)
 		{
 			int level = additionalValue_2;
 			var dialog = PopupBase.Create<PopupChao>(DialogStack.Type.ChaoPopup);
@@ -269,7 +269,7 @@ public class InviteIncentiveItem : MonoBehaviour
 		mLoading = false;
 
 		int type = Belletra.Constants.GetIdType(incentiveId);
-		if (type == 40)
+		if (type == Belletra.Constants.Type.ChaoIDStart)
 		{
 			mUiItem.enabled = false;
 			mUiChao.enabled = true;

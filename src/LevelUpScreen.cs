@@ -13,7 +13,7 @@ public class LevelUpScreen : ResultsFlowScreen
     {
         bool bStart = MissionTracker.AllMissionSetComplete();
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < MissionTracker.MissionsPerSet; i++)
         {
             if ((MissionTracker.GetActiveMission(i).m_state & MissionTracker.Mission.State.JustCompleted) == MissionTracker.Mission.State.JustCompleted)
             {

@@ -225,7 +225,7 @@ public class MenuCharacterWindow : MonoBehaviour
 
         // The id combines type 30 with the character index; buttons stay off until the Succeeded
         // or Failed event turns them back on.
-        EventDispatch.GenerateEvent("ServerSelectCharacter", Constants.MakeId(30, CurrentCharacterSelectionIndex));
+        EventDispatch.GenerateEvent("ServerSelectCharacter", Constants.MakeId(Constants.ItemType.characters, CurrentCharacterSelectionIndex));
 
         m_isActiveButtons = false;
     }
@@ -235,7 +235,7 @@ public class MenuCharacterWindow : MonoBehaviour
         // If currency is short the store is asked to buy currency along with the upgrade.
         StorePurchases.RequestPurchase(
             StoreContent.emGroup.CharacterUpgrade,
-            Constants.MakeId(30, CurrentCharacterSelectionIndex),
+            Constants.MakeId(Constants.ItemType.characters, CurrentCharacterSelectionIndex),
             StorePurchases.LowCurrencyResponse.PurchaseCurrencyAndItem);
     }
 
@@ -248,7 +248,7 @@ public class MenuCharacterWindow : MonoBehaviour
     void Event_ServerUpgradeCharacter_Succeeded(ServerPlayerState playerState)
     {
         int currentCharacterIndex = CurrentCharacterSelectionIndex;
-        int charaId = Constants.MakeId(30, currentCharacterIndex);
+        int charaId = Constants.MakeId(Constants.ItemType.characters, currentCharacterIndex);
 
         // キャラがレベルアップする前のステータスを取得しておく
         int newCharaLevel = DataMediator.GetOwnCharacterLevelByIndex(currentCharacterIndex);
@@ -431,7 +431,7 @@ public class MenuCharacterWindow : MonoBehaviour
     void RefreshDetailPanels()
     {
         int currentCharacterIndex = CurrentCharacterSelectionIndex;
-        int charaId = Constants.MakeId(30, currentCharacterIndex);
+        int charaId = Constants.MakeId(Constants.ItemType.characters, currentCharacterIndex);
         string name = CharacterManager.GetCharacterName(CurrentCharacterSelection);
         int cost = 0;
         int campaignCost = 0;
@@ -592,14 +592,14 @@ public class MenuCharacterWindow : MonoBehaviour
             // Next level and detail change only in these two branches; otherwise the panel keeps
             // its earlier values.
             m_nextPanel.Level = openCostMaxLevelIndex;
-            int charaId = Constants.MakeId(30, currentCharacterIndex);
+            int charaId = Constants.MakeId(Constants.ItemType.characters, currentCharacterIndex);
             m_nextPanel.Detail = DataMediator.GetAbilityExplanationById(lastTagId, charaId, lastTagOpenLv);
         }
         // 最後が見つかっていて、レベル最大時コストで解除する
         else if (lastAbilityTagTet && DataMediator.GetOwnCharacterIsMaxLevelByIndex(currentCharacterIndex))
         {
             m_nextPanel.Level = lastAbilityTagOpenOpenLv;
-            int charaId = Constants.MakeId(30, currentCharacterIndex);
+            int charaId = Constants.MakeId(Constants.ItemType.characters, currentCharacterIndex);
             m_nextPanel.Detail =
               DataMediator.GetAbilityExplanationById(costMaxLastAbilityTagId, charaId, costMaxLastAbilityTagOpenOpenLv);
         }

@@ -1050,7 +1050,7 @@ public class MenuLeaderboard : MonoBehaviour
 
             // Items whose id type is 40 show the level popup with m_additionalInfo2 as the level;
             // all others show the generic reward popup.
-            if (40 == Constants.GetIdType(itemId))
+            if (Constants.Type.ChaoIDStart == Constants.GetIdType(itemId))
             {
                 int level = presentList[i].m_additionalInfo2;
                 PopupChao dialog = PopupBase.Create<PopupChao>(DialogStack.Type.ChaoPopup);

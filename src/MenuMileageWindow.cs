@@ -312,7 +312,7 @@ public class MenuMileageWindow : MonoBehaviour
 			bool isRingBonusCampaign = ServerInterface.CampaignState.InSession( Belletra.Constants.Campaign.emType.MileagePassingRingBonus );
 			if ( isRingBonusCampaign )
 			{
-				text = ServerInterface.NoticeMessage.GetMessage( 130000 );
+				text = ServerInterface.NoticeMessage.GetMessage( ServerNoticeMessage.MILEAGE_GUID_MESSAGE_ID );
 			}
 			m_guideText.text = text;
 		}

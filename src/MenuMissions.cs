@@ -54,7 +54,7 @@ public class MenuMissions : MonoBehaviour
 	/// <summary>
 	/// Always three items: the scene item plus two clones made in CreateMissionItems.
 	/// </summary>
-	GameObject[] m_missionItems = new GameObject[3];
+	GameObject[] m_missionItems = new GameObject[MissionTracker.MissionsPerSet];
 
 	enum MissionsUIMode
 	{
@@ -129,7 +129,7 @@ public class MenuMissions : MonoBehaviour
 
 		if( MissionTracker.AllMissionsComplete() )
 		{
-			for( int missionIndex = 0; missionIndex < 3; ++missionIndex )
+			for( int missionIndex = 0; missionIndex < MissionTracker.MissionsPerSet; ++missionIndex )
 			{
 				m_missionItems[missionIndex].SetActiveRecursively( false );
 			}
@@ -141,7 +141,7 @@ public class MenuMissions : MonoBehaviour
 			// Pause mode. Just display the missions without animations etc.
 			FrontEndParticles.Instance.m_missionComplete.Clear();
 
-			for( int missionIndex = 0; missionIndex < 3; ++missionIndex )
+			for( int missionIndex = 0; missionIndex < MissionTracker.MissionsPerSet; ++missionIndex )
 			{
 				m_missionItems[missionIndex].SetActiveRecursively( true );
 				ConfigureMission( missionIndex, m_missionItems[missionIndex] );
@@ -150,13 +150,13 @@ public class MenuMissions : MonoBehaviour
 		}
 		else
 		{
-			for( int missionIndex = 0; missionIndex < 3; ++missionIndex )
+			for( int missionIndex = 0; missionIndex < MissionTracker.MissionsPerSet; ++missionIndex )
 			{
 				m_missionItems[missionIndex].SetActiveRecursively( false );
 			}
 
 			// Animate the missions.
-			for( int missionIndex = 0; missionIndex < 3; ++missionIndex )
+			for( int missionIndex = 0; missionIndex < MissionTracker.MissionsPerSet; ++missionIndex )
 			{
 				m_missionItems[missionIndex].SetActiveRecursively( true );
 				ConfigureMission( missionIndex, m_missionItems[missionIndex] );
@@ -272,7 +272,7 @@ public class MenuMissions : MonoBehaviour
 		m_missionItems[0] = m_firstMissionItem;
 
 		Vector3 initialPosition = m_firstMissionItem.transform.localPosition;
-		for( int missionIndex = 1; missionIndex < 3; ++missionIndex )
+		for( int missionIndex = 1; missionIndex < MissionTracker.MissionsPerSet; ++missionIndex )
 		{
 			m_missionItems[missionIndex] = Instantiate( m_firstMissionItem ) as GameObject;
 			// Each clone sits one spacing lower than the previous one, for example y, y-268,

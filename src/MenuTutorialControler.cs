@@ -13,7 +13,7 @@ public class MenuTutorialControler : MonoBehaviour
 	//-------------------------------------------------------------------------
 	// static member
 
-	private static List<Constants.Tutorial.emId> s_endTutorial = new List<Constants.Tutorial.emId>( 23 ); // ラストまでプレイした
+	private static List<Constants.Tutorial.emId> s_endTutorial = new List<Constants.Tutorial.emId>( Constants.Tutorial.MaxCount ); // ラストまでプレイした
 	/// <summary>
 	/// These statics last across instances and scenes until Reset is called.
 	/// </summary>
@@ -316,14 +316,14 @@ public class MenuTutorialControler : MonoBehaviour
 			result &= MenuTutorialSystem.Instance.IsDone( Constants.Tutorial.emId._3 );
 			result &= ( 500 <= RingStorage.TotalBankedRings );
 			// Requires every one of the seven characters at level 1 or below.
-			for( int i = 0; i < 7; ++i )
+			for( int i = 0; i < (int)Characters.Type.End; ++i )
 			{
 				result &= ( 1 >= Belletra.DataMediator.GetOwnCharacterLevelByIndex(i) );
 			}
 			break;
 		case Constants.Tutorial.emId._6:// - チャオの強化チュートリアル.
 			result &= ( 500 <= RingStorage.TotalBankedRings );
-			for( int i = 0; i < 7; ++i )
+			for( int i = 0; i < (int)Characters.Type.End; ++i )
 			{
 				result &= ( 1 >= Belletra.DataMediator.GetOwnCharacterLevelByIndex(i) );
 			}

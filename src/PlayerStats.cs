@@ -8,7 +8,7 @@ using System;
 public class PlayerStats
 {
 	/// <summary>
-	/// Where each value sits in Stats.m_trackedStats; DailyMission reads some by the number.
+	/// Where each value sits in Stats.m_trackedStats.
 	/// </summary>
 	public enum TrackedStats
 	{

@@ -1049,7 +1049,7 @@ public class PopupChao : PopupBase
 
 	void Trigger_TokenInfoButton()
 	{
-		string MessageBody = ServerInterface.NoticeMessage.GetMessage(140000);
+		string MessageBody = ServerInterface.NoticeMessage.GetMessage(ServerNoticeMessage.CHAO_TOKEN_NOTE_MESSAGE_ID);
 		PopupMessage popup = PopupBase.Create<PopupMessage>(DialogStack.Type.MessagePopup);
 		popup.SetContent(MessageBody, true, false, false, false, false);
 		DialogStack.GetDialogTrigger(DialogStack.Type.MessagePopup);

@@ -375,9 +375,8 @@ public class PopupCharaBadge : PopupBase {
 			}
 			else 
 			{
-				// An owned character is hidden when its id matches the one built from 30 and the
-				// current character.
-				if(id == Constants.MakeId(30, (int)CharacterManager.CurrentCharacter))
+				// An owned character is hidden when its id is the current character's.
+				if(id == Constants.MakeId(Constants.ItemType.characters, (int)CharacterManager.CurrentCharacter))
 				{
 					hideInfo = true;
 				}

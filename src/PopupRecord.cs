@@ -23,8 +23,7 @@ public class PopupRecord : PopupBase
     }
 
     /// <summary>
-    /// Values index the lifetime label arrays; PlayTime must stay 0 because its value label is read
-    /// by index 0 directly.
+    /// Values index the lifetime label arrays.
     /// </summary>
     private enum TotalPlay
     {
@@ -98,7 +97,7 @@ public class PopupRecord : PopupBase
         SetText(m_TotalPlayTitle, LanguageStrings.First.GetString("STATS_LIFETIME_HEADER"));
 
         SetTotalPlayName(TotalPlay.PlayTime, "STATS_GAMEPLAYTIME");
-        SetText(m_TotalPlayValue[0], GetPlayedTime());
+        SetText(m_TotalPlayValue[(int)TotalPlay.PlayTime], GetPlayedTime());
 
         SetTotalPlayName(TotalPlay.PlayNum, "STATS_NUMBERRUNS");
         SetTotalPlayValue(TotalPlay.PlayNum, "{0:N0}", string.Empty, totalPlayStats.m_trackedStats[(int)PlayerStats.TrackedStats.CompletedRuns]);
@@ -191,7 +190,7 @@ public class PopupRecord : PopupBase
         if(m_isUpdate)
         {
             SetTotalPlayName(TotalPlay.PlayTime, "STATS_GAMEPLAYTIME");
-            SetText(m_TotalPlayValue[0], GetPlayedTime());
+            SetText(m_TotalPlayValue[(int)TotalPlay.PlayTime], GetPlayedTime());
         }
     }
 

@@ -293,7 +293,7 @@ public class Roulette : MonoBehaviour
 		// Shifts by half a slot so each slot covers plus or minus 22.5 degrees around its centre,
 		// then wraps into 0 to 7. Example: 30 degrees gives (52.5/360)*8 = 1.17, slot 1; 350
 		// degrees gives 372.5/360 % 1 * 8 = 0.28, slot 0.
-		return (int)(((angle + 22.5f) / 360.0f % 1.0f) * 8.0f) % WheelSegments;
+		return (int)(((angle + 22.5f) / 360.0f % 1.0f) * WheelSegments) % WheelSegments;
 	}
 	
 	// ------------------------------------------------------------------------
@@ -321,7 +321,7 @@ public class Roulette : MonoBehaviour
 			bool isJackpotValueBonus = ServerInterface.CampaignState.InSession(Campaign.emType.JackPotValueBonus);
 			if (isJackpotValueBonus)
 			{
-				guideText = ServerInterface.NoticeMessage.GetMessage(110000);
+				guideText = ServerInterface.NoticeMessage.GetMessage(ServerNoticeMessage.SPIN_GUID_MESSAGE_ID);
 			}
 			else
 			{

@@ -348,11 +348,10 @@ public class RouletteChao : MonoBehaviour
 		specialInfo.Type = type;
 
 		bool isSpecial = ( ServerInterface.ChaoWheelOptions.SpinType == ServerConstants.ChaoSpinType.Special );
-		// Button index 1 is the Special button. Indices 0 and 2 show only when the normal spin
-		// type is not Special.
-		m_buttonObject[1].gameObject.SetActive( isSpecial );
-		m_buttonObject[0].gameObject.SetActive( !isSpecial );
-		m_buttonObject[2].gameObject.SetActive( !isSpecial );
+		// The Normal and RSR buttons show only when the spin type is not Special.
+		m_buttonObject[(int)ServerConstants.ChaoSpinType.Special].gameObject.SetActive( isSpecial );
+		m_buttonObject[(int)ServerConstants.ChaoSpinType.Normal].gameObject.SetActive( !isSpecial );
+		m_buttonObject[(int)ServerConstants.ChaoSpinType.RSR].gameObject.SetActive( !isSpecial );
 		
 		// 卵の個数吹き出しを表示.
 		m_eggCallOut.SetActiveRecursively( true );
@@ -368,7 +367,7 @@ public class RouletteChao : MonoBehaviour
 			
 			bool isSession = ServerInterface.CampaignState.InSession( Constants.Campaign.emType.ChaoRouletteCost );
 			if( true == isSession ){
-				message = ServerInterface.NoticeMessage.GetMessage( 120000 );
+				message = ServerInterface.NoticeMessage.GetMessage( ServerNoticeMessage.CHAO_SPIN_GUID_MESSAGE_ID );
 			}
 			else{
 				message = LanguageStrings.First.GetString( "TUTORIAL_MENU07" );
@@ -797,10 +796,10 @@ public class RouletteChao : MonoBehaviour
 	{
 		string text = null;
 		if( ServerInterface.ChaoWheelOptions.SpinType == ServerConstants.ChaoSpinType.Special ){
-			text = ServerInterface.NoticeMessage.GetMessage( 122001 );
+			text = ServerInterface.NoticeMessage.GetMessage( ServerNoticeMessage.CHAO_SPIN_SPECIAL_NOTE_MESSAGE_ID );
 		}
 		else{
-			text = ServerInterface.NoticeMessage.GetMessage( 122000 );
+			text = ServerInterface.NoticeMessage.GetMessage( ServerNoticeMessage.CHAO_SPIN_NORMAL_NOTE_MESSAGE_ID );
 		}
 		
 		PopupMessage popup = PopupBase.Create< PopupMessage >( DialogStack.Type.MessagePopup ) as PopupMessage;

@@ -28,7 +28,7 @@ public class RouletteChaoNormalButton : RouletteChaoButton
 	override protected string campaignText
 	{
 		get{
-			return ServerInterface.NoticeMessage.GetMessage(121000);
+			return ServerInterface.NoticeMessage.GetMessage(ServerNoticeMessage.CHAO_SPIN_NORMAL_BADGE_MESSAGE_ID);
 		}
 	}
 }

@@ -36,8 +36,8 @@ public class RouletteChaoRSRButton : RouletteChaoButton
 	{
 		get
 		{
-			// The sale text is the notice message with ID 121001.
-			return ServerInterface.NoticeMessage.GetMessage(121001);
+			// The sale text is a notice message.
+			return ServerInterface.NoticeMessage.GetMessage(ServerNoticeMessage.CHAO_SPIN_RSR_BADGE_MESSAGE_ID);
 		}
 	}
 }

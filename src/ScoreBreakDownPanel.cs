@@ -95,9 +95,7 @@ public class ScoreBreakDownPanel : ScorePanelBase {
 		
 		float[] scoreBreakDown	= ScoreTracker.ScoreBreakDown;
 		
-		// ScoreBreakDown is read by fixed position here: 0 distance, 1 pearls, 2 enemies, 3 items,
-		// 4 ring bonus, 5 character, 6 companion.
-		long distanceScore	= (long)scoreBreakDown[0];
+		long distanceScore	= (long)scoreBreakDown[(int)ScoreTracker.ScoreType.DISTANCE];
 		m_distScore.text = LanguageUtils.FormatNumber(distanceScore);
 		
 		long goldPearlCount	= RingStorage.GetGoldPerlCount;
@@ -107,24 +105,24 @@ public class ScoreBreakDownPanel : ScorePanelBase {
 		long copperPearlCount	= RingStorage.GetCopperPerlCount;
 		m_copperPerlCount.text = LanguageUtils.FormatNumber(copperPearlCount);
 		
-		long pearlScore	= (long)scoreBreakDown[1];
+		long pearlScore	= (long)scoreBreakDown[(int)ScoreTracker.ScoreType.MATERIAL];
 		m_perlScore.text = LanguageUtils.FormatNumber(pearlScore);
 
 		long enemyCount = PlayRatingScore.DestroyEnemy;
 		m_enemyCount.text = LanguageUtils.FormatNumber(enemyCount);
-		long enemyScore	= (long)scoreBreakDown[2];
+		long enemyScore	= (long)scoreBreakDown[(int)ScoreTracker.ScoreType.ENEMY];
 		m_enemyScore.text = LanguageUtils.FormatNumber(enemyScore);
 		
-		long	itemScore		= (long)scoreBreakDown[3];
+		long	itemScore		= (long)scoreBreakDown[(int)ScoreTracker.ScoreType.ITEM];
 		m_itemScore.text = LanguageUtils.FormatNumber(itemScore);
 		
-		long	ringBonusScore		= (long)scoreBreakDown[4];
+		long	ringBonusScore		= (long)scoreBreakDown[(int)ScoreTracker.ScoreType.RING];
 		m_ringBonusScore.text = LanguageUtils.FormatNumber(ringBonusScore);
 		// Character bonus is the tracked amount plus the current score times the character score
 		// multiplier, e.g. 1000 + 20000 * 0.1 = 3000.
-		long	charaBonusScore		= (long)(scoreBreakDown[5] + ScoreTracker.CurrentScoreView * PowerUps.GetParameter(PowerUps.Type.ScoreBonus, PowerUps.Source.Chara));
+		long	charaBonusScore		= (long)(scoreBreakDown[(int)ScoreTracker.ScoreType.CHARACTER_BONUS] + ScoreTracker.CurrentScoreView * PowerUps.GetParameter(PowerUps.Type.ScoreBonus, PowerUps.Source.Chara));
 		m_charaBonusScore.text = LanguageUtils.FormatNumber(charaBonusScore);
-		long	chaoBonusScore		= (long)(scoreBreakDown[6] + ScoreTracker.CurrentScoreView * PowerUps.GetParameter(PowerUps.Type.ScoreBonus, PowerUps.Source.Chao));
+		long	chaoBonusScore		= (long)(scoreBreakDown[(int)ScoreTracker.ScoreType.CHAO_BONUS] + ScoreTracker.CurrentScoreView * PowerUps.GetParameter(PowerUps.Type.ScoreBonus, PowerUps.Source.Chao));
 		m_chaoBonusScore.text = LanguageUtils.FormatNumber(chaoBonusScore);
 
 		// Mileage bonus is the flat add plus the unbonused final score times (coefficient - 1),

@@ -287,7 +287,7 @@ namespace Belletra
 
                         // The slot index is mapped to a power-up source flag by shifting: slot 0
                         // gives 8, slot 1 gives 16 and slot 2 gives 32.
-                        effect.Initialize((PowerUps.Source)(8 << index));
+                        effect.Initialize((PowerUps.Source)((int)PowerUps.Source.Chao0 << index));
 
                         m_chaoTransform[index].SetActive(false);
                     }
@@ -298,7 +298,7 @@ namespace Belletra
                         m_chao[index].Create(DLCManager.Instance.LoadGameObject(m_keyes[index]), m_chaoTransform[index].transform);
                         m_chaoTransform[index].animation.Play();
                         ChaoEffect effect = m_chaoTransform[index].AddComponent<ChaoEffect>();
-                        effect.Initialize((PowerUps.Source)(8 << index));
+                        effect.Initialize((PowerUps.Source)((int)PowerUps.Source.Chao0 << index));
                         m_chaoFrontTransform[index].SetActive(false);
                     }
                 }
@@ -422,7 +422,7 @@ namespace Belletra
         {
             // Only front-placed slots react. The clip runs on both objects, each followed by its
             // own wait clip once it finishes.
-            for (int index = 0; index < 3; index++)
+            for (int index = 0; index < (int)enChaoSlot.enChaoSlot_count; index++)
             {
                 if( m_isFront[ index ] )
                 {

@@ -504,7 +504,7 @@ namespace Belletra
 			if ((source & MakeSource.UsingCharacter) != 0)
 			{
 				int index = (int)CharacterManager.CurrentCharacter;
-				int characterId = Constants.MakeId(30, index);
+				int characterId = Constants.MakeId(Constants.ItemType.characters, index);
 				DbCharacterLevelInfo info = DbManager.Instance.GetDbCtrCharacterLevel().GetDbCharacterLevelInfoByIndex(index, Math.Max(1, GetOwnCharacterLevelByIndex(index)));
 				for (int i = 0; info != null && i < info.abilityCount; i++)
 				{
@@ -572,7 +572,7 @@ namespace Belletra
 			{
 				return info.contentBadge;
 			}
-			if (Constants.GetIdType(ownerId) != 30)
+			if (Constants.GetIdType(ownerId) != Constants.ItemType.characters)
 			{
 				return info.contentItem;
 			}

@@ -175,7 +175,7 @@ namespace Belletra
 		// カオインデックスからDBカオインフォを取得する
 		public DbChaoInfo GetDbChaoInfoByIndex(int index)
 		{
-			return GetDbChaoInfoById(Constants.MakeId(40, index));
+			return GetDbChaoInfoById(Constants.MakeId(Constants.Type.ChaoIDStart, index));
 		}
 
 		public DbChaoInfo GetDbChaoInfoById(int id)

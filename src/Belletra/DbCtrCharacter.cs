@@ -60,7 +60,7 @@ namespace Belletra
 
 		public DbCharacterInfo GetDbCharacterInfoByIndex(int index)
 		{
-			return GetDbCharacterInfoById(Constants.MakeId(30, index));
+			return GetDbCharacterInfoById(Constants.MakeId(Constants.ItemType.characters, index));
 		}
 
 		public DbCharacterInfo GetDbCharacterInfoById(int id)

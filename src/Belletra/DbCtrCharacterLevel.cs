@@ -149,7 +149,7 @@ namespace Belletra
 
 		public DbCharacterLevelInfo GetDbCharacterLevelInfoByIndex(int index, int level)
 		{
-			return GetDbCharacterLevelInfoById(Constants.MakeId(30, index), level);
+			return GetDbCharacterLevelInfoById(Constants.MakeId(Constants.ItemType.characters, index), level);
 		}
 
 		public DbCharacterLevelInfo GetDbCharacterLevelInfoById(int id, int level)
@@ -171,7 +171,7 @@ namespace Belletra
 
 		public int GetDbCharacterMaxLevelByIndex(int index)
 		{
-			return GetDbCharacterMaxLevelById(Constants.MakeId(30, index));
+			return GetDbCharacterMaxLevelById(Constants.MakeId(Constants.ItemType.characters, index));
 		}
 
 		/// <summary>

@@ -65,7 +65,7 @@ namespace Belletra
 				int abilityLv = Utility.GetValueInt32(bytes, ref offset);
 
                 // 以下、未使用
-                for (int i = 0; i < 10; i++) {
+                for (int i = 0; i < DbItem.ReserveCount; i++) {
                     // Skips ten unused 4-byte fields, so each row takes 12 bytes of data plus 40
                     // skipped.
                     offset += 4;

@@ -70,15 +70,15 @@ namespace Belletra
                 offset += size;
 
                 // パラメータのフラグ
-                bool[] param = new bool[9];
-                for (int i = 0; i < 9; i++) {
+                bool[] param = new bool[DbReductionDevice.ParamCount];
+                for (int i = 0; i < DbReductionDevice.ParamCount; i++) {
                     int param_value = Utility.GetValueInt32(bytes, ref offset);
                     // Any positive value counts as on; zero and negative values count as off.
                     param[i] = param_value > 0;
                 }
                 // Skips eight unused 4-byte fields after the nine flags, giving 68 bytes of fixed
                 // fields after the name.
-                for (int i = 0; i < 8; i++) {
+                for (int i = 0; i < DbReductionDevice.ReserveCount; i++) {
 					offset += 4;
 				}
 				// リストにデータ追加

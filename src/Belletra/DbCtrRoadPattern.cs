@@ -84,7 +84,7 @@ namespace Belletra
 				int lm = Utility.GetValueByte(bytes, ref offset);
 				int lr = Utility.GetValueByte(bytes, ref offset);
                 // 以下、未使用
-				for (int i = 0; i < 3; i++) {
+				for (int i = 0; i < DbRoadPattern.ReserveCount; i++) {
 					offset += 1;
 				}
 	    		// リストにデータ追加

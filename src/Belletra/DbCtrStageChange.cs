@@ -15,7 +15,7 @@ namespace Belletra
 		private List<DbStageChange> mList;
 
 		// 抽選リスト
-		private List<int>			mTable = new List<int>(6);
+		private List<int>			mTable = new List<int>(DbStageChange.TableCount);
 		// 抽選テーブルの合計値
 		private int					mRateTotal;
 		
@@ -60,7 +60,7 @@ namespace Belletra
                 info.Stage = Utility.GetValueInt16(bytes, ref offset);
 
                 // パネルの出現率
-                for (int i = 0; i < 6; i++) {
+                for (int i = 0; i < DbStageChange.TableCount; i++) {
 					short rate = Utility.GetValueInt16(bytes, ref offset);
 					info.SetTable(i, rate);
 				}
@@ -132,7 +132,7 @@ namespace Belletra
 				// テーブルをコピーする
 				int nonZeroRateCount = 0;
 				mRateTotal = 0;
-				for (int i = 0; i < 6; i++) {
+				for (int i = 0; i < DbStageChange.TableCount; i++) {
 					int rate = info.GetTable(i);
 					mRateTotal += rate;
 					if (rate > 0) {

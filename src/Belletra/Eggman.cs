@@ -130,15 +130,15 @@ namespace Belletra
 			{
 				name = "Eggman_0";
 			}
-			else if (Constants.ChaoToken.GetID(1) == ChaoTokenGenerator.Instance.TokenID)
+			else if (Constants.ChaoToken.GetID(Constants.ChaoToken.TYPE.GOLD) == ChaoTokenGenerator.Instance.TokenID)
 			{
 				name = "Eggman_1";
 			}
-			else if (Constants.ChaoToken.GetID(2) == ChaoTokenGenerator.Instance.TokenID)
+			else if (Constants.ChaoToken.GetID(Constants.ChaoToken.TYPE.SILVER) == ChaoTokenGenerator.Instance.TokenID)
 			{
 				name = "Eggman_2";
 			}
-			else if (Constants.ChaoToken.GetID(3) == ChaoTokenGenerator.Instance.TokenID)
+			else if (Constants.ChaoToken.GetID(Constants.ChaoToken.TYPE.COPPER) == ChaoTokenGenerator.Instance.TokenID)
 			{
 				name = "Eggman_3";
 			}

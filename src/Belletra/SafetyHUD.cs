@@ -111,22 +111,20 @@ namespace Belletra
         void Update() {
             if (!m_parentObj.activeSelf) return;
 
-            // These slots follow the Danger order: Cliff, Wall, Mine, Spikes, Enemy; reordering
-            // the enum would misplace the counts.
-            m_counts[0] = (int)PowerUps.GetParameterView(PowerUps.Type.FallRevive);
-            m_counts[1] = (int)PowerUps.GetParameterView(PowerUps.Type.Slip);
+            m_counts[(int)Danger.Cliff] = (int)PowerUps.GetParameterView(PowerUps.Type.FallRevive);
+            m_counts[(int)Danger.Wall] = (int)PowerUps.GetParameterView(PowerUps.Type.Slip);
             // Shield charges add to the mine, spike and enemy counts, so one shield shows up on
             // all three icons.
-            m_counts[2] = (int)PowerUps.GetParameterView(PowerUps.Type.ForwardMine) + ShieldMonitor.instance().Count;
-            m_counts[3] = (int)PowerUps.GetParameterView(PowerUps.Type.ForwardSpikes) + ShieldMonitor.instance().Count;
-            m_counts[4] = (int)PowerUps.GetParameterView(PowerUps.Type.ForwardEnemy) + ShieldMonitor.instance().Count;
-            m_infs[0] = PowerUps.IsInfinity(PowerUps.Type.FallRevive);
-            m_infs[1] = false;
-            m_infs[2] = PowerUps.IsActive(PowerUps.Type.AntiMine) |
+            m_counts[(int)Danger.Mine] = (int)PowerUps.GetParameterView(PowerUps.Type.ForwardMine) + ShieldMonitor.instance().Count;
+            m_counts[(int)Danger.Spikes] = (int)PowerUps.GetParameterView(PowerUps.Type.ForwardSpikes) + ShieldMonitor.instance().Count;
+            m_counts[(int)Danger.Enemy] = (int)PowerUps.GetParameterView(PowerUps.Type.ForwardEnemy) + ShieldMonitor.instance().Count;
+            m_infs[(int)Danger.Cliff] = PowerUps.IsInfinity(PowerUps.Type.FallRevive);
+            m_infs[(int)Danger.Wall] = false;
+            m_infs[(int)Danger.Mine] = PowerUps.IsActive(PowerUps.Type.AntiMine) |
                 PowerUps.IsInfinity(PowerUps.Type.ForwardMine);
-            m_infs[3] = PowerUps.IsActive(PowerUps.Type.AntiSpike) |
+            m_infs[(int)Danger.Spikes] = PowerUps.IsActive(PowerUps.Type.AntiSpike) |
                 PowerUps.IsInfinity(PowerUps.Type.ForwardSpikes);
-            m_infs[4] = PowerUps.IsInfinity(PowerUps.Type.ForwardEnemy);
+            m_infs[(int)Danger.Enemy] = PowerUps.IsInfinity(PowerUps.Type.ForwardEnemy);
 
             int ring = RingStorage.numRings;
             for (int i = 0; i < DANGER_NUM; i++) {

@@ -51,7 +51,7 @@ namespace Belletra
 			// with text can be chosen.
 			for (int i = 0; i < 64; i++)
 			{
-				int chaoId = Constants.MakeId(40, i);
+				int chaoId = Constants.MakeId(Constants.Type.ChaoIDStart, i);
 				string key = string.Format("HINT_{0:D2}", chaoId);
 				
 				// かぶってても無視
