@@ -196,7 +196,7 @@ public class PopupEnergyBoost : PopupBase {
 		m_scoreGroup.SetActive(false);
 		float boost;
 		// m_effect5 is in thousandths: 1500 gives a rate of 1.5, shown as "x1.5".
-		boost = boost = energyBoostData.m_effect5 / 1000f;
+		boost = energyBoostData.m_effect5 / 1000f;
 		SetBoostRate(boost);
 		var isChance = energyBoostData.m_isCampaign;
 
@@ -212,7 +212,7 @@ public class PopupEnergyBoost : PopupBase {
 		m_ringGroup.SetActive(false);
 		m_scoreGroup.SetActive(true);
 		float boost;
-		boost = boost = energyBoostData.m_effect5 / 1000f;
+		boost = energyBoostData.m_effect5 / 1000f;
 		SetBoostRate(boost);
 		SetScore(m_dummyScore, boost);
 		var isChance = energyBoostData.m_isCampaign;

@@ -120,7 +120,7 @@ public class TransitionReaction : MonoBehaviour {
 				UITweener.Method method   = methodOffset;
 				AnimationCurve   curve    = animationOffset;
 				float	         duration = durationOffset;
-				// toOffset is added to the rest position, while toScale at 376 multiplies the rest
+				// toOffset is added to the rest position, while toScale below multiplies the rest
 				// scale per axis: a rest scale of 2 with 1.1 gives 2.2.
 				Vector3          to       = mOffset + toOffset;
 
