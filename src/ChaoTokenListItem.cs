@@ -215,8 +215,8 @@ public class ChaoTokenListItem : MonoBehaviour
 		if ( m_itemId > 0 )
 		{
 			string messageStr = string.Empty;
-			// Reads Id and Cost from every row, hidden ones included. The message therefore lists
-			// only rows whose Id is still positive.
+			// Lists the rows of the offer's own layout, the ones SetCost showed; hidden rows may still
+			// hold an earlier offer's Id and Cost.
 			for ( int size = m_requiredTokenList.Length, i = 0; i < size; ++i )
 			{
 				List<RequiredChaoTokenInfo> list = m_requiredTokenList[i];
@@ -225,7 +225,7 @@ public class ChaoTokenListItem : MonoBehaviour
 				{
 					RequiredChaoTokenInfo info = list[index];
 
-					if ( info.Id > 0 )
+					if ( info != null && info.enabled && info.Id > 0 )
 					{
 						string tokenStr = Belletra.DataMediator.GetNameById( info.Id );
 						tokenStr += "x" + info.Cost;

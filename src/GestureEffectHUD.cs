@@ -73,6 +73,11 @@ public class GestureEffectHUD : MonoBehaviour {
 	
 	}
 
+    void OnDestroy() {
+        EventDispatch.UnregisterInterest("OnSingleSpringGestureSuccess", this);
+        EventDispatch.UnregisterInterest("SpringGestureFailure", this);
+    }
+
     void PlayGestureMissEffect() {
         if (m_trickMissSE != null) {
             Audio.PlayClip(m_trickMissSE, false);

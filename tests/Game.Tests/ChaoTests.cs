@@ -287,7 +287,8 @@ namespace Game.Tests
 		[Fact]
 		public void TokenExchangeGreysWhatTheTokensDoNotPayAndDrawsTheResultAgain()
 		{
-			Start();
+			string action = null;
+			Start( data => action = data );
 			Run( "click Menu/m_firstStartPage/Tokens" );
 			Shown( "Menu/m_chaoTokenExchangePage" );
 			const string first = "Menu/m_chaoTokenExchangePage/m_chaoTokenIconPos[0]/Token(Clone)";
@@ -310,6 +311,19 @@ namespace Game.Tests
 			Run( "frames 5" );
 
 			Assert.Equal( Color.grey, Find( first + "/m_nameLabel" ).GetComponent<UILabel>().color );
+
+			// Opened again on a list whose second offer costs one gold token: its confirm lists no
+			// row of the two-cost layout that the item showed before.
+			File.WriteAllText( Path.Combine( action, "Store", "getTokenExchangeList.json" ), File.ReadAllText( Path.Combine( action, "Store", "getTokenExchangeList.json" ) )
+				.Replace( "{\"itemId\": 220001, \"numItem\": 20}, {\"itemId\": 220000, \"numItem\": 1}", "{\"itemId\": 220001, \"numItem\": 1}" ) );
+			Run( "click Menu/m_chaoTokenExchangePage/Back" );
+			Shown( "Menu/m_firstStartPage" );
+			Run( "click Menu/m_firstStartPage/Tokens" );
+			Shown( "Menu/m_chaoTokenExchangePage" );
+			RunUntil( () => Text( second + "/m_requiredTokenList_1[0]/m_count" ) == "x1" );
+			Run( "click " + second );
+			Shown( "Dialogs/RewardPopup" );
+			Assert.Equal( "Give Gold Tokenx1, and get Dark Chaox1?", Text( "Dialogs/RewardPopup/m_label" ) );
 		}
 
 		[Fact]
