@@ -314,7 +314,8 @@ namespace Game.Tests
 
 			// Opened again on a list whose second offer costs one gold token: its confirm lists no
 			// row of the two-cost layout that the item showed before.
-			File.WriteAllText( Path.Combine( action, "Store", "getTokenExchangeList.json" ), File.ReadAllText( Path.Combine( action, "Store", "getTokenExchangeList.json" ) )
+			string list = Path.Combine( action, "Store", "getTokenExchangeList.json" );
+			File.WriteAllText( list, File.ReadAllText( list )
 				.Replace( "{\"itemId\": 220001, \"numItem\": 20}, {\"itemId\": 220000, \"numItem\": 1}", "{\"itemId\": 220001, \"numItem\": 1}" ) );
 			Run( "click Menu/m_chaoTokenExchangePage/Back" );
 			Shown( "Menu/m_firstStartPage" );
